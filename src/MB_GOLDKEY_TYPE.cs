@@ -1,0 +1,51 @@
+using UnityEngine;
+
+public enum MB_GOLDKEY_TYPE
+{
+	/// <summary>
+	/// NULL is -1, so MOVE_TO is 0 and the implicit values run up to KINGKONG at 22.
+	/// </summary>
+	NULL = -1,
+	MOVE_TO,
+	MOVE,
+	MOVE_FESTIVAL,
+	BUILDING_PLUS,
+	PRISON_EXIT,
+	MOVE_NUMBER,
+	MOVE_NUMBER2,
+	EXCHANGE,
+	LAND_OPEN,
+	OTHERS_LAND_BUY_SALE,
+	MOST_EXPENSIVE_LAND_SELL_SALE ,
+	GET_MONEY,
+	GET_MONEY2,
+	GET_MONEY3,
+	USE_MONEY,
+	USE_MONEY2,
+	USE_MONEY3,
+	MOVE_OLYMPIC,
+	MOVE_PRISON,
+	MOVE_TRAVEL,
+	BEST_BUILDING,
+
+	THROW_BUILDING,
+	HELP_USER,
+	KINGKONG,	//킹콩
+	/// <summary>
+	/// DICE_DOUBLE_NEXT_TURN is pinned to 25, so 23 and 24 are skipped and the members after it
+	/// continue from 26.
+	/// </summary>
+	DICE_DOUBLE_NEXT_TURN = 25,
+
+	DEFENCE_LAND,
+
+	PASSAGE_FREE,
+	INVITE_MYLAND,
+	FIRST_TAKEMONEY,
+	DOBLE_DICE,
+
+    TAKEAWAY_LAND,
+	RANDOM_LAND,
+
+	MAX,
+}

@@ -1,0 +1,53 @@
+public enum MB_NATION
+{
+	/// <summary>
+	/// NULL is 0, so South_Korea is 1 and MAX is one more than the last nation; appending before
+	/// MAX keeps the existing values.
+	/// </summary>
+	NULL = 0,
+	South_Korea,
+	Japan,
+	China,
+	Taiwan,
+	Singapore,
+	India,
+	Thailand,
+	Indonezia,
+	Philippines,
+	Viet_Nam,
+	Malaysia,
+	Myanmar,
+	Macao,
+	Australia,
+	UK,
+	France,
+	Netherlands,
+	Belgium,
+	Germany,
+	Italy,
+	VaticanCity,
+	Russia,
+	Turkey,
+	Greece,
+	Belarus,
+	Norway,
+	Wales,
+	Sweden,
+	Spain,
+	Czech,
+	Luxembourg,
+	Denmark,
+	Austria,
+	Finland,
+	Swiss,
+	USA,
+	Brazil,
+	Canada,
+	Mexico,
+	Peru,
+	UAE,
+	Saudi_Arabia,
+	Egypt,
+
+	MAX
+}

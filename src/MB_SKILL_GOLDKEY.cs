@@ -1,0 +1,30 @@
+/// <summary>
+/// Values start at 101, so a zeroed field matches no gold key skill.
+/// </summary>
+public enum MB_SKILL_GOLDKEY
+{
+	PRISONEXIT		= 101,
+	DOUBLEDICE		= 102,
+	TRANSFERFREE	= 103,
+	INVINCIBILITY	= 104,
+	REALDOUBLEDICE	= 105,
+}
+
+public enum MB_SLOT_REEL_TYPE
+{
+	NULL = -1,
+	USER_CARD,
+	CHANCE_CARD,
+	FREE_CARD,
+	SUPER_CARD,
+	MULTY_CARD,
+	NATION_CARD,
+	VILLA_CARD,
+	BD_CARD,
+	HOTEL_CARD,
+	LANDMARK_CARD,
+	TUTO_FREE_CARD,
+	MULTY_VALUE_CARD,
+	GOLD_CARD,
+	FAIL_CARD,
+}

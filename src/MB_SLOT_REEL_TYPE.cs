@@ -1,0 +1,128 @@
+/// <summary>
+/// SALE_BONUS (3) equals SALE (1) | BONUS (2), though the enum has no [Flags].
+/// </summary>
+public enum MB_SHOP_EVENTTAG
+{
+	NONE            = 0,
+	SALE			= 1,
+	BONUS			= 2,
+	SALE_BONUS		= 3,
+}
+
+public enum MB_SHOP_POSITION
+{
+	NONE							= 0,
+	MAIN_MENU						= 1,
+	CHARACTER_SHOP					= 2,
+	BUILDING_SHOP					= 3,
+	DICE_SHOP						= 4,
+	IN_GAME							= 5,
+	PACKAGE_ITEM					= 6,
+	FREE_CHARACTER_SHOP				= 7,
+	FREE_BUILDING_SHOP				= 8,
+	SALE_DIAMOND_CHARACTER_SHOP		= 9,
+	SALE_DIAMOND_BUILDING_SHOP		= 10,
+	ALLIN_CARE_SHOP					= 11,
+	MONTHLY_AMOUNT_SHOP				= 12,
+	PACKAGE_ITEM_AT_SHOP			= 13,
+	NATION_ITEM_SHOP				= 14,
+	FREE_NATION_ITEM_SHOP			= 15,
+	/// <summary>
+	/// 16 has no member, so the values jump from 15 to 17.
+	/// </summary>
+	CHALLENGE_TICKET_SHOP			= 17,
+	TROPHY_SHOP						= 18,
+	MAIL_BOX						= 99,
+}
+
+/// <summary>
+/// Sub-kinds use numbers beyond their base: character packs 6, 60–66 and 620–621; building packs 7,
+/// 70–78, 701–707 and 790–791; nation skills 14000–14010 with 14999 as the ceiling.
+/// </summary>
+public enum MB_SHOP_TYPE_ITEM
+{
+	NONE								= 0,
+	GOLD								= 1,
+	DIAMOND								= 2,
+	FRIENDPOINT							= 3,
+	TICKET								= 4,
+	ENERGY								= 5,
+	CHARACTER_CARD_PACK					= 6,
+	CHARACTER_CARD_PACK_PREMIUM			= 60,
+	CHARACTER_CARD						= 61,
+	CHARACTER_CARD_PACK_KPOP			= 62,
+	CHARACTER_CARD_PACK_RION			= 63,
+	CHARACTER_CARD_PACK_TUBE_AP			= 64,
+	CHARACTER_CARD_PACK_APLUS			= 65,
+	CHARACTER_CARD_PACK_RION_AP			= 66,
+	FREE_CHARACTER_CARD_PACK			= 620,
+	FREE_CHARACTER_PRIMIUM_CARD_PACK	= 621,
+	BUILDING_CARD_PACK					= 7,
+	BUILDING_CARD_PACK_PREMIUM			= 70,
+	BUILDING_CARD						= 71,
+	M_BUILDING_CARD_PACK_1				= 72,
+	M_BUILDING_CARD_PACK_2				= 73,
+	M_BUILDING_CARD_PACK_3				= 74,
+	BUILDING_CARD_PACK_LEGEND			= 75,
+	CHARACTER_CARD_PACK_LEGEND			= 76,
+	BUILDING_CARD_BY_PARTS				= 77,
+	BUILDING_PARTS						= 78,
+	FREE_BUILDING_CARD_PACK				= 790,
+	FREE_BUILDING_PRIMIUM_CARD_PACK		= 791,
+	INGAME_ITEM							= 8,
+	INVEN_ITEM							= 81,
+	DICE								= 9,
+	CHARACTER							= 10,
+	PACKAGE								= 11,
+	INGAME_MONEY						= 12,
+	EVENT_MONEY							= 83,
+	BUILDING_NATION_GROUP1_CARD_PACK	= 701,
+	BUILDING_NATION_GROUP2_CARD_PACK	= 702,
+	BUILDING_NATION_GROUP3_CARD_PACK	= 703,
+	BUILDING_NATION_GROUP4_CARD_PACK	= 704,
+	BUILDING_CARD_PACK_HIGHEST_1		= 706,
+	BUILDING_CARD_PACK_HIGHEST_2		= 707,
+	/// <summary>
+	/// These names also exist in MB_SHOP_POSITION, where they are 12 and 13, so converting between
+	/// the two enums by number mismatches them.
+	/// </summary>
+	MONTHLY_AMOUNT_SHOP					= 13,
+	PACKAGE_ITEM_AT_SHOP				= 14,
+	NATION_SKILL_0						= 14000,
+	NATION_SKILL_1						= 14001,
+	NATION_SKILL_2						= 14002,
+	NATION_SKILL_3						= 14003,
+	NATION_SKILL_4						= 14004,
+	NATION_SKILL_5						= 14005,
+	NATION_SKILL_6						= 14006,
+	NATION_SKILL_7						= 14007,
+	NATION_SKILL_8						= 14008,
+	NATION_SKILL_9						= 14009,
+	NATION_SKILL_10						= 14010,
+	NATION_SKILL_MAX					= 14999,
+	USER_EXP_POINT						= 16,
+	NATION_BUILDING_CARD_PACK_0			= 7001,
+	NATION_BUILDING_CARD_PACK_MAX		= 7023,
+	TROPHY								= 17,
+	CHALLENGE_TICKET					= 18,
+	/// <summary>
+	/// -14 is PACKAGE_ITEM_AT_SHOP (14) negated.
+	/// </summary>
+	LIMITED_EDITION_PACKAGE_ITEM_AT_SHOP = -14,
+	NOT_AVAILABLE						= -1,
+}
+
+public enum MB_SHOP_TYPE_PRICE
+{
+	NONE				= 0,
+	GOLD				= 1,
+	DIAMOND				= 2,
+	FRIENDPOINT_GIFTBOX	= 3,
+	CASH				= 4,
+	SNS_INVITE			= 5,
+	FP_BOX				= 6,
+	EVENT_MONEY			= 7,
+	STAR_POINT			= 8,
+	GAME_MONEY			= 12,
+	TROPHY				= 17,
+}

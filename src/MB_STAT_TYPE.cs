@@ -1,0 +1,14 @@
+/// <summary>
+/// Explicit values keep stored numbers stable if members are reordered.
+/// </summary>
+public enum MB_TAB_STYLE
+{
+	MOVE = 0,
+	BUTTON = 1,
+}
+
+public enum MB_SlotType
+{
+	NORMAL = 0,
+	MINI = 1,
+}

@@ -1,0 +1,17 @@
+#region Using Directives
+
+
+#endregion Using Directives
+
+namespace Newtonsoft.Json.Converters
+{
+	internal interface IXmlElement : IXmlNode
+	{
+		void SetAttributeNode(IXmlNode attribute);
+
+		/// <summary>
+		/// Returns the prefix bound to the given namespace URI.
+		/// </summary>
+		string GetPrefixOfNamespace(string namespaceURI);
+	}
+}

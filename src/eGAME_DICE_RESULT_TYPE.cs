@@ -1,0 +1,11 @@
+/// <summary>
+/// 2 is FEVER, which sits between SUCCESS1 and SUCCESS3, and HACK is -1.
+/// </summary>
+public enum eGAME_DICE_RESULT_TYPE
+{
+	DICE_RESULT_HACK				= -1,
+	DICE_RESULT_CONTROL_FAIL		= 0,
+	DICE_RESULT_CONTROL_SUCCESS1	= 1,
+	DICE_RESULT_FEVER				= 2,
+	DICE_RESULT_CONTROL_SUCCESS3	= 3,
+}

@@ -1,0 +1,13 @@
+/// <summary>
+/// TURN_END is 0, so a default result reads as a turn end.
+/// </summary>
+public enum eGAME_RESULT_TYPE
+{
+	GAME_RESULT_TYPE_TURN_END	= 0,
+	GAME_RESULT_TYPE_BANKRUPT	= 1,
+	GAME_RESULT_TYPE_LINE		= 2,
+	GAME_RESULT_TYPE_FESTIVAL	= 3,
+	GAME_RESULT_TYPE_COMBO		= 4,
+	GAME_RESULT_TYPE_CHONGTONG	= 5,
+	GAME_RESULT_TYPE_TIMEOVER	= 6,
+}

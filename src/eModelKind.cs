@@ -1,0 +1,35 @@
+/// <summary>
+/// Names skip M26: M25 is 21 and M27 is 22, so a name's digits do not give its value.
+/// </summary>
+public enum eModelKind
+{
+	None = 0,
+	M05 = 1,
+	M06 = 2,
+	M07 = 3,
+	M08 = 4,
+	M09 = 5,
+	M10 = 6,
+	M11 = 7,
+	M12 = 8,
+	M13 = 9,
+	M14 = 10,
+	M15 = 11,
+	M16 = 12,
+	M17 = 13,
+	M18 = 14,
+	M19 = 15,
+	M20 = 16,
+	M21 = 17,
+	M22 = 18,
+	M23 = 19,
+	M24 = 20,
+	M25 = 21,
+	M27 = 22,
+	M28 = 23,
+	M29 = 24,
+	M30 = 25,
+	M31 = 26,
+	M32 = 27,
+	M33 = 28,
+}
