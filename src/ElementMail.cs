@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using GooglePlayGames;
 
 /// <summary>
 /// One mailbox row that shows either reward mail (m_mailObj) or a player message (m_messageObj),

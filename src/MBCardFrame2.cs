@@ -304,7 +304,7 @@ public class MBCardFrame2 : MonoBehaviour
         }
     }
 
-    public void SetGreenGaugeParticle( int order , float min , float max )
+    public void SetGreenGaugeParticle( int order , float min = 1f , float max = 1f )
     {
         ParticleSystem particle = m_objExpGreen.GetComponentInChildren<ParticleSystem>();
         if ( particle != null )

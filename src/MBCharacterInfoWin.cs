@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using GameDataEnum;
 
 /// <summary>
 /// Character detail window: fills name, stats and lock buttons for one character, swaps to a 3D
@@ -296,7 +295,7 @@ public class MBCharacterInfoWin : MBCharacterInfoViewNew
         // 통신을 통해 완료 상태 가져오기
         StartCoroutine(
             MBNetworkHTTP.Instance().RequestFuncCharacterMissionList(m_characterData,
-                bEnding: false,
+                isAsync: false,
                 result: new NetResponse(fpCallback: (result) =>
                 {
                     if (result.isSuccess())                     // 통신 성공 시

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using GameDataEnum;
 
 /// <summary>
 /// One stat row: name, value text, a compare delta, and base/value/plus/lock/buff sliders scaled
@@ -41,7 +40,8 @@ public class MBDiceStatusBar : MonoBehaviour
         kBlue = 0,
         kGreen,
         kRed,
-        kGrey
+        kGrey,
+        kMax
     };
 
     public int EventBuffValue

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using SickDev.CommandSystem;
 
 public partial class MBGamePlayManager
 {
@@ -398,7 +397,7 @@ public partial class MBGamePlayManager
                     if (!MBGlobal.Instance().IsForceBuyTuto)
                     {
                         MBLandData landData = MBLandManager.Instance().GetLandDataByID(GetCurrentChessMan().GetCurrentLand().n_Id);
-                        MBPopupManager.Instance().AddPopup_Buy_Land(GetCurrentChessMan(), GetCurrentChessMan().GetCurrentLand(), landData.d_PriceBuy, landData.d_PriceBuy, 0);
+                        MBPopupManager.Instance().AddPopup_Buy_Land(GetCurrentChessMan(), GetCurrentChessMan().GetCurrentLand(), landData.d_PriceBuy, landData.d_PriceBuy, 0, 0);
                     }
 
                     bNextTuto = true;

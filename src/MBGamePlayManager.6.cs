@@ -1,15 +1,8 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using KakaoGame;
 using LitJson;
-using UnityEngine.Purchasing;
 using UnityEngine.SceneManagement;
-using GoogleMobileAds.Api;
-using GameBaseShare;
-using GameCommonShare;
-using GPreStore;
-using KakaoGame.SDK.Kakao;
 
 
 public partial class MBGamePlayManager
@@ -362,7 +355,7 @@ public partial class MBGamePlayManager
                 // 선택 강제지 처리
                 if (GetCurrentChessMan().e_Order == MB_CHESSMAN.ORDER_0)
                 {
-                    if (Instance().m_eRouletteType == MB_ROULETTE_TYPE.NORMAL)
+                    if ((int)Instance().m_eRouletteType == (int)MB_ROULETTE_TYPE.NORMAL)
                     {
                         SetRouletteState(true);
                     }

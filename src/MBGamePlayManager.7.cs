@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using MBGameData;
-using FlatBuffers;
 
 
 public partial class MBGamePlayManager

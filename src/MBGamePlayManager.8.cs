@@ -1,10 +1,5 @@
 using UnityEngine;
-using KakaoGame;
 using LitJson;
-using DATA;
-using HF_ERROR;
-using GM_COMMON;
-using Assets.Scripts.Story;
 public partial class MBGamePlayManager
 {
 	#region define

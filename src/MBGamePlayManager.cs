@@ -3,6 +3,8 @@ using UnityEngine;
 
 public partial class MBGamePlayManager
 {
+    public enum MB_BALLON_TYPE { DICE }
+
     /// <summary>
     /// Shows a Gold or Multy tile on a reused card object. Other types turn on only the dot.
     /// </summary>

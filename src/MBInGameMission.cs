@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using LitJson;
-using SP;
 
 /// <summary>
 /// Drives the in-game mission popup: fills its targets and rewards from the mission land info,

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using ExtensionMethods;
 
 public partial class MBLand : MonoBehaviour {
     struct LandSkillIcon {

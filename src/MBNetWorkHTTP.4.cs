@@ -1,6 +1,4 @@
-using KakaoGame.SDK.Kakao;
 using LitJson;
-using SampleClassLibrary;
 using SimpleJSON;
 using System;
 using System.Collections;

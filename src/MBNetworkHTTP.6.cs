@@ -73,7 +73,7 @@ public partial class MBNetworkHTTP : MonoBehaviour
     /// relies on that list. Otherwise it fetches only the mission list. Both coroutines run on the
     /// main frame, not on this component.
     /// </summary>
-    public void RequestFuncDiceMission(Action noneMissionFunc)
+    public void RequestFuncDiceMission(Action noneMissionFunc = null)
     {
         if (MBUserInfo.Instance.listDice.Count <= 0)
             MBGlobal.Instance().m_MainFrame.StartCoroutine(

@@ -8,11 +8,6 @@ using UnityEngine;
 using System.Collections;
 using System;
 using System.Collections.Generic;
-using MiniJSON;
-using Kakao.Asset;
-using Kakao.HttpsLib;
-using GameBase;
-using KakaoGame_Base;
 
 public partial class MBNetworkHTTP : MonoBehaviour
 {

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using SimpleJSON;
-using UnityEngine.Networking;
 
 public partial class MBNetworkHTTP : MonoBehaviour
 {

@@ -9,7 +9,7 @@ using UnityEngine;
 /// packet body with a single cursor, so fields must be read in exactly the order the server writes
 /// them.
 /// </summary>
-public class MBNetworkTCP
+public partial class MBNetworkTCP
 {
     /// <summary>
     /// 속도던지기 패킷, 미션 스킬추가

@@ -479,7 +479,7 @@ public partial class MBNetworkTCP
 			int nAllyCount = MBUtil.GetUInt8 (obj_Packet.byte_Body,ref index);			
 			for(int i=0;i<nAllyCount;++i)
 			{
-				int nLandNumberExteandSender = MBUtil.GetUInt8 (obj_Packet.byte_Body,ref index);					
+				nLandNumberExteandSender = MBUtil.GetUInt8 (obj_Packet.byte_Body,ref index);					
 
 				MBLand obj_Land = MBLandManager.Instance().GetLandById(nLandNumberExteandSender);
 
@@ -725,7 +725,7 @@ public partial class MBNetworkTCP
 			int nAllyCount = MBUtil.GetUInt8 (obj_Packet.byte_Body,ref index);			
 			for(int i=0;i<nAllyCount;++i)
 			{
-				int nLandNumberExteandSender = MBUtil.GetUInt8 (obj_Packet.byte_Body,ref index);					
+				nLandNumberExteandSender = MBUtil.GetUInt8 (obj_Packet.byte_Body,ref index);					
 				
 				MBLand obj_Land = MBLandManager.Instance().GetLandById(nLandNumberExteandSender);
 				
@@ -749,7 +749,7 @@ public partial class MBNetworkTCP
 		{
 			for(int i=0;i<nLandNumber;++i)
 			{
-				int nLandNumberExteandSender = MBUtil.GetUInt8 (obj_Packet.byte_Body ,ref index);
+				nLandNumberExteandSender = MBUtil.GetUInt8 (obj_Packet.byte_Body ,ref index);
 				mb_Land = MBLandManager.Instance().GetLandById(nLandNumberExteandSender);
 				int spMission = MBUtil.GetInt32(obj_Packet.byte_Body, ref index);
 				mb_Land.SetAddSPMissionValue(spMission);

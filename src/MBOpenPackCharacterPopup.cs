@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
-using GameMessage;
 
 /// <summary>
 /// 캐릭터 획득 연출을 하는 팝업 창

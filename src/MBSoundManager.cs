@@ -333,6 +333,10 @@ public class MBSoundManager : MonoBehaviour
         m_OncePlaySound.PlayOneShot(clip, fVolumeScale);
     }
 
+    // A character's voice line ("<character id>_<name>") and a voice line every character shares.
+    public void PlayCharacterVoice(int nCharacterId, string strName, int nIndex = 0) { PlayOneVoice(string.Format("{0}_{1}", nCharacterId, strName)); }
+    public void PlayVoiceCommon(string strName) { PlayOneVoice(strName); }
+
     public void PlayOneVoiceToNext(string strName, bool bLocal = false, MBChessMan curChessman = null, float fVolumeScale = 1.0f)
     {
         // The check and the wait both use the one-shot source, not the voice source, so the voice

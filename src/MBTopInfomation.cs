@@ -1321,7 +1321,7 @@ public class MBTopInfomation : MonoBehaviour
 	/// Raises the left or right top panel above shop popups at depth 1300 and sorting 10. The rest
 	/// use nSortingOrder, and the coin and ruby effects get their own sorting order.
 	/// </summary>
-	public void TopMenuControl(bool bLeft, bool bRight, int nSortingOrder = 0, bool isOpenBuildingUpgradePopup = false, bool bPresent = false)
+	public void TopMenuControl(bool bLeft, bool bRight = false, int nSortingOrder = 0, bool isOpenBuildingUpgradePopup = false, bool bPresent = false)
     {
         if (m_isOpenPackBuildingPopup)
         {

@@ -5,6 +5,8 @@ using UnityEngine;
 
 public class MBUIBuildingTabLand : MonoBehaviour
 {
+    enum LANDMARK_TUTO { LANDTUTO_BASE_1, LANDTUTO_BASE_2, LANDTUTO_BASE_3 }
+
     #region variables
 
     public const int maxCount_collectionSubBuilding = 8;

@@ -681,7 +681,7 @@ class MBUIStateManager
         return popup;
     }
 
-    public MBBasicBtn1Popup PushPopupBasic1Btn(string title, string desc, string strBtn0, int alignment = 2, int fontSize = 34,
+    public MBBasicBtn1Popup PushPopupBasic1Btn(string title, string desc, string strBtn0 = null, int alignment = 2, int fontSize = 34,
         bool enableVerticalScroll = false, bool isSystemPopup = false, bool isLargePopup = false)
     {
 
@@ -915,7 +915,7 @@ class MBUIStateManager
         return PushPopupBasic2Btn(title, desc, MBText.button_Yes, MBText.button_No, isSystemPopup);
     }
 
-    public MBBasicBtn6Popup PushPopupBasic6BtnAutoClose(string title, string desc, bool autoClose, float fTimer = 1.0f)
+    public MBBasicBtn6Popup PushPopupBasic6BtnAutoClose(string title, string desc, bool autoClose = true, float fTimer = 1.0f)
     {
         MBUIStateMessage requestData = new MBUIStateMessage(MBBasicBtn6Popup.StateName, null);
         requestData.SetData(0, title);
@@ -1262,7 +1262,7 @@ class MBUIStateManager
     }
 
     // 레벨업 팝업
-    public Popup_UserLevelUp PushPopupUserLevelUp(bool isLevelUp, Action callback, int uiRootSorting = 0)
+    public Popup_UserLevelUp PushPopupUserLevelUp(bool isLevelUp, Action callback = null, int uiRootSorting = 0)
     {
         // With no level-up, the callback runs at once, synchronously, no dialog is shown and null
         // is returned.
@@ -1284,7 +1284,7 @@ class MBUIStateManager
     }
 
 	// 구간 변경 팝업
-    public Popup_ChannelChange PushPopupChannelChange(bool isChannelChange, int oldChannel, Action callback)
+    public Popup_ChannelChange PushPopupChannelChange(bool isChannelChange, int oldChannel, Action callback = null)
     {
         if (!isChannelChange)
         {
@@ -1660,7 +1660,7 @@ class MBUIStateManager
         }
     }
 
-    public MBOpenPackPopup PushOpenPackBuildingPopup(MBOpenPackPopup.PACK_TYPE packType, List<MBInfoCard> cards)
+    public MBOpenPackPopup PushOpenPackBuildingPopup(MBOpenPackPopup.PACK_TYPE packType, List<MBInfoCard> cards = null)
     {
         MBUIStateMessage requestData = new MBUIStateMessage(MBOpenPackPopup.StateName, null);
         requestData.SetData(0, packType);

@@ -3,11 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-using TW.Network;
-using TW.Message;
 using System.Linq;
 using Random = System.Random;
-using GP_CUSTOM_BUILD;
 
 public static partial class MBUtil
 {

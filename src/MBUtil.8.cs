@@ -5,6 +5,8 @@ using UnityEngine;
 
 public static partial class MBUtil
 {
+    public static class MBDIC { public enum DIC_INPUT_NAME { inputName } }	// MBInputNamePopup's response keys
+
     /// <summary>
     /// Fills a character thumbnail by named slots; each slot except LvText and GradeText is skipped
     /// when absent.

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public static class MBUtil
+public static partial class MBUtil
 {
     /// <summary>
     /// moment = 6 is the value it would get anyway after sec (5).

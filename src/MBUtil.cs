@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Purchasing;
 using System;
 using System.Collections;
 using System.Security.Cryptography;

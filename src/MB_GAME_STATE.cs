@@ -114,4 +114,12 @@ public enum MB_GAME_STATE
     REVERSE_MOVE,
     LINK_LAND_START,
     MAX,
+
+    // Names the code compares states with (<, >): the loading states end at READY and play is
+    // under way once past GAME_START.
+    IN_GAME_BALOON_2 = READY,
+    STARTING = GAME_START,
+    FREEZING = GAME_START,
+    LAND_BUY = GAME_START,
+    ACTION_ROULETTE = GAME_START,
 }

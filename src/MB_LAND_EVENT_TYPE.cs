@@ -12,4 +12,6 @@ public enum MB_LAND_EVENT_TYPE
 	TAXREFUND,
 	FESTIVAL,
 	MAX,
+	ANGELPAYMENT,
+	LAND = NULL,	// a land with no event
 }

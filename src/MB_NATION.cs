@@ -49,5 +49,8 @@ public enum MB_NATION
 	Saudi_Arabia,
 	Egypt,
 
-	MAX
+	MAX,
+	ALL,
+	None = NULL,
+	NO_NATION = NULL,
 }

@@ -8,4 +8,6 @@ public enum MB_NATION_GROUP : int
 	SECOND_LINE,
 	THIRD_LINE,
 	FOURTH_LINE,
+	NONE = -1,	// a nation in no group
+	NULL = NONE,
 }

@@ -39,4 +39,5 @@ public enum MB_SCENE
     _030_COMPETITION,
 
     MAX,
+    MAX_COUNT = MAX,
 }

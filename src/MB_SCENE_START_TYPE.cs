@@ -12,4 +12,5 @@ public enum MB_STAT_TYPE
 {
 	DICE = 0,
 	FRIENDS,
+	PLAYER = DICE,	// the player's own (dice) stats
 }

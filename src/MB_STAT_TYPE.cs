@@ -5,6 +5,7 @@ public enum MB_TAB_STYLE
 {
 	MOVE = 0,
 	BUTTON = 1,
+	FIXED_BUTTON = 2,
 }
 
 public enum MB_SlotType

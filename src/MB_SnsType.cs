@@ -8,7 +8,10 @@ public enum MB_TEAM
 	TEAM_A_2 = 1,
 	TEAM_B_1 = 2,
 	TEAM_B_2 = 3,
-	MAX = 4
+	MAX = 4,
+	// Team A's first seat, under the names the team checks use.
+	BASE = TEAM_A_1,
+	TEAM_NULL = TEAM_A_1,
 }
 
 public enum MB_TYPE_CHANNEL
@@ -22,6 +25,7 @@ public enum MB_TYPE_CHANNEL
 	FIVE,				// 5번방
 	SIX,				// 6번방
 	SEVEN,				// 7번방
+	CHANNEL_WEB,
 };
 
 public enum MB_TYPE_PLAY
@@ -37,6 +41,10 @@ public enum MB_USER_TYPE
     NETWORK, // 서버 연결 플레이어
     DEVICE_AI, // AI
     MAX,
+    OBSERVER,
+    // The local player and the computer under the names the code also uses for them.
+    PLAYER = LOCAL, HUMAN = LOCAL, MY = LOCAL, NORMAL = LOCAL, LOCAL_USER = LOCAL, AUTO_USER = LOCAL,
+    TYPE_COM = DEVICE_AI,
 };
 
 public enum SocialType

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using LitJson;
 using UnityEngine;
 using SimpleJSON;
-using SampleClassLibrary;
-using TeldeLor.Core;
 
 //* 디바에서 Native 플러그인을 사용하기 위한 인터페이스입니다 *//
 public abstract class NativePluginManager : MonoBehaviour
@@ -27,6 +25,7 @@ public abstract class NativePluginManager : MonoBehaviour
         WAKE = 1,
         HELP = 2,
         FRIEND = 3,
+        EVENT = 4,
 
         VIP = 99
     }

@@ -2,9 +2,7 @@ using System;
 using LitJson;
 using System.Collections.Generic;
 using UnityEngine;
-using SampleClassLibrary;
 using SimpleJSON;
-using TeldeLor.Core;
 
 public class PCPluginManager : NativePluginManager
 {

@@ -5,7 +5,6 @@ using System;
 using System.Linq;
 using Kakaogame.SDK;
 
-using Kakaogame.SDK.Kakao;
 
 public class PopUpInviteFriends : MBPopupLayer
 {

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Kakaogame.SDK;
-using MarbleDef;
 
 /// <summary>
 /// Options popup. Shows sound, push, messaging and privacy toggles, the social login or logout

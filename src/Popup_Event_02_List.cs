@@ -1,9 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Kakao;
 using System;
-using CodeStage.AntiCheat.ObscuredTypes;
-using Spine.Unity;
 
 
 public class Popup_Event_02_List : MBPopupLayer

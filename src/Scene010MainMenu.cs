@@ -6,6 +6,8 @@ using Fabric.Runtime;
 
 public class Scene010MainMenu : MBSceneUIState
 {
+	enum MSG_RESULT { DUPLICATE_NICKNAME = 1100, BANNED_NICKNAME, NICKNAME_CHAR_FORMAT, NICKNAME_CHAR_LEN }	// nickname retcodes
+
 	private const float ICON_GAP = 180f;
 
 	private const float ICON_START_POS = -180f;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Fun_N_Market;
 using UnityEngine;
 using UnityEngine.Profiling;
 using Random = UnityEngine.Random;
@@ -535,7 +534,7 @@ public class Scene013Game : MBSceneUIState
         // Every player except the local one (COM1) gets the effect at 1.2× scale.
         if (curChessMan != null)
         {
-            if (curChessMan.e_UserType != MB_CHESSMAN.COM1)
+            if (curChessMan.e_UserType != MB_USER_TYPE.LOCAL)
             {
                 objEffect.transform.localScale = new Vector3(1.2f, 1.2f, 1f);
             }
@@ -572,7 +571,7 @@ public class Scene013Game : MBSceneUIState
 
         if (pCurChessman != null)
         {
-            if (pCurChessman.e_UserType != MB_CHESSMAN.COM1)
+            if (pCurChessman.e_UserType != MB_USER_TYPE.LOCAL)
             {
                 m_objMultyText.transform.localScale = new Vector3(1.2f, 1.2f, 1f);
             }
@@ -1316,9 +1315,11 @@ public class Scene013Game : MBSceneUIState
         fDicEmoTime[idx] = 0f;
     }
 
-    public void DestroyObjEmoticon(int idx)
+    public void DestroyObjEmoticon(int idx = -1)
     {
         if (m_chat == null) return;
+        // No index (the result popup's call) closes every player's emoticon.
+        if (idx < 0) { for (int i = 0; i < (int)MB_CHESSMAN.MAX; i++) m_chat.CloseEmoTicon((MB_CHESSMAN)i); return; }
         m_chat.CloseEmoTicon((MB_CHESSMAN)idx);
     }
 
@@ -1434,7 +1435,7 @@ public class Scene013Game : MBSceneUIState
         {
             // The local player is the chessman with type COM1. With no such chessman, nothing is
             // sent.
-            if (allChessman[i].e_UserType == MB_CHESSMAN.COM1)
+            if (allChessman[i].e_UserType == MB_USER_TYPE.LOCAL)
             {
                 localChessMan = allChessman[i];
             }
@@ -1936,7 +1937,7 @@ public class Scene013Game : MBSceneUIState
     public void SetUpMyRenderTexture()
     {
         List<MBChessMan> listChessMan = MBChessManManager.Instance().GetChessManList();
-        MBChessMan my_chessMan = listChessMan.Find(x => x.e_UserType == MB_CHESSMAN.COM1);
+        MBChessMan my_chessMan = listChessMan.Find(x => x.e_UserType == MB_USER_TYPE.LOCAL);
         if (my_chessMan != null)
         {
             my_chessMan.SetUpSelfCamera(MB_CHESSMAN_CAM.INGAME_MY_CAM);

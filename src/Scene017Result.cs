@@ -709,7 +709,7 @@ public class Scene017Result : MBSceneUIState
             }
             else if (string.Compare(grade, "0") == 0)
             {
-                SetColumn(this.m_Me, listTeamMember[i]);
+                SetColumn(m_Me, listTeamMember[i]);
             }
         }        
     }

@@ -5,6 +5,8 @@ using UnityEngine;
 
 public class Scene030Competition : MBSceneUIState
 {
+	enum MB_HTTP_ERROR_CODE { Bug_Player_Buy_refash_shop = 1307, PackageItemShopRenewError = 1311 }
+
 	[Header("[Scene030Competition]")]
 	public GameObject m_objRoot;
 	public UIWidget m_wgTrophyShop;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using MEC;
 
 /// <summary>
 /// Store page for character card packs; reuses the currency store layout and only swaps in its own

@@ -2,8 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using KakaoGame.SDK.Kakao;
-using com.lorvonia.common;
 
 /// <summary>
 /// One row of the invite-friend list. It shows name, photo, favourite mark and an online status

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using KakaoGame.SDK.Kakao;
 
 /// <summary>
 /// One row of recommended partners. Only an online partner who is not marked as ignored can be

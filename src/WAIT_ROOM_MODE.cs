@@ -5,4 +5,6 @@ public enum WAIT_ROOM_MODE
 {
 	eChannel = 0,
 	eWaitRoom = 1,
+	ePickRoom = 2,
+	eDirectGame = 3,
 }

@@ -35,4 +35,8 @@ public enum eKaKaoEventType
 	delete_main_competition_btn = 28,
 	mode_competition_btn_event = 29,
 	skill_tooltip = 30,
+	FMNormal_UI_General = 31,
+	FMSpeed_UI_General = 32,
+	game_event_speedgame = 33,
+	gameplay_event_icon = 34,
 }

@@ -1,0 +1,7 @@
+public enum AND_PERFORMANCE_LEVEL
+{
+	NONE = 0,
+	VERY_LOW,
+	LOW,
+	NORMAL,
+}

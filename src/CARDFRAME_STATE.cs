@@ -1,0 +1,8 @@
+public enum CARDFRAME_STATE
+{
+	NONE = 0,
+	MAIN,
+	SUB,
+	SUB_SELECT,
+	UNTOUCH,
+}

@@ -1,0 +1,4 @@
+public enum CharacterPart
+{
+	CharacterScene = 0,
+}

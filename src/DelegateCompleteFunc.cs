@@ -1,0 +1,4 @@
+/// <summary>
+/// Called when an MBAnimation value tween finishes.
+/// </summary>
+public delegate void DelegateCompleteFunc();

@@ -1,0 +1,4 @@
+public enum E_DEPTH
+{
+	PUPUP_TOP = 0,
+}

@@ -1,0 +1,5 @@
+public enum EventTutoBalloonType
+{
+	RightUp = 0,
+	RightDown,
+}

@@ -1,0 +1,4 @@
+public enum FM_AI_CHATTINGTYPE
+{
+	Normal = 0,
+}

@@ -1,0 +1,5 @@
+public enum FM_CHAT_TYPE
+{
+	All = 0,
+	Team,
+}

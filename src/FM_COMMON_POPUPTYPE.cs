@@ -1,0 +1,5 @@
+public enum FM_COMMON_POPUPTYPE
+{
+	Null = 0,
+	IngameResultLevelUp,
+}

@@ -1,0 +1,4 @@
+public enum FM_LandMarkPlace
+{
+	Landmark = 0,
+}

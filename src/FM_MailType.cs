@@ -1,0 +1,7 @@
+public enum FM_MailType
+{
+	None = 0,
+	Normal,
+	Social,
+	MESSAGE,
+}

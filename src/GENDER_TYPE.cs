@@ -1,0 +1,6 @@
+public enum GENDER_TYPE
+{
+	ALL = 0,
+	MALE,
+	FEMALE,
+}

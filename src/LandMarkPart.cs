@@ -1,0 +1,8 @@
+public enum LandMarkPart
+{
+	LandMarkBase = 0,
+	LandMarkHave,
+	LandMarkNoHave,
+	LandMarkMore,
+	LandMarkShop,
+}

@@ -1,0 +1,319 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// The game's state, which the other pieces of MBGamePlayManager read and set: the scene link,
+/// the game state and its timer, the seats and the turn, the dice, the action queue (the server's
+/// actions run one after another: ActionFinish ends the current one and Update takes the next),
+/// the roulette and slot state, missions, the tutorial's progress and the many flags.
+/// </summary>
+public partial class MBGamePlayManager
+{
+	static MBGamePlayManager _instance;
+
+	/// <summary>Delay before the roulette card is shown.</summary>
+	public const float ROULETTE_CARD_SHOW = 0.5f;
+
+	// ---------------------------------------------------------------- links
+	public Scene013Game m_SceneGame;
+	public MBIngameTutorialManager m_objTutorialManager;
+	public MBGameUIDice obj_Dice;
+	public MBGameDiceButton obj_GameDiceButton;
+	public MBGameDiceFever obj_GameDiceFever;
+	public MBCameraGame obj_CameraGame;
+	public MBGameCardUi m_objCardUi;
+	public MBGameOrderSelect m_objGameOrderSelect;
+	public MBInGameMission m_MissionClass;
+	public MBInGameMission m_competitionMissionClass;
+	public MBSPMission m_SPMissionClass;
+	public MBSimpleResultCard m_objSlotResultCard;
+	public MBProfileImg m_objProfileImg;
+	public MBUIRenderTexture m_renderTexture;
+	public MBDice3D m_CurrentDice3D;
+	public GameObject m_objOtherBuildPop;
+	public GameObject m_objEventTutorial;
+	public GameObject m_objGoldKeyIdle;
+	public GameObject m_objCardDeck;
+	public GameObject obj_MenuRemainTurn;
+	public GameObject obj_MenuRemainTurnText;
+	public UISprite spr_TurnBG;
+	public UILabel labelRemainTime;
+	public MBGameObjectPool m_poolRouletteCard;
+	public MBActionControler m_orderControl;
+
+	// ---------------------------------------------------------------- state
+	public MB_GAME_STATE m_eGameState = MB_GAME_STATE.NULL;
+	MB_ACTION_STATE m_eActionState = MB_ACTION_STATE.NULL;
+	public float f_StateTimer;
+	public MB_TYPE_PLAY m_eTypePlay = MB_TYPE_PLAY.SINGLE;
+	public MB_TYPE_CHANNEL m_eTypeChannel = MB_TYPE_CHANNEL.NONE;
+	public FM_Join_State m_serverJoinState;
+	public ReconnectStruct m_reconnectStruct;
+
+	// ---------------------------------------------------------------- room and seats
+	public int n_ChessManNumber;
+	public int m_nNetworkPlayerNumber;
+	public int n_NetworkRoomIdx;
+	public int n_RoomInfoMyIdx;
+	public int n_RoundSubkey;
+	public string c_RoundUid = string.Empty;
+	public string str_UserName = string.Empty;
+	public int m_heartCnt;
+	public bool m_bPrivateRoom;
+	public bool m_bCoupleType;
+	public bool m_bClientCoupleType;
+	public bool m_bFriendMatchRankOnOff;
+	public int m_nOpenChannelLv;
+	public Dictionary<int, int> m_dicOpenChannel = new Dictionary<int, int>();
+	public Dictionary<int, int> m_dicOpenChannel_Speed = new Dictionary<int, int>();
+	public int m_bdcard_buff;
+
+	// ---------------------------------------------------------------- turn
+	public MB_CHESSMAN m_eChessManCurrent = MB_CHESSMAN.NULL;
+	public MB_CHESSMAN m_eLandChessManCurrent = MB_CHESSMAN.NULL;
+	public MB_CHESSMAN m_eMonopolyUser = MB_CHESSMAN.NULL;
+	public MB_CHESSMAN m_conMissionOrder = MB_CHESSMAN.NULL;
+	public int m_nCurTurn;
+	public byte m_nMaxTurn;
+	public int m_nStartTurn;
+	public int m_nAutoChangeCount;
+	public int m_nSpeedCurCnt;
+	public int m_nSpeedTotalCnt;
+	public long m_lWaitPacketTime;
+	public long m_lStopCheckDelayTime;
+	public bool m_nRankArrow;
+
+	// ---------------------------------------------------------------- dice
+	public int[] n_Dice = new int[2];
+	public bool bDicePush;
+	public bool m_bForceDiceUi;
+	public bool m_bFirstSelectDice;
+
+	// ---------------------------------------------------------------- action queue
+	public MBActionList m_ActionListNetwork = new MBActionList();
+	public MBAction m_CurAction;
+	public bool bActioning;
+	public bool bAction;
+	Action DelayAction;
+
+	// ---------------------------------------------------------------- lands
+	public List<MBLand> l_LandOpened = new List<MBLand>();
+	public int n_ShowOpenLandNumber;
+	public float d_PriceRiseMultipleValue;
+	public int m_nSlotLandId;
+	public bool m_bLinkBuyLand;
+	public bool m_bLinkAction;
+	public bool m_bSkipBuyLand;
+	public bool m_bDisableBank;
+	public bool m_bBankPopupSkip;
+	public bool m_bTravelPopupSkip;
+	public bool m_bTravelSelect;
+	public bool m_bFirstItemUseAir;
+	public bool bTaxEffectView;
+	public bool bStartPosSoundOff;
+	public KEY m_curGoldKey;
+
+	// ---------------------------------------------------------------- cards, roulette and slot
+	public List<MBInfoCard> m_listHandDeckInfo = new List<MBInfoCard>();
+	public List<MBDeckRouletteCard> m_listHandDeckCard = new List<MBDeckRouletteCard>();
+	public List<MBInfoCard> m_listInfoCard = new List<MBInfoCard>();
+	public List<MBInfoCard> listRouletteResultCard;
+	public Dictionary<string, List<MBSimpleRouletteData>> dicRouletteCard;
+	public Dictionary<string, List<MBSlotReelData>> m_dicSlotData;
+	public SlotData m_slotDataArr;
+	public bool[] bIsSelectResultCard;
+	public MBDeckRouletteCard m_SelectRouletteCard;
+	public MBCardRoulette m_currentCardRoulette;
+	public MBCardRoulette[] m_CardRouletteList = new MBCardRoulette[0];
+	public MBInfoCard otherCard;
+	public ROULETE_TYPE m_eRouletteType;
+	public byte m_drawingCardID;
+	public bool rouletteSkip;
+	public bool bRouleteStart;
+	public bool bHaveSlot;
+	public bool m_bOtherRoulette;
+	public bool m_bBuildingParts;
+	public bool m_bCreateBuilding;
+	public bool m_bGradeUp;
+	public bool bRewardCardReceive;
+	public int m_nSlotOrder;
+	public int m_nResultSlotType;
+	public int nCardSelectNum;
+	public int nLapAdd;
+	public int nSlotCnt;
+	public int m_nTotalBuildingPrice;
+	public double m_dSlotByLandBuyMoney;
+	public float m_fStartBuildTime;
+	public float m_fOldValue;
+	public float CARD_GAP = 1f;
+	public Vector3 ROULETTE_SHOW_POS = Vector3.zero;
+	public List<int> m_listSelectOrderCard;
+	public bool m_ReceiveOrderInfo;
+
+	// ---------------------------------------------------------------- missions and keys
+	public MissionKeyStruct[] m_missionkeyStructArr;
+	public SuperKeyStruct[] m_superkeyStructArr;
+	public SPMissionKey[] m_SPMissionArr;
+	public List<int> m_listMissionKey = new List<int>();
+	public List<MissionLandInfo> m_listMissionInfoData = new List<MissionLandInfo>();
+	public List<MissionBuildInfo> m_listMissionBuilding = new List<MissionBuildInfo>();
+	public List<FMLanditemActiveInfo> m_listLanditemActiveInfo;
+	public Angeldata m_angelData;
+	public bool m_bMissionInit;
+	public bool m_bMissionChangeMode;
+	public bool m_bMissionDirectLogin;
+	public bool m_bMissionClick;
+	public bool m_bMissionCon;
+	public bool m_bMissionPlaying;
+	public bool m_bReconnectMission;
+	public bool bMissionSalay;
+	public bool bSPMissionPrison;
+
+	// ---------------------------------------------------------------- game flow flags
+	public bool m_blnGameStarted;
+	public bool m_bGamePlayReady;
+	public bool m_bGamePlayEnd;
+	public bool m_bOrderSelectFinished;
+	public bool m_bIngameSceneLoading;
+	public bool m_bBankruptExit;
+	public bool m_bRoomBan;
+	public bool m_bDuplecate;
+	public bool m_bLastPang;
+	public bool m_bConAniPlaying;
+	public bool m_bDirectConAni;
+	public bool m_bPrisonAniPlaying;
+	public bool m_bRefreshUserInfoOff;
+	public bool m_bCheatOn;
+	public bool m_emoTiconView;
+	public bool bTransferActionFinished;
+	public bool bSetReconnect;
+	public bool bExpEffectSkip;
+	public bool bTest;
+	public Vector3 vTestPos;
+	public Action onFadeInFinished;
+
+	// ---------------------------------------------------------------- tutorial
+	public MBIngameTutorialInfo m_tutoInfo = new MBIngameTutorialInfo();
+	public TutoData TutoData;
+	public int m_nTutoIdx;
+	public int currentTutoIdx;
+	public bool bNextTuto;
+	public bool bPracticeTutorial;
+	public double m_dTutoRoulleteCost;
+	public double dTotalMoney;
+
+	// ================================================================ state machine
+
+	/// <summary>
+	/// Enters a game state. The in-game tutorial runs its own scripted states; otherwise the state
+	/// is kept and its timer restarted, and the state's work is done by the actions that follow.
+	/// </summary>
+	public void ChangeGameState(MB_GAME_STATE eState, MB_GAME_ACTION startType = MB_GAME_ACTION.NONE)
+	{
+		if (MBTutorialManager.Instance().IsIngameTutorial)
+		{
+			TutoChangeGameState(eState, startType);
+			return;
+		}
+		e_GameState = eState;
+		f_StateTimer = 0f;
+	}
+
+	/// <summary>
+	/// Runs once a frame from the game scene: the tutorial's own update, or the action queue: when
+	/// no action runs (or the current one finished) the next one the server sent is taken.
+	/// </summary>
+	public void Update()
+	{
+		if (MBTutorialManager.Instance().IsIngameTutorial)
+		{
+			TutoUpdate();
+			return;
+		}
+		ActionCheckDelay();
+		f_StateTimer += Time.deltaTime;
+
+		if (m_CurAction != null && m_CurAction.IsFinished() == false)
+			return;
+
+		MBAction next = m_ActionListNetwork.GetNextAction();
+		m_CurAction = next;
+		if (next != null)
+		{
+			bActioning = true;
+			RunNetworkAction(next);
+		}
+	}
+
+	/// <summary>Shows one server action. The handlers per action come in the next pass; until then the action ends at once.</summary>
+	void RunNetworkAction(MBAction action)
+	{
+		action.ActionFinished(MB_GAME_ACTION.NONE);
+	}
+
+	/// <summary>Ends the current action so that the next one is taken.</summary>
+	public void ActionFinish(MB_GAME_ACTION stopType = MB_GAME_ACTION.NONE)
+	{
+		CurActionFinished(stopType);
+	}
+
+	public void SetActionState(MB_ACTION_STATE eState) { m_eActionState = eState; }
+	public MB_ACTION_STATE GetActionState() { return m_eActionState; }
+
+	public MBActionControler GetActionControler() { return m_orderControl; }
+
+	/// <summary>Sets the turns left from a snapshot.</summary>
+	public void InitRemainTurn(int nRemainTurn)
+	{
+		m_nCurTurn = nRemainTurn;
+		SetRemainTurn(nRemainTurn);
+	}
+
+	public IEnumerator InitGameDatas(MB_GAME_STATE eNextState, bool bTutorial)
+	{
+		yield return null;
+		InitGamePlayData();
+		ChangeGameState(eNextState == MB_GAME_STATE.READY ? MB_GAME_STATE.SCENE_LOAD_FINISHED : eNextState);
+	}
+
+	// ================================================================ cards
+
+	public MBCard GetCardInfoByIdx(int nCardId) { return MBCard.GetCardById(nCardId); }
+
+	/// <summary>A building card of the given kind and grade, priced from the card table.</summary>
+	public MBInfoCard GetInfoCard(MBCard card, int nGrade)
+	{
+		if (card == null) return null;
+		MBInfoCard info = new MBInfoCard(card.m_nId);
+		info.grade = (MB_CARD_GRADE)nGrade;
+		info.m_objCard = card;
+		info.m_basePrice = card.m_dDefaultPrice;
+		return info;
+	}
+
+	/// <summary>The three-value form of SetSlotData the tutorial calls.</summary>
+	public void SetSlotData(int nSelect1, int nSelect2, int nSelect3)
+	{
+		SetSlotData(new int[] { nSelect1, nSelect2, nSelect3 });
+	}
+
+	/// <summary>The building skill the current piece chose (0: none).</summary>
+	public GAME_SKILL_BUILDING_CARD m_eCurrentBuildSkill;
+	public GAME_SKILL_BUILDING_CARD GetCurrnetBuildSkill() { return m_eCurrentBuildSkill; }
+
+	// ================================================================ presentation (declared; no visible effect here)
+
+	public void SetCombackCamera(float fTime = 0f) { }
+	public void Hide3DDice() { }
+	public void SetTurnBG(bool bMyTurn) { }
+	public void PlayConAni(MBChessMan chessMan) { }
+	public void StartSimpleRoulette(bool bStart) { }
+	public void CreateSlotItem(GameObject objPrefab) { }
+	public void EmptyCardSet(GameObject objCard, MB_SlotType eType) { }
+	public void InitCardObject() { }
+	public void SelectCard(MB_GAME_ACTION startType) { }
+	public void ShowOtherResultCard(MB_GAME_ACTION startType) { }
+	public void SetSimpleRouletteCard(GameObject objCard, MBCard card, MB_SlotType eType, bool bBuff) { }
+}

@@ -1,0 +1,4 @@
+public enum MB_BTN_TEXT_TYPE
+{
+	OK = 0,
+}

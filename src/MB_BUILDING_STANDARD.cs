@@ -1,0 +1,3 @@
+public enum MB_BUILDING_STANDARD
+{
+}

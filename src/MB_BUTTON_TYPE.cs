@@ -1,0 +1,5 @@
+public enum MB_BUTTON_TYPE
+{
+	GAME_DICE_ROLL = 0,
+	BACK_BUTTON,
+}

@@ -1,0 +1,5 @@
+public enum MB_CARD_SKILL_RESET_TYPE
+{
+	NORMAL = 0,
+	LUCKY,
+}

@@ -1,0 +1,7 @@
+public enum MB_CHESSMAN_ANI_STATE
+{
+	GAMESTART = 0,
+	GOOD,
+	BAD,
+	PROVOKE,
+}

@@ -1,0 +1,6 @@
+public enum MB_CHESSMAN_STATE
+{
+	READY = 0,
+	TRAVEL,
+	GOLDKEY,
+}

@@ -1,0 +1,6 @@
+public enum MB_COMMONUI
+{
+	TOPINFO = 0,
+	TOPBACK2,
+	OPTION,
+}

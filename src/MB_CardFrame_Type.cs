@@ -1,0 +1,5 @@
+public enum MB_CardFrame_Type
+{
+	NULL = 0,
+	LAND_CARD,
+}

@@ -1,0 +1,5 @@
+public enum MB_DIRECTION
+{
+	HORIZON = 0,
+	VERTICAL,
+}

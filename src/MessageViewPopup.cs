@@ -1,0 +1,44 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// A received message: sender, time and text; delete removes it (the callback does the request)
+/// and closes.
+/// </summary>
+public class MessageViewPopup : MBPopupLayer
+{
+    public static string StateName = MBResConst.UI_POPUP_PATH + "Popup_MessageView";
+
+    public UILabel m_lbSender;
+    public UILabel m_lbTime;
+    public UILabel m_lbMessage;
+
+    [NonSerialized] public MessageInfo m_info;
+    private Action<MessageInfo> m_onDelete;
+
+    public void SetData ( MessageInfo info, Action<MessageInfo> onDelete )
+    {
+        m_info = info;
+        m_onDelete = onDelete;
+        if ( info == null )
+            return;
+        if ( m_lbSender != null )
+            m_lbSender.text = info.m_senderName;
+        if ( m_lbTime != null )
+            m_lbTime.text = info.m_sendTime.ToString ( "yyyy-MM-dd HH:mm" );
+        if ( m_lbMessage != null )
+            m_lbMessage.text = info.m_message;
+    }
+
+    public void OnClickedDelete ()
+    {
+        if ( m_onDelete != null && m_info != null )
+            m_onDelete ( m_info );
+        CloseStart ();
+    }
+
+    public void OnClickClose ()
+    {
+        CloseStart ();
+    }
+}

@@ -1,0 +1,25 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>The popup to buy an empty land: the land, its prices and the sale.</summary>
+public class PopupBuyLand : MBInGamePopupUi
+{
+	public MBLand m_land;
+	public double m_dLandPrice;
+	public double m_dBuyPrice;
+	public double m_dSalePrice;
+	public bool m_bGoldCardBlock;
+	public int m_nSalePercent;
+
+	public void SetInfo(MBLand land, double dLandPrice, double dBuyPrice, double dSalePrice, bool bGoldCardBlock, int nSalePercent)
+	{
+		m_land = land;
+		m_nLandId = land != null ? land.n_Id : -1;
+		m_dLandPrice = dLandPrice;
+		m_dBuyPrice = dBuyPrice;
+		m_dSalePrice = dSalePrice;
+		m_bGoldCardBlock = bGoldCardBlock;
+		m_nSalePercent = nSalePercent;
+	}
+}

@@ -1,0 +1,4 @@
+public enum SERVER_EVENT_LIST_TYPE
+{
+	HOT_TIME_END = 0,
+}

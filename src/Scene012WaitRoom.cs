@@ -1,0 +1,572 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Wait room scene. It opens on the channel panel (m_objChannel, Scene011MakeRoom: mode, channel,
+/// quick match or private room) and switches to the room once the server has joined the player
+/// to one (OnWaitRoomMode): seats with players, AI and invites, ready state and timers, room item
+/// purchases, the friend list and chat. The owner starts the round; the server then starts the
+/// game. Back leaves the room (SendExitRoom) or, on the channel panel, the scene.
+/// </summary>
+public class Scene012WaitRoom : MBSceneUIState
+{
+    // Mode the scene opens in (set before the scene is changed to).
+    public static WAIT_ROOM_MODE OpenState = WAIT_ROOM_MODE.eChannel;
+    // Seconds a player / the owner has to get ready (from the join-room reply).
+    public static float WAITFORREADYTIME = 30f;
+    public static float WAITFORREADYTIME_OWNER = 30f;
+    // Back in the room after a game (rewait).
+    public static bool m_bRewait = false;
+    // Game start received; the scene is being left for the game.
+    public static bool m_isStartGame = false;
+    // Uid per wait position before the last room info, to tell who joined.
+    public static Dictionary<int, string> m_charDataBefore = new Dictionary<int, string> ();
+
+    [NonSerialized] public WAIT_ROOM_MODE m_eState = WAIT_ROOM_MODE.eChannel;
+
+    // The channel panel.
+    public Scene011MakeRoom m_objChannel;
+    // The room panel.
+    public GameObject m_objWaitRoom;
+    // Tutorial highlight over the channel list.
+    public GameObject m_objTutorialEffectForChannel;
+    // Chat and emoticons of the room.
+    public FMChat m_chat;
+
+    // Room: seat labels (by wait position), ready state, timer, matching text, room items.
+    public List<UILabel> m_listSeatName = new List<UILabel> ();
+    public List<GameObject> m_listSeatReady = new List<GameObject> ();
+    public UILabel m_lbRemainTime;
+    public UILabel m_lbMatching;
+    public GameObject m_objReadyButton;
+    public GameObject m_objStartButton;
+    public List<WaitRoomItemUI> m_listRoomItem = new List<WaitRoomItemUI> ();
+    public GameObject m_objAlertBuyIn;
+    public UILabel m_lbAlertBuyIn;
+
+    // Repeated room item purchase offered by the server.
+    [NonSerialized] public bool IsRepeatBuyItem = false;
+    // Exit sent, waiting for the server's answer.
+    [NonSerialized] public bool IsWaitingExitRoom = false;
+
+    [NonSerialized] public bool m_bTcpConnect = false;
+    [NonSerialized] public bool m_bReady = false;
+    [NonSerialized] public bool m_bNewTeamSeatReady = false;
+    [NonSerialized] public int m_nRemainTime = -1;
+    [NonSerialized] public MB_TEAM m_eMatchingTeam;
+    [NonSerialized] public List<WaitRoomFriendInfo> m_listFriendInfo = new List<WaitRoomFriendInfo> ();
+    // Seat state per wait position.
+    [NonSerialized] public Dictionary<int, byte> m_dicSeatState = new Dictionary<int, byte> ();
+    // Invites sent and not answered yet (uid -> seat).
+    private readonly Dictionary<string, int> m_dicInviteWaiting = new Dictionary<string, int> ();
+    private Action m_onInviteSuccess;
+    private Action m_onInviteFailed;
+
+    private Popup_UserInfo m_userInfoPopup;
+    private MBPopupLayer m_invitePopup;
+    private MBPopupLayer m_inviteFailPopup;
+    private MBPopupLayer m_alertRepeatPopup;
+    private float m_fAlertBuyInTime = 0f;
+
+    protected override void Start ()
+    {
+        base.Start ();
+        m_isStartGame = false;
+        if ( m_objChannel == null )
+            m_objChannel = GetComponentInChildren<Scene011MakeRoom> ( true );
+
+        if ( OpenState == WAIT_ROOM_MODE.eWaitRoom )
+        {
+            // Back from a game: the room is still there, ask the server for it again.
+            OnWaitRoomMode ( true );
+            if ( MBNetworkTcpManager.Instance ().IsConnected () )
+                MBNetworkTCP.SendRoomInfo ();
+        }
+        else
+        {
+            OnWaitRoomMode ( false );
+        }
+    }
+
+    protected override void Update ()
+    {
+        base.Update ();
+
+        // The channel panel picks a room (join pressed) or gives up joining.
+        if ( m_objChannel != null )
+        {
+            if ( m_eState == WAIT_ROOM_MODE.eChannel && m_objChannel.ClickJoinRoom )
+                m_eState = WAIT_ROOM_MODE.ePickRoom;
+            else if ( ( m_eState == WAIT_ROOM_MODE.ePickRoom || m_eState == WAIT_ROOM_MODE.eDirectGame ) && !m_objChannel.ClickJoinRoom && !m_bTcpConnect )
+                m_eState = WAIT_ROOM_MODE.eChannel;
+        }
+        if ( m_fAlertBuyInTime > 0f )
+        {
+            m_fAlertBuyInTime -= Time.deltaTime;
+            if ( m_fAlertBuyInTime <= 0f && m_objAlertBuyIn != null )
+                m_objAlertBuyIn.SetActive ( false );
+        }
+    }
+
+    /// <summary>
+    /// True while the channel panel is shown (not in a room).
+    /// </summary>
+    public bool IsOpenSelectChannel ()
+    {
+        return m_eState != WAIT_ROOM_MODE.eWaitRoom;
+    }
+
+    /// <summary>
+    /// Shows the room (true) or the channel panel (false).
+    /// </summary>
+    public void OnWaitRoomMode ( bool bWaitRoom )
+    {
+        m_eState = bWaitRoom ? WAIT_ROOM_MODE.eWaitRoom : WAIT_ROOM_MODE.eChannel;
+        OpenState = m_eState;
+        IsWaitingExitRoom = false;
+        if ( m_objWaitRoom != null )
+            m_objWaitRoom.SetActive ( bWaitRoom );
+        if ( m_objChannel != null )
+            m_objChannel.gameObject.SetActive ( !bWaitRoom );
+        if ( m_chat != null )
+            m_chat.gameObject.SetActive ( bWaitRoom );
+    }
+
+    /// <summary>
+    /// The TCP connection is up (or down); the channel panel starts joining the room once it is.
+    /// </summary>
+    public void SetTcpConnect ( bool bConnect )
+    {
+        m_bTcpConnect = bConnect;
+        if ( m_objChannel != null )
+            m_objChannel.TcpConnect = bConnect;
+        // Connected from the channel panel: a game is being joined from it, so the join reply
+        // opens the room.
+        if ( bConnect && IsOpenSelectChannel () )
+            m_eState = WAIT_ROOM_MODE.eDirectGame;
+    }
+
+    /// <summary>
+    /// The room was joined: the room state starts fresh.
+    /// </summary>
+    public void TcpConnectInit ()
+    {
+        if ( m_objChannel != null )
+            m_objChannel.TcpConnectInit ();
+        m_bReady = false;
+        m_nRemainTime = -1;
+        m_dicInviteWaiting.Clear ();
+        IsRepeatBuyItem = false;
+    }
+
+    public void ClearRoomInfo ()
+    {
+        m_dicSeatState.Clear ();
+        m_listFriendInfo.Clear ();
+        for ( int i = 0; i < m_listSeatName.Count; i++ )
+        {
+            if ( m_listSeatName[i] != null )
+                m_listSeatName[i].text = string.Empty;
+        }
+        for ( int i = 0; i < m_listSeatReady.Count; i++ )
+        {
+            if ( m_listSeatReady[i] != null )
+                m_listSeatReady[i].SetActive ( false );
+        }
+    }
+
+    public void SetNewTeamSeatReady ( bool bReady )
+    {
+        m_bNewTeamSeatReady = bReady;
+    }
+
+    public void ChangeTeamTypeToWaitCharacterUI ()
+    {
+        SetMatchingInfo ();
+    }
+
+    public void RecvWaitPositionStateInfo ( int nNumber, Dictionary<int, byte> charDic )
+    {
+        m_dicSeatState.Clear ();
+        if ( charDic == null )
+            return;
+        foreach ( KeyValuePair<int, byte> pair in charDic )
+            m_dicSeatState[pair.Key] = pair.Value;
+    }
+
+    /// <summary>
+    /// Redraws the seats from the room info the server sent.
+    /// </summary>
+    public void RefreshRoomPlayerInfo ( bool bRefreshAll, bool bChannelChange, bool bMasterChange )
+    {
+        ClearSeatLabels ();
+        List<MBChessManRoomInfo> roomInfo = MBChessManManager.Instance ().l_ChessManRoomInfo;
+        if ( roomInfo == null )
+            return;
+
+        for ( int i = 0; i < roomInfo.Count; i++ )
+        {
+            int pos = (int)roomInfo[i].byWaitPosition;
+            if ( pos >= 0 && pos < m_listSeatName.Count && m_listSeatName[pos] != null )
+                m_listSeatName[pos].text = roomInfo[i].str_uid;
+        }
+
+        bool isOwner = MBGamePlayManager.Instance ().IsEchoServerRole ();
+        if ( m_objStartButton != null )
+            m_objStartButton.SetActive ( isOwner );
+        if ( m_objReadyButton != null )
+            m_objReadyButton.SetActive ( !isOwner );
+    }
+
+    private void ClearSeatLabels ()
+    {
+        for ( int i = 0; i < m_listSeatName.Count; i++ )
+        {
+            if ( m_listSeatName[i] != null )
+                m_listSeatName[i].text = string.Empty;
+        }
+    }
+
+    public void RecvCommRoomInfo_Finished ( bool bRoomChange )
+    {
+        if ( bRoomChange )
+            m_bReady = false;
+    }
+
+    public void SetMatchingInfo ()
+    {
+        if ( m_lbMatching != null )
+            m_lbMatching.text = MBGamePlayManager.Instance ().ePlayType == MB_TYPE_PLAY.TEAM ? MBText.make_room_play_mode_team : string.Empty;
+    }
+
+    public void MatchingColorChange ( MB_TEAM team )
+    {
+        m_eMatchingTeam = team;
+        if ( m_lbMatching != null )
+            m_lbMatching.color = ( team == MB_TEAM.TEAM_A_1 || team == MB_TEAM.TEAM_A_2 ) ? Color.red : Color.blue;
+    }
+
+    public void SetRemainTime ( int nRemainTime )
+    {
+        m_nRemainTime = nRemainTime;
+        if ( m_lbRemainTime != null )
+            m_lbRemainTime.text = nRemainTime.ToString ();
+    }
+
+    public void SetFriendListinfo ( List<WaitRoomFriendInfo> list )
+    {
+        m_listFriendInfo.Clear ();
+        if ( list != null )
+            m_listFriendInfo.AddRange ( list );
+    }
+
+    // --- ready / start / exit ---------------------------------------------------------------
+
+    public void OnClickedReady ()
+    {
+        m_bReady = !m_bReady;
+        SendNetworkReq ( WAIT_ROOM_NETWORK.eStatChange, null );
+    }
+
+    /// <summary>
+    /// Owner's start button: asks the server to start the round.
+    /// </summary>
+    public void OnClickedStart ()
+    {
+        MBNetworkTCP.SendRoomGameStart ();
+    }
+
+    public void FalseReadyState ()
+    {
+        if ( !m_bReady )
+            return;
+        m_bReady = false;
+        if ( MBNetworkTcpManager.Instance ().IsConnected () )
+            MBNetworkTCP.SendReadyState ( false );
+    }
+
+    public void SendExitRoom ()
+    {
+        IsWaitingExitRoom = true;
+        MBNetworkTCP.SendExitRoom ();
+    }
+
+    /// <summary>
+    /// The server let the player out of the room: back to the channel panel.
+    /// </summary>
+    public void RecvExitRoom ()
+    {
+        IsWaitingExitRoom = false;
+        m_bTcpConnect = false;
+        if ( MBNetworkTcpManager.Instance ().IsConnected () )
+        {
+            MBNetworkTcpManager.Instance ().Init ();
+            MBNetworkTcpManager.Instance ().Disconnect ();
+        }
+        ClearRoomInfo ();
+        OnWaitRoomMode ( false );
+        TcpConnectInit ();
+    }
+
+    /// <summary>
+    /// Back key / back button on the channel panel: leaves the wait room for the main menu.
+    /// </summary>
+    public void ExitSceneCheck ()
+    {
+        if ( m_eState == WAIT_ROOM_MODE.eWaitRoom )
+        {
+            SendExitRoom ();
+            return;
+        }
+        if ( MBNetworkTcpManager.Instance ().IsConnected () )
+            MBNetworkTcpManager.Instance ().Disconnect ();
+        MBSceneManager.Instance ().ChangeScene ( MB_SCENE._010_MAIN_MENU );
+    }
+
+    public override void OnClickedBackKey ()
+    {
+        if ( IsOpenSelectChannel () )
+        {
+            if ( m_objChannel != null )
+                m_objChannel.OnClickedBackKey ();
+            else
+                ExitSceneCheck ();
+            return;
+        }
+        SendExitRoom ();
+    }
+
+    /// <summary>
+    /// Sends one wait-room request. param: eSeatState (seat, SEAT_STATE), eUserInfo (MB_CHESSMAN),
+    /// eChangeTeam (bool red, byte position), eInviteFriend (uid, seat, recommend),
+    /// eCancelInvite (uid, seat), ePurchaseItem (item id, MB_SHOP_TYPE_PRICE).
+    /// </summary>
+    public void SendNetworkReq ( WAIT_ROOM_NETWORK eType, List<object> param )
+    {
+        if ( !MBNetworkTcpManager.Instance ().IsConnected () )
+            return;
+
+        switch ( eType )
+        {
+            case WAIT_ROOM_NETWORK.eStatChange:
+                MBNetworkTCP.SendReadyState ( m_bReady );
+                break;
+            case WAIT_ROOM_NETWORK.eUserInfo:
+                MBNetworkTCP.SendUserInfoInWaitRoom ( (MB_CHESSMAN)param[0] );
+                break;
+            case WAIT_ROOM_NETWORK.eSeatState:
+                {
+                    int seat = Convert.ToInt32 ( param[0] );
+                    m_dicSeatState[seat] = (byte)(SEAT_STATE)param[1];
+                    MBNetworkTCP.SendRoomInfo ();
+                }
+                break;
+            case WAIT_ROOM_NETWORK.eChangeTeam:
+                MBNetworkTCP.SendChangeTeam ( (bool)param[0], Convert.ToByte ( param[1] ) );
+                break;
+            case WAIT_ROOM_NETWORK.eCheckStart:
+                MBNetworkTCP.SendCheckStart ();
+                break;
+            case WAIT_ROOM_NETWORK.eInviteFriend:
+                MBNetworkTCP.SendInviteFriend ( (string)param[0], Convert.ToInt32 ( param[1] ), Convert.ToInt32 ( param[2] ) );
+                break;
+            case WAIT_ROOM_NETWORK.eCancelInvite:
+                MBNetworkTCP.SendCancelInviteWaitingRoom ( (string)param[0], Convert.ToByte ( param[1] ) );
+                break;
+            case WAIT_ROOM_NETWORK.ePurchaseItem:
+                MBNetworkTCP.SendRoomBuyItem ( Convert.ToInt32 ( param[0] ), (MB_SHOP_TYPE_PRICE)param[1] );
+                break;
+            case WAIT_ROOM_NETWORK.eRepurchase:
+                MBNetworkTCP.SendRoomItemRepurchase ();
+                break;
+        }
+    }
+
+    public void ServerMatchingError ( byte errorCode )
+    {
+        MBUIStateManager.Instance.PushPopupBasic1BtnOk ( string.Empty, string.Format ( "{0} ({1})", MBText.waitroom_invite_error_offline, errorCode ), 2, 34, false, false, false );
+    }
+
+    // --- invites ----------------------------------------------------------------------------
+
+    /// <summary>
+    /// Opens the friend picker for an empty seat.
+    /// </summary>
+    public void OnClickedInviteSeat ( int slotNum )
+    {
+        m_invitePopup = MBUIStateManager.Instance.PushInviteFriendFromWaitRoomPopup ( slotNum, 0 );
+    }
+
+    public void OnClickedInviteFriend ( MBFriendInfo friendInfo, int slotNum, Action onSuccess, Action onFailed )
+    {
+        if ( friendInfo == null )
+            return;
+        SendInvite ( friendInfo.strUID, slotNum, 0, onSuccess, onFailed );
+    }
+
+    public void OnClickedRecommendFriend ( FMRecommandCoupleInfo recommendInfo, int slotNum, string inviteMessage, Action onSuccess, Action onFailed )
+    {
+        if ( recommendInfo == null )
+            return;
+        SendInvite ( recommendInfo.uid.ToString (), slotNum, 1, onSuccess, onFailed );
+    }
+
+    private void SendInvite ( string uid, int slotNum, int recommend, Action onSuccess, Action onFailed )
+    {
+        if ( !MBNetworkTcpManager.Instance ().IsConnected () )
+        {
+            if ( onFailed != null )
+                onFailed ();
+            return;
+        }
+
+        m_dicInviteWaiting[uid] = slotNum;
+        m_onInviteSuccess = onSuccess;
+        m_onInviteFailed = onFailed;
+        m_dicSeatState[slotNum] = (byte)SEAT_STATE.eInviteWaiting;
+        MBNetworkTCP.SendInviteFriend ( uid, slotNum, recommend );
+    }
+
+    public bool IsInviteWaiting ( string uid )
+    {
+        return uid != null && m_dicInviteWaiting.ContainsKey ( uid );
+    }
+
+    /// <summary>
+    /// The server's answer to an invite that was sent.
+    /// </summary>
+    public void RecvInviteRequest ( bool bOK )
+    {
+        Action callback = bOK ? m_onInviteSuccess : m_onInviteFailed;
+        m_onInviteSuccess = null;
+        m_onInviteFailed = null;
+        if ( !bOK )
+            m_dicInviteWaiting.Clear ();
+        if ( callback != null )
+            callback ();
+    }
+
+    public void RecvInviteCancel ( bool bOK )
+    {
+        if ( bOK )
+            m_dicInviteWaiting.Clear ();
+    }
+
+    public void CloseInvitePopup ()
+    {
+        if ( m_invitePopup != null && !m_invitePopup.IsCloseStart () )
+            m_invitePopup.CloseStart ();
+        m_invitePopup = null;
+    }
+
+    /// <summary>
+    /// Closes the "invite failed" notice if it is open; true when one was closed.
+    /// </summary>
+    public bool HideInviteFailPopup ()
+    {
+        if ( m_inviteFailPopup == null || m_inviteFailPopup.IsCloseStart () )
+            return false;
+        m_inviteFailPopup.CloseStart ();
+        m_inviteFailPopup = null;
+        return true;
+    }
+
+    // --- profiles ---------------------------------------------------------------------------
+
+    /// <summary>
+    /// Asks the server for the profile of the player at a seat; it arrives in RecvUserInfoWaitRoom.
+    /// </summary>
+    public void OnClickedSeatUserInfo ( int order )
+    {
+        List<object> param = new List<object> ();
+        param.Add ( (MB_CHESSMAN)order );
+        SendNetworkReq ( WAIT_ROOM_NETWORK.eUserInfo, param );
+    }
+
+    public void RecvUserInfoWaitRoom ( Popup_UserInfo.UserInfo userInfo )
+    {
+        if ( userInfo == null )
+            return;
+        CloseUserInfoPopup ();
+        m_userInfoPopup = MBUIStateManager.Instance.PushPopupUserInfo ( null );
+        if ( m_userInfoPopup != null )
+            m_userInfoPopup.SetWaitRoomInfo ( userInfo );
+    }
+
+    public bool isOpenUserInfoPopup ()
+    {
+        return m_userInfoPopup != null && m_userInfoPopup.gameObject.activeInHierarchy;
+    }
+
+    public void CloseUserInfoPopup ()
+    {
+        if ( m_userInfoPopup != null )
+            m_userInfoPopup.CloseStart ();
+        m_userInfoPopup = null;
+    }
+
+    // --- room items -------------------------------------------------------------------------
+
+    /// <summary>
+    /// Buy button of a room item.
+    /// </summary>
+    public void OnClickedRoomItem ( WaitRoomItemUI item )
+    {
+        if ( item == null || item.m_shopItemInfo == null )
+            return;
+        List<object> param = new List<object> ();
+        param.Add ( item.m_shopItemInfo.nID );
+        param.Add ( item.m_shopItemInfo.eTypePrice );
+        SendNetworkReq ( WAIT_ROOM_NETWORK.ePurchaseItem, param );
+    }
+
+    public void RecvResultRoomBuyItem ( int nMoney, byte pos, bool bGameUse, bool isMadeCard, bool bCardItem )
+    {
+        if ( pos < m_listRoomItem.Count && m_listRoomItem[pos] != null )
+            m_listRoomItem[pos].m_eButtonState = WAIT_ROOM_ITEM_BTN_STATE.eGotit;
+    }
+
+    public void RecvResultRoomBuyItem_Failed ()
+    {
+        MBUIStateManager.Instance.PushPopupBasic1BtnOk ( string.Empty, MBText.competition_shop_buy_fail_text, 2, 34, false, false, false );
+    }
+
+    public void RecvRoomItemRepurchase ( byte pos )
+    {
+        if ( !IsRepeatBuyItem )
+            return;
+        CloseAlertRepeatPopup ();
+        MBBasicBtn2Popup popup = MBUIStateManager.Instance.PushPopupBasic2BtnOkOrCancel ( MBText.button_buy_repeat, MBText.buy_repeat_txt );
+        popup.m_onBtn0 = () => SendNetworkReq ( WAIT_ROOM_NETWORK.eRepurchase, null );
+        m_alertRepeatPopup = popup;
+    }
+
+    public void RecvRoomItemFree ( bool bFree )
+    {
+        for ( int i = 0; i < m_listRoomItem.Count; i++ )
+        {
+            if ( m_listRoomItem[i] != null && m_listRoomItem[i].lbPrice != null && bFree )
+                m_listRoomItem[i].lbPrice.text = "0";
+        }
+    }
+
+    public void CloseAlertRepeatPopup ()
+    {
+        if ( m_alertRepeatPopup != null && !m_alertRepeatPopup.IsCloseStart () )
+            m_alertRepeatPopup.CloseStart ();
+        m_alertRepeatPopup = null;
+    }
+
+    /// <summary>
+    /// Shows a short buy-in notice for the given number of seconds.
+    /// </summary>
+    public void AlertBuyIn ( float fTime, string text )
+    {
+        if ( m_lbAlertBuyIn != null )
+            m_lbAlertBuyIn.text = text;
+        if ( m_objAlertBuyIn != null )
+            m_objAlertBuyIn.SetActive ( true );
+        m_fAlertBuyInTime = fTime;
+    }
+}

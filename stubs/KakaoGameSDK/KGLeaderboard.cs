@@ -1,0 +1,53 @@
+// Stand-in for the Kakao game SDK (namespace Kakaogame.SDK): leaderboards. Scores start from the
+// "leaderboard" list of kakao-user.json; an update keeps the better score in memory.
+using System;
+using System.Collections.Generic;
+
+namespace Kakaogame.SDK
+{
+	public static class KGLeaderboard
+	{
+		public class KGScore
+		{
+			public string leaderboardKey;
+			public string playerId;
+			public long score;
+			public int rank;
+		}
+
+		// The scores of the given players on one leaderboard, best first, ranked from 1.
+		public static void LoadScores(string leaderboardKey, List<string> playerIds, Action<KGResult<List<KGScore>>> callback)
+		{
+			List<KGScore> list = new List<KGScore>();
+			KGResult error = KGSession.CheckLoggedIn();
+			if (error == null)
+			{
+				foreach (KGScore s in KGSession.Settings.scores)
+				{
+					if (s.leaderboardKey == leaderboardKey && (playerIds == null || playerIds.Contains(s.playerId)))
+						list.Add(new KGScore { leaderboardKey = s.leaderboardKey, playerId = s.playerId, score = s.score });
+				}
+				list.Sort((a, b) => b.score.CompareTo(a.score));
+				for (int i = 0; i < list.Count; i++)
+					list[i].rank = i + 1;
+			}
+			KGSession.Answer(callback, error, list);
+		}
+
+		// Records the signed-in player's score; the higher of the old and new score is kept.
+		public static void UpdateScore(string leaderboardKey, long score, Action<KGResult> callback)
+		{
+			KGResult error = KGSession.CheckLoggedIn();
+			if (error == null)
+			{
+				string me = KGSession.currentPlayer.playerId;
+				KGScore mine = KGSession.Settings.scores.Find(s => s.leaderboardKey == leaderboardKey && s.playerId == me);
+				if (mine == null)
+					KGSession.Settings.scores.Add(new KGScore { leaderboardKey = leaderboardKey, playerId = me, score = score });
+				else if (score > mine.score)
+					mine.score = score;
+			}
+			KGSession.Answer(callback, error);
+		}
+	}
+}

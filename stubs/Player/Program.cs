@@ -1,0 +1,154 @@
+// Stand-in for the Unity player: the program's start. Loads the game assembly, maps each engine scene to its
+// root class, loads the first scene and runs the frame loop until the game quits.
+// Usage: Player [--frames N]   (stop after N frames)
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Object = UnityEngine.Object;
+
+public static class GamePlayer
+{
+	/// <summary>The first scene (build index 0).</summary>
+	public const string FirstScene = "Scene_001_Logo";
+
+	/// <summary>Engine scene name -> root class name in the game assembly.</summary>
+	public static readonly IReadOnlyDictionary<string, string> SceneRoots = new Dictionary<string, string>
+	{
+		{ "Scene_001_Logo", "Scene001Logo" },
+		{ "Scene_000_Common", "MBMainFrame" },
+		{ "Scene_002_Title", "Scene002Title" },
+		{ "Scene_010_MainMenu", "Scene010MainMenu" },
+		{ "Scene_012_WaitRoom", "Scene012WaitRoom" },
+		{ "Scene_013_Game", "Scene013Game" },
+		{ "Scene_021_CardDeck", "Scene021CardDeck" },
+		{ "Scene_021_CardDeck6", "Scene021CardDeck" },
+		{ "Scene_100_CharacterManage_new", "Scene100CharacterManageNew" },
+		{ "Scene_200_DiceManage", "Scene200DiceManage" },
+		{ "Scene_401_StoreCharacter1", "Scene401StoreCharacter" },
+		{ "Scene_402_StoreBuilding1", "Scene400Store1" },
+		{ "Scene_403_StoreEnergy", "Scene400Store1" },
+		{ "Scene_404_StoreGold", "Scene400Store1" },
+		{ "Scene_405_StoreGem", "Scene400Store1" },
+		{ "Scene_Loading", "SceneLoading" },
+		{ "Scene_017_Result", "Scene017Result" },
+		{ "Scene_300_SkillManage", "Scene300SkillManage" },
+		{ "Scene_030_Competition", "Scene030Competition" },
+		{ "Scene_Restart", "SceneRestart" },
+		{ "Scene_CharacterViewer", "SceneCharacterViewer" },
+	};
+
+	static Assembly s_Game;
+
+	/// <summary>The root class of a scene, looked up by name in the game assembly (null if there is none).</summary>
+	public static Type ResolveSceneRoot(string sceneName)
+	{
+		if (sceneName == null || !SceneRoots.TryGetValue(sceneName, out string className)) return null;
+		if (s_Game == null) s_Game = Assembly.Load("Assembly-CSharp");
+		return s_Game.GetType(className, false);
+	}
+
+	static Dictionary<string, List<Type>> s_Prefabs;
+
+	/// <summary>
+	/// The script class a blank prefab carries: the game names its prefabs in static string fields of the classes
+	/// they carry (StateName, StateName_01 ..., prefabName); the last path segment is the prefab's name.
+	/// </summary>
+	public static Type ResolvePrefabComponent(string prefabName, Type requested)
+	{
+		if (s_Prefabs == null)
+		{
+			s_Prefabs = new Dictionary<string, List<Type>>();
+			if (s_Game == null) s_Game = Assembly.Load("Assembly-CSharp");
+			foreach (Type t in s_Game.GetTypes())
+			{
+				if (!typeof(Component).IsAssignableFrom(t) || t.IsAbstract) continue;
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (f.FieldType != typeof(string) || !(f.Name.StartsWith("StateName") || f.Name == "prefabName")) continue;
+					string path = f.GetValue(null) as string;
+					if (string.IsNullOrEmpty(path)) continue;
+					string name = path.Substring(path.LastIndexOf('/') + 1);
+					if (!s_Prefabs.TryGetValue(name, out List<Type> types)) s_Prefabs[name] = types = new List<Type>();
+					types.Add(t);
+				}
+			}
+		}
+		if (!s_Prefabs.TryGetValue(prefabName, out List<Type> carried)) return null;
+		return carried.Find(t => requested.IsAssignableFrom(t));
+	}
+
+	/// <summary>Sets the engine up for the game and loads the first scene (no frame runs yet).</summary>
+	public static void Boot()
+	{
+		EngineHost.SceneRootResolver = ResolveSceneRoot;
+		EngineHost.PlaceholderComponentResolver = ResolvePrefabComponent;
+		EngineHost.LoadFirstScene(FirstScene);
+	}
+
+	/// <summary>Runs frames until the game quits or maxFrames ran (negative: no limit); returns the frames run.
+	/// onSceneChange gets one line whenever the set of loaded scenes changes.</summary>
+	public static int Run(int maxFrames, Action<string> onSceneChange)
+	{
+		string shown = null;
+		int frames = 0;
+		while (!EngineHost.QuitRequested && (maxFrames < 0 || frames < maxFrames))
+		{
+			string loaded = LoadedScenes();
+			if (loaded != shown)
+			{
+				shown = loaded;
+				if (onSceneChange != null) onSceneChange(SceneLine());
+			}
+			EngineHost.Frame();
+			frames++;
+		}
+		return frames;
+	}
+
+	static string LoadedScenes()
+	{
+		List<string> names = new List<string> { SceneManager.GetActiveScene().name };
+		for (int i = 0; i < SceneManager.sceneCount; i++) names.Add(SceneManager.GetSceneAt(i).name);
+		return string.Join("|", names);
+	}
+
+	// "active scene: its root objects [other loaded scenes] (kept: DontDestroyOnLoad roots)"
+	static string SceneLine()
+	{
+		Scene active = SceneManager.GetActiveScene();
+		List<string> names = new List<string>();
+		foreach (GameObject go in active.GetRootGameObjects()) names.Add(go.name);
+		List<string> others = new List<string>();
+		for (int i = 0; i < SceneManager.sceneCount; i++)
+			if (SceneManager.GetSceneAt(i) != active) others.Add(SceneManager.GetSceneAt(i).name);
+		List<string> kept = new List<string>();
+		foreach (Transform t in (Transform[])Object.FindObjectsOfType(typeof(Transform)))
+			if (t.parent == null && t.gameObject.scene.name == "DontDestroyOnLoad") kept.Add(t.name);
+		return active.name + ": " + string.Join(", ", names)
+			+ (others.Count > 0 ? " [also loaded: " + string.Join(", ", others) + "]" : "")
+			+ (kept.Count > 0 ? " (kept: " + string.Join(", ", kept) + ")" : "");
+	}
+}
+
+public static class Program
+{
+	public static int Main(string[] args)
+	{
+		int maxFrames = -1;
+		for (int i = 0; i < args.Length; i++)
+		{
+			if (args[i] == "--frames" && i + 1 < args.Length) maxFrames = int.Parse(args[++i]);
+			else
+			{
+				Console.Error.WriteLine("usage: Player [--frames N]");
+				return 2;
+			}
+		}
+		GamePlayer.Boot();
+		int frames = GamePlayer.Run(maxFrames, line => Console.WriteLine(line));
+		Console.WriteLine("stopped after " + frames + " frames" + (EngineHost.QuitRequested ? " (quit)" : ""));
+		return 0;
+	}
+}

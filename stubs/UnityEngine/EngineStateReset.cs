@@ -1,0 +1,16 @@
+// Part of the Unity engine stand-in: puts the statics of the data, device and input stand-ins back
+// to their start values. EngineHost.Reset is meant to call it.
+namespace UnityEngine
+{
+	internal static class EngineStateReset
+	{
+		internal static void ResetLeafStatics()
+		{
+			AssetFiles.Reset();
+			Caching.ClearCache();
+			Screen.ResetState();
+			Input.ResetInputAxes();
+			Input.mousePosition = Vector3.zero;
+		}
+	}
+}

@@ -1,0 +1,33 @@
+// Stand-in for UnityEngine.KeyCode (Unity engine): key identifiers, with Unity's values.
+namespace UnityEngine
+{
+	public enum KeyCode
+	{
+		None = 0,
+		Backspace = 8,
+		Tab = 9,
+		Return = 13,
+		Escape = 27,
+		Space = 32,
+		A = 97, B = 98, C = 99, D = 100, E = 101, F = 102, G = 103, H = 104, I = 105, J = 106, K = 107,
+		L = 108, M = 109, N = 110, O = 111, P = 112, Q = 113, R = 114, S = 115, T = 116, U = 117, V = 118,
+		W = 119, X = 120, Y = 121, Z = 122,
+		Delete = 127,
+		KeypadEnter = 271,
+		UpArrow = 273,
+		DownArrow = 274,
+		RightArrow = 275,
+		LeftArrow = 276,
+		Home = 278,
+		End = 279,
+		PageUp = 280,
+		PageDown = 281,
+		RightShift = 303,
+		LeftShift = 304,
+		RightControl = 305,
+		LeftControl = 306,
+		Mouse0 = 323,
+		Mouse1 = 324,
+		Mouse2 = 325,
+	}
+}
