@@ -121,7 +121,10 @@ public class Scene002Title : MBSceneUIState
 		if (!login.isSuccess())
 			yield break;
 
-		// 5. Data for the main menu.
+		// 5. Data for the main menu, shown by the lobby's common UI (top bar), which is readied first
+		//    (its left menu shows the fortune cookie's time).
+		yield return StartCoroutine(PopupFortuneCookie.RequestFuncFortuneCookie());
+		yield return StartCoroutine(MBCommonUIManager.LoadUI(null));
 		NetResponse result = new NetResponse();
 		yield return StartCoroutine(http.RequestFuncDesignData(result));
 		yield return StartCoroutine(http.RequestFuncCardConfig(result));

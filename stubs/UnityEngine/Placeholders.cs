@@ -2,7 +2,8 @@
 // not written, so when a script component is created each serialized field (public, or [SerializeField]) that
 // is still null gets a blank value: a Component field -> a blank placeholder child object named after the field
 // carrying that component; a GameObject field -> a blank placeholder child; arrays and List<T> -> empty; string
-// -> ""; a [Serializable] plain class -> a new instance, filled the same way. A type already being filled higher
+// -> ""; a [Serializable] plain class -> a new instance, filled the same way; the empty slots of an array sized in
+// code are filled likewise. A type already being filled higher
 // up is not filled again, and the depth is capped. Fields declared by the stand-in libraries' own classes are
 // left to those classes.
 using System;
@@ -100,6 +101,13 @@ namespace UnityEngine
 				{
 					if (f.FieldType.IsValueType || !IsSerialized(f)) continue;
 					object cur = f.GetValue(target);
+					if (cur is Array arr && arr.Rank == 1)
+					{
+						// An array sized in code: its empty slots are what the prefab would have set.
+						for (int i = 0; i < arr.Length; i++)
+							if (arr.GetValue(i) == null) arr.SetValue(MakeValue(f.FieldType.GetElementType(), f.Name + i, owner, depth), i);
+						continue;
+					}
 					if (cur != null) continue;
 					object value = MakeValue(f.FieldType, f.Name, owner, depth);
 					if (value != null) f.SetValue(target, value);
