@@ -1,9 +1,16 @@
 // Stand-in for the Unity player: the program's start. Loads the game assembly, maps each engine scene to its
 // root class, loads the first scene and runs the frame loop until the game quits.
-// Usage: Player [--frames N]   (stop after N frames)
+// Usage: Player [--frames N]   (stop after N frames); commands on standard input: see PlayerInput.
 using System;
+using System.Collections;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Diagnostics;
+using System.Globalization;
+using System.Linq;
 using System.Reflection;
+using System.Text;
+using System.Threading;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Object = UnityEngine.Object;
@@ -89,7 +96,7 @@ public static class GamePlayer
 
 	/// <summary>Runs frames until the game quits or maxFrames ran (negative: no limit); returns the frames run.
 	/// onSceneChange gets one line whenever the set of loaded scenes changes.</summary>
-	public static int Run(int maxFrames, Action<string> onSceneChange)
+	public static int Run(int maxFrames, Action<string> onSceneChange, Action beforeFrame = null)
 	{
 		string shown = null;
 		int frames = 0;
@@ -101,6 +108,7 @@ public static class GamePlayer
 				shown = loaded;
 				if (onSceneChange != null) onSceneChange(SceneLine());
 			}
+			if (beforeFrame != null) beforeFrame();
 			EngineHost.Frame();
 			frames++;
 		}
@@ -115,7 +123,7 @@ public static class GamePlayer
 	}
 
 	// "active scene: its root objects [other loaded scenes] (kept: DontDestroyOnLoad roots)"
-	static string SceneLine()
+	public static string SceneLine()
 	{
 		Scene active = SceneManager.GetActiveScene();
 		List<string> names = new List<string>();
@@ -129,6 +137,89 @@ public static class GamePlayer
 		return active.name + ": " + string.Join(", ", names)
 			+ (others.Count > 0 ? " [also loaded: " + string.Join(", ", others) + "]" : "")
 			+ (kept.Count > 0 ? " (kept: " + string.Join(", ", kept) + ")" : "");
+	}
+}
+
+/// <summary>
+/// The player's input, standing in for the touch screen: lines on standard input. `call Class.Method [args]` invokes
+/// that method on the live (active) object of that class, as tapping the button wired to it would (args are parsed to
+/// the parameter types; a method that returns IEnumerator runs as a coroutine); `show` prints the open screens and
+/// popups with the texts of their labels; `quit` ends the run.
+/// </summary>
+public static class PlayerInput
+{
+	static readonly ConcurrentQueue<string> s_Lines = new ConcurrentQueue<string>();
+
+	public static void Listen()
+	{
+		new Thread(() => { string line; while ((line = Console.In.ReadLine()) != null) s_Lines.Enqueue(line); }) { IsBackground = true }.Start();
+	}
+
+	public static void Poll()
+	{
+		while (s_Lines.TryDequeue(out string line))
+		{
+			try { Console.WriteLine(Run(line.Trim())); }
+			catch (Exception e) { Console.WriteLine("error: " + (e.InnerException ?? e).Message); }
+		}
+	}
+
+	public static string Run(string line)
+	{
+		string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+		if (words.Length == 0) return "";
+		switch (words[0])
+		{
+			case "quit": Application.Quit(); return "quit";
+			case "show": return Show();
+			case "call":
+				if (words.Length < 2 || words[1].LastIndexOf('.') < 1) return "usage: call Class.Method [args]";
+				string cls = words[1].Substring(0, words[1].LastIndexOf('.')), name = words[1].Substring(cls.Length + 1);
+				Type type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(cls, false)).FirstOrDefault(t => t != null);
+				if (type == null) return "no class " + cls;
+				object target = typeof(Component).IsAssignableFrom(type) ? Object.FindObjectOfType(type) : null;
+				MethodInfo m = type.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static)
+					.FirstOrDefault(x => x.Name == name && x.GetParameters().Length >= words.Length - 2 && x.GetParameters().Skip(words.Length - 2).All(p => p.IsOptional));
+				if (m == null) return "no method " + words[1] + " taking " + (words.Length - 2) + " arguments";
+				if (!m.IsStatic && target == null) return "no open " + cls;
+				ParameterInfo[] ps = m.GetParameters();
+				object[] values = new object[ps.Length];
+				for (int i = 0; i < ps.Length; i++)
+				{
+					Type pt = ps[i].ParameterType;
+					values[i] = i + 2 >= words.Length ? ps[i].DefaultValue
+						: pt.IsEnum ? Enum.Parse(pt, words[i + 2]) : Convert.ChangeType(words[i + 2], pt, CultureInfo.InvariantCulture);
+				}
+				object result = m.Invoke(target, values);
+				if (result is IEnumerator routine && target is MonoBehaviour mb) mb.StartCoroutine(routine);
+				return "called " + words[1];
+		}
+		return "commands: call Class.Method [args] | show | quit";
+	}
+
+	// The loaded scenes, then each open popup (an active, instantiated object carrying a popup class) with its labels.
+	static string Show()
+	{
+		StringBuilder sb = new StringBuilder(GamePlayer.SceneLine());
+		foreach (MonoBehaviour mb in (MonoBehaviour[])Object.FindObjectsOfType(typeof(MonoBehaviour)))
+		{
+			if (!IsPopup(mb.GetType()) || !mb.gameObject.activeInHierarchy || !EngineHost.IsInstantiated(mb.gameObject)) continue;
+			sb.Append("\npopup ").Append(mb.GetType().Name).Append(" (").Append(mb.name).Append(")");
+			foreach (Component c in mb.GetComponentsInChildren<Component>())
+			{
+				PropertyInfo text = c.GetType().Name == "UILabel" ? c.GetType().GetProperty("text") : null;
+				string value = text == null ? null : text.GetValue(c) as string;
+				if (!string.IsNullOrEmpty(value)) sb.Append("\n  ").Append(c.name).Append(": ").Append(value);
+			}
+		}
+		return sb.ToString();
+	}
+
+	static bool IsPopup(Type t)
+	{
+		for (; t != null; t = t.BaseType)
+			if (t.Name == "UIPopupBase") return true;
+		return false;
 	}
 }
 
@@ -147,7 +238,16 @@ public static class Program
 			}
 		}
 		GamePlayer.Boot();
-		int frames = GamePlayer.Run(maxFrames, line => Console.WriteLine(line));
+		PlayerInput.Listen();
+		// Frames are paced at the engine's frame time, so the game's clock follows the wall clock.
+		Stopwatch clock = Stopwatch.StartNew();
+		int frames = GamePlayer.Run(maxFrames, line => Console.WriteLine(line), () =>
+		{
+			PlayerInput.Poll();
+			int wait = (int)(EngineHost.FrameDeltaTime * 1000) - (int)clock.ElapsedMilliseconds;
+			if (wait > 0) Thread.Sleep(wait);
+			clock.Restart();
+		});
 		Console.WriteLine("stopped after " + frames + " frames" + (EngineHost.QuitRequested ? " (quit)" : ""));
 		return 0;
 	}

@@ -95,7 +95,7 @@ namespace UnityEngine
 			GameObject go;
 			if (!s_Prefabs.TryGetValue(key, out go) || go == null)
 			{
-				go = GameObject.CreatePlaceholder(LastName(path));
+				go = GameObject.CreatePrefab(LastName(path));
 				s_Prefabs[key] = go;
 			}
 			return go;

@@ -26,6 +26,7 @@ namespace UnityEngine
 			foreach (KeyValuePair<object, object> kv in new List<KeyValuePair<object, object>>(map))
 				if (kv.Key is Component sc && !(sc is Transform)) CopyFields(sc, (Component)kv.Value, map);
 			copy.name = src.name + "(Clone)";
+			copy.m_Instantiated = true;
 
 			Transform ct = copy.m_Transform, st = src.m_Transform;
 			if (hasPosRot)

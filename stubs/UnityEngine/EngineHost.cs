@@ -19,6 +19,9 @@ namespace UnityEngine
 		/// </summary>
 		public static Func<string, Type, Type> PlaceholderComponentResolver { get; set; }
 
+		/// <summary>Whether the object is the root of a copy made by Instantiate (as a prefab's instance is).</summary>
+		public static bool IsInstantiated(GameObject go) { return go.m_Instantiated; }
+
 		/// <summary>Set by Application.Quit.</summary>
 		public static bool QuitRequested { get; set; }
 

@@ -13,6 +13,7 @@ namespace UnityEngine
 		internal Transform m_Transform;
 		internal bool m_ActiveSelf = true;
 		internal bool m_IsPlaceholder;
+		internal bool m_Instantiated;
 		internal SceneManagement.SceneData m_Scene;   // meaningful on root objects
 		string m_Tag = "Untagged";
 
@@ -46,6 +47,25 @@ namespace UnityEngine
 		internal static GameObject CreatePlaceholder(string name)
 		{
 			return new GameObject(name, true);
+		}
+
+		static GameObject s_Assets;
+
+		/// <summary>
+		/// A blank prefab (Resources/AssetBundle loads): an asset, kept out of the scenes as Unity keeps prefabs, under an
+		/// inactive holder, so it is not found, woken or updated; its copies made by Instantiate are ordinary placeholders.
+		/// </summary>
+		internal static GameObject CreatePrefab(string name)
+		{
+			if (s_Assets == null)
+			{
+				s_Assets = new GameObject("[prefabs]");
+				s_Assets.SetActive(false);
+				Object.DontDestroyOnLoad(s_Assets);
+			}
+			GameObject go = CreatePlaceholder(name);
+			go.m_Transform.SetParent(s_Assets.m_Transform, false);
+			return go;
 		}
 
 		internal bool isPlaceholder { get { return m_IsPlaceholder; } }
