@@ -14,7 +14,7 @@ public class FMFriendsMission_MainMenu : MonoBehaviour
     public GameObject m_goFriendsMissionPopup;
     public GameObject m_donePopup;
 
-    public FMFriendsMissionListItem[] m_FriendsMissionListItem;
+    public FMFriendsMissionListItem[] m_FriendsMissionListItem = new FMFriendsMissionListItem[4];
 
     public Animator m_animator;
     public UISprite m_sprBg;

@@ -184,14 +184,8 @@ public class MBChessMan : MonoBehaviour
 	public double GetLoanGameMoney() { return GetLackMoney(); }
 	public int GetLoanUserDataGold() { return m_objUserData != null ? (int)m_objUserData.m_nGold : 0; }
 
-	/// <summary>Moves the toll to the owner on the client's side; the server's next money update sets the real values.</summary>
-	public void PayPassageMoneyTo(MB_CHESSMAN eTo, double dMoney, bool bShow)
-	{
-		MBChessMan to = MBChessManManager.Instance().GetChessManByOrder(eTo);
-		double d = Math.Min(dMoney, m_dMoneyCash);
-		SetMoneyData(m_dMoneyTotal - d, m_dMoneyCash - d);
-		if (to != null) to.SetMoneyData(to.m_dMoneyTotal + d, to.m_dMoneyCash + d);
-	}
+	/// <summary>Shows the toll going to the owner (the money bundle's flight); the balances are set by the caller or the server's money update.</summary>
+	public void PayPassageMoneyTo(MB_CHESSMAN eTo, double dMoney, bool bShow) { }
 
 	public void Bankrupt(double dTotal)
 	{
@@ -231,6 +225,12 @@ public class MBChessMan : MonoBehaviour
 		n_LandMoveRemainNum = 0;
 		SetDirectLand(MBGamePlayManager.Instance().GetLandIdFrom(n_LandId, nCount));
 		MBGamePlayManager.Instance().CurActionFinished(startType);
+		// The walk is over: the tutorial runs its arrival step (the toll when the rival stopped on an owned land).
+		if (MBTutorialManager.Instance().IsIngameTutorial)
+		{
+			MBGamePlayManager.Instance().ChangeGameState(MB_GAME_STATE.MOVE_FINISHED);
+			MBGamePlayManager.Instance().UpdateTutorialAction();
+		}
 	}
 
 	public void ChangeState(MB_CHESSMAN_STATE eState, MB_GAME_ACTION startType = MB_GAME_ACTION.NONE) { e_ChessManState = eState; }

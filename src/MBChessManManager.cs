@@ -72,13 +72,21 @@ public class MBChessManManager
 
 	// ---------------------------------------------------------------- room seats
 
-	public void InitRoomInfo() { l_ChessManRoomInfo.Clear(); }
-
-	/// <summary>Makes the given number of empty seats.</summary>
-	public void SetRoomInfoNumber(int nNumber)
+	/// <summary>
+	/// Empties the room: one blank seat for each of the MB_TEAM.MAX places, so that the first room
+	/// info (which writes its players by slot before it sets the room size) has room for them.
+	/// </summary>
+	public void InitRoomInfo()
 	{
 		l_ChessManRoomInfo.Clear();
-		for (int i = 0; i < nNumber; i++) l_ChessManRoomInfo.Add(new MBChessManRoomInfo());
+		SetRoomInfoNumber((int)MB_TEAM.MAX);
+	}
+
+	/// <summary>Sizes the room to the given number of seats; the seats already there keep their values.</summary>
+	public void SetRoomInfoNumber(int nNumber)
+	{
+		if (l_ChessManRoomInfo.Count > nNumber) l_ChessManRoomInfo.RemoveRange(nNumber, l_ChessManRoomInfo.Count - nNumber);
+		while (l_ChessManRoomInfo.Count < nNumber) l_ChessManRoomInfo.Add(new MBChessManRoomInfo());
 	}
 
 	public MBChessManRoomInfo GetMyRoomInfo()
@@ -130,7 +138,7 @@ public class MBChessManManager
 			chessMan.CharGrade = info.byGrade;
 			chessMan.m_nMaxLeve = info.byMaxLevel;
 			chessMan.m_nNation = info.byNation;
-			chessMan.SetCharacterData(MBCharacterData.GetCharById(info.nCharacterIndex));
+			chessMan.SetCharacterData(MBCharacterData.GetCharById(info.nCharacterIndex) ?? MBCharacterData.GetDefaultChar()); // a character not in the table shows as the default one
 			chessMan.LoadDice(info.nDiceIndex, info.byDiceLevel);
 			chessMan.SetMoneyData(info.dTotalMoney, info.dCash);
 			chessMan.m_listAllyNation = new List<int>(info.listAllyNation);

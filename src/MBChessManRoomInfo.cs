@@ -16,7 +16,7 @@ public class MBChessManRoomInfo
 	public string cUserPicUrl = string.Empty;
 	public MB_ROOM_UER_TYPE e_RoomUserType;
 	public MB_PLAYER_POSITION e_PlayerPos;
-	public MB_CHESSMAN eOrder = MB_CHESSMAN.NULL;
+	public MB_CHESSMAN eOrder;					// play order (from the game start; ORDER_0 until then)
 	public MB_TEAM e_TeamType = MB_TEAM.NULL;
 	public int byWaitPosition;
 	public bool bAI;

@@ -31,6 +31,8 @@ public class MBCommonUIManager : MonoBehaviour
     // Shown over the common UI while it must take no touch.
     public GameObject m_objTouchBlock;
     public Camera m_menuCamera;
+    // The lobby's character and dice display (registers itself as MBGlobal.m_objCharacterUi).
+    public MBMainCharacterUi m_mainCharacterUi;
 
     [NonSerialized] public Dictionary<eRightIcon, GameObject> m_objEventIcon = new Dictionary<eRightIcon, GameObject> ();
 
@@ -49,6 +51,12 @@ public class MBCommonUIManager : MonoBehaviour
         s_instance = this;
         if ( m_objTouchBlock != null )
             m_objTouchBlock.SetActive ( false );
+        // The prefab leaves the top bar's profile view unset: it is loaded, inactive, on first use.
+        if ( m_topInfomation != null && m_topInfomation.m_userInfo != null )
+        {
+            Destroy ( m_topInfomation.m_userInfo.gameObject );
+            m_topInfomation.m_userInfo = null;
+        }
     }
 
     void OnDestroy ()

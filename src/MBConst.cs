@@ -30,7 +30,7 @@ public static class MBConst
 	// Board and players
 	// -------------------------------------------------
 	// Lands per board side (7, 8 or 9); the server's last-play message sets it.
-	public static int	BOARD_SIZE							= 8;
+	public static int	BOARD_SIZE							= 9;
 	public const int	CHESSMAN_NUMBER						= 4;
 	public const int	PRISON_STAY_NUM_MAX					= 3;
 	public const int	LAND_BUILDING_NUMBER_MAX			= 3;

@@ -13,7 +13,8 @@ using SimpleJSON;
 ///   room_need_energy [int per channel], building_channel [{id, channel, speed_channel}],
 ///   building_total_price_level [int], skill_rate {MB_STAT name: rate},
 ///   character_inven_max, energy_max, energy_refresh_max, energy_refresh_delay_sec,
-///   friend_point_max, max_char_stat, standard_buyin_money, ingame_get_money_max.
+///   friend_point_max, max_char_stat, standard_buyin_money, ingame_get_money_max,
+///   game_money_max_charge_cnt, game_money_cooltime.
 /// FuncNationItemDesignData retdata keys: nation_item [{id, ...FMNationSkillDesignData}],
 ///   sell_price [double per grade, grade 1 first], skill_active_pct [{variety, grade, level, pct}].
 /// </summary>
@@ -169,6 +170,9 @@ public static class MBDesignData
 		if (data["max_char_stat"] != null)				m_maxCharStat			= data["max_char_stat"].AsInt;
 		if (data["standard_buyin_money"] != null)		m_dStandardBuyInMoney	= data["standard_buyin_money"].AsDouble;
 		if (data["ingame_get_money_max"] != null)		m_ingameGetMoneyMax		= data["ingame_get_money_max"].AsDouble;
+		// Free refills: how many a day, and the hour of the day they come back.
+		if (data["game_money_max_charge_cnt"] != null)	refillMoneyResetData.game_money_max_charge_cnt	= data["game_money_max_charge_cnt"].AsInt;
+		if (data["game_money_cooltime"] != null)		refillMoneyResetData.game_money_cooltime		= data["game_money_cooltime"].AsInt;
 	}
 
 	public static void SetNationSkillData(JSONNode data)

@@ -97,6 +97,9 @@ public static class MBEventQueue
 		Container<List<MBInfoCharacterData>> chaCards = new Container<List<MBInfoCharacterData>>(new List<MBInfoCharacterData>());
 		Container<List<FMNationSkillServerData>> skills = new Container<List<FMNationSkillServerData>>(new List<FMNationSkillServerData>());
 
+		// Only the mails that "receive all" takes (money and the like); a copy, since the reply
+		// removes the received ones from the mailbox's lists.
+		listMail = listMail.FindAll(mail => mail.reward != null && MBRewardInfo.CanRecieveAll(mail.reward.itemType));
 		yield return runner.StartCoroutine(MBNetworkHTTP.Instance().RequestFuncMailReward(listMail, bdCards, chaCards, skills, true, response, eMailType));
 
 		if (response.isSuccess())

@@ -768,7 +768,7 @@ public partial class MBGamePlayManager
             return false;
         }
 
-        if (e_GameState != MB_GAME_STATE.NULL && e_GameState != MB_GAME_STATE.READY)
+        if (e_GameState != MB_GAME_STATE.NULL && e_GameState != MB_GAME_STATE.SCENE_LOAD && e_GameState != MB_GAME_STATE.READY)
         {
             MBLogFileManager.Instance().SetAddFileList("Stop_Action", "3");
             return false;

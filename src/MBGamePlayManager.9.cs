@@ -212,6 +212,7 @@ public partial class MBGamePlayManager
 	/// </summary>
 	public void ChangeGameState(MB_GAME_STATE eState, MB_GAME_ACTION startType = MB_GAME_ACTION.NONE)
 	{
+		if (eState == MB_GAME_STATE.SCENE_LOAD) CreateScenePieces();
 		if (MBTutorialManager.Instance().IsIngameTutorial)
 		{
 			TutoChangeGameState(eState, startType);
@@ -219,6 +220,64 @@ public partial class MBGamePlayManager
 		}
 		e_GameState = eState;
 		f_StateTimer = 0f;
+		switch (eState)
+		{
+			case MB_GAME_STATE.DICE_PRESSED:
+				// The player's roll goes to the room server, which answers with the dice and the move.
+				obj_GameDiceButton.Enable(false);
+				if (IsMyTurn()) MBNetworkTCP.SendGameDiceRoll(0, 0, 0, 0);
+				break;
+			case MB_GAME_STATE.RESULT:
+				Hide3DDice();
+				obj_GameDiceButton.Enable(false);
+				MBPopupManager.Instance().AddPopup_GameResult();
+				break;
+		}
+	}
+
+	/// <summary>
+	/// The game scene's own objects that register themselves with the game (the cameras, the dice, the
+	/// dice button, the money button, the profile image, the order selection, the card panel) are not in the blank scene: they are made on the scene's root when missing.
+	/// </summary>
+	void CreateScenePieces()
+	{
+		if (m_SceneGame == null) return;
+		Transform root = m_SceneGame.transform;
+		if (obj_CameraGame == null) NewScenePiece<MBCameraGame>(root, "CameraGame");
+		if (obj_Dice == null) SetObjectDice(NewScenePiece<MBGameUIDice>(root, "UIDice"));
+		if (obj_GameDiceButton == null)
+		{
+			obj_GameDiceButton = NewScenePiece<MBGameDiceButton>(root, "DiceButton");
+			NewScenePiece<UISprite>(obj_GameDiceButton.transform, "TimeBG");
+			NewScenePiece<UILabel>(obj_GameDiceButton.transform, "Time");
+		}
+		if (m_objProfileImg == null) NewScenePiece<MBProfileImg>(root, "ProfileImg");
+		if (MBButtonManager.Instance().GetButton(MB_BUTTON_TYPE.GAME_DICE_ROLL) == null) NewScenePiece<MBButton>(root, "Btn_DiceRoll").e_Type = MB_BUTTON_TYPE.GAME_DICE_ROLL;
+		if (m_objGameOrderSelect == null) m_objGameOrderSelect = NewScenePiece<MBGameOrderSelect>(root, "OrderSelect");
+		if (m_objCardUi == null) m_objCardUi = NewScenePiece<MBGameCardUi>(root, "CardUi");
+		// The user-info panels (UI_InGame/UserInfo_*) are placed by their box collider's size.
+		if (m_SceneGame.m_objGameUI != null)
+			foreach (string strCorner in new string[] { "left_top", "right_bottom", "right_top", "left_bottom" })
+			{
+				Transform panel = m_SceneGame.m_objGameUI.transform.Find("UI_InGame/UserInfo_" + strCorner);
+				if (panel != null && panel.GetComponent<BoxCollider>() == null) panel.gameObject.AddComponent<BoxCollider>();
+			}
+		// The UI camera sits under the UI root (UI Root / Camera / camera), where the user-info panels are placed from.
+		Camera uiCamera = obj_CameraGame != null ? obj_CameraGame.m_UICameara : null;
+		if (uiCamera != null && uiCamera.transform.parent == null)
+		{
+			UIRoot uiRoot = NewScenePiece<UIRoot>(root, "UI Root");
+			GameObject holder = new GameObject("Camera");
+			holder.transform.parent = uiRoot.transform;
+			uiCamera.transform.parent = holder.transform;
+		}
+	}
+
+	static T NewScenePiece<T>(Transform parent, string strName) where T : Component
+	{
+		GameObject obj = new GameObject(strName);
+		obj.transform.parent = parent;
+		return obj.AddComponent<T>();
 	}
 
 	/// <summary>
@@ -235,6 +294,17 @@ public partial class MBGamePlayManager
 		ActionCheckDelay();
 		f_StateTimer += Time.deltaTime;
 
+		// The networked game's scene is loaded: the pieces go onto the start land and the room server
+		// is told the player is in (it starts the turns once every player is).
+		if (e_GameState == MB_GAME_STATE.SCENE_LOAD && IsGameSceneAllLoaded() && MBSceneManager.Instance().GetCurrentScene() == MB_SCENE._013_GAME)
+		{
+			MBChessManManager.Instance().LoadInGameChessMan();
+			foreach (MBChessManRoomInfo seat in MBChessManManager.Instance().l_ChessManRoomInfo)
+				if (MBChessManManager.Instance().GetChessManByOrder(seat.eOrder) != null) MBChessManManager.Instance().GetChessManByOrder(seat.eOrder).SetDirectLand(0);
+			ChangeGameState(MB_GAME_STATE.GAME_START);
+			MBNetworkTCP.SendIngameStart();
+		}
+
 		if (m_CurAction != null && m_CurAction.IsFinished() == false)
 			return;
 
@@ -247,9 +317,72 @@ public partial class MBGamePlayManager
 		}
 	}
 
-	/// <summary>Shows one server action. The handlers per action come in the next pass; until then the action ends at once.</summary>
+	/// <summary>
+	/// Shows one server action (layout at MBNetworkTCP.COMM_GAME_ACTION): the turn's start (the dice
+	/// button on the player's turn), the dice and the move, the buy offer on a free land, a bought land,
+	/// a toll. Other actions end at once.
+	/// </summary>
 	void RunNetworkAction(MBAction action)
 	{
+		byte[] body = action.byte_Body ?? new byte[0];
+		int n = 0;
+		MBChessMan chessMan = MBChessManManager.Instance().GetChessManByOrder(action.e_Order);
+		switch (action.e_Type)
+		{
+			case MB_GAME_ACTION.TURN_START:
+			{
+				e_ChessManCurrent = action.e_Order;
+				int nTurn = MBUtil.GetUInt8(body, ref n);
+				int nLimit = MBUtil.GetUInt8(body, ref n);
+				m_nCurTurn = nLimit - nTurn + 1;
+				ChangeGameState(MB_GAME_STATE.DICE);
+				if (IsMyTurn() && obj_GameDiceButton != null) obj_GameDiceButton.Enable(true);
+				break;
+			}
+			case MB_GAME_ACTION.DICE_ROLL:
+			{
+				n_Dice[0] = MBUtil.GetUInt8(body, ref n);
+				n_Dice[1] = MBUtil.GetUInt8(body, ref n);
+				int nLandId = MBUtil.GetUInt8(body, ref n);
+				ChangeGameState(MB_GAME_STATE.DICE_ROLL);
+				if (chessMan != null)
+				{
+					chessMan.SetDiceNumber(n_Dice[0], n_Dice[1]);
+					chessMan.m_nMoveCount = n_Dice[0] + n_Dice[1];
+					chessMan.SetDirectLand(nLandId);
+				}
+				ChangeGameState(MB_GAME_STATE.MOVE_FINISHED);
+				break;
+			}
+			case MB_GAME_ACTION.LAND_ARRIVAL_NO_OWNER:
+			{
+				MBLand land = MBLandManager.Instance().GetLandById(MBUtil.GetUInt8(body, ref n));
+				double dPrice = MBUtil.GetInt64(body, ref n);
+				if (chessMan != null && land != null)
+					MBPopupManager.Instance().AddPopup_Buy_Land(chessMan, land, dPrice, dPrice, dPrice, 0);
+				break;
+			}
+			case MB_GAME_ACTION.LAND_INFO_UPDATE:
+			{
+				MBLand land = MBLandManager.Instance().GetLandById(MBUtil.GetUInt8(body, ref n));
+				MB_CHESSMAN eOwner = (MB_CHESSMAN)MBUtil.GetUInt8(body, ref n);
+				double dCash = MBUtil.GetInt64(body, ref n);
+				if (land != null) land.ChangeOwner(eOwner, false, true);
+				if (chessMan != null) chessMan.SetMoneyData(chessMan.GetMoneyTotal(), dCash);
+				break;
+			}
+			case MB_GAME_ACTION.LAND_ARRIVAL_OTHERS_PASSAGE_DIRECT:
+			{
+				MBUtil.GetUInt8(body, ref n);
+				MBChessMan owner = MBChessManManager.Instance().GetChessManByOrder((MB_CHESSMAN)MBUtil.GetUInt8(body, ref n));
+				MBUtil.GetInt64(body, ref n);
+				double dPayerCash = MBUtil.GetInt64(body, ref n);
+				double dOwnerCash = MBUtil.GetInt64(body, ref n);
+				if (chessMan != null) chessMan.SetMoneyData(chessMan.GetMoneyTotal(), dPayerCash);
+				if (owner != null) owner.SetMoneyData(owner.GetMoneyTotal(), dOwnerCash);
+				break;
+			}
+		}
 		action.ActionFinished(MB_GAME_ACTION.NONE);
 	}
 
@@ -274,6 +407,7 @@ public partial class MBGamePlayManager
 	public IEnumerator InitGameDatas(MB_GAME_STATE eNextState, bool bTutorial)
 	{
 		yield return null;
+		CreateScenePieces();
 		InitGamePlayData();
 		ChangeGameState(eNextState == MB_GAME_STATE.READY ? MB_GAME_STATE.SCENE_LOAD_FINISHED : eNextState);
 	}

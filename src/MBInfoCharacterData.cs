@@ -202,6 +202,16 @@ public class MBInfoCharacterData
 				m_listAlly.Add(allies[i].AsInt);
 			}
 		}
+		// The character's friends missions, as FuncCharacterMissionList gives them.
+		if (node["mission_list"] != null)
+		{
+			JSONArray missions = node["mission_list"].AsArray;
+			m_listFriendsMissionInfo.Clear();
+			for (int i = 0; i < missions.Count; i++)
+			{
+				m_listFriendsMissionInfo.Add(new FMFriendsMissionInfo(missions[i]));
+			}
+		}
 	}
 
 	/// <summary>

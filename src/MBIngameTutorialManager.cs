@@ -61,7 +61,20 @@ public class MBIngameTutorialManager : MonoBehaviour
 		if (onEnd != null) onEnd();
 	}
 
-	public void ShowTitleBalloon(string strText) { m_strTitle = strText; }
+	/// <summary>Shows the opening balloon; it closes by itself and the script goes on.</summary>
+	public void ShowTitleBalloon(string strText)
+	{
+		m_strTitle = strText;
+		MBGlobal.Instance().DelayFunc(2f, () => { m_strTitle = string.Empty; MBGamePlayManager.Instance().SetNextTutorialIndex(); });
+	}
+
+	/// <summary>A tap on the explanation: it closes and the script goes on.</summary>
+	public void OnClickedNext()
+	{
+		if (!m_bExplainVisible) return;
+		m_bExplainVisible = false;
+		MBGamePlayManager.Instance().SetNextTutorialIndex();
+	}
 	public void SetFocus(Vector2 vPos, Vector2 vScale) { m_vFocusPos = vPos; m_vFocusScale = vScale; if (m_obj_TargetFocus != null) m_obj_TargetFocus.SetActive(true); }
 	public void SetFocusData() { }
 	public void FocusOff() { if (m_obj_TargetFocus != null) m_obj_TargetFocus.SetActive(false); }

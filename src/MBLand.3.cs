@@ -121,8 +121,8 @@ public partial class MBLand : MonoBehaviour
 		m_eOwner = MB_CHESSMAN.NULL;
 		e_OpenType = MB_LAND_OPEN_TYPE.NULL;
 		bln_Opened = false;
-		m_dPassageMoney = m_dTransferPrice = m_dBuildingTotalMoney = 0;
-		m_dTotalMultiple = 1d;
+		// The prices and multiplier the loading set (land table, server land packet) stay.
+		m_dBuildingTotalMoney = 0;
 		m_nOlympicMultiplyValue = 0;
 		OlympicCnt = VisitCnt = ComboCnt = 0;
 		l_CardList.Clear();

@@ -19,7 +19,11 @@ public class MBLandManager
 	/// <summary>Ids on one side of the board (a corner and the lands after it).</summary>
 	public const int SIDE_IDS = 8;
 
-	public List<MBLand> l_Land = new List<MBLand>();
+	readonly List<MBLand> m_listLand = new List<MBLand>();
+	bool m_bBuildingBoard;
+
+	/// <summary>The board's lands in id order (built from the land table when the game's board holds none).</summary>
+	public List<MBLand> l_Land { get { BuildBoardLands(); return m_listLand; } }
 	public MB_CHESSMAN AirPortOrder = MB_CHESSMAN.NULL;
 	public MB_CHESSMAN BankOrder = MB_CHESSMAN.NULL;
 	public MB_CHESSMAN TaxOrder = MB_CHESSMAN.NULL;
@@ -40,15 +44,45 @@ public class MBLandManager
 	/// <summary>A land registers itself when it is created.</summary>
 	public void AddLand(MBLand land)
 	{
-		if (land != null && !l_Land.Contains(land)) l_Land.Add(land);
+		if (land != null && !m_listLand.Contains(land)) m_listLand.Add(land);
+	}
+
+	/// <summary>
+	/// The game scene's board (a blank placeholder here) registers no lands: then the lands are built
+	/// on it from the local land table, one a used id (BOARD_SIZE - 1 a side, SIDE_IDS ids a side).
+	/// </summary>
+	void BuildBoardLands()
+	{
+		m_listLand.RemoveAll(x => x == null);
+		if (m_bBuildingBoard || m_listLand.Count > 0) return;
+		Scene013Game scene = MBGamePlayManager.Instance().m_SceneGame;
+		if (scene == null || scene.m_objCurrentBoard == null) return;
+		if (MBLandData.l_LandData.Count == 0) MBLandData.LoadLandData();
+		m_bBuildingBoard = true;
+		int nPerSide = MBConst.BOARD_SIZE - 1;
+		for (int id = 0; id <= GetLastId(); id++)
+		{
+			if (id % SIDE_IDS >= nPerSide) continue;
+			GameObject obj = new GameObject("Land_" + id);
+			obj.transform.parent = scene.m_objCurrentBoard.transform;
+			int side = id / SIDE_IDS, step = id % SIDE_IDS;
+			obj.transform.localPosition = side == 0 ? new Vector3(-step, 0f, 0f) : side == 1 ? new Vector3(-nPerSide, step, 0f)
+				: side == 2 ? new Vector3(step - nPerSide, nPerSide, 0f) : new Vector3(0f, nPerSide - step, 0f);
+			MBLand land = obj.AddComponent<MBLand>();
+			land.n_Id = id;
+			land.emLandLine = (MB_LAND_LINE)(side + 1);
+			land.SetLandData(id);
+		}
+		m_bBuildingBoard = false;
 	}
 
 	public List<MBLand> GetLandList() { return l_Land; }
 
 	public MBLand GetLandById(int nId)
 	{
-		for (int i = 0; i < l_Land.Count; i++)
-			if (l_Land[i] != null && l_Land[i].n_Id == nId) return l_Land[i];
+		List<MBLand> lands = l_Land;
+		for (int i = 0; i < lands.Count; i++)
+			if (lands[i] != null && lands[i].n_Id == nId) return lands[i];
 		return null;
 	}
 
@@ -98,8 +132,9 @@ public class MBLandManager
 
 	public MBLand GetBank()
 	{
-		for (int i = 0; i < l_Land.Count; i++)
-			if (l_Land[i] != null && l_Land[i].e_LandEventType == MB_LAND_EVENT_TYPE.BANK) return l_Land[i];
+		List<MBLand> lands = l_Land;
+		for (int i = 0; i < lands.Count; i++)
+			if (lands[i] != null && lands[i].e_LandEventType == MB_LAND_EVENT_TYPE.BANK) return lands[i];
 		return null;
 	}
 
@@ -165,7 +200,7 @@ public class MBLandManager
 	/// <summary>Drops destroyed lands and the per-game state.</summary>
 	public void InitLandList()
 	{
-		l_Land.RemoveAll(x => x == null);
+		m_listLand.RemoveAll(x => x == null);
 		AirPortOrder = BankOrder = TaxOrder = MB_CHESSMAN.NULL;
 		m_eOlympicOwner = MB_CHESSMAN.NULL;
 		obj_ChessmanGoldKey = null;

@@ -27,7 +27,25 @@ public class MBMailInfo
 
 	public long remain_time;
 
-	public bool RewardResult;
+	private bool m_rewardResult;
+
+	/// <summary>
+	/// Whether the server gave this mail's reward; set from its reply, which gives the reward's
+	/// money, diamonds, friend points or energy to the player (cards come in the reply's lists).
+	/// </summary>
+	public bool RewardResult
+	{
+		get { return m_rewardResult; }
+		set
+		{
+			m_rewardResult = value;
+			if (reward == null)
+				return;
+			reward.rewardResult = value;
+			if (value)
+				MBRewardInfo.Reward(reward.itemType, reward.detail, (int)reward.amount);
+		}
+	}
 
 	public bool tagEventQueue;
 

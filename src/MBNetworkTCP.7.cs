@@ -37,6 +37,20 @@ public partial class MBNetworkTCP
 	public const byte ECHO_GOLDKEY_INVITE_SELECT	= 15;	// sender order, receiver order
 	public const byte ECHO_SELECT_CARD				= 16;	// order, card id
 	public const byte ECHO_LASTPANG_SELECT			= 17;	// order, 1 accept / 0 decline
+	public const byte ECHO_BUY_LAND_SELECT			= 18;	// order, 1 buy / 0 not (answer to a buy offer)
+
+	/// <summary>
+	/// In-game actions of the room server (code free in MB_TCP_MSG_TYPE; the server side is
+	/// stubs/GameServer/TcpGame.cs): [u8 action (MB_GAME_ACTION)][u8 order][payload], each queued as
+	/// an MBAction and run in turn by MBGamePlayManager.RunNetworkAction.
+	///   TURN_START            [u8 turn][u8 turn limit]
+	///   DICE_ROLL             [u8 dice 1][u8 dice 2][u8 land id reached]
+	///   LAND_ARRIVAL_NO_OWNER [u8 land id][f64 price]    buy offer to the player who landed
+	///   LAND_INFO_UPDATE      [u8 land id][u8 owner order][f64 owner cash]    land bought
+	///   LAND_ARRIVAL_OTHERS_PASSAGE_DIRECT [u8 land id][u8 owner][f64 toll][f64 payer cash][f64 owner cash]
+	/// The game ends with COMM_GAME_EXIT (RecvBankruptGameExit).
+	/// </summary>
+	public const MB_TCP_MSG_TYPE COMM_GAME_ACTION = (MB_TCP_MSG_TYPE)82;
 
 	/// <summary>
 	/// Hands every queued packet to its reader, oldest first. A reader may disconnect or empty the
@@ -119,6 +133,8 @@ public partial class MBNetworkTCP
 			case MB_TCP_MSG_TYPE.COMM_GAME_SPECIAL_LAND_INFO_NEW:	ReceiveEventLandInfoNew(obj_Packet); break;
 			case MB_TCP_MSG_TYPE.COMM_GAME_USER_INFO_V2:			ReceiveUserInfoV2(obj_Packet); break;
 			case MB_TCP_MSG_TYPE.COMM_WAITROOM_USER_INFO_V2:		ReceiveUserInfoInWaitRoomV2(obj_Packet); break;
+			case MB_TCP_MSG_TYPE.COMM_ROOM_DATA_ECHO:				ReceiveRoomDataEcho(obj_Packet); break;
+			case COMM_GAME_ACTION:									ReceiveGameAction(obj_Packet); break;
 
 			default:
 				// No reader in the game for this type (e.g. the room echoes 9 and 200 relayed from
@@ -126,6 +142,52 @@ public partial class MBNetworkTCP
 				Debug.Log(string.Format("### TCP {0} ({1} bytes) not handled", obj_Packet.e_Type, obj_Packet.byte_Body.Length));
 				break;
 		}
+	}
+
+	/// <summary>
+	/// A SERVER_LOG payload the room server relayed to everyone in the room, the sender too:
+	/// [0][payload length][payload]. An emoticon (length 5: charIdx, type, idx, order, option) or a
+	/// chat line (length NETWORK_CHAT_lENGTH + 2: order, option, text) is shown as a balloon at the
+	/// sender's place (wait position in the wait room, order in the game); other payloads are the
+	/// server's own.
+	/// </summary>
+	public static void ReceiveRoomDataEcho(MBTcpPacket obj_Packet)
+	{
+		byte[] body = obj_Packet.byte_Body;
+		if (body.Length < 3)
+			return;
+		int nLength = (body[0] << 8) | body[1];
+		int nCharIdx = 0, nEmoType = (int)FMChat.EmoticonType.kInputText, nIdx = 0, nOrder, nOption;
+		string strChat = string.Empty;
+		if (nLength == 5 && body.Length >= 7)
+		{
+			nCharIdx = body[2]; nEmoType = body[3]; nIdx = body[4]; nOrder = body[5]; nOption = body[6];
+		}
+		else if (nLength == MBConst.NETWORK_CHAT_lENGTH + 2 && body.Length >= 4)
+		{
+			nOrder = body[2]; nOption = body[3];
+			strChat = System.Text.Encoding.UTF8.GetString(body, 4, Math.Min(MBConst.NETWORK_CHAT_lENGTH, body.Length - 4)).TrimEnd('\0');
+		}
+		else
+			return;
+
+		Scene012WaitRoom waitRoom = MBSceneManager.Instance().GetCurrentSceneState() as Scene012WaitRoom;
+		Scene013Game game = MBSceneManager.Instance().GetCurrentSceneState() as Scene013Game;
+		if (waitRoom != null && waitRoom.m_chat != null && waitRoom.m_chat.m_roomData != null)
+			waitRoom.m_chat.PlayEmoTicon(nCharIdx, nEmoType, nIdx, (MB_CHESSMAN)nOrder, strChat, (FM_Chat_Option)nOption);
+		else if (game != null)
+			game.PlayEmoTicon(nCharIdx, nEmoType, nIdx, (MB_CHESSMAN)nOrder, strChat, (FM_Chat_Option)nOption);
+	}
+
+	/// <summary>Queues one in-game action of the server (layout at COMM_GAME_ACTION).</summary>
+	public static void ReceiveGameAction(MBTcpPacket obj_Packet)
+	{
+		byte[] body = obj_Packet.byte_Body;
+		if (body.Length < 2)
+			return;
+		byte[] payload = new byte[body.Length - 2];
+		Buffer.BlockCopy(body, 2, payload, 0, payload.Length);
+		MBGamePlayManager.Instance().AddGameNetworkPacket(new MBAction((MB_GAME_ACTION)body[0], (MB_CHESSMAN)body[1], payload));
 	}
 
 	#region choice echoes
@@ -196,6 +258,12 @@ public partial class MBNetworkTCP
 	public static void Send_LastPang_Select(int nSelect)
 	{
 		SendChoiceEcho(ECHO_LASTPANG_SELECT, LocalOrder(), (byte)nSelect);
+	}
+
+	// Buy offer on a free land: 1 buys, 0 does not.
+	public static void Send_BuyLandSelect(bool bBuy)
+	{
+		SendChoiceEcho(ECHO_BUY_LAND_SELECT, LocalOrder(), (byte)(bBuy ? 1 : 0));
 	}
 
 	#endregion

@@ -530,6 +530,7 @@ public class MBPopupManager
 			}
 
 			InGamePopupUi.Init();
+			InGamePopupUi.m_eType = eType; // the type a blank (placeholder) prefab does not carry
 
 			// New instances go to the head of the list; there is one instance per type, found
 			// again by type on later calls.

@@ -10,7 +10,7 @@ public class MBRankViewTab : MonoBehaviour
     public MBUiTab m_uiTabRank;
     public MBGridOptimized m_gridRanking;
     // Profile view of the panel (loaded on first use).
-    public Popup_UserInfo m_userInfo;
+    [System.NonSerialized] public Popup_UserInfo m_userInfo;
 
     // Kakao event period for the ranking rows (event tag on the send button).
     [System.NonSerialized] public bool m_isKakaoEventTimeForEvent = false;

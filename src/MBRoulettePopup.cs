@@ -13,12 +13,20 @@ public class MBRoulettePopup : MBPopupLayer
     // Roulette of the higher gift boxes.
     public static string StateName_01 = MBResConst.UI_POPUP_PATH + "Popup_Roulette_01";
 
-    public MBRoulette roulette;
+    // The roulette sits on the dialog's own object (it closes the dialog through GetComponent).
+    [NonSerialized] public MBRoulette roulette;
     // Model of one roulette element.
     public GameObject m_objElementModel;
 
     // Fills one element with a reward.
     [NonSerialized] public Action<GameObject, MBRewardInfo> m_onElementSet;
+
+    void Awake ()
+    {
+        roulette = GetComponent<MBRoulette> ();
+        if ( roulette == null )
+            roulette = gameObject.AddComponent<MBRoulette> ();
+    }
 
     public void StartRoulette ( MBRewardInfo result, List<MBRewardInfo> randoms )
     {

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -139,7 +140,41 @@ public class MBShopPopup : MBPopupLayer
         }
     }
 
+    /// <summary>
+    /// The store page (FuncShopInfo shop) a page's items are loaded from, and whether they are.
+    /// </summary>
+    private static MB_SHOP_POSITION GetShopPosition ( StorePopupType type, out bool isLoaded )
+    {
+        MBGlobal global = MBGlobal.Instance ();
+        switch ( type )
+        {
+            case StorePopupType.CharacterPack: isLoaded = global.m_isShopDataOnCharacterPack; return MB_SHOP_POSITION.CHARACTER_SHOP;
+            case StorePopupType.BuildingPack: isLoaded = global.m_isShopDataOnBuildingPack; return MB_SHOP_POSITION.BUILDING_SHOP;
+            case StorePopupType.Package: isLoaded = global.m_isShopDataOnNewPackageItem; return MB_SHOP_POSITION.PACKAGE_ITEM_AT_SHOP;
+            case StorePopupType.Skill: isLoaded = global.m_isShopDataOnStone; return MB_SHOP_POSITION.NATION_ITEM_SHOP;
+            default: isLoaded = global.m_isShopDataOnMainMenu; return MB_SHOP_POSITION.MAIN_MENU;
+        }
+    }
+
     private void ShowStore ( StorePopupType type )
+    {
+        bool isLoaded;
+        MB_SHOP_POSITION pos = GetShopPosition ( type, out isLoaded );
+        FillItems ( type );
+        if ( !isLoaded )
+            StartCoroutine ( LoadStore ( type, pos ) );
+    }
+
+    // Asks the server for a page not loaded yet, then shows it if it is still the page shown.
+    private IEnumerator LoadStore ( StorePopupType type, MB_SHOP_POSITION pos )
+    {
+        NetResponse result = new NetResponse ();
+        yield return StartCoroutine ( MBNetworkHTTP.Instance ().RequestFuncShopInfo ( pos, result, false ) );
+        if ( result.isSuccess () && CurrentStore == type )
+            FillItems ( type );
+    }
+
+    private void FillItems ( StorePopupType type )
     {
         m_listItems.Clear ();
         List<MBShopItem> items = GetStoreItems ( type );

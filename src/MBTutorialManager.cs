@@ -28,7 +28,17 @@ public class MBTutorialManager
 	public bool IsChannelTutorial { get { return m_eState == TutorialType.CHANNEL_TUTORIAL; } }
 	public bool IsPraticeTutorial { get { return m_ePracticeConnect != PRATICE_CONNECT.NULL; } }
 
-	public void SetTutorialState(TutorialType eState) { m_eState = eState; }
+	/// <summary>Sets the running tutorial; the in-game tutorial's end is kept and its reward asked for (the server gives it once).</summary>
+	public void SetTutorialState(TutorialType eState)
+	{
+		bool bIngameEnd = eState == TutorialType.END && (m_eState == TutorialType.INGAME || m_eState == TutorialType.RESULT_TUTORIAL);
+		m_eState = eState;
+		if (!bIngameEnd) return;
+		PlayerPrefs.SetInt("InGameTutorialEnd", 1);
+		PlayerPrefs.Save();
+		if (MBGlobal.Instance().m_MainFrame != null)
+			MBGlobal.Instance().m_MainFrame.StartCoroutine(MBNetworkHTTP.Instance().RequestFuncInGameTutorialReward());
+	}
 	public void SetPracticeConnectState(PRATICE_CONNECT eState) { m_ePracticeConnect = eState; }
 
 	/// <summary>Starts the tutorial that is set: the in-game one sets up its local game and loads the game scene.</summary>
@@ -38,6 +48,10 @@ public class MBTutorialManager
 		{
 			case TutorialType.INGAME:
 				MBGamePlayManager.Instance().InitTutorialData(false);
+				// The tutorial's seats (the player and the device AI) are the game's pieces.
+				MBGamePlayManager.Instance().n_ChessManNumber = MBGamePlayManager.Instance().m_nNetworkPlayerNumber;
+				// The opening fades in, then the script starts.
+				MBGamePlayManager.Instance().onFadeInFinished = () => MBGamePlayManager.Instance().SetNextTutorialIndex();
 				break;
 		}
 	}

@@ -144,8 +144,12 @@ public class PopUpMission : MBPopupLayer
         MBUserInfo user = MBUserInfo.Instance;
         NetResponse result = new NetResponse ( ( NetResponse ret ) =>
         {
-            if ( ret.isSuccess () && this != null )
+            if ( !ret.isSuccess () )
+                return;
+            if ( this != null )
                 ShowPage ();
+            // The reward went to the player's balances on the server: the top bar shows them anew.
+            MBNetworkHTTP.Instance ().StartCoroutine ( RefreshUserInfo () );
         } );
 
         switch ( m_nPage )
@@ -163,6 +167,13 @@ public class PopUpMission : MBPopupLayer
                     MBNetworkHTTP.Instance ().StartCoroutine ( MBNetworkHTTP.Instance ().RequestFuncDailyMissionReward ( user.listDailyMission[index], result ) );
                 break;
         }
+    }
+
+    private IEnumerator RefreshUserInfo ()
+    {
+        yield return MBNetworkHTTP.Instance ().StartCoroutine ( MBNetworkHTTP.Instance ().RequestFuncUserInfo ( null ) );
+        if ( MBTopInfomation.Instance != null )
+            MBTopInfomation.Instance.RefreshMoney ();
     }
 
     public void OnClickClose ()

@@ -22,4 +22,20 @@ public class PopupBuyLand : MBInGamePopupUi
 		m_bGoldCardBlock = bGoldCardBlock;
 		m_nSalePercent = nSalePercent;
 	}
+
+	/// <summary>The buy button: the tutorial goes on to the purchase.</summary>
+	public void OnClickedBuy()
+	{
+		CloseStart();
+		if (MBTutorialManager.Instance().IsIngameTutorial) MBGamePlayManager.Instance().SetNextTutorialIndex();
+		else MBNetworkTCP.Send_BuyLandSelect(true);
+	}
+
+	/// <summary>The cancel button: the tutorial takes the declined-offer step.</summary>
+	public void OnClickedCancel()
+	{
+		CloseStart();
+		if (MBTutorialManager.Instance().IsIngameTutorial) MBGamePlayManager.Instance().SetNextTutorialIndex(1);
+		else MBNetworkTCP.Send_BuyLandSelect(false);
+	}
 }

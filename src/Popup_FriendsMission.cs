@@ -8,7 +8,7 @@ public class Popup_FriendsMission : MBPopupLayer
 {
 	public static string StateName = string.Format("{0}{1}", MBResConst.UI_POPUP_PATH, "Popup_FriendsMission");
 	
-	public FMFriendsMissionListItem[] m_FriendsMissionListItem;
+	public FMFriendsMissionListItem[] m_FriendsMissionListItem = new FMFriendsMissionListItem[4];
 	public UISprite m_sprBg;
 	public GameObject m_goTip;
 	public UIGrid m_grid;

@@ -121,6 +121,15 @@ public class Scene002Title : MBSceneUIState
 		if (!login.isSuccess())
 			yield break;
 
+		// The signed-in player's friends who play the game (gifts, special present, comeback messages).
+		if (SocialExtension.Instance.IsLogin(SocialType.Kakao))
+		{
+			bool bFriends = false;
+			SocialExtension.Instance.RequestFriends(() => { bFriends = true; });
+			while (!bFriends)
+				yield return null;
+		}
+
 		// 5. Data for the main menu, shown by the lobby's common UI (top bar), which is readied first
 		//    (its left menu shows the fortune cookie's time).
 		yield return StartCoroutine(PopupFortuneCookie.RequestFuncFortuneCookie());
@@ -132,7 +141,9 @@ public class Scene002Title : MBSceneUIState
 		yield return StartCoroutine(http.RequestFuncDiceConfig(result));
 		yield return StartCoroutine(http.RequestFuncNationItemDesignData(result));
 		yield return StartCoroutine(http.RequestFuncUserInfo(result));
-		yield return StartCoroutine(http.RequestFuncCharacterInven(result, 1));
+		yield return StartCoroutine(http.RequestFuncCharacterInven(result, 0));
+		// The lobby shows the character and the dice in use.
+		yield return StartCoroutine(http.RequestFuncDiceInven(false, null, result));
 		yield return StartCoroutine(http.RequestFuncDayEvent(result));
 
 		// 6. A new user picks a nickname first.

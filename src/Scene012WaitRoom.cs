@@ -130,7 +130,11 @@ public class Scene012WaitRoom : MBSceneUIState
         if ( m_objChannel != null )
             m_objChannel.gameObject.SetActive ( !bWaitRoom );
         if ( m_chat != null )
+        {
             m_chat.gameObject.SetActive ( bWaitRoom );
+            if ( !bWaitRoom )
+                m_chat.m_roomData = null;
+        }
     }
 
     /// <summary>
@@ -211,6 +215,11 @@ public class Scene012WaitRoom : MBSceneUIState
             if ( pos >= 0 && pos < m_listSeatName.Count && m_listSeatName[pos] != null )
                 m_listSeatName[pos].text = roomInfo[i].str_uid;
         }
+
+        // The room's chat and emoticons speak for the player's own seat.
+        MBChessManRoomInfo mine = MBChessManManager.Instance ().GetMyRoomInfo ();
+        if ( m_chat != null && mine != null && mine.str_uid == MBUserInfo.Instance.strUID && m_chat.m_roomData != mine )
+            m_chat.Set ( mine );
 
         bool isOwner = MBGamePlayManager.Instance ().IsEchoServerRole ();
         if ( m_objStartButton != null )

@@ -160,8 +160,9 @@ public class Scene300SkillManage : MBSceneUIState
             RefreshInventoryElement ( eInvenState.eMergeView, false );
             if ( !ret.isSuccess () )
                 return;
-            // The skill the merge made is the one marked new.
-            FMNationSkillServerData made = m_listInventory.Find ( s => s.isNew );
+            // The skill the merge made is the reply's new item.
+            int madeIdx = ret.retdata["new_nation_item"][0]["my_nation_item_idx"].AsInt;
+            FMNationSkillServerData made = m_listInventory.Find ( s => s.my_nation_item_idx == madeIdx );
             if ( made != null )
                 MBUIStateManager.Instance.PushNationSkillMerge ( made );
         } ) ) );

@@ -1019,7 +1019,7 @@ public class SocialUser
         SocialUser user = null;
         if (kakaoUser != null)
         {
-            user = new SocialUser(SocialType.Kakao, kakaoUser.userid, kakaoUser.nickname, kakaoUser.profileImageUrl, kakaoUser.messageBlocked, false
+            user = new SocialUser(SocialType.Kakao, kakaoUser.userid, kakaoUser.nickname, kakaoUser.profileImageUrl, !kakaoUser.messageBlocked, false
                 , kakaoUser.kUuid, kakaoUser.kserviceUserId, kakaoUser.kAccessToken, kakaoUser.NzPlayerId);
         }
 

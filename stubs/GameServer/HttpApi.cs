@@ -24,7 +24,6 @@ namespace GameServer
 		const int ERR_IAP_RECEIPT = 1310;   // in-app receipt refused (unpaid)
 		const int ERR_NOT_ENOUGH = 1001;    // not enough money or material
 		const int ERR_NOT_FOUND = 1002;     // no such item
-		const int ERR_COUPON = 1010;        // unknown or used coupon
 		const int ERR_NO_STAR_EVENT = 1062; // no star point event
 		const int ERR_STAR_ALREADY = 1064;  // star point step already received
 		const int ERR_BAD_REQUEST = 1000;   // a request the stand-in cannot read
@@ -138,7 +137,8 @@ namespace GameServer
 				r["freecardpack_info"] = CloneAll(Arr(c.S.Root, "freecardpack_info"));
 				return r;
 			});
-			Map("FuncRoomServerInfo", c => new JsonObject { ["tcp_server_info"] = TcpServerInfo(), ["tcp_type"] = 0 });
+			// tcp_type: the state's tcp.room_server_tcp_type (0 = go on; 1 = an unfinished game; 3 = no room yet).
+			Map("FuncRoomServerInfo", c => new JsonObject { ["tcp_server_info"] = TcpServerInfo(), ["tcp_type"] = Int(Obj(c.S.Root, "tcp")["room_server_tcp_type"], 0) });
 			Map("FuncAppVersionCheck", c =>
 			{
 				var r = Copy(Obj(c.S.Root, "version"));
@@ -182,7 +182,11 @@ namespace GameServer
 				if (c.Str("type") == "CHANGE_NICK")
 				{
 					string nick = c.Str("new_nick");
-					Must(nick.Length > 0, 1100);
+					Must(nick.Length > 0, 1103); // NICKNAME_CHAR_LEN
+					// A name another player has (a friend, a recommended player, or one in taken_nicknames).
+					var taken = Arr(c.S.Root, "friends").Concat(Arr(c.S.Root, "friend_recommend")).OfType<JsonObject>()
+						.Select(f => State.Str(f, "nickname") ?? State.Str(f, "nick_name")).Concat(Arr(c.S.Root, "taken_nicknames").Select(n => n?.ToString()));
+					Must(!taken.Contains(nick, StringComparer.OrdinalIgnoreCase), 1100); // DUPLICATE_NICKNAME
 					if (!free) Must(c.S.Pay(priceType, price));
 					c.User["nickname"] = nick;
 					c.User["nickname_changes"] = Int(c.User["nickname_changes"]) + 1;
@@ -446,7 +450,13 @@ namespace GameServer
 		{
 			Map("FuncCharacterInven", c => new JsonObject
 			{
-				["character_list"] = CloneAll(c.S.Characters), ["character_inven_size"] = Int(c.S.Root["character_inven_size"], 50)
+				// Each character with its friends missions (missions.character rows of its character_idx).
+				["character_list"] = new JsonArray(c.S.Characters.OfType<JsonObject>().Select(ch =>
+				{
+					var copy = (JsonObject)Clone(ch);
+					copy["mission_list"] = CloneAll(Arr(Obj(c.S.Root, "missions"), "character").OfType<JsonObject>().Where(m => Long(m["character_idx"]) == Long(ch["mycharacter_id"])));
+					return (JsonNode)copy;
+				}).ToArray()), ["character_inven_size"] = Int(c.S.Root["character_inven_size"], 50)
 			});
 			Map("FuncCharacterLevelUp", c =>
 			{
@@ -898,8 +908,8 @@ namespace GameServer
 				int day = Int(f["day_id"], 1);
 				return new JsonObject
 				{
-					["is_current_max"] = day >= days.Count ? 1 : 0, ["next_day_id"] = day, ["next_reward_amount"] = Number(Num(days.ElementAtOrDefault(day - 1))),
-					["limit_time"] = Number(Num(f["limit_time"]))
+					["is_current_max"] = day > days.Count ? 1 : 0, ["next_day_id"] = day, ["next_reward_amount"] = Number(Num(days.ElementAtOrDefault(day - 1))),
+					["limit_time"] = Math.Max(0, Long(f["next_time"]) - Now) // seconds until the next cookie
 				};
 			});
 			Map("FuncFortuneReward", c =>
@@ -907,15 +917,16 @@ namespace GameServer
 				var f = Obj(c.S.Root, "fortune");
 				var days = Arr(f, "amounts");
 				int day = Int(f["day_id"], 1);
-				Must(day >= 1 && day <= days.Count);
+				Must(day >= 1 && day <= days.Count && Long(f["next_time"]) <= Now);
 				double amount = Num(days[day - 1]);
 				c.S.AddMoney("game_money", amount);
 				f["day_id"] = day + 1;
+				f["next_time"] = Now + Long(f["cooldown"]);
 				return new JsonObject
 				{
 					["cur_reward_day_id"] = day, ["cur_reward_item_type"] = 12, ["cur_reward_amount"] = Number(amount),
 					["next_reward_day_id"] = day + 1 <= days.Count ? day + 1 : 0, ["next_reward_amount"] = Number(Num(days.ElementAtOrDefault(day))),
-					["next_limit_time"] = Number(Num(f["limit_time"])), ["real_reward_amount"] = Number(amount)
+					["next_limit_time"] = Long(f["cooldown"]), ["real_reward_amount"] = Number(amount)
 				};
 			});
 			Map("FuncGiftBoxReward", c =>
@@ -934,11 +945,20 @@ namespace GameServer
 			{
 				var coupons = Obj(c.S.Root, "coupons");
 				string code = c.Str("coupon");
-				Must(coupons[code] is JsonArray, ERR_COUPON);
-				var items = (JsonArray)coupons[code];
+				// An unknown or used code gives no reward (the client shows its coupon failure).
+				if (!(coupons[code] is JsonArray items)) return new JsonObject { ["is_reward"] = 0, ["reward_info"] = new JsonArray() };
 				coupons.Remove(code);
-				foreach (var it in items.OfType<JsonObject>()) c.S.Grant(Int(it["type"]), State.Str(it, "detail", "0"), Num(it["amount"]), new JsonObject());
-				return new JsonObject { ["is_reward"] = 1, ["reward_info"] = items };
+				// The rewards arrive by mail.
+				var basic = Arr(Obj(c.S.Root, "mail"), "basic");
+				long id = MailLists(c.S).SelectMany(l => l.OfType<JsonObject>()).Select(m => Long(m["mail_id"])).DefaultIfEmpty(0).Max();
+				foreach (var it in items.OfType<JsonObject>())
+					basic.Add(new JsonObject
+					{
+						["mail_id"] = (++id).ToString(), ["mail_type"] = 1, ["reward_item_type"] = Int(it["type"]), ["reward_detail"] = State.Str(it, "detail", "0"),
+						["reward_amount"] = Number(Num(it["amount"])), ["expire_check"] = 1, ["expire_time"] = (Now + 30 * 86400).ToString(), ["send_uid"] = "0",
+						["title"] = "Coupon " + code, ["sender_profile_image"] = "none", ["sender_name"] = "system"
+					});
+				return new JsonObject { ["is_reward"] = 1, ["reward_info"] = Clone(items) };
 			});
 			Map("FuncDayEvent", c => new JsonObject { ["event"] = CloneAll(Arr(c.S.Root, "day_events")) });
 			Map("FuncSpecialEvent", Empty);

@@ -31,6 +31,7 @@ namespace GameServer
 
 		public int No;
 		public int PlayType = 1, Channel, Couple, Speed, TeamRanking, Competition;
+		public bool Private;           // made with "make room": quick joins do not enter it
 		public readonly List<Seat> Seats = new List<Seat>();
 		public readonly int[] SeatState = { 1, 1, 1, 1 };
 		public bool Started;
@@ -83,7 +84,7 @@ namespace GameServer
 		/// <summary>COMM_ROOM_INFO body (players in slot order, slot == index).</summary>
 		public byte[] RoomInfo()
 		{
-			var w = new PacketWriter().I32(No).U8(Seats.Count).U8(PlayType).U8(Seats.Count).U8(Channel).U8(0);
+			var w = new PacketWriter().I32(No).U8(Seats.Count).U8(PlayType).U8(Seats.Count).U8(Channel).U8(Private ? 1 : 0);
 			foreach (var s in Seats)
 			{
 				w.U8(s.Slot).I32(s.ServerId).U8(s == Owner ? 1 : 2).Str(s.Name, Wire.NAME).U8(s.Team).U8(s.PlayerPos)

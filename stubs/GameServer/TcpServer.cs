@@ -162,13 +162,7 @@ namespace GameServer
 				case Msg.ROOM_GAMESTART:
 					// Only the owner starts the round.
 					if (room == null || room.Owner?.Human != s || room.Started) break;
-					room.Started = true;
-					room.FirstTurn = m_state.Rng.Next(room.Seats.Count);
-					room.InGameReady.Clear();
-					room.Board = (JsonArray)Clone(Arr(Obj(m_state.Root, "tcp"), "board"));
-					room.Turn = 1;
-					room.CurrentOrder = room.FirstTurn;
-					Broadcast(room, Msg.ROOM_GAMESTART, room.GameStart(Num(Obj(m_state.Root, "tcp")["start_cash"], 2000000), m_state.Rng));
+					StartRound(room);
 					break;
 				case Msg.GAME_LAND_INFO:
 					if (room != null && room.Started) s.Send(Msg.GAME_LAND_INFO, room.LandInfo());
@@ -183,12 +177,18 @@ namespace GameServer
 					// Sent to everyone once every human in the room has asked for it.
 					if (room == null || !room.Started) break;
 					room.InGameReady.Add(s);
-					if (room.Humans.All(room.InGameReady.Contains)) Broadcast(room, Msg.ROOM_INGAME_START, null);
+					if (room.Humans.All(room.InGameReady.Contains)) { Broadcast(room, Msg.ROOM_INGAME_START, null); TcpGame.Begin(room, m_state); }
+					break;
+				case Msg.GAME_DICE_ROLL:
+					TcpGame.DiceRoll(room, s, m_state);
 					break;
 				case Msg.ROOM_DATA_ECHO:
+					// Chat and emoticons go to every human of the room, the sender too (its balloon shows on the relayed copy).
+					if (room != null) Broadcast(room, type, body);
+					break;
 				case Msg.ECHO:
-					// Chat, emoticons and in-game choice echoes go to the other humans of the room.
-					if (room != null) foreach (var h in room.Humans.Where(h => h != s)) h.Send(type, body);
+					// In-game choice echoes go to the other humans of the room.
+					if (room != null && !TcpGame.Echo(room, s, body, m_state)) foreach (var h in room.Humans.Where(h => h != s)) h.Send(type, body);
 					break;
 				case Msg.GAME_BONUS_REWARD:
 					s.Send(Msg.GAME_BONUS_REWARD, new PacketWriter().U8(0).U8(0).ToArray());
@@ -247,11 +247,11 @@ namespace GameServer
 			Leave(s, false);
 			players = Math.Clamp(players, 2, 4);
 			Room room = make ? null : m_rooms.FirstOrDefault(x => !x.Started && x.Seats.Count == players && x.PlayType == playType
-				&& x.Channel == channel && x.Speed == speed && x.Competition == competition && x.Seats.Any(seat => seat.Ai));
+				&& x.Channel == channel && x.Speed == speed && x.Competition == competition && !x.Private && x.Seats.Any(seat => seat.Ai));
 			var mine = Room.HumanSeat(s, m_state);
 			if (room == null)
 			{
-				room = new Room { No = m_nextRoomNo++, PlayType = playType, Channel = channel, Couple = couple, Speed = speed, TeamRanking = teamRanking, Competition = competition };
+				room = new Room { No = m_nextRoomNo++, Private = make, PlayType = playType, Channel = channel, Couple = couple, Speed = speed, TeamRanking = teamRanking, Competition = competition };
 				room.Seats.Add(mine);
 				for (int i = 1; i < players; i++) room.Seats.Add(Room.AiSeat(i, m_state, m_nextUserId++));
 				m_rooms.Add(room);
@@ -266,6 +266,20 @@ namespace GameServer
 			// ownerReadyWaitSec, guestReadyWaitSec, checkNum (1 = competition), estimated match seconds
 			s.Send(Msg.JOIN_ROOM, new PacketWriter().U8(30).U8(30).U8(competition == 1 ? 1 : 0).I32(0).ToArray());
 			Broadcast(room, Msg.ROOM_INFO, room.RoomInfo());
+			// A competition match has no wait room: matched (AI fill the other seats), it starts at once.
+			if (competition == 1) StartRound(room);
+		}
+
+		/// <summary>Starts the room's game: the first turn, the board, COMM_ROOM_GAMESTART to every human.</summary>
+		void StartRound(Room room)
+		{
+			room.Started = true;
+			room.FirstTurn = m_state.Rng.Next(room.Seats.Count);
+			room.InGameReady.Clear();
+			room.Board = (JsonArray)Clone(Arr(Obj(m_state.Root, "tcp"), "board"));
+			room.Turn = 1;
+			room.CurrentOrder = room.FirstTurn;
+			Broadcast(room, Msg.ROOM_GAMESTART, room.GameStart(Num(Obj(m_state.Root, "tcp")["start_cash"], 2000000), m_state.Rng));
 		}
 
 		/// <summary>Takes the session out of its room: its seat goes back to AI; a room without humans closes.</summary>

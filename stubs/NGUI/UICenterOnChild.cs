@@ -47,7 +47,14 @@ public class UICenterOnChild : MonoBehaviour
 	{
 		UIScrollView sv = FindScrollView();
 		UIPanel panel = sv != null ? sv.panel : null;
-		if (target == null || panel == null) return;
+		if (target == null) return;
+		if (panel == null)
+		{
+			// Nothing to scroll (no clipped view above): the target simply is the centred child.
+			mCenteredObject = target.gameObject;
+			if (onCenter != null) onCenter(mCenteredObject);
+			return;
+		}
 
 		Vector4 clip = panel.finalClipRegion;
 		Vector3 targetPos = NGUIMath.PositionIn(target, panel.transform);

@@ -8,7 +8,14 @@ public class UIPlayAnimation : MonoBehaviour
 	public static UIPlayAnimation current;
 
 	public Animation target;
-	public Animator animator;
+	// As NGUI finds it when nothing was set: the Animator below this object (looked up on first use, since an
+	// inactive object is not awake yet).
+	public Animator animator
+	{
+		get { if (m_animator == null && target == null) m_animator = GetComponentInChildren<Animator>(); return m_animator; }
+		set { m_animator = value; }
+	}
+	private Animator m_animator;
 	public string clipName;
 
 	public List<EventDelegate> onFinished = new List<EventDelegate>();

@@ -143,8 +143,8 @@ public static class GamePlayer
 /// <summary>
 /// The player's input, standing in for the touch screen: lines on standard input. `call Class.Method [args]` invokes
 /// that method on the live (active) object of that class, as tapping the button wired to it would (args are parsed to
-/// the parameter types; a method that returns IEnumerator runs as a coroutine); `show` prints the open screens and
-/// popups with the texts of their labels; `quit` ends the run.
+/// the parameter types, a GameObject argument by the object's name; a method that returns IEnumerator runs as a
+/// coroutine); `show` prints the open screens and popups with the texts of their labels; `quit` ends the run.
 /// </summary>
 public static class PlayerInput
 {
@@ -188,6 +188,7 @@ public static class PlayerInput
 				{
 					Type pt = ps[i].ParameterType;
 					values[i] = i + 2 >= words.Length ? ps[i].DefaultValue
+						: pt == typeof(GameObject) ? Named(words[i + 2])
 						: pt.IsEnum ? Enum.Parse(pt, words[i + 2]) : Convert.ChangeType(words[i + 2], pt, CultureInfo.InvariantCulture);
 				}
 				object result = m.Invoke(target, values);
@@ -195,6 +196,14 @@ public static class PlayerInput
 				return "called " + words[1];
 		}
 		return "commands: call Class.Method [args] | show | quit";
+	}
+
+	// A GameObject argument (a button handed to its handler) is named: the first active object of that name.
+	static GameObject Named(string name)
+	{
+		foreach (Transform t in (Transform[])Object.FindObjectsOfType(typeof(Transform)))
+			if (t.name == name) return t.gameObject;
+		throw new ArgumentException("no object named " + name);
 	}
 
 	// The loaded scenes, then each open popup (an active, instantiated object carrying a popup class) with its labels.

@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.Transform (Unity engine): position, rotation and scale of an object and its
 // place in the hierarchy (parent, ordered children, Find by path). On placeholder objects Find creates the
-// missing parts of the path as blank placeholder children.
+// missing parts of the path as blank placeholder children, and GetChild the missing children by index.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -142,6 +142,9 @@ namespace UnityEngine
 
 		public Transform GetChild(int index)
 		{
+			// A placeholder (a prefab that is not written) has the children the code asks for: blank ones.
+			while (index >= m_Children.Count && m_GameObject.m_IsPlaceholder && !m_Destroyed)
+				GameObject.CreatePlaceholder("Child" + m_Children.Count).m_Transform.SetParent(this, false);
 			if (index < 0 || index >= m_Children.Count) throw new UnityException("Transform child out of bounds");
 			return m_Children[index];
 		}

@@ -14,8 +14,12 @@ public sealed class GameFixture : IDisposable
 {
 	public const int MaxFrames = 3000000;
 
+	// How long a wait may take before the test fails (wall clock: network replies take real time).
+	public static readonly TimeSpan MaxWait = TimeSpan.FromSeconds(60);
+
 	public GameServer.Server Server { get; }
-	public Scene010MainMenu MainMenu { get; private set; }
+	/// <summary>The main menu now open (a new object each time the player comes back to it), else null.</summary>
+	public Scene010MainMenu MainMenu => Find<Scene010MainMenu>();
 
 	public GameFixture()
 	{
@@ -24,12 +28,21 @@ public sealed class GameFixture : IDisposable
 		Environment.SetEnvironmentVariable("GAME_PREFS_FILE", Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid() + ".json"));
 		GamePlayer.Boot();
 		bool started = false;
-		Assert.True(EngineHost.RunUntil(() =>
+		Assert.True(RunUntil(() =>
 		{
-			MainMenu = UnityEngine.Object.FindObjectOfType<Scene010MainMenu>();
-			if (MainMenu != null && MainMenu.isMainNoticeFlow) started = true;
-			return started && !MainMenu.isMainNoticeFlow;
-		}, MaxFrames), "the main menu's start flow did not end");
+			Scene010MainMenu menu = MainMenu;
+			if (menu != null && menu.isMainNoticeFlow) started = true;
+			return started && menu != null && !menu.isMainNoticeFlow;
+		}), "the main menu's start flow did not end");
+	}
+
+	public static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
+
+	/// <summary>The popup on top of the UI state stack, else null.</summary>
+	public static MBUIState Top()
+	{
+		MBStack<MBUIState> stack = MBUIStateManager.Instance.m_sSceneState;
+		return stack.Count == 0 ? null : stack.Peek();
 	}
 
 	/// <summary>A screen's own (often private) field, as the player sees it through that widget.</summary>
@@ -43,8 +56,17 @@ public sealed class GameFixture : IDisposable
 		throw new ArgumentException(name);
 	}
 
-	/// <summary>Runs frames until the condition holds; false if it never did.</summary>
-	public bool RunUntil(Func<bool> condition) { return EngineHost.RunUntil(condition, MaxFrames); }
+	/// <summary>Runs frames until the condition holds; false if it did not within MaxWait.</summary>
+	public bool RunUntil(Func<bool> condition)
+	{
+		var clock = System.Diagnostics.Stopwatch.StartNew();
+		while (!condition())
+		{
+			if (clock.Elapsed > MaxWait) return false;
+			EngineHost.Frame();
+		}
+		return true;
+	}
 
 	public void Dispose() { Server.Stop(); }
 }

@@ -1,0 +1,288 @@
+using System;
+using System.Linq;
+using System.Text.Json.Nodes;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The collection jobs (characters, building cards, nation skills, dice, character viewer), each
+/// reached from the main menu through the buttons' own handlers, against the server stand-in.
+/// </summary>
+[Collection("game")]
+public class CollectionTests
+{
+	readonly GameFixture m_game;
+
+	public CollectionTests(GameFixture game) { m_game = game; }
+
+	static MBSceneManager Scenes => MBSceneManager.Instance();
+	static MBUserInfo User => MBUserInfo.Instance;
+	GameServer.State Server => m_game.Server.State;
+
+	// The dialog stack of the (internal) MBUIStateManager.
+	static MBUIState Top()
+	{
+		Type t = typeof(MBUIState).Assembly.GetType("MBUIStateManager");
+		var stack = GameFixture.Field<MBStack<MBUIState>>(t.GetProperty("Instance").GetValue(null), "m_sSceneState");
+		return stack.Count == 0 ? null : stack.Peek();
+	}
+
+	/// <summary>Runs frames until the condition holds, for at most 20 s of wall time (replies take wall time).</summary>
+	void Wait(Func<bool> condition, string what)
+	{
+		var clock = System.Diagnostics.Stopwatch.StartNew();
+		m_game.RunUntil(() => condition() || clock.Elapsed.TotalSeconds > 20);
+		Assert.True(condition(), what + " (top: " + Top() + ", scene: " + Scenes.GetCurrentScene() + ")");
+	}
+
+	T WaitTop<T>() where T : MBUIState
+	{
+		Wait(() => Top() is T, "no " + typeof(T).Name + " on top");
+		m_game.RunUntil(() => true);
+		return (T)Top();
+	}
+
+	void CloseAll()
+	{
+		Wait(() =>
+		{
+			if (Top() is MBPopupLayer layer && !layer.IsCloseStart()) layer.CloseStart();
+			return Top() == null;
+		}, "a popup stays open");
+	}
+
+	/// <summary>The screen takes touches again: the scene's fade-in has ended.</summary>
+	static bool Touchable()
+	{
+		var frame = MBGlobal.Instance().m_MainFrame;
+		return GameFixture.Field<GameObject>(frame, "m_cameraBg").GetComponent<UICamera>().useTouch && !frame.ObjBG.enabled;
+	}
+
+	/// <summary>Taps a button that opens a scene and waits until that scene is on top and started.</summary>
+	T Open<T>(Action tap, MB_SCENE scene) where T : MBSceneUIState
+	{
+		// A tap lands only once the screen has settled: no fade pending (a fade-in starts 0.1 s after a scene returns).
+		int calm = 0;
+		Wait(() => (calm = Touchable() ? calm + 1 : 0) > 10, "the screen takes no touch");
+		tap();
+		T root = null;
+		Wait(() => Scenes.GetCurrentScene() == scene && (root = Scenes.GetCurrentSceneState() as T) != null && Scenes.m_blnSceneChangeCompleted && Touchable(), "scene " + scene + " did not open");
+		m_game.RunUntil(() => true);
+		return root;
+	}
+
+	/// <summary>Closes what is open, then the scene's back key, and waits for the bare main menu (a main menu
+	/// loaded again runs its start flow first).</summary>
+	void Back(MBSceneUIState scene)
+	{
+		CloseAll();
+		// A back key first closes what the scene has open (level-up panels ...); the player presses again.
+		for (int i = 0; i < 3 && Scenes.GetCurrentSceneState() == scene; i++)
+		{
+			scene.OnClickedBackKey();
+			var clock = System.Diagnostics.Stopwatch.StartNew();
+			m_game.RunUntil(() => Scenes.GetCurrentSceneState() != scene || clock.Elapsed.TotalSeconds > 2);
+		}
+		bool fading = false;
+		Wait(() =>
+		{
+			// The main menu fades in a moment after it is back on top; a tap during the fade is lost.
+			bool back = Scenes.GetCurrentScene() == MB_SCENE._010_MAIN_MENU && Scenes.m_lScene.Count == 1 && Scenes.m_blnSceneChangeCompleted;
+			if (back && MBGlobal.Instance().m_MainFrame.ObjBG.enabled) fading = true;
+			return back && fading && Touchable();
+		}, "no way back to the main menu");
+		CloseAll();
+	}
+
+	static Scene010MainMenu MainMenu => Scenes.GetSceneState(MB_SCENE._010_MAIN_MENU) as Scene010MainMenu;
+
+	static JsonObject Row(JsonArray list, string key, long id) => GameServer.State.Find(list, key, id);
+
+	/// <summary>Gold on the server, and the client told about it (FuncUserInfo), as after a top-up.</summary>
+	void SetGold(double gold)
+	{
+		Server.User["gold"] = gold;
+		bool done = false;
+		MBGlobal.Instance().m_MainFrame.StartCoroutine(MBNetworkHTTP.Instance().RequestFuncUserInfo(new NetResponse(r => done = true)));
+		Wait(() => done && User.nGold.Val == (int)gold, "user info not refreshed");
+	}
+
+	// ------------------------------------------------------------------ dice
+
+	Scene200DiceManage OpenDice() => Open<Scene200DiceManage>(() => MainMenu.TempDeepLink(16), MB_SCENE._200_DICE_MANAGE);
+
+	[Fact]
+	public void DiceLevelUpRaisesTheLevelAndSpendsGold()
+	{
+		var scene = OpenDice();
+		int i = scene.m_listDice.FindIndex(d => d.IsRetain && !d.IsLevelMax);
+		Assert.True(i >= 0);
+		MBInfoDiceData dice = scene.m_listDice[i];
+		int level = dice.m_nLevel, gold = User.nGold.Val;
+		double serverGold = GameServer.State.Num(Server.User["gold"]);
+
+		scene.OnClickedLevelUp(i);
+		Wait(() => dice.m_nLevel == level + 1, "the dice did not level up");
+
+		Assert.Equal(level + 1, GameServer.State.Int(Row(Server.Dice, "mydice_id", dice.m_i64InvenId)["level"]));
+		double spent = serverGold - GameServer.State.Num(Server.User["gold"]);
+		Assert.True(spent > 0);
+		Assert.Equal(gold - (int)spent, User.nGold.Val);
+		Back(scene);
+	}
+
+	[Fact]
+	public void DiceLevelUpWithoutGoldAsksToBuyGold()
+	{
+		int gold = User.nGold.Val;
+		var scene = OpenDice();
+		int i = scene.m_listDice.FindIndex(d => d.IsRetain && !d.IsLevelMax && d.GetDiceData().m_nPrice > 0);
+		Assert.True(i >= 0);
+		MBInfoDiceData dice = scene.m_listDice[i];
+		int level = dice.m_nLevel;
+		try
+		{
+			SetGold(0);
+			scene.OnClickedLevelUp(i);
+			var ask = WaitTop<MBBasicBtn2Popup>();
+			Wait(() => GameFixture.Field<UILabel>(ask, "m_lDesc").text == MBText.popup_lack_gold_text, "no lack-of-gold text");
+			ask.OnBtn1();
+			m_game.RunUntil(() => true);
+			Assert.Equal(level, dice.m_nLevel);
+			Assert.Equal(level, GameServer.State.Int(Row(Server.Dice, "mydice_id", dice.m_i64InvenId)["level"]));
+		}
+		finally { SetGold(gold); }
+		Back(scene);
+	}
+
+	// ------------------------------------------------------------------ characters
+
+	Scene100CharacterManageNew OpenCharacters() => Open<Scene100CharacterManageNew>(() => MainMenu.TempDeepLink(12), MB_SCENE._100_CHARACTER_MANAGE);
+
+	/// <summary>The blank stand-in for a scene's prefab has no tab buttons: they are given first.</summary>
+	static void GiveTabs(MBUiTab tab, int count)
+	{
+		while (tab.m_listElement.Count < count)
+		{
+			tab.m_listElement.Add(new GameObject("tab" + tab.m_listElement.Count));
+			tab.m_listElementEnable.Add(true);
+		}
+	}
+
+	long AddCharacter(int characterId)
+	{
+		long id = Server.NextId(Server.Characters, "mycharacter_id", 1);
+		Server.Characters.Add(new JsonObject { ["mycharacter_id"] = id, ["character_id"] = characterId, ["level"] = 1, ["exp"] = 0, ["deck"] = 0, ["is_lock"] = 0, ["get_time"] = 1767225600 });
+		return id;
+	}
+
+	/// <summary>Characters added on the server reach the client as the inventory is read again.</summary>
+	void ReloadCharacters()
+	{
+		bool done = false;
+		MBGlobal.Instance().m_MainFrame.StartCoroutine(MBNetworkHTTP.Instance().RequestFuncCharacterInven(new NetResponse(r => done = true), 0));
+		Wait(() => done, "no character inventory");
+	}
+
+	[Fact]
+	public void CharacterLevelUpSpendsTheMaterialAndGold()
+	{
+		long mainId = AddCharacter(2), matId = AddCharacter(3);
+		ReloadCharacters();
+		var scene = OpenCharacters();
+		GiveTabs(GameFixture.Field<MBUiTab>(scene, "m_tab"), 3);
+		scene.SetTab(1);
+		MBInfoCharacterData main = User.GetCharInfoByInvenId(mainId), mat = User.GetCharInfoByInvenId(matId);
+		int level = main.m_nLevel;
+		double serverGold = GameServer.State.Num(Server.User["gold"]);
+		scene.ClickedCharacter(main);
+		scene.ClickedCharacter(mat);
+		scene.OnClickedReinforce();
+
+		Wait(() => Row(Server.Characters, "mycharacter_id", matId) == null, "the level-up was not sent");
+		Assert.Equal(level + 1, GameServer.State.Int(Row(Server.Characters, "mycharacter_id", mainId)["level"]));
+		Assert.True(GameServer.State.Num(Server.User["gold"]) < serverGold);
+		Wait(() => User.GetCharInfoByInvenId(matId) == null && User.GetCharInfoByInvenId(mainId).m_nLevel == level + 1, "the client kept the old characters");
+		Wait(() => !GameFixture.Field<bool>(scene, "isReqCharacterLevelUp"), "the level-up effect did not end");
+		Back(scene);
+	}
+
+	[Fact]
+	public void CharacterSaleSellsTheCharactersNotInUse()
+	{
+		long id = AddCharacter(3);
+		ReloadCharacters();
+		var scene = OpenCharacters();
+		double gold = GameServer.State.Num(Server.User["gold"]);
+		scene.OnClickedOpenSalePopup();
+		var sale = WaitTop<SaleFriendsPopup>();
+		Wait(() => GameFixture.Field<System.Collections.Generic.List<MBInfoCharacterData>>(sale, "m_listCharacter").Count > 0, "nothing to sell");
+		sale.OnClickSelectAll();
+		// The blank stand-in of the check mark starts shown, so the first tap unticks it: tick it again.
+		if (GameFixture.Field<System.Collections.Generic.List<MBInfoCharacterData>>(sale, "m_listSaleCharacter").Count == 0) sale.OnClickSelectAll();
+		sale.OnClickedSale();
+		var confirm = WaitTop<MBBasicBtn2PopupSell>();
+		confirm.OnBtn0();
+		var done = WaitTop<MBBasicBtn1Popup>();
+		Assert.Null(Row(Server.Characters, "mycharacter_id", id));
+		Assert.NotNull(User.usingCharacter);
+		Assert.NotNull(Row(Server.Characters, "mycharacter_id", User.usingCharacter.m_i64InvenId));
+		Assert.True(GameServer.State.Num(Server.User["gold"]) > gold);
+		Assert.Null(User.GetCharInfoByInvenId(id));
+		Back(scene);
+	}
+
+	// ------------------------------------------------------------------ nation skills
+
+	Scene300SkillManage OpenSkills() => Open<Scene300SkillManage>(() => MBGlobal.Instance().m_objBottomMenuUi.OnClickedLandmark_Skill(), MB_SCENE._300_NATION_SKILL_MANAGE);
+
+	void AddSkills(params int[] ids)
+	{
+		foreach (int id in ids)
+			Server.NationItems.Add(new JsonObject { ["my_nation_item_idx"] = Server.NextId(Server.NationItems, "my_nation_item_idx", 1), ["id"] = id, ["level"] = 1, ["exp"] = 0, ["grade"] = 1, ["deck_nation_code"] = 0, ["skill_active_pct"] = 10, ["deck_order_seq"] = 0 });
+	}
+
+	[Fact]
+	public void NationSkillLevelUpSpendsTheMaterial()
+	{
+		AddSkills(14002, 14002);
+		var scene = OpenSkills();
+		Assert.Equal(Server.NationItems.Count, scene.m_listInventory.Count);
+		Assert.Equal(Server.NationItems.Count.ToString(), scene.m_lbSkillCount.text);
+		scene.OnClickedTabLevelUp();
+		int main = scene.m_listInventory.FindIndex(s => s.deck_nation_code == 0);
+		int mat = scene.m_listInventory.FindIndex(main + 1, s => s.deck_nation_code == 0);
+		FMNationSkillServerData target = scene.m_listInventory[main], material = scene.m_listInventory[mat];
+		int level = target.level;
+		scene.OnClickedInventory(main);
+		scene.OnClickedInventory(mat);
+		scene.OnClickedLevelUp();
+
+		var popup = WaitTop<FMNationSkillLevelUpPopup>();
+		Assert.Equal((level + 1).ToString(), popup.m_lbLevel.text);
+		Assert.Equal(level + 1, GameServer.State.Int(Row(Server.NationItems, "my_nation_item_idx", target.my_nation_item_idx)["level"]));
+		Assert.Null(Row(Server.NationItems, "my_nation_item_idx", material.my_nation_item_idx));
+		Assert.DoesNotContain(scene.m_listInventory, s => s.my_nation_item_idx == material.my_nation_item_idx);
+		popup.OnClickClose();
+		Back(scene);
+	}
+
+	[Fact]
+	public void NationSkillMergeMakesOneOfTheNextGrade()
+	{
+		AddSkills(14003, 14003);
+		var scene = OpenSkills();
+		scene.OnClickedTabMerge();
+		var pair = scene.m_listInventory.Where(s => s.deck_nation_code == 0 && s.id == 14003 && s.grade == 1).Take(2).ToList();
+		foreach (var s in pair) scene.OnClickedInventory(scene.m_listInventory.IndexOf(s));
+		int count = Server.NationItems.Count;
+		scene.OnClickedMerge();
+
+		var popup = WaitTop<FMNationSkillMergePopup>();
+		Assert.Equal(count - 1, Server.NationItems.Count);
+		Assert.All(pair, s => Assert.Null(Row(Server.NationItems, "my_nation_item_idx", s.my_nation_item_idx)));
+		Assert.Contains(scene.m_listInventory, s => s.id == 14003 && s.grade == 2);
+		popup.OnClickClose();
+		Back(scene);
+	}
+}

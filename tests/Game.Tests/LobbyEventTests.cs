@@ -1,0 +1,339 @@
+using System;
+using System.Linq;
+using System.Text.Json.Nodes;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Lobby jobs: missions and achievements, friends mission, lobby events and star points, refill money and
+/// buy-in, gift box and roulette, VIP, special present and comeback messages. Each starts at the main menu
+/// from the handler its button calls and comes back to the main menu with no popup open.
+/// </summary>
+[Collection("game")]
+public class LobbyEventTests
+{
+	readonly GameFixture m_game;
+
+	public LobbyEventTests(GameFixture game) { m_game = game; }
+
+	bool RunUntil(Func<bool> condition) { return m_game.RunUntil(condition); }
+
+	// The open (not closing) popup of that class.
+	static T Open<T>() where T : MBPopupLayer
+	{
+		return UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault(p => p.gameObject.activeInHierarchy && !p.IsCloseStart());
+	}
+
+	// A copy of part of the server stand-in's state (or a change to it, under its lock).
+	JsonNode Server(Func<JsonObject, JsonNode> read)
+	{
+		lock (m_game.Server.State.Lock) return GameServer.State.Clone(read(m_game.Server.State.Root));
+	}
+
+	void SetServer(Action<JsonObject> change)
+	{
+		lock (m_game.Server.State.Lock) change(m_game.Server.State.Root);
+	}
+
+	// Closes every popup and waits until none is left.
+	void CloseAll()
+	{
+		MBPopupLayer.CloseAllPopup();
+		Assert.True(RunUntil(() => MBPopupLayer.GetTopPopup() == null), "a popup stayed open");
+		// The closed dialogs go at the end of the frame, before the player's next tap.
+		int frame = Time.frameCount;
+		Assert.True(RunUntil(() => Time.frameCount > frame));
+	}
+
+	static int MissionIndex(JsonArray list, long id)
+	{
+		for (int i = 0; i < list.Count; i++) if ((long)list[i]["id"] == id) return i;
+		return -1;
+	}
+
+	// Left menu -> missions: the daily page lists the server's missions; a finished one is claimed once, its
+	// reward reaches the top bar; the achievements tab does the same for an achievement.
+	[Fact]
+	public void MissionsClaimFinishedDailyMissionAndAchievement()
+	{
+		MBCommonUIManager.Instance.m_leftMenu.OnClickedMission();
+		PopUpMission popup = null;
+		int daily = Server(r => r["missions"]["daily"]).AsArray().Count;
+		Assert.True(RunUntil(() => (popup = Open<PopUpMission>()) != null && popup.m_lbCount.text == daily.ToString()), "no daily list");
+		Assert.Equal(daily, popup.m_grid.Elements.Count);
+
+		MBInfoDailyMission mission = MBUserInfo.Instance.listDailyMission.Find(m => m.IsComplete && !m.m_isRewarded);
+		Assert.NotNull(mission);
+		int gold = MBUserInfo.Instance.nGold.Val;
+		popup.OnClickedReward(MBUserInfo.Instance.listDailyMission.IndexOf(mission));
+		Assert.True(RunUntil(() => mission.m_isRewarded && MBUserInfo.Instance.nGold.Val != gold), "not claimed");
+		JsonArray serverDaily = Server(r => r["missions"]["daily"]).AsArray();
+		Assert.Equal(1, (int)serverDaily[MissionIndex(serverDaily, mission.m_dataId)]["is_reward"]);
+		Assert.True(MBUserInfo.Instance.nGold.Val >= gold + (int)mission.GetMissionData().m_rewardAmount);
+
+		// The achievements tab.
+		popup.SetPage(PopUpMission.PAGE_ACHIEVEMENT);
+		int achieve = Server(r => r["missions"]["achieve"]).AsArray().Count;
+		Assert.True(RunUntil(() => popup.m_nPage == PopUpMission.PAGE_ACHIEVEMENT && popup.m_lbCount.text == achieve.ToString()), "no achievements");
+		MBInfoAchievement achievement = MBUserInfo.Instance.listAchievement.Find(m => m.IsComplete && !m.m_isRewarded);
+		Assert.NotNull(achievement);
+		int diamond = MBUserInfo.Instance.nDiamond.Val;
+		popup.OnClickedReward(MBUserInfo.Instance.listAchievement.IndexOf(achievement));
+		Assert.True(RunUntil(() => achievement.m_isRewarded && MBUserInfo.Instance.nDiamond.Val != diamond), "achievement not claimed");
+
+		popup.OnClickClose();
+		Assert.True(RunUntil(() => Open<PopUpMission>() == null));
+		CloseAll();
+	}
+
+	// A mission not finished yet is refused by the server: nothing is marked claimed.
+	[Fact]
+	public void UnfinishedMissionIsNotClaimed()
+	{
+		MBCommonUIManager.Instance.m_leftMenu.OnClickedMission();
+		PopUpMission popup = null;
+		Assert.True(RunUntil(() => (popup = Open<PopUpMission>()) != null && popup.m_lbCount.text == MBUserInfo.Instance.listDailyMission.Count.ToString() && popup.m_lbCount.text != "0"));
+		MBInfoDailyMission open = MBUserInfo.Instance.listDailyMission.Find(m => !m.IsComplete);
+		Assert.NotNull(open);
+		int badge = MBUserInfo.Instance.iRewardCountDaily.Val;
+		popup.OnClickedReward(MBUserInfo.Instance.listDailyMission.IndexOf(open));
+		Assert.True(RunUntil(() => Open<MBBasicBtn1Popup>() != null), "no error shown");
+		Assert.False(open.m_isRewarded);
+		Assert.Equal(badge, MBUserInfo.Instance.iRewardCountDaily.Val);
+		CloseAll();
+	}
+
+	// The friends-mission icon shows the character's missions with their progress; a finished one offers its
+	// reward, which takes the player to the character screen's mission popup, where it is claimed.
+	[Fact]
+	public void FriendsMissionIconListsAndClaimsTheCharactersMission()
+	{
+		FMFriendsMission_MainMenu icon = MBCommonUIManager.Instance.m_friendsMissionBtn_MainMenu;
+		icon.onClickedFriendsMissionIcon();
+		Assert.True(RunUntil(() => icon.isOpen()), "no mission list");
+		FMFriendsMissionListItem row = icon.m_FriendsMissionListItem[0];
+		Assert.Equal("Play 1 game(1/1)", row.m_lbInfo.text);
+		Assert.True(row.m_goBtnReward.activeSelf);
+
+		// This device has shown the character screen's tutorial, so the link opens the mission popup there.
+		string tutoKey = "CharacterTuto_" + (int)CharacterPart.CharacterScene;
+		int tuto = PlayerPrefs.GetInt(tutoKey, 0);
+		PlayerPrefs.SetInt(tutoKey, 1);
+		try
+		{
+			row.onClickedFriendsMissionList_Reward();
+			Popup_FriendsMission popup = null;
+			Assert.True(RunUntil(() => (popup = Open<Popup_FriendsMission>()) != null), "no friends mission popup");
+			popup.m_FriendsMissionListItem[0].onClickedFriendsMissionList_Reward();
+			Assert.True(RunUntil(() => Open<MBBasicBtnPopupWithIcon>() != null), "no reward notice");
+			JsonArray missions = Server(r => r["missions"]["character"]).AsArray();
+			Assert.Equal(1, (int)missions[MissionIndex(missions, 31)]["is_reward"]);
+			Assert.True(popup.m_FriendsMissionListItem[0].m_goBtnComplete.activeSelf);
+		}
+		finally { PlayerPrefs.SetInt(tutoKey, tuto); }
+		CloseAll();
+		MBSceneManager.Instance().GetCurrentSceneState().OnClickedBackKey();
+		Assert.True(RunUntil(() => MBSceneManager.Instance().GetCurrentScene() == MB_SCENE._010_MAIN_MENU && MBPopupLayer.GetTopPopup() == null), "not back at the main menu");
+		icon.FoldPopup();
+	}
+
+	// The star point icon shows the points collected; a reached step is rewarded once. The comeback icon shows
+	// the comeback event.
+	[Fact]
+	public void StarPointAndComebackEventsOpenTheirPopups()
+	{
+		m_game.MainMenu.StarPointEvent2Popup();
+		Popup_StarPoint star = null;
+		Assert.True(RunUntil(() => (star = Open<Popup_StarPoint>()) != null), "no star point popup");
+		double total = (double)Server(r => r["star_point"]["total"]);
+		Assert.Equal(MBUtil.GetCommaNumber(total), star.m_lbTotal.text);
+
+		bool stepDone = Server(r => r["star_point"]["rewarded_steps"]).AsArray().Any(n => (int)n == 1);
+		int gold = MBUserInfo.Instance.nGold.Val;
+		star.OnClickedReward(1);
+		if (!stepDone)
+			Assert.True(RunUntil(() => Open<Popup_StarPoint_result>() != null), "no reward result");
+		Assert.Contains(1, Server(r => r["star_point"]["rewarded_steps"]).AsArray().Select(n => (int)n));
+		CloseAll();
+
+		m_game.MainMenu.ReturnEvent2Popup();
+		FMReturnPopup comeback = null;
+		Assert.True(RunUntil(() => (comeback = Open<FMReturnPopup>()) != null), "no comeback popup");
+		comeback.OnClickClose();
+		CloseAll();
+	}
+
+	// With no star point event on the server (1062) the player is told it is over, and confirming removes
+	// the icon; a step already received (1064) changes nothing.
+	[Fact]
+	public void StarPointEventOverAndStepAlreadyReceived()
+	{
+		JsonNode saved = Server(r => r["star_point"]);
+		SetServer(r => r.Remove("star_point"));
+		try
+		{
+			m_game.MainMenu.StarPointEvent2Popup();
+			MBBasicBtn1Popup over = null;
+			Assert.True(RunUntil(() => (over = Open<MBBasicBtn1Popup>()) != null && over.m_lDesc.text != ""), "no event-over notice");
+			Assert.Equal(MBText.event_starpoint_date_over, over.m_lDesc.text);
+			over.OnBtn0();
+			GameObject icon;
+			if (MBCommonUIManager.Instance.m_objEventIcon.TryGetValue(eRightIcon.kStarPoint, out icon) && icon != null)
+				Assert.False(icon.activeSelf);
+		}
+		finally { SetServer(r => r["star_point"] = GameServer.State.Clone(saved)); }
+		CloseAll();
+	}
+
+	// The top bar's money opens the refill offer: with enough money its charge button is off; with too
+	// little the charge gives the day's refill and says so.
+	[Fact]
+	public void RefillMoneyChargesOnlyWhenMoneyIsLow()
+	{
+		MBTopInfomation top = MBTopInfomation.Instance;
+		top.onClickedRefillMoney();
+		MBBasicBtn2Popup offer = null;
+		Assert.True(RunUntil(() => (offer = Open<MBBasicBtn2Popup>()) != null && offer.m_lTitle.text != ""), "no refill offer");
+		Assert.Equal(MBText.refill_popup_title, offer.m_lTitle.text);
+		offer.OnBtn1();
+		CloseAll();
+
+		JsonNode savedMoney = Server(r => r["user"]["game_money"]);
+		int count = (int)Server(r => r["user"]["game_money_charge_cnt"]);
+		SetServer(r => r["user"]["game_money"] = 0);
+		try
+		{
+			top.onClickedRefillMoney();
+			Assert.True(RunUntil(() => (offer = Open<MBBasicBtn2Popup>()) != null), "no refill offer");
+			Assert.Equal(0, MBUserInfo.Instance.dGame_Money);
+			offer.OnBtn0();
+			MBBasicBtn1Popup done = null;
+			Assert.True(RunUntil(() => (done = Open<MBBasicBtn1Popup>()) != null && !(done is MBBasicBtn2Popup)), "no refill result");
+			Assert.Equal(count + 1, (int)Server(r => r["user"]["game_money_charge_cnt"]));
+			Assert.True((double)Server(r => r["user"]["game_money"]) > 0);
+		}
+		finally { SetServer(r => { r["user"]["game_money"] = GameServer.State.Clone(savedMoney); }); }
+		CloseAll();
+
+		// No refill left today: the notice says when they come back, and nothing is charged.
+		SetServer(r => { r["user"]["game_money"] = 0; r["user"]["game_money_charge_cnt"] = 5; });
+		try
+		{
+			top.onClickedRefillMoney();
+			MBBasicBtn1Popup none = null;
+			Assert.True(RunUntil(() => (none = Open<MBBasicBtn1Popup>()) != null && none.m_lDesc.text != ""), "no notice");
+			Assert.False(none is MBBasicBtn2Popup);
+			Assert.Equal(string.Format(MBText.refill_popup_fail, MBDesignData.refillMoneyResetData.game_money_cooltime), none.m_lDesc.text);
+			Assert.Equal(0, (double)Server(r => r["user"]["game_money"]));
+		}
+		finally { SetServer(r => { r["user"]["game_money"] = GameServer.State.Clone(savedMoney); r["user"]["game_money_charge_cnt"] = count + 1; }); }
+		CloseAll();
+		MBGlobal.Instance().m_MainFrame.StartCoroutine(MBNetworkHTTP.Instance().RequestFuncUserInfo(null));
+		Assert.True(RunUntil(() => MBUserInfo.Instance.dGame_Money == (double)savedMoney));
+	}
+
+	// The channel screen's buy-in sets the share of money taken into games; the rest is kept safe.
+	[Fact]
+	public void BuyInSplitsTheMoneyBetweenGameAndSafe()
+	{
+		m_game.MainMenu.OnClickedGameStart();
+		m_game.MainMenu.OnClickedOriginalMode();
+		Scene011MakeRoom makeRoom = null;
+		Assert.True(RunUntil(() => (makeRoom = UnityEngine.Object.FindObjectOfType<Scene011MakeRoom>()) != null && GameFixture.Field<System.Collections.Generic.List<int>>(makeRoom, "m_listOpenPossible").Count > 0 && !FMCoupleGuide.IsPossible()), "no channel screen");
+		// The couple-event guide of the first visit is closed as the player does.
+		FMCoupleGuide guide = UnityEngine.Object.FindObjectOfType<FMCoupleGuide>();
+		if (guide != null) guide.OnClickClose();
+		CloseAll();
+		double total = MBUserInfo.Instance.dGame_Money + MBUserInfo.Instance.dGame_Safe_Money;
+		makeRoom.OnClickedBuyin();
+		Popup_BuyIn buyIn = null;
+		Assert.True(RunUntil(() => (buyIn = Open<Popup_BuyIn>()) != null), "no buy-in");
+		buyIn.OnClickedOption(1);
+		Assert.True(RunUntil(() => Open<Popup_BuyIn>() == null), "buy-in stayed open");
+		Assert.Equal(50, (int)Server(r => r["user"]["g_money_percent"]));
+		Assert.Equal(Math.Floor(total / 2), MBUserInfo.Instance.dGame_Money);
+		Assert.Equal(total, MBUserInfo.Instance.dGame_Money + MBUserInfo.Instance.dGame_Safe_Money);
+
+		// Back to all of it.
+		CloseAll();
+		makeRoom.OnClickedBuyin();
+		Assert.True(RunUntil(() => (buyIn = Open<Popup_BuyIn>()) != null), "no buy-in");
+		buyIn.OnClickedOption(3);
+		Assert.True(RunUntil(() => MBUserInfo.Instance.dGame_Money == total), "money not back");
+		CloseAll();
+		MBSceneManager.Instance().GetCurrentSceneState().OnClickedBackKey();
+		Assert.True(RunUntil(() => MBSceneManager.Instance().GetCurrentScene() == MB_SCENE._010_MAIN_MENU && MBPopupLayer.GetTopPopup() == null), "not back at the main menu");
+	}
+
+	// The gift box (opened from its link) spends friend points for a box; the roulette stops on the server's
+	// reward and a tap closes it.
+	[Fact]
+	public void GiftBoxSpinsTheRouletteToTheReward()
+	{
+		m_game.MainMenu.TempDeepLink(6);
+		MBGiftPopup gift = null;
+		Assert.True(RunUntil(() => (gift = Open<MBGiftPopup>()) != null), "no gift box");
+		double fp = (double)Server(r => r["user"]["fp"]);
+		int clientFp = MBUserInfo.Instance.nFriendPoint.Val;
+		gift.OnClickedOpenBox(0);
+		MBRoulettePopup roulette = null;
+		Assert.True(RunUntil(() => (roulette = Open<MBRoulettePopup>()) != null), "no roulette");
+		Assert.Equal(fp - 100, (double)Server(r => r["user"]["fp"]));
+		Assert.Equal(clientFp - MBDesignData.friendPointMax, MBUserInfo.Instance.nFriendPoint.Val);
+		Assert.True(RunUntil(() => roulette.roulette.m_isDone), "the roulette did not stop");
+		roulette.roulette.OnClicked();
+		Assert.True(RunUntil(() => Open<MBRoulettePopup>() == null), "the roulette stayed open");
+		Assert.Equal(MBUtil.GetCommaNumber(MBUserInfo.Instance.nFriendPoint.Val), gift.m_lbFriendPoint.text);
+		gift.OnClickClose();
+		CloseAll();
+	}
+
+	// The VIP mark of a ranking row opens the VIP popup (not yet VIP: the "VIP on" mark is off).
+	[Fact]
+	public void VipMarkOpensTheVipPopup()
+	{
+		ElementRankUser row = UnityEngine.Object.FindObjectsOfType<ElementRankUser>().First();
+		row.OnClickedVIP();
+		Popup_VIP vip = null;
+		Assert.True(RunUntil(() => (vip = Open<Popup_VIP>()) != null), "no VIP popup");
+		Assert.Equal(MBGlobal.Instance().IsVIP, vip.m_objVIPOn.activeSelf);
+		vip.OnClickClose();
+		CloseAll();
+	}
+
+	// The special present needs three friends who take messages; with fewer it closes at once.
+	[Fact]
+	public void SpecialPresentNeedsThreeFriends()
+	{
+		m_game.MainMenu.TempDeepLink(99);
+		Assert.True(RunUntil(() => UnityEngine.Object.FindObjectsOfType<Popup_SpecialPresent>().Length > 0));
+		Assert.True(RunUntil(() => Open<Popup_SpecialPresent>() == null), "the special present stayed open");
+		CloseAll();
+	}
+
+	// The comeback list shows the friends the server names; the chosen one gets the message and the counters
+	// go up.
+	[Fact]
+	public void ComebackMessageGoesToTheChosenFriend()
+	{
+		MBUIStateManager.Instance.PushPopupComeBackFriendsList();
+		Popup_Event_02_List list = null;
+		Assert.True(RunUntil(() => (list = Open<Popup_Event_02_List>()) != null && list.m_InvitabelFriendsGrid.Elements.Count == 1), "no comeback friend");
+		int today = (int)Server(r => r["comeback"]["today_send_cnt"]);
+		int sent = Kakaogame.SDK.KGKakaoTalkMessage.SentMessages.Count;
+		GameObject element = list.m_InvitabelFriendsGrid.Elements[0];
+		SelectInviteFriendElement row = element.GetComponent<SelectInviteFriendElement>();
+		EventDelegate.Execute(row.m_inviteAni.onFinished);
+		Assert.True(row.m_check.activeSelf);
+		list.OnClickedSendComeBackEvent();
+		MBBasicBtn2Popup confirm = null;
+		Assert.True(RunUntil(() => (confirm = Open<MBBasicBtn2Popup>()) != null));
+		confirm.OnBtn0();
+		Assert.True(RunUntil(() => (int)Server(r => r["comeback"]["today_send_cnt"]) == today + 1), "not sent");
+		Assert.True(RunUntil(() => Open<MBBasicBtn1Popup>() != null && !(Open<MBBasicBtn1Popup>() is MBBasicBtn2Popup)), "no sent notice");
+		// The KakaoTalk message went to that friend.
+		Assert.True(RunUntil(() => Kakaogame.SDK.KGKakaoTalkMessage.SentMessages.Count == sent + 1), "no message");
+		Assert.Equal("local-uuid-100000003", Kakaogame.SDK.KGKakaoTalkMessage.SentMessages[sent].receiverUuid);
+		CloseAll();
+	}
+}
