@@ -1,10 +1,11 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
 /// Building card level-up: the main card (given, or the first deck card of a nation) with material
-/// cards picked automatically; the button sends the level-up to the server. onClose runs when the
+/// cards picked automatically; the button sends the level-up (Send) to the server. onClose runs when the
 /// dialog closes.
 /// </summary>
 public class MBBuildingCardLevelUpPopup : MBPopupLayer
@@ -69,11 +70,17 @@ public class MBBuildingCardLevelUpPopup : MBPopupLayer
         int price = GetPrice ();
         MBUtil.CheckForBuy ( MB_SHOP_TYPE_PRICE.GOLD, price, () =>
         {
-            MBNetworkHTTP.Instance ().StartCoroutine ( MBNetworkHTTP.Instance ().RequestFuncCardLevelUp ( main, subs, MB_SHOP_TYPE_PRICE.GOLD, price, null, new NetResponse ( OnDone ) ) );
+            MBNetworkHTTP.Instance ().StartCoroutine ( Send ( main, subs, price ) );
         } );
     }
 
-    private void OnDone ( NetResponse ret )
+    /// <summary>The request the button sends: here the level-up.</summary>
+    protected virtual IEnumerator Send ( MBInfoCard main, List<MBInfoCard> subs, int price )
+    {
+        return MBNetworkHTTP.Instance ().RequestFuncCardLevelUp ( main, subs, MB_SHOP_TYPE_PRICE.GOLD, price, null, new NetResponse ( OnDone ) );
+    }
+
+    protected void OnDone ( NetResponse ret )
     {
         if ( ret.isSuccess () )
             SetMainCardSelection ( m_mainCard );

@@ -296,9 +296,12 @@ public partial class MBGamePlayManager
 
 		// The networked game's scene is loaded: the pieces go onto the start land and the room server
 		// is told the player is in (it starts the turns once every player is).
+		if (e_GameState == MB_GAME_STATE.SCENE_LOAD && MBSceneManager.Instance().GetCurrentScene() == MB_SCENE._013_GAME
+			&& MBChessManManager.Instance().GetChessManCnt() != n_ChessManNumber)
+			MBChessManManager.Instance().LoadInGameChessMan();
+		if (e_GameState == MB_GAME_STATE.SCENE_LOAD) MBGameUserInfoManager.Instance().UserMoneyBundleEnable(false);
 		if (e_GameState == MB_GAME_STATE.SCENE_LOAD && IsGameSceneAllLoaded() && MBSceneManager.Instance().GetCurrentScene() == MB_SCENE._013_GAME)
 		{
-			MBChessManManager.Instance().LoadInGameChessMan();
 			foreach (MBChessManRoomInfo seat in MBChessManManager.Instance().l_ChessManRoomInfo)
 				if (MBChessManManager.Instance().GetChessManByOrder(seat.eOrder) != null) MBChessManManager.Instance().GetChessManByOrder(seat.eOrder).SetDirectLand(0);
 			ChangeGameState(MB_GAME_STATE.GAME_START);
@@ -362,6 +365,10 @@ public partial class MBGamePlayManager
 					MBPopupManager.Instance().AddPopup_Buy_Land(chessMan, land, dPrice, dPrice, dPrice, 0);
 				break;
 			}
+			case MB_GAME_ACTION.GAME_RESULT:
+				// The game's end (COMM_GAME_EXIT), after the actions before it.
+				MBNetworkTCP.RecvBankruptGameExit(new MBTcpPacket(MB_TCP_MSG_TYPE.COMM_GAME_EXIT, body));
+				break;
 			case MB_GAME_ACTION.LAND_INFO_UPDATE:
 			{
 				MBLand land = MBLandManager.Instance().GetLandById(MBUtil.GetUInt8(body, ref n));

@@ -106,7 +106,13 @@ public partial class MBNetworkTCP
 			case MB_TCP_MSG_TYPE.COMM_ROOM_INVITE_RES_FAIL:			RecvInviteFailed(obj_Packet); break;
 			case MB_TCP_MSG_TYPE.COMM_GAME_LAST_CARD_DECK:			ReceiveLastCardInfo(obj_Packet); break;
 			case MB_TCP_MSG_TYPE.COMM_ROOM_OPEN_STATUS_CHANGE:		RecvRoomOpenStatChange(obj_Packet); break;
-			case MB_TCP_MSG_TYPE.COMM_GAME_EXIT:					RecvBankruptGameExit(obj_Packet); break;
+			// In the game, the end waits for the actions before it (see COMM_GAME_ACTION).
+			case MB_TCP_MSG_TYPE.COMM_GAME_EXIT:
+				if (MBSceneManager.Instance().GetCurrentScene() == MB_SCENE._013_GAME)
+					MBGamePlayManager.Instance().AddGameNetworkPacket(new MBAction(MB_GAME_ACTION.GAME_RESULT, MB_CHESSMAN.NULL, obj_Packet.byte_Body));
+				else
+					RecvBankruptGameExit(obj_Packet);
+				break;
 			case MB_TCP_MSG_TYPE.COMM_GAME_USER_INFO:				ReceiveUserInfo(obj_Packet); break;
 			case MB_TCP_MSG_TYPE.COMM_RE_WAIT_ROOM:					ReceiveReWaitInfo(obj_Packet); break;
 			case MB_TCP_MSG_TYPE.COMM_GAME_SPECIAL_LAND_INFO:		ReceiveEventLandInfo(obj_Packet); break;

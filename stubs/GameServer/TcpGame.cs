@@ -52,6 +52,7 @@ namespace GameServer
 		public static void Begin(Room room, State st)
 		{
 			if (s_games.ContainsKey(room)) return;
+			foreach (var gone in s_games.Keys.Where(r => !r.Humans.Any()).ToList()) s_games.Remove(gone);   // rooms their humans left
 			var tcp = Obj(st.Root, "tcp");
 			var g = new Game { TurnLimit = Math.Max(1, Int(tcp["turn_limit"], 20)) };
 			double cash = Num(tcp["start_cash"], 2000000);

@@ -5,7 +5,7 @@ using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The board game: the in-game tutorial against the device AI.</summary>
+/// <summary>The board game: the in-game tutorial against the device AI; the networked game to its result.</summary>
 [Collection("game")]
 public class GameTests
 {
@@ -101,7 +101,7 @@ public class GameTests
 			Assert.True(m_game.RunUntil(() => MBSceneManager.Instance().GetCurrentScene() == MB_SCENE._013_GAME && Find<Scene013Game>() != null), "no game");
 
 			MBGamePlayManager gm = MBGamePlayManager.Instance();
-			int rolls = 0, offers = 0;
+			int rolls = 0, offers = 0, owned = 0;
 			MB_CHESSMAN me = MBChessManManager.Instance().e_LocalUserOrder;
 			Assert.True(m_game.RunUntil(() =>
 			{
@@ -112,9 +112,22 @@ public class GameTests
 					offers++;
 					buy.OnClickedBuy();
 				}
+				if (MBSceneManager.Instance().GetCurrentScene() == MB_SCENE._013_GAME) owned = Math.Max(owned, MBLandManager.Instance().GetLandList().Count(l => l.e_Owner == me));
 				return MBSceneManager.Instance().GetCurrentScene() == MB_SCENE._017_RESULT;
 			}), "no result: state " + gm.e_GameState + " rolls " + rolls + " turn " + gm.e_ChessManCurrent + " me " + me);
 			Assert.Equal(2, rolls);
+			// Each offered land the player bought is the player's on the board.
+			Assert.Equal(offers, owned);
+			// The result shows every seat's rank from the server, and its reward.
+			var ranks = ((List<MBResultData>)typeof(Scene017Result).GetField("datas", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null))
+				.Select(d => (int)d.m_rank).OrderBy(r => r).ToList();
+			Assert.Equal(Enumerable.Range(0, MBGamePlayManager.Instance().n_ChessManNumber).ToList(), ranks);
+			Assert.True(m_game.RunUntil(() => Find<Scene017Result>() != null), "no result scene");
+
+			// Leaving the room from the result (REQ_EXIT_ROOM) takes the player back to the main menu.
+			MBNetworkTCP.SendExitRoom();
+			Assert.True(m_game.RunUntil(() => MBSceneManager.Instance().GetCurrentScene() == MB_SCENE._010_MAIN_MENU
+				&& Find<Scene010MainMenu>() != null && !Find<Scene010MainMenu>().isMainNoticeFlow && Popups().Count == 0), "not back at the main menu: " + MBSceneManager.Instance().GetCurrentScene() + " " + GameFixture.Top());
 		}
 		finally { lock (m_game.Server.State.Lock) tcp.Remove("turn_limit"); }
 	}
