@@ -25,9 +25,11 @@ public class FMChatBalloon : MonoBehaviour
 		m_eTeam = eTeam;
 	}
 
+	/// <summary>A text balloon; its line goes to the chat history (sent with a report).</summary>
 	public void SetTextEmoticon(string strText, int nDepth, FMChat.GameState eState, MB_TEAM eTeam)
 	{
 		m_strText = strText;
+		FMChatHistory.Instance().AddChat(strText);
 		m_strAniName = m_strClipName = string.Empty;
 		m_nDepth = nDepth;
 		m_eGameState = eState;

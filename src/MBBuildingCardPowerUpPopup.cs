@@ -173,7 +173,13 @@ public class MBBuildingCardPowerUpPopup : MBPopupLayer
         int price = GetPrice ();
         MBUtil.CheckForBuy ( MB_SHOP_TYPE_PRICE.GOLD, price, () =>
         {
-            MBNetworkHTTP.Instance ().StartCoroutine ( MBNetworkHTTP.Instance ().RequestFuncCardLevelUp ( main, subs, MB_SHOP_TYPE_PRICE.GOLD, price, null, new NetResponse ( OnPowerUpDone ) ) );
+            MBNetworkHTTP.Instance ().StartCoroutine ( MBNetworkHTTP.Instance ().RequestFuncCardLevelUp ( main, subs, MB_SHOP_TYPE_PRICE.GOLD, price, null, new NetResponse ( ( NetResponse ret ) =>
+            {
+                // The server took the materials: they leave the owned cards too.
+                if ( ret.isSuccess () )
+                    MBUserInfo.Instance.listCard.RemoveAll ( c => subs.Contains ( c ) );
+                OnPowerUpDone ( ret );
+            } ) ) );
         } );
     }
 

@@ -304,6 +304,7 @@ public partial class MBGamePlayManager
 		{
 			foreach (MBChessManRoomInfo seat in MBChessManManager.Instance().l_ChessManRoomInfo)
 				if (MBChessManManager.Instance().GetChessManByOrder(seat.eOrder) != null) MBChessManManager.Instance().GetChessManByOrder(seat.eOrder).SetDirectLand(0);
+			MBGameUserInfoManager.Instance().CreateUserInfo();	// each player's board (money, block/report button)
 			ChangeGameState(MB_GAME_STATE.GAME_START);
 			MBNetworkTCP.SendIngameStart();
 		}

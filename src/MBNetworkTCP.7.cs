@@ -141,6 +141,7 @@ public partial class MBNetworkTCP
 			case MB_TCP_MSG_TYPE.COMM_WAITROOM_USER_INFO_V2:		ReceiveUserInfoInWaitRoomV2(obj_Packet); break;
 			case MB_TCP_MSG_TYPE.COMM_ROOM_DATA_ECHO:				ReceiveRoomDataEcho(obj_Packet); break;
 			case COMM_GAME_ACTION:									ReceiveGameAction(obj_Packet); break;
+			case MB_TCP_MSG_TYPE.COMM_GAME_RESULT_REWORD_BD_PACK:	ReceiveGameResultRewardPack(obj_Packet); break;
 
 			default:
 				// No reader in the game for this type (e.g. the room echoes 9 and 200 relayed from
@@ -194,6 +195,24 @@ public partial class MBNetworkTCP
 		byte[] payload = new byte[body.Length - 2];
 		Buffer.BlockCopy(body, 2, payload, 0, payload.Length);
 		MBGamePlayManager.Instance().AddGameNetworkPacket(new MBAction((MB_GAME_ACTION)body[0], (MB_CHESSMAN)body[1], payload));
+	}
+
+	/// <summary>
+	/// The answer to the result's reward request (SendGameResultRewardPack): [u8 card count] (the
+	/// server stand-in gives none). The building pack opens on it; closing it asks for the game-end
+	/// bonus rewards (GAME_BONUS_REWARD, none left: CheckOut) and goes back to the wait room
+	/// (HST_PONG_REWAIT, answered by COMM_RE_WAIT_ROOM).
+	/// </summary>
+	public static void ReceiveGameResultRewardPack(MBTcpPacket obj_Packet)
+	{
+		MBOpenPackPopup pack = MBUIStateManager.Instance.PushOpenPackBuildingPopup(MBOpenPackPopup.receivePackType, new List<MBInfoCard>());
+		if (pack == null)
+			return;
+		pack.CloseCallback = () =>
+		{
+			SendGameBonusReward();
+			MBGamePlayManager.ExitGameScene();
+		};
 	}
 
 	#region choice echoes

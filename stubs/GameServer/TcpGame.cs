@@ -15,6 +15,8 @@
 //   LAND_INFO_UPDATE      (0x39): [u8 land id][u8 owner order, 0xFF none][f64 cash of the order]   bought
 //   LAND_ARRIVAL_OTHERS_PASSAGE_DIRECT (0x14): [u8 land id][u8 owner order][f64 toll][f64 payer cash][f64 owner cash]
 // Client -> server: the buy choice is a choice echo (COMM_ECHO, [0][len][18][order][1 buy / 0 not]).
+// After the end, the result's reward request (BIND_POINT_REWARD, 52) writes the player's game-end rewards
+// (exp, gold) into the user state and is answered on 52: [u8 card count = 0] (no building cards are given).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -29,6 +31,7 @@ namespace GameServer
 		public const byte TURN_START = 0x08, DICE_ROLL = 0x0b, LAND_ARRIVAL_NO_OWNER = 0x10, PASSAGE = 0x14, LAND_INFO_UPDATE = 0x39;
 		public const byte ECHO_BUY_LAND_SELECT = 18;
 		const byte MSG_GAME_EXIT = 40;
+		public const byte MSG_REWARD_PACK = 52;
 
 		sealed class Game
 		{
@@ -40,6 +43,8 @@ namespace GameServer
 		}
 
 		static readonly Dictionary<Room, Game> s_games = new Dictionary<Room, Game>();
+		// Game-end rewards (exp, gold) of each human, kept from the end until the result's reward request.
+		static readonly Dictionary<TcpSession, (int Exp, int Gold)> s_rewards = new Dictionary<TcpSession, (int, int)>();
 
 		static void Broadcast(Room room, byte[] body)
 		{
@@ -155,6 +160,7 @@ namespace GameServer
 			{
 				var s = ranked[rank];
 				int exp = (ranked.Count - rank) * 10, gold = (ranked.Count - rank) * 100;
+				if (!s.Ai) s_rewards[s.Human] = (exp, gold);
 				// order, rank, exp, gold, 4 more rewards, u8, 5 flags, u8, i32, 5 u8
 				w.U8(s.Order).U8(rank).I32(exp).I32(gold).I32(0).I32(0).I32(0).I32(0).U8(0)
 					.U8(0).U8(0).U8(0).U8(0).U8(0).U8(0).I32(0).U8(0).U8(0).U8(0).U8(0).U8(0);
@@ -162,6 +168,17 @@ namespace GameServer
 			foreach (var s in ranked) w.U8(s.Order).I32(0).I32(0).I32(0);
 			foreach (var h in room.Humans) h.Send(MSG_GAME_EXIT, w.ToArray());
 			foreach (var seat in room.Seats) seat.PlayerPos = seat.Ai ? Room.POS_PLAYREADY : Room.POS_ROOM;
+		}
+
+		/// <summary>BIND_POINT_REWARD (the result's reward button): the game-end rewards go to the user state, once.</summary>
+		public static void RewardPack(TcpSession who, State st)
+		{
+			if (s_rewards.Remove(who, out var r))
+			{
+				st.User["exp"] = Int(st.User["exp"]) + r.Exp;
+				st.AddMoney("gold", r.Gold);
+			}
+			who.Send(MSG_REWARD_PACK, new PacketWriter().U8(0).ToArray());
 		}
 	}
 }

@@ -193,6 +193,9 @@ namespace GameServer
 				case Msg.GAME_BONUS_REWARD:
 					s.Send(Msg.GAME_BONUS_REWARD, new PacketWriter().U8(0).U8(0).ToArray());
 					break;
+				case TcpGame.MSG_REWARD_PACK:
+					TcpGame.RewardPack(s, m_state);
+					break;
 				case Msg.RE_WAIT_ROOM:
 					if (room == null) break;
 					room.Started = false;

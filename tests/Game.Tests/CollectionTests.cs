@@ -285,4 +285,92 @@ public class CollectionTests
 		popup.OnClickClose();
 		Back(scene);
 	}
+
+	// ------------------------------------------------------------------ building cards
+
+	Scene021CardDeck OpenCardDeck() => Open<Scene021CardDeck>(() => MBGlobal.Instance().m_objBottomMenuUi.OnClickedLandmark_BuildingDeck(), MB_SCENE._021_CARD_DECK);
+
+	/// <summary>Opens the deck scene and waits until its nation rows are bound and show a card that passes the test.</summary>
+	MBCardFrame2 OpenDeckSlot(out Scene021CardDeck scene, Func<MBInfoCard, bool> which)
+	{
+		var deck = scene = OpenCardDeck();
+		MBCardFrame2 slot = null;
+		Wait(() => (slot = GameFixture.Field<System.Collections.Generic.Dictionary<MB_NATION, MBUIBuildingDeck2>>(deck.m_landTab, "m_deckList").Values
+			.SelectMany(d => d.buildingSlots).FirstOrDefault(f => f != null && f.m_infoCard != null && which(f.m_infoCard))) != null, "no such card in the deck rows");
+		return slot;
+	}
+
+	[Fact]
+	public void BuildingCardLevelUpFromTheDeckRaisesTheLevel()
+	{
+		MBCardFrame2 slot = OpenDeckSlot(out var scene, c => !c.IsLevelMax());
+		MBInfoCard card = slot.m_infoCard;
+		long id = card.m_i64InvenId;
+		int level = card.m_nLevel;
+		double serverGold = GameServer.State.Num(Server.User["gold"]);
+
+		UIEventListener.Get(slot.gameObject).onClick(slot.gameObject);
+		var info = GameFixture.Field<MBUIBuildingInfoPopup>(scene.m_landTab, "m_infoPopup");
+		Assert.True(info.gameObject.activeSelf);
+		info.OnClickedBuildingLevelUp();
+
+		Wait(() => User.listCard.Find(c => c.m_i64InvenId == id).m_nLevel == level + 1, "the card did not level up");
+		Assert.Equal(level + 1, GameServer.State.Int(Row(Server.Cards, "mycard_id", id)["level"]));
+		Assert.True(GameServer.State.Num(Server.User["gold"]) < serverGold);
+		// The blank stand-in of the mix-card picker starts shown (the prefab keeps it hidden until a mix).
+		info.m_goCardSelectPopup.SetActive(false);
+		info.OnClickX();
+		Back(scene);
+	}
+
+	/// <summary>A spare building card (in no deck) on the server, read by the client with the inventory.</summary>
+	long AddCard(int cardId)
+	{
+		long id = Server.NextId(Server.Cards, "mycard_id", 1);
+		Server.Cards.Add(new JsonObject { ["mycard_id"] = id, ["card_id"] = cardId, ["level"] = 1, ["exp"] = 0, ["grade"] = 1, ["deck"] = 0, ["deck_nation"] = 0, ["price"] = 80000, ["get_time"] = 1767225600 });
+		bool done = false;
+		MBGlobal.Instance().m_MainFrame.StartCoroutine(MBNetworkHTTP.Instance().RequestFuncBuildingInven(new NetResponse(r => done = true)));
+		Wait(() => done && User.listCard.Exists(c => c.m_i64InvenId == id), "no building inventory");
+		return id;
+	}
+
+	[Fact]
+	public void BuildingCardPowerUpSpendsTheMaterials()
+	{
+		long spare = AddCard(2);
+		MBCardFrame2 slot = OpenDeckSlot(out var scene, c => !c.IsLevelMax());
+		long id = slot.m_infoCard.m_i64InvenId;
+		int level = slot.m_infoCard.m_nLevel;
+		// The card's info popup (as an inventory card's tap opens it), then its level-up button.
+		MBUIStateManager.Instance.PushCardInfoPopupAdded(slot.m_infoCard).OnClickedLevelUp();
+		var popup = WaitTop<MBBuildingCardPowerUpPopup>();
+		Assert.Same(slot.m_infoCard, popup.m_mainCard);
+		var subs = popup.m_listSub.Select(c => c.m_i64InvenId).ToList();
+		Assert.Contains(spare, subs);
+		popup.OnClickedPowerUp();
+
+		Wait(() => User.listCard.Find(c => c.m_i64InvenId == id).m_nLevel == level + 1, "the card did not level up");
+		Assert.Equal(level + 1, GameServer.State.Int(Row(Server.Cards, "mycard_id", id)["level"]));
+		Assert.All(subs, m => Assert.Null(Row(Server.Cards, "mycard_id", m)));
+		Assert.DoesNotContain(User.listCard, c => subs.Contains(c.m_i64InvenId));
+		popup.OnClickClose();
+		Back(scene);
+	}
+
+	[Fact]
+	public void BuildingCardSaleTakesTheCardAndPays()
+	{
+		long spare = AddCard(2);
+		var scene = OpenCardDeck();
+		MBInfoCard card = User.listCard.Find(c => c.m_i64InvenId == spare);
+		double gold = GameServer.State.Num(Server.User["gold"]);
+		MBUIStateManager.Instance.PushCardInfoPopupAdded(card).OnClickedSell();
+		var confirm = WaitTop<MBBasicBtn2Popup>();
+		confirm.OnBtn0();
+
+		Wait(() => !User.listCard.Contains(card), "the card was not sold");
+		Assert.Null(Row(Server.Cards, "mycard_id", spare));
+		Assert.True(GameServer.State.Num(Server.User["gold"]) > gold);
+		Back(scene);
+	}
 }

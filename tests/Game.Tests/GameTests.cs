@@ -71,7 +71,8 @@ public class GameTests
 	// Main menu -> game start -> quick start -> the owner's start: the networked game against the server's AI seats.
 	// Each turn the seat in turn rolls (the player through the dice button), the server's dice move the piece, a free
 	// land is offered to the player (bought through the buy popup) and bought by an AI that can pay; after the server's
-	// turn limit the game ends with the ranks and rewards, the result scene shows, and leaving goes to the main menu.
+	// turn limit the game ends with the ranks and rewards, the result scene shows; its reward button gives the rewards
+	// (server state) and the pack, whose done button goes back to the wait room, and leaving goes to the main menu.
 	[Fact]
 	public void NetworkedGameRunsFromTheOwnersStartToItsResult()
 	{
@@ -124,8 +125,32 @@ public class GameTests
 			Assert.Equal(Enumerable.Range(0, MBGamePlayManager.Instance().n_ChessManNumber).ToList(), ranks);
 			Assert.True(m_game.RunUntil(() => Find<Scene017Result>() != null), "no result scene");
 
-			// Leaving the room from the result (REQ_EXIT_ROOM) takes the player back to the main menu.
-			MBNetworkTCP.SendExitRoom();
+			// The result's reward button: the server writes the game-end rewards into the user state; the pack opens,
+			// and its done button takes the player back to the wait room.
+			MBResultData mine = ((List<MBResultData>)typeof(Scene017Result).GetField("datas", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null))
+				.Single(d => d.order == me);
+			Assert.True(mine.GetEarnEXP() > 0 && mine.GetEarnGold() > 0);
+			double expBefore, goldBefore;
+			lock (m_game.Server.State.Lock) { expBefore = GameServer.State.Num(m_game.Server.State.User["exp"]); goldBefore = GameServer.State.Num(m_game.Server.State.User["gold"]); }
+			Scene017Result result = Find<Scene017Result>();
+			Assert.True(m_game.RunUntil(() => result.m_btnGameReward.isEnabled), "no reward button");
+			result.OnClickedReward();
+			MBOpenPackPopup pack = null;
+			Assert.True(m_game.RunUntil(() => (pack = Find<MBOpenPackPopup>()) != null && pack.gameObject.activeInHierarchy), "no reward pack");
+			lock (m_game.Server.State.Lock)
+			{
+				Assert.Equal(expBefore + mine.GetEarnEXP(), GameServer.State.Num(m_game.Server.State.User["exp"]));
+				Assert.Equal(goldBefore + mine.GetEarnGold(), GameServer.State.Num(m_game.Server.State.User["gold"]));
+			}
+			pack.OnClickedDone();
+			Assert.True(m_game.RunUntil(() => MBSceneManager.Instance().GetCurrentScene() == MB_SCENE._012_WAIT_ROOM && Find<Scene012WaitRoom>() != null
+				&& !Find<Scene012WaitRoom>().IsOpenSelectChannel()), "not back in the wait room: " + MBSceneManager.Instance().GetCurrentScene());
+
+			// Back leaves the room for the channel panel; back again goes to the main menu.
+			Scene012WaitRoom room = Find<Scene012WaitRoom>();
+			room.OnClickedBackKey();
+			Assert.True(m_game.RunUntil(() => room.IsOpenSelectChannel()), "no channel panel after leaving the room");
+			room.OnClickedBackKey();
 			Assert.True(m_game.RunUntil(() => MBSceneManager.Instance().GetCurrentScene() == MB_SCENE._010_MAIN_MENU
 				&& Find<Scene010MainMenu>() != null && !Find<Scene010MainMenu>().isMainNoticeFlow && Popups().Count == 0), "not back at the main menu: " + MBSceneManager.Instance().GetCurrentScene() + " " + GameFixture.Top());
 		}

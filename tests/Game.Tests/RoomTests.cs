@@ -164,6 +164,84 @@ public class RoomTests
 		BackToMainMenu(makeRoom);
 	}
 
+	// In the wait room a custom phrase typed into the chat and submitted goes to the room server as a chat line
+	// (SERVER_LOG), which relays it to the room: the relayed line shows as a text balloon at the player's seat and
+	// joins the chat history.
+	[Fact]
+	public void WaitRoomChatLineShowsInTheBalloonAndTheHistory()
+	{
+		Scene011MakeRoom makeRoom = OpenChannels();
+		makeRoom.OnClickedMakeRoom();
+		Scene012WaitRoom waitRoom = WaitForRoom();
+		FMChat chat = waitRoom.m_chat;
+		Assert.True(m_game.RunUntil(() => chat.m_roomData != null && !chat.EmoTiconDelay), "no chat");
+		var mySeat = (MB_CHESSMAN)MBChessManManager.Instance().GetMyRoomInfo().byWaitPosition;
+		EmoticonText custom = null;
+		for (int i = 0; i < chat.m_emoticonParent.transform.childCount; i++)
+			if (chat.m_emoticonParent.transform.GetChild(i).name.EndsWith("_" + (int)FMChat.EmoticonType.kInputText + "_0"))
+				custom = chat.m_emoticonParent.transform.GetChild(i).GetComponent<EmoticonText>();
+		Assert.NotNull(custom);
+
+		string line = "hello room " + DateTime.UtcNow.Ticks % 1000;
+		custom.m_input.value = line;
+		custom.m_input.Submit();
+		Assert.True(m_game.RunUntil(() => chat.m_dicEmoticon.TryGetValue(mySeat, out FMChatBalloon b) && b != null
+			&& b.m_strText == line && b.gameObject.activeInHierarchy), "no text balloon");
+		Assert.Contains(line, FMChatHistory.Instance().GetChatHistory());
+
+		waitRoom.OnClickedBackKey();
+		Assert.True(m_game.RunUntil(() => waitRoom.IsOpenSelectChannel() && !MBNetworkTcpManager.Instance().IsConnected()), "still in the room");
+		BackToMainMenu(makeRoom);
+	}
+
+	// In the game, an AI player's block button on its board opens the report popup; its report sends FuncChatReport
+	// (recorded by the server with the player's chat history), blocks that player and shows the confirmation.
+	[Fact]
+	public void InGameReportIsRecordedAndConfirmed()
+	{
+		Scene011MakeRoom makeRoom = OpenChannels();
+		makeRoom.OnClickedDirectStart();
+		Scene012WaitRoom waitRoom = WaitForRoom();
+		waitRoom.OnClickedStart();
+		MBChessMan ai = null;
+		Assert.True(m_game.RunUntil(() => MBSceneManager.Instance().GetCurrentScene() == MB_SCENE._013_GAME && Find<Scene013Game>() != null
+			&& (ai = MBChessManManager.Instance().GetChessManList().FirstOrDefault(c => c.str_uid != MBUserInfo.Instance.strUID
+				&& c.obj_UserInfo != null && c.obj_UserInfo.UserChessMan == c)) != null), "no game with the players' boards");
+		int reports;
+		lock (m_game.Server.State.Lock) reports = m_game.Server.State.Root["reports"]?.AsArray().Count ?? 0;
+		FMChatHistory.Instance().AddChat("a line before the report");
+
+		// The blank stand-in for the popup's prefab has no report-kind buttons: its four are given first.
+		MBPopupManager.Instance().AddGamePopupUi(MB_POPUP_TYPE.BLOCK, true, true, true);
+		var blank = MBPopupManager.Instance().GetGamePopupUi(MB_POPUP_TYPE.BLOCK).GetComponent<FMPopupBlock>();
+		while (blank.m_listBtnBgOn.Count < 4)
+		{
+			blank.m_listBtnBgOn.Add(new GameObject("on" + blank.m_listBtnBgOn.Count));
+			blank.m_listLabelInfo.Add(new GameObject("label" + blank.m_listLabelInfo.Count).AddComponent<UILabel>());
+		}
+
+		ai.obj_UserInfo.OnclickedBlockBtn();
+		FMPopupBlock block = MBPopupManager.Instance().GetGamePopupUi(MB_POPUP_TYPE.BLOCK).GetComponent<FMPopupBlock>();
+		try
+		{
+			block.OnclickedReport();
+			var done = Assert.IsType<MBBasicBtn6Popup>(TopPopup());
+			Assert.True(m_game.RunUntil(() => done.m_lDesc.text == string.Format(MBText.ingame_report_complete, ai.str_Name)), done.m_lDesc.text);
+			Assert.True(m_game.RunUntil(() => { lock (m_game.Server.State.Lock) return (m_game.Server.State.Root["reports"]?.AsArray().Count ?? 0) > reports; }), "no report");
+			string sent;
+			lock (m_game.Server.State.Lock) sent = m_game.Server.State.Root["reports"].AsArray().Last().ToJsonString();
+			Assert.Contains(ai.str_uid, sent);
+			Assert.Contains("a line before the report", sent);
+			Assert.Null(FMChatHistory.Instance().GetChatHistory());
+			Assert.True(Singleton<FMChatBanData>.Instance.IsReportPlayer(ai.str_uid));
+		}
+		finally { Singleton<FMChatBanData>.Instance.RemoveBanList(ai.str_uid); }
+
+		MBNetworkTCP.SendExitRoom();
+		Assert.True(m_game.RunUntil(() => MBSceneManager.Instance().GetCurrentScene() == MB_SCENE._010_MAIN_MENU
+			&& Find<Scene010MainMenu>() != null && !Find<Scene010MainMenu>().isMainNoticeFlow && Popups().Count == 0), "not back at the main menu: " + MBSceneManager.Instance().GetCurrentScene() + " " + TopPopup());
+	}
+
 	// Main menu -> competition mode: the competition scene with the ticket count the server gave.
 	Scene030Competition OpenCompetition(int tickets)
 	{
