@@ -96,7 +96,8 @@ public class CollectionTests
 
 	static Scene010MainMenu MainMenu => Scenes.GetSceneState(MB_SCENE._010_MAIN_MENU) as Scene010MainMenu;
 
-	static JsonObject Row(JsonArray list, string key, long id) => GameServer.State.Find(list, key, id);
+	// A row of the server's state, read under its lock (the server answers on its own threads).
+	JsonObject Row(JsonArray list, string key, long id) { lock (m_game.Server.State.Lock) return GameServer.State.Find(list, key, id); }
 
 	/// <summary>Gold on the server, and the client told about it (FuncUserInfo), as after a top-up.</summary>
 	void SetGold(double gold)
