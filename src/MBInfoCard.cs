@@ -154,17 +154,9 @@ public class MBInfoCard
 		set
 		{
 			m_isNewTag = value;
-			if (m_i64InvenId == 0)
+			if (m_i64InvenId != 0)
 			{
-				return;
-			}
-			if (value)
-			{
-				s_newTagRecord.Record(m_i64InvenId.ToString());
-			}
-			else
-			{
-				s_newTagRecord.Remove(m_i64InvenId.ToString());
+				s_newTagRecord.Mark(m_i64InvenId.ToString(), value);
 			}
 		}
 	}

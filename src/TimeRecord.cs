@@ -58,6 +58,15 @@ public class TimeRecord
 		return MBUtil.UnixTimeNow() - recordTime;
 	}
 
+	/// <summary>Records the key when on, forgets it when off.</summary>
+	public void Mark(string key, bool on)
+	{
+		if (on)
+			Record(key);
+		else
+			Remove(key);
+	}
+
 	public void Remove(string key)
 	{
 		if (m_dicRecord.Remove(key))
