@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Answers the local player's pending choice when the turn gauge runs out or auto-play is on:
-/// the popup that waits for a choice primes it (SetAutoData, SetStep, SetInfoData) and PlayStep
-/// sends the primed choice through the usual sender; ActionEnd drops it once the player chose.
+/// Plays for the local player when the turn gauge runs out or auto-play is on: the popup that waits
+/// for a choice primes it (SetAutoData, SetStep, SetInfoData), SendEchoTimeOverSelect makes the choice
+/// (or rolls the dice) through the usual handlers; ActionEnd drops it once the player chose.
 /// </summary>
 public class MBAutoPlay
 {
@@ -49,18 +49,37 @@ public class MBAutoPlay
 		m_listInfo.Clear();
 	}
 
-	/// <summary>Sends the primed choice when auto-play turned on.</summary>
+	/// <summary>Auto-play turned on for the player (the server's answer): the waiting choice is made at once.</summary>
 	public void PlayStep(bool bAutoPlay)
 	{
-		if (bAutoPlay && m_bAction) SendEchoTimeOverSelect();
+		if (bAutoPlay) SendEchoTimeOverSelect();
 	}
 
-	/// <summary>The turn ran out: sends the primed choice as the player's.</summary>
+	/// <summary>
+	/// The turn ran out (or auto-play plays it): chooses for the player through the usual handlers. On
+	/// the player's dice turn the dice are rolled; a primed choice is answered: a free land is bought when
+	/// the cash covers it, the last-pang selection is sent.
+	/// </summary>
 	public void SendEchoTimeOverSelect()
 	{
-		if (!m_bAction) return;
+		MBGamePlayManager gm = MBGamePlayManager.Instance();
+		if (!m_bAction)
+		{
+			if (gm.IsMyTurn() && gm.e_GameState == MB_GAME_STATE.DICE && gm.obj_GameDiceButton != null && gm.obj_GameDiceButton.m_bEnable)
+				gm.obj_GameDiceButton.DicePress(false, true);
+			return;
+		}
 		switch (m_eType)
 		{
+			case MB_AUTOPLAYTYPE.BUY_NO_ONWER:
+			{
+				MBInGamePopupUi ui = MBPopupManager.Instance().GetGamePopupUi(MB_POPUP_TYPE.BUY_LAND);
+				PopupBuyLand buy = ui != null && ui.gameObject.activeSelf ? ui.GetComponent<PopupBuyLand>() : null;
+				if (buy == null) break;
+				if (m_chessMan != null && m_chessMan.GetMoneyCash() >= buy.m_dBuyPrice) buy.OnClickedBuy();
+				else buy.OnClickedCancel();
+				break;
+			}
 			case MB_AUTOPLAYTYPE.LAST_PANG:
 				MBNetworkTCP.Send_LastPang_Select(m_listInfo.Count > 0 ? m_listInfo[0] : 0);
 				break;
@@ -68,5 +87,10 @@ public class MBAutoPlay
 		ActionEnd();
 	}
 
-	public void Update() { }
+	/// <summary>Each frame of the game: while the player's piece is on auto-play, its turn is played.</summary>
+	public void Update()
+	{
+		MBChessMan local = MBChessManManager.Instance().GetLocalUser();
+		if (local != null && local.IsAutoPlay && !local.IsBankrupt && MBGamePlayManager.Instance().IsMyTurn()) SendEchoTimeOverSelect();
+	}
 }

@@ -35,7 +35,8 @@ public static class MBBuildSetting
 	public static bool IS_DEBUG_MODE			= false;
 	public static bool IS_DEBUG_LOG_MODE_SAVE	= false;
 	public static bool DEV_SETTING				= false;
-	public static bool TEST_OPTION				= false;
+	// Test build: the options show their developer buttons (environment variable GAME_TEST_OPTION=1).
+	public static bool TEST_OPTION				= Environment.GetEnvironmentVariable("GAME_TEST_OPTION") == "1";
 	public static bool IS_DoNotSendSNSMessage	= false;
 
 	// Paid build: the store is initialised and purchases go through it.

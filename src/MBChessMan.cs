@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -141,7 +142,12 @@ public class MBChessMan : MonoBehaviour
 	public void SetChessManOrder(MB_CHESSMAN eOrder) { e_Order = eOrder; }
 	public void SetTeam(MB_TEAM eTeam) { e_Team = eTeam; }
 	public void SetCharacterData(MBCharacterData data) { CharacterData = data; }
-	public void SetAutoPlay(bool bAuto) { IsAutoPlay = bAuto; }
+	/// <summary>The server's auto-play switch; the local player's board shows the auto button.</summary>
+	public void SetAutoPlay(bool bAuto)
+	{
+		IsAutoPlay = bAuto;
+		if (obj_UserInfo != null) obj_UserInfo.UpdateAIState();
+	}
 	public void Enable(bool bEnable) { gameObject.SetActive(bEnable); }
 
 	// ---------------------------------------------------------------- money
@@ -219,18 +225,37 @@ public class MBChessMan : MonoBehaviour
 		}
 	}
 
-	/// <summary>Walks the given number of lands (backwards when negative) and ends the move action.</summary>
-	public void MoveToLandByNumber(int nCount, MB_GAME_ACTION startType)
+	/// <summary>
+	/// Walks the given number of lands (backwards when negative), one land a step at the server's move
+	/// speed, shows the salary on passing the start, then stands on nLandIdTo when the server named the
+	/// land reached, and ends the move action.
+	/// </summary>
+	public void MoveToLandByNumber(int nCount, MB_GAME_ACTION startType, int nLandIdTo = -1)
 	{
-		n_LandMoveRemainNum = 0;
-		SetDirectLand(MBGamePlayManager.Instance().GetLandIdFrom(n_LandId, nCount));
-		MBGamePlayManager.Instance().CurActionFinished(startType);
-		// The walk is over: the tutorial runs its arrival step (the toll when the rival stopped on an owned land).
-		if (MBTutorialManager.Instance().IsIngameTutorial)
+		n_LandMoveRemainNum = nCount;
+		Scene013Game scene = MBGamePlayManager.Instance().m_SceneGame;
+		if (scene != null) scene.StartCoroutine(Walk(startType, nLandIdTo));
+		else StartCoroutine(Walk(startType, nLandIdTo));
+	}
+
+	IEnumerator Walk(MB_GAME_ACTION startType, int nLandIdTo)
+	{
+		float fStep = 0.2f / (MBGlobal.Instance().fCharMoveSpeed > 0 ? MBGlobal.Instance().fCharMoveSpeed : 1f);
+		while (n_LandMoveRemainNum != 0)
 		{
-			MBGamePlayManager.Instance().ChangeGameState(MB_GAME_STATE.MOVE_FINISHED);
-			MBGamePlayManager.Instance().UpdateTutorialAction();
+			int nStep = n_LandMoveRemainNum > 0 ? 1 : -1;
+			n_LandMoveRemainNum -= nStep;
+			int nNext = MBGamePlayManager.Instance().GetLandIdFrom(n_LandId, nStep);
+			bool bPassStart = nStep > 0 && nNext < n_LandId;
+			SetDirectLand(nNext);
+			if (bPassStart) MBPopupManager.Instance().AddPopup_Salary(this);
+			yield return new WaitForSeconds(fStep);
 		}
+		if (nLandIdTo >= 0 && nLandIdTo != n_LandId) SetDirectLand(nLandIdTo);
+		MBGamePlayManager.Instance().CurActionFinished(startType);
+		MBGamePlayManager.Instance().ChangeGameState(MB_GAME_STATE.MOVE_FINISHED);
+		// The walk is over: the tutorial runs its arrival step (the toll when the rival stopped on an owned land).
+		if (MBTutorialManager.Instance().IsIngameTutorial) MBGamePlayManager.Instance().UpdateTutorialAction();
 	}
 
 	public void ChangeState(MB_CHESSMAN_STATE eState, MB_GAME_ACTION startType = MB_GAME_ACTION.NONE) { e_ChessManState = eState; }

@@ -255,12 +255,14 @@ public partial class MBGamePlayManager
 		if (MBButtonManager.Instance().GetButton(MB_BUTTON_TYPE.GAME_DICE_ROLL) == null) NewScenePiece<MBButton>(root, "Btn_DiceRoll").e_Type = MB_BUTTON_TYPE.GAME_DICE_ROLL;
 		if (m_objGameOrderSelect == null) m_objGameOrderSelect = NewScenePiece<MBGameOrderSelect>(root, "OrderSelect");
 		if (m_objCardUi == null) m_objCardUi = NewScenePiece<MBGameCardUi>(root, "CardUi");
-		// The user-info panels (UI_InGame/UserInfo_*) are placed by their box collider's size.
+		// The user-info panels (UI_InGame/UserInfo_*) are placed by their box collider's size; their MBGameUserInfo
+		// wakes with the scene (hidden until CreateUserInfo shows it).
 		if (m_SceneGame.m_objGameUI != null)
 			foreach (string strCorner in new string[] { "left_top", "right_bottom", "right_top", "left_bottom" })
 			{
 				Transform panel = m_SceneGame.m_objGameUI.transform.Find("UI_InGame/UserInfo_" + strCorner);
 				if (panel != null && panel.GetComponent<BoxCollider>() == null) panel.gameObject.AddComponent<BoxCollider>();
+				if (panel != null && panel.GetComponent<MBGameUserInfo>() == null) panel.gameObject.AddComponent<MBGameUserInfo>();
 			}
 		// The UI camera sits under the UI root (UI Root / Camera / camera), where the user-info panels are placed from.
 		Camera uiCamera = obj_CameraGame != null ? obj_CameraGame.m_UICameara : null;
@@ -340,7 +342,7 @@ public partial class MBGamePlayManager
 				int nLimit = MBUtil.GetUInt8(body, ref n);
 				m_nCurTurn = nLimit - nTurn + 1;
 				ChangeGameState(MB_GAME_STATE.DICE);
-				if (IsMyTurn() && obj_GameDiceButton != null) obj_GameDiceButton.Enable(true);
+				StartDiceFlow();	// the dice button on the player's turn, and the turn gauge
 				break;
 			}
 			case MB_GAME_ACTION.DICE_ROLL:
@@ -351,9 +353,12 @@ public partial class MBGamePlayManager
 				ChangeGameState(MB_GAME_STATE.DICE_ROLL);
 				if (chessMan != null)
 				{
+					if (chessMan.obj_UserInfo != null) chessMan.obj_UserInfo.SetTurnGaugeStart(false);
 					chessMan.SetDiceNumber(n_Dice[0], n_Dice[1]);
-					chessMan.m_nMoveCount = n_Dice[0] + n_Dice[1];
-					chessMan.SetDirectLand(nLandId);
+					// The piece walks the dice's count land by land; the walk's end finishes this action.
+					ChangeGameState(MB_GAME_STATE.MOVING);
+					chessMan.MoveToLandByNumber(n_Dice[0] + n_Dice[1], MB_GAME_ACTION.DICE_ROLL, nLandId);
+					return;
 				}
 				ChangeGameState(MB_GAME_STATE.MOVE_FINISHED);
 				break;
@@ -363,7 +368,11 @@ public partial class MBGamePlayManager
 				MBLand land = MBLandManager.Instance().GetLandById(MBUtil.GetUInt8(body, ref n));
 				double dPrice = MBUtil.GetInt64(body, ref n);
 				if (chessMan != null && land != null)
+				{
 					MBPopupManager.Instance().AddPopup_Buy_Land(chessMan, land, dPrice, dPrice, dPrice, 0);
+					// The choice has the turn's time; when it runs out, auto-play answers (MBGameUserInfo.TimeOver).
+					if (IsMyTurn() && chessMan.obj_UserInfo != null) chessMan.obj_UserInfo.SetTurnGaugeStart(true, MBConst.DICE_ROLL_SELECT_TIME);
+				}
 				break;
 			}
 			case MB_GAME_ACTION.GAME_RESULT:
@@ -390,6 +399,13 @@ public partial class MBGamePlayManager
 				if (owner != null) owner.SetMoneyData(owner.GetMoneyTotal(), dOwnerCash);
 				break;
 			}
+			case MB_GAME_ACTION.BANKRUPT:
+				// The toll was more than the cash: the piece is out and its lands go back to the bank.
+				if (chessMan == null) break;
+				chessMan.Bankrupt(chessMan.GetMoneyTotal());
+				foreach (MBLand owned in MBLandManager.Instance().GetLandList())
+					if (owned.e_Owner == chessMan.e_Order) owned.ChangeOwner(MB_CHESSMAN.NULL, false, true);
+				break;
 		}
 		action.ActionFinished(MB_GAME_ACTION.NONE);
 	}

@@ -61,19 +61,23 @@ public class MBUIBuildingDeck2 : MonoBehaviour
     }
 
     /// <summary>
-    /// Shows the nation's deck cards in the slots (empty slots show no card).
+    /// Shows the nation's deck cards in the first CARD_DECK_INVEN_COUNT_OF_LAND slots (empty deck
+    /// slots show no card), then the player's other cards of that nation in the slots after them.
     /// </summary>
     public void UpdateCard ( bool bAnimation = false )
     {
         List<MBInfoCard> cards = MBUtilBuilding.GetBuildingCardByNationCode ( (MB_NATION)NationCode );
         cards.Sort ( ( a, b ) => a.m_deckNationSlotIndex.CompareTo ( b.m_deckNationSlotIndex ) );
+        while ( cards.Count < MBConst.CARD_DECK_INVEN_COUNT_OF_LAND )
+            cards.Add ( null );
+        cards.AddRange ( MBUserInfo.Instance.listCard.FindAll ( c => !c.hasDeckNation && (int)c.nationCode == NationCode ) );
 
         for ( int i = 0; i < buildingSlots.Count; i++ )
         {
             MBCardFrame2 frame = buildingSlots[i];
             if ( frame == null )
                 continue;
-            if ( i < cards.Count )
+            if ( i < cards.Count && cards[i] != null )
             {
                 frame.gameObject.SetActive ( true );
                 frame.SetCard ( cards[i] );
@@ -83,6 +87,16 @@ public class MBUIBuildingDeck2 : MonoBehaviour
                 frame.m_infoCard = null;
             }
         }
+    }
+
+    /// <summary>
+    /// The mini inventory button: opens the inventory panel on this deck.
+    /// </summary>
+    public void OnClickedInven ()
+    {
+        Scene021CardDeck scene = MBSceneManager.Instance ().GetCurrentSceneState () as Scene021CardDeck;
+        if ( scene != null && scene.m_landTab != null )
+            scene.m_landTab.OnClickedManager ( this );
     }
 
     public void OnClickedSkillInfo ()

@@ -23,12 +23,21 @@ public class PopupBuyLand : MBInGamePopupUi
 		m_nSalePercent = nSalePercent;
 	}
 
+	/// <summary>The player chose: the turn gauge stops and auto-play's primed choice is dropped.</summary>
+	void ChoiceMade()
+	{
+		MBChessMan local = MBChessManManager.Instance().GetLocalUser();
+		if (local != null && local.obj_UserInfo != null) local.obj_UserInfo.SetTurnGaugeStart(false);
+		MBAutoPlay.Instance().ActionEnd();
+	}
+
 	/// <summary>The buy button: the tutorial goes on to the purchase.</summary>
 	public void OnClickedBuy()
 	{
 		CloseStart();
 		if (MBTutorialManager.Instance().IsIngameTutorial) MBGamePlayManager.Instance().SetNextTutorialIndex();
 		else MBNetworkTCP.Send_BuyLandSelect(true);
+		ChoiceMade();
 	}
 
 	/// <summary>The cancel button: the tutorial takes the declined-offer step.</summary>
@@ -37,5 +46,6 @@ public class PopupBuyLand : MBInGamePopupUi
 		CloseStart();
 		if (MBTutorialManager.Instance().IsIngameTutorial) MBGamePlayManager.Instance().SetNextTutorialIndex(1);
 		else MBNetworkTCP.Send_BuyLandSelect(false);
+		ChoiceMade();
 	}
 }

@@ -43,6 +43,40 @@ public class Scene021CardDeck : MBSceneUIState
     }
 
     /// <summary>
+    /// The deck row of a nation in the land tab's list (null when it is not listed).
+    /// </summary>
+    public MBUIBuildingDeck2 GetDeckRow ( MB_NATION nation )
+    {
+        foreach ( GameObject row in m_landTab.m_grid.Elements )
+        {
+            MBUIBuildingDeck2 deck = row.GetComponent<MBUIBuildingDeck2> ();
+            if ( deck != null && deck.NationCode == (int)nation )
+                return deck;
+        }
+        return null;
+    }
+
+    /// <summary>
+    /// A tap on the inventory button of a nation's row.
+    /// </summary>
+    public void OnClickedInven ( MB_NATION nation )
+    {
+        MBUIBuildingDeck2 deck = GetDeckRow ( nation );
+        if ( deck != null )
+            deck.OnClickedInven ();
+    }
+
+    /// <summary>
+    /// A tap on the card in the given slot of a nation's row (the deck slots, then the spare cards).
+    /// </summary>
+    public void OnClickedCard ( MB_NATION nation, int slot )
+    {
+        MBUIBuildingDeck2 deck = GetDeckRow ( nation );
+        if ( deck != null && slot >= 0 && slot < deck.CardFrameCnt && deck.m_click != null )
+            deck.m_click ( deck.buildingSlots[slot].gameObject );
+    }
+
+    /// <summary>
     /// Saves the building deck to the server (when it changed) and runs the building mission sync.
     /// </summary>
     public IEnumerator SyncBuldingDeck ()

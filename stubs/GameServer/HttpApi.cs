@@ -269,9 +269,16 @@ namespace GameServer
 			});
 			Map("FuncItemBuy", c => BuyItem(c));
 			Map("FuncInAppTry", Empty);
-			Map("FuncAllInCareItemCheck", c => new JsonObject
+			// Bankruptcy restore offer: state "all_in_care" {channel, time, items: shop item ids}; none when absent.
+			Map("FuncAllInCareItemCheck", c =>
 			{
-				["lasted_bankrupt_channel"] = 0, ["available_item_list"] = new JsonArray(), ["item_info_list"] = new JsonArray(), ["lasted_bankrupt_time"] = 0
+				var care = c.S.Root["all_in_care"] as JsonObject;
+				var ids = care != null ? Arr(care, "items") : new JsonArray();
+				return new JsonObject
+				{
+					["lasted_bankrupt_channel"] = Int(care?["channel"]), ["available_item_list"] = Clone(ids),
+					["item_info_list"] = new JsonArray(ids.Select(id => Clone(AnyShopItem(c.S, Int(id)))).ToArray()), ["lasted_bankrupt_time"] = Number(Num(care?["time"]))
+				};
 			});
 			Map("FuncChannelGoodsBuy", c =>
 			{
@@ -291,14 +298,15 @@ namespace GameServer
 		}
 
 		static JsonArray ShopItems(State s, int shop) => Arr(Obj(s.Root, "shop"), shop.ToString());
+		static JsonObject AnyShopItem(State s, int id) =>
+			Obj(s.Root, "shop").Select(p => p.Value as JsonArray).Where(a => a != null).SelectMany(a => a.OfType<JsonObject>()).FirstOrDefault(i => Int(i["id"]) == id);
 
 		JsonObject BuyItem(Ctx c)
 		{
 			// Store billing answers unpaid: a receipt is never accepted.
 			if (c.Req["ia"] != null || c.Req["ig"] != null) throw new ApiError(ERR_IAP_RECEIPT, "purchase not paid");
 			int itemId = c.I("itemid");
-			var item = ShopItems(c.S, c.I("shop")).OfType<JsonObject>().FirstOrDefault(i => Int(i["id"]) == itemId)
-				?? Obj(c.S.Root, "shop").Select(p => p.Value as JsonArray).Where(a => a != null).SelectMany(a => a.OfType<JsonObject>()).FirstOrDefault(i => Int(i["id"]) == itemId);
+			var item = ShopItems(c.S, c.I("shop")).OfType<JsonObject>().FirstOrDefault(i => Int(i["id"]) == itemId) ?? AnyShopItem(c.S, itemId);
 			Must(item != null, ERR_NOT_FOUND);
 			int priceType = Int(item["price_type"]);
 			if (priceType == 4) throw new ApiError(ERR_IAP_RECEIPT, "purchase not paid");
@@ -307,6 +315,7 @@ namespace GameServer
 			double amount = Num(item["count"], 1) + Num(item["count_bonus"]);
 			var got = new JsonObject();
 			c.S.Grant(type, State.Str(item, "detail", "0"), amount, got);
+			if (c.S.Root["all_in_care"] is JsonObject care && Arr(care, "items").Any(id => Int(id) == itemId)) c.S.Root.Remove("all_in_care"); // the restore is used
 			return new JsonObject
 			{
 				["itemcount"] = Number(amount), ["item_id"] = itemId, ["itemid"] = itemId, ["excute_price"] = Number(Num(item["price"])),
@@ -403,8 +412,8 @@ namespace GameServer
 			{
 				var on = Find(c.S.Cards, "mycard_id", c.L("on_bd_idx"));
 				var off = Find(c.S.Cards, "mycard_id", c.L("off_bd_idx"));
-				if (off != null) off["deck"] = 0;
-				if (on != null) on["deck"] = 1;
+				if (on != null) { on["deck"] = 1; on["deck_nation"] = off == null ? 0 : Int(off["deck_nation"]); }
+				if (off != null) { off["deck"] = 0; off["deck_nation"] = 0; }
 				return new JsonObject { ["result_on_bd_idx"] = on == null ? 0 : c.L("on_bd_idx"), ["result_off_bd_idx"] = off == null ? 0 : c.L("off_bd_idx") };
 			});
 			Map("FuncBDAutoDeck", c =>
@@ -476,13 +485,17 @@ namespace GameServer
 			});
 			Map("FuncCharacterGradeUp", c =>
 			{
-				// The materials are combined into one new character drawn from the pool.
-				var mats = c.Ids("material").ToList();
-				Must(mats.Count > 0 && mats.All(m => Int(Find(c.S.Characters, "mycharacter_id", m)?["deck"]) == 0), ERR_NOT_FOUND);
-				Must(c.S.Pay(c.I("price_type") == 0 ? 1 : c.I("price_type"), Num(c.S.Rules["character_gradeup_price"], 5000)));
-				TakeMaterials(c.S.Characters, "mycharacter_id", mats, 0);
-				var pool = Arr(c.S.Rules, "character_pack_pool");
-				return Copy(c.S.NewCharacter(pool.Count == 0 ? 1 : Int(pool[c.S.Rng.Next(pool.Count)])));
+				// The main character (first) and three materials of its grade, free and unlocked, become one
+				// new open character of the next grade (grades from the character config).
+				var mats = c.Ids("material").Select(m => Find(c.S.Characters, "mycharacter_id", m)).ToList();
+				var config = Arr(Obj(Obj(c.S.Root, "design"), "FuncCharacterConfig"), "character_list").OfType<JsonObject>().ToList();
+				Func<JsonObject, int> grade = ch => Int(config.FirstOrDefault(x => Int(x["id"]) == Int(ch?["character_id"]))?["grade"]);
+				Must(mats.Count == 4 && mats.All(m => m != null && Int(m["deck"]) == 0 && Int(m["is_lock"]) == 0 && grade(m) == grade(mats[0])));
+				var next = config.Where(x => Int(x["open"]) == 1 && Int(x["grade"]) == grade(mats[0]) + 1).ToList();
+				Must(next.Count > 0, ERR_NOT_FOUND);
+				Must(c.S.Pay(c.I("price_type") == 0 ? 1 : c.I("price_type"), Num(c.S.Rules["character_gradeup_price"], 5000) * grade(mats[0])));
+				foreach (var m in mats) c.S.Characters.Remove(m);
+				return Copy(c.S.NewCharacter(Int(next[c.S.Rng.Next(next.Count)]["id"])));
 			});
 			Map("FuncSaveCharacterDeck", c =>
 			{
@@ -568,9 +581,10 @@ namespace GameServer
 				var ids = c.Ids("arr_sell_idx").ToList();
 				Must(ids.All(i => Int(Find(c.S.NationItems, KEY, i)?["deck_nation_code"]) == 0), ERR_NOT_FOUND);
 				var sold = TakeMaterials(c.S.NationItems, KEY, ids, 0);
-				double gold = sold.Sum(x => Num(c.S.Rules["nation_item_sell_price"], 500) * Math.Max(1, Int(x["grade"])));
-				c.S.AddMoney("gold", gold);
-				return new JsonObject { ["reward_type"] = 1, ["reward_price"] = Number(gold), ["delete_idx_list"] = new JsonArray(ids.Select(i => (JsonNode)i).ToArray()) };
+				// The price of each grade is the design's sell_price[grade - 1]; the reply gives the gold after the sale.
+				var prices = Arr(Obj(Obj(c.S.Root, "design"), "FuncNationItemDesignData"), "sell_price");
+				c.S.AddMoney("gold", sold.Sum(x => Int(x["grade"]) >= 1 && Int(x["grade"]) <= prices.Count ? Num(prices[Int(x["grade"]) - 1]) : 0));
+				return new JsonObject { ["reward_type"] = 1, ["reward_price"] = Number(c.S.Money("gold")), ["delete_idx_list"] = new JsonArray(ids.Select(i => (JsonNode)i).ToArray()) };
 			});
 			Map("FuncNationItemGradeUp", c =>
 			{

@@ -15,7 +15,7 @@ namespace GameServer
 	{
 		readonly string m_original;
 		public readonly object Lock = new object();
-		public readonly Random Rng = new Random();
+		public Random Rng = new Random();   // the server's random source (dice, first turn, draws); a test may set a seeded one
 		public JsonObject Root;
 
 		public State(string file)

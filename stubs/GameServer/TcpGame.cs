@@ -4,8 +4,9 @@
 // COMM_GAME_DICE_ROLL, an AI seat at once), the dice come from the server's random source, the piece
 // moves, and the land it reaches gives its outcome: a free land is offered to a human (its choice comes
 // back as a choice echo) and bought by an AI seat that can pay; another's land costs the toll, paid to the
-// owner; one's own land gives nothing. After the turn limit (tcp.turn_limit in the state file) the game
-// ends: COMM_GAME_EXIT with every seat's rank (by cash) and rewards.
+// owner, and a seat whose cash does not cover it pays what it has and is bankrupt (its lands go back to the
+// bank, its turns are skipped); one's own land gives nothing. After the turn limit (tcp.turn_limit in the
+// state file), or when one seat is left, the game ends: COMM_GAME_EXIT with every seat's rank (by cash) and rewards.
 //
 // Wire (server -> client), message COMM_GAME_ACTION = 82 (free in MB_TCP_MSG_TYPE):
 //   [u8 action (MB_GAME_ACTION)][u8 order][payload]
@@ -14,6 +15,7 @@
 //   LAND_ARRIVAL_NO_OWNER (0x10): [u8 land id][f64 price]   only to the human who landed: the buy offer
 //   LAND_INFO_UPDATE      (0x39): [u8 land id][u8 owner order, 0xFF none][f64 cash of the order]   bought
 //   LAND_ARRIVAL_OTHERS_PASSAGE_DIRECT (0x14): [u8 land id][u8 owner order][f64 toll][f64 payer cash][f64 owner cash]
+//   BANKRUPT              (0x36): (no payload)   the seat could not pay the toll
 // Client -> server: the buy choice is a choice echo (COMM_ECHO, [0][len][18][order][1 buy / 0 not]).
 // After the end, the result's reward request (BIND_POINT_REWARD, 52) writes the player's game-end rewards
 // (exp, gold) into the user state and is answered on 52: [u8 card count = 0] (no building cards are given).
@@ -28,7 +30,7 @@ namespace GameServer
 	public static class TcpGame
 	{
 		public const byte MSG_GAME_ACTION = 82;
-		public const byte TURN_START = 0x08, DICE_ROLL = 0x0b, LAND_ARRIVAL_NO_OWNER = 0x10, PASSAGE = 0x14, LAND_INFO_UPDATE = 0x39;
+		public const byte TURN_START = 0x08, DICE_ROLL = 0x0b, LAND_ARRIVAL_NO_OWNER = 0x10, PASSAGE = 0x14, LAND_INFO_UPDATE = 0x39, BANKRUPT = 0x36;
 		public const byte ECHO_BUY_LAND_SELECT = 18;
 		const byte MSG_GAME_EXIT = 40;
 		public const byte MSG_REWARD_PACK = 52;
@@ -39,6 +41,7 @@ namespace GameServer
 			public readonly Dictionary<int, double> Cash = new Dictionary<int, double>(); // order -> cash
 			public readonly Dictionary<int, int> Owner = new Dictionary<int, int>();    // board index -> order
 			public int TurnLimit, PendingBuy = -1;                                      // board index offered
+			public readonly HashSet<int> Out = new HashSet<int>();                      // bankrupt orders
 			public bool Over;
 		}
 
@@ -111,9 +114,16 @@ namespace GameServer
 			else if (g.Owner.TryGetValue(pos, out int owner) && owner != order)
 			{
 				double toll = Math.Min(Num(land["toll"]), g.Cash[order]);
+				bool broke = toll < Num(land["toll"]);
 				g.Cash[order] -= toll;
 				g.Cash[owner] += toll;
 				Broadcast(room, Action(PASSAGE, order).U8(Int(land["id"])).U8(owner).F64(toll).F64(g.Cash[order]).F64(g.Cash[owner]).ToArray());
+				if (broke)
+				{
+					g.Out.Add(order);
+					foreach (int lost in g.Owner.Where(o => o.Value == order).Select(o => o.Key).ToList()) g.Owner.Remove(lost);
+					Broadcast(room, Action(BANKRUPT, order).ToArray());
+				}
 			}
 			NextTurn(room, g, st);
 		}
@@ -141,9 +151,13 @@ namespace GameServer
 
 		static void NextTurn(Room room, Game g, State st)
 		{
-			int next = (room.CurrentOrder + 1) % room.Seats.Count;
-			if (next == room.FirstTurn) room.Turn++;
-			if (room.Turn > g.TurnLimit) { End(room, g, st); return; }
+			int next = room.CurrentOrder;
+			do
+			{
+				next = (next + 1) % room.Seats.Count;
+				if (next == room.FirstTurn) room.Turn++;
+			} while (g.Out.Contains(next));
+			if (room.Turn > g.TurnLimit || g.Out.Count >= room.Seats.Count - 1) { End(room, g, st); return; }
 			room.CurrentOrder = next;
 			StartTurn(room, g, st);
 		}

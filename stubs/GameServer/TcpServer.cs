@@ -190,6 +190,10 @@ namespace GameServer
 					// In-game choice echoes go to the other humans of the room.
 					if (room != null && !TcpGame.Echo(room, s, body, m_state)) foreach (var h in room.Humans.Where(h => h != s)) h.Send(type, body);
 					break;
+				case Msg.GAME_AUTOPLAY_CHANGE:
+					// A player's auto-play switch ([order][1 on / 0 off]) goes to every human of the room.
+					if (room != null) Broadcast(room, type, body);
+					break;
 				case Msg.GAME_BONUS_REWARD:
 					s.Send(Msg.GAME_BONUS_REWARD, new PacketWriter().U8(0).U8(0).ToArray());
 					break;

@@ -27,6 +27,7 @@ namespace GameServer
 		public const byte GAME_CHANGE_TEAM = 19;      // REQ_CHANGE_WAITINGROOM_TEAM
 		public const byte ROOM_SIZE_CHANGE = 20;      // REQ_ROOM_CHANGE
 		public const byte GAME_BONUS_REWARD = 23;     // GAME_BONUS_REWARD
+		public const byte GAME_AUTOPLAY_CHANGE = 29;  // ROUND_AUTO_CHANGE
 		public const byte GAME_LAST_PLAY = 32;        // LASTPLAY
 		public const byte GAME_USER_INFO = 43;        // INGAME_USER_INFO
 		public const byte RE_WAIT_ROOM = 44;          // HST_PONG_REWAIT

@@ -324,11 +324,11 @@ public class CollectionTests
 		Back(scene);
 	}
 
-	/// <summary>A spare building card (in no deck) on the server, read by the client with the inventory.</summary>
-	long AddCard(int cardId)
+	/// <summary>A building card on the server (spare, or in the given nation's deck), read by the client with the inventory.</summary>
+	long AddCard(int cardId, int deckNation = 0)
 	{
 		long id = Server.NextId(Server.Cards, "mycard_id", 1);
-		Server.Cards.Add(new JsonObject { ["mycard_id"] = id, ["card_id"] = cardId, ["level"] = 1, ["exp"] = 0, ["grade"] = 1, ["deck"] = 0, ["deck_nation"] = 0, ["price"] = 80000, ["get_time"] = 1767225600 });
+		Server.Cards.Add(new JsonObject { ["mycard_id"] = id, ["card_id"] = cardId, ["level"] = 1, ["exp"] = 0, ["grade"] = 1, ["deck"] = deckNation > 0 ? 1 : 0, ["deck_nation"] = deckNation, ["price"] = 80000, ["get_time"] = 1767225600 });
 		bool done = false;
 		MBGlobal.Instance().m_MainFrame.StartCoroutine(MBNetworkHTTP.Instance().RequestFuncBuildingInven(new NetResponse(r => done = true)));
 		Wait(() => done && User.listCard.Exists(c => c.m_i64InvenId == id), "no building inventory");
@@ -338,7 +338,7 @@ public class CollectionTests
 	[Fact]
 	public void BuildingCardPowerUpSpendsTheMaterials()
 	{
-		long spare = AddCard(2);
+		long spare = AddCard(FreeCardId((int)MB_NATION.South_Korea));
 		MBCardFrame2 slot = OpenDeckSlot(out var scene, c => !c.IsLevelMax());
 		long id = slot.m_infoCard.m_i64InvenId;
 		int level = slot.m_infoCard.m_nLevel;
@@ -361,7 +361,7 @@ public class CollectionTests
 	[Fact]
 	public void BuildingCardSaleTakesTheCardAndPays()
 	{
-		long spare = AddCard(2);
+		long spare = AddCard(FreeCardId((int)MB_NATION.South_Korea));
 		var scene = OpenCardDeck();
 		MBInfoCard card = User.listCard.Find(c => c.m_i64InvenId == spare);
 		double gold = GameServer.State.Num(Server.User["gold"]);
@@ -372,6 +372,64 @@ public class CollectionTests
 		Wait(() => !User.listCard.Contains(card), "the card was not sold");
 		Assert.Null(Row(Server.Cards, "mycard_id", spare));
 		Assert.True(GameServer.State.Num(Server.User["gold"]) > gold);
+		Back(scene);
+	}
+
+	/// <summary>A kind of building card of the nation (0: without one) that the player does not hold: the player
+	/// holds one card of each kind (a second one read from the server takes the first one's place).</summary>
+	static int FreeCardId(int nation) => MBCard.s_listCard.First(k => k.m_nNationCode == nation && !k.m_isMaterial && !User.listCard.Exists(c => c.m_nId == k.m_nId)).m_nId;
+
+	[Fact]
+	public void BuildingCardMixGivesTheSpareCardsExpToADeckCard()
+	{
+		// The mix picks one of the first three cards of the nation's deck; a spare card of the nation is the material.
+		const int korea = (int)MB_NATION.South_Korea;
+		while (User.listCard.Count(c => c.m_deckNation == korea) < 3) AddCard(FreeCardId(korea), korea);
+		long spare = AddCard(FreeCardId(korea));
+		MBCardFrame2 slot = OpenDeckSlot(out var scene, c => c.m_i64InvenId == spare);
+		UIEventListener.Get(slot.gameObject).onClick(slot.gameObject);
+		var info = GameFixture.Field<MBUIBuildingInfoPopup>(scene.m_landTab, "m_infoPopup");
+		info.OnClickedBuildingCardMix();
+
+		// Mixing before a deck card is chosen only asks for one.
+		info.OnCardMix();
+		var ask = WaitTop<MBBasicBtn1Popup>();
+		Wait(() => ask.m_lDesc.text == MBText.manage_building_reinforce_2, "no ask to choose a deck card");
+		ask.OnBtn0();
+		info.OnClickedSeleCard_1();
+		MBInfoCard target = GameFixture.Field<MBCardFrame2>(info, "m_SelectCard").m_infoCard;
+		int exp = GameServer.State.Int(Row(Server.Cards, "mycard_id", target.m_i64InvenId)["exp"]);
+		info.OnCardMix();
+		WaitTop<MBBasicBtn2PopupSell>().OnBtn0();
+
+		Wait(() => !User.listCard.Exists(c => c.m_i64InvenId == spare) && !info.gameObject.activeSelf, "the mix did not end");
+		Assert.Null(Row(Server.Cards, "mycard_id", spare));
+		int mixed = GameServer.State.Int(Row(Server.Cards, "mycard_id", target.m_i64InvenId)["exp"]);
+		Assert.True(mixed > exp);
+		Back(scene);
+	}
+
+	[Fact]
+	public void BuildingCardPutInADeckFromTheInventoryIsSaved()
+	{
+		// A card without a nation goes into any nation's deck.
+		long spare = AddCard(FreeCardId(0));
+		var scene = OpenCardDeck();
+		Wait(() => scene.GetDeckRow(MB_NATION.South_Korea) != null, "no deck row of the nation");
+		Assert.True(MBUtilBuilding.IsLackBuildingDeck(MB_NATION.South_Korea));
+		scene.OnClickedInven(MB_NATION.South_Korea);
+		var inven = scene.m_landTab.InvenPopup;
+
+		// The panel lists every card the player holds.
+		Assert.Equal(User.listCard.Count, inven.m_gridInven.Elements.Count);
+		GameObject element = inven.m_gridInven.Elements[inven.m_listCard.FindIndex(c => c.m_i64InvenId == spare)];
+		Assert.Equal(spare, element.GetComponent<MBCardFrame2>().m_infoCard.m_i64InvenId);
+		UIEventListener.Get(element).onClick(element);
+
+		Wait(() => GameServer.State.Int(Row(Server.Cards, "mycard_id", spare)["deck"]) == 1, "the deck was not saved");
+		Assert.Equal((int)MB_NATION.South_Korea, GameServer.State.Int(Row(Server.Cards, "mycard_id", spare)["deck_nation"]));
+		Wait(() => inven.BuildingDeckBuff.buildingSlots.Exists(f => f.m_infoCard?.m_i64InvenId == spare), "the deck does not show the card");
+		inven.OnCloseBtn();
 		Back(scene);
 	}
 }

@@ -68,6 +68,44 @@ public class GameTests
 
 	static MBStack<MBUIState> Popups() => MBUIStateManager.Instance.m_sSceneState;
 
+	// Main menu -> game start -> original mode (channel panel) -> quick start -> (beforeStart with the room's seat count)
+	// -> the owner's start: the game scene of a networked game.
+	void EnterGame(Action<int> beforeStart)
+	{
+		Scene010MainMenu menu = Find<Scene010MainMenu>();
+		menu.OnClickedGameStart();
+		menu.OnClickedOriginalMode();
+		Scene011MakeRoom makeRoom = null;
+		Assert.True(m_game.RunUntil(() =>
+		{
+			makeRoom = Find<Scene011MakeRoom>();
+			if (makeRoom == null) return false;
+			var open = GameFixture.Field<List<int>>(makeRoom, "m_listOpenPossible");
+			return open != null && open.Contains(GameFixture.Field<int>(makeRoom, "m_selectChannel")) && !FMCoupleGuide.IsPossible();
+		}), "no channel panel");
+		FMCoupleGuide guide = Find<FMCoupleGuide>();
+		if (guide != null) guide.OnClickClose();
+		Assert.True(m_game.RunUntil(() => Popups().Count == 0));
+		makeRoom.OnClickedDirectStart();
+		Scene012WaitRoom waitRoom = Find<Scene012WaitRoom>();
+		Assert.True(m_game.RunUntil(() => !waitRoom.IsOpenSelectChannel() && MBChessManManager.Instance().GetMyRoomInfo() != null
+			&& MBChessManManager.Instance().GetMyRoomInfo().str_uid == MBUserInfo.Instance.strUID), "not in a room");
+		if (beforeStart != null) beforeStart(MBChessManManager.Instance().l_ChessManRoomInfo.Count);
+		waitRoom.OnClickedStart();
+		Assert.True(m_game.RunUntil(() => MBSceneManager.Instance().GetCurrentScene() == MB_SCENE._013_GAME && Find<Scene013Game>() != null), "no game");
+	}
+
+	// From the wait room after a game: back leaves the room for the channel panel; back again goes to the main menu.
+	void BackToMenu()
+	{
+		Scene012WaitRoom room = Find<Scene012WaitRoom>();
+		room.OnClickedBackKey();
+		Assert.True(m_game.RunUntil(() => room.IsOpenSelectChannel()), "no channel panel after leaving the room");
+		room.OnClickedBackKey();
+		Assert.True(m_game.RunUntil(() => MBSceneManager.Instance().GetCurrentScene() == MB_SCENE._010_MAIN_MENU
+			&& Find<Scene010MainMenu>() != null && !Find<Scene010MainMenu>().isMainNoticeFlow && Popups().Count == 0), "not back at the main menu: " + MBSceneManager.Instance().GetCurrentScene() + " " + GameFixture.Top());
+	}
+
 	// Main menu -> game start -> quick start -> the owner's start: the networked game against the server's AI seats.
 	// Each turn the seat in turn rolls (the player through the dice button), the server's dice move the piece, a free
 	// land is offered to the player (bought through the buy popup) and bought by an AI that can pay; after the server's
@@ -80,26 +118,7 @@ public class GameTests
 		lock (m_game.Server.State.Lock) tcp["turn_limit"] = 2;
 		try
 		{
-			Scene010MainMenu menu = Find<Scene010MainMenu>();
-			menu.OnClickedGameStart();
-			menu.OnClickedOriginalMode();
-			Scene011MakeRoom makeRoom = null;
-			Assert.True(m_game.RunUntil(() =>
-			{
-				makeRoom = Find<Scene011MakeRoom>();
-				if (makeRoom == null) return false;
-				var open = GameFixture.Field<List<int>>(makeRoom, "m_listOpenPossible");
-				return open != null && open.Contains(GameFixture.Field<int>(makeRoom, "m_selectChannel")) && !FMCoupleGuide.IsPossible();
-			}), "no channel panel");
-			FMCoupleGuide guide = Find<FMCoupleGuide>();
-			if (guide != null) guide.OnClickClose();
-			Assert.True(m_game.RunUntil(() => Popups().Count == 0));
-			makeRoom.OnClickedDirectStart();
-			Scene012WaitRoom waitRoom = Find<Scene012WaitRoom>();
-			Assert.True(m_game.RunUntil(() => !waitRoom.IsOpenSelectChannel() && MBChessManManager.Instance().GetMyRoomInfo() != null
-				&& MBChessManManager.Instance().GetMyRoomInfo().str_uid == MBUserInfo.Instance.strUID), "not in a room");
-			waitRoom.OnClickedStart();
-			Assert.True(m_game.RunUntil(() => MBSceneManager.Instance().GetCurrentScene() == MB_SCENE._013_GAME && Find<Scene013Game>() != null), "no game");
+			EnterGame(null);
 
 			MBGamePlayManager gm = MBGamePlayManager.Instance();
 			int rolls = 0, offers = 0, owned = 0;
@@ -146,13 +165,198 @@ public class GameTests
 			Assert.True(m_game.RunUntil(() => MBSceneManager.Instance().GetCurrentScene() == MB_SCENE._012_WAIT_ROOM && Find<Scene012WaitRoom>() != null
 				&& !Find<Scene012WaitRoom>().IsOpenSelectChannel()), "not back in the wait room: " + MBSceneManager.Instance().GetCurrentScene());
 
-			// Back leaves the room for the channel panel; back again goes to the main menu.
-			Scene012WaitRoom room = Find<Scene012WaitRoom>();
-			room.OnClickedBackKey();
-			Assert.True(m_game.RunUntil(() => room.IsOpenSelectChannel()), "no channel panel after leaving the room");
-			room.OnClickedBackKey();
-			Assert.True(m_game.RunUntil(() => MBSceneManager.Instance().GetCurrentScene() == MB_SCENE._010_MAIN_MENU
-				&& Find<Scene010MainMenu>() != null && !Find<Scene010MainMenu>().isMainNoticeFlow && Popups().Count == 0), "not back at the main menu: " + MBSceneManager.Instance().GetCurrentScene() + " " + GameFixture.Top());
+			BackToMenu();
+		}
+		finally { lock (m_game.Server.State.Lock) tcp.Remove("turn_limit"); }
+	}
+
+	// The server's random source for a rules test: the first turn goes to order 0 (the player, first seat of a new room),
+	// then the given values: every seat's start die, then each roll's two dice in turn order.
+	sealed class Dice : System.Random
+	{
+		readonly Queue<int> m_values;
+		public Dice(IEnumerable<int> values) { m_values = new Queue<int>(values); }
+		public override int Next(int maxValue) => 0;
+		public override int Next(int minValue, int maxValue) => m_values.Count > 0 ? m_values.Dequeue() : minValue;
+	}
+
+	// Per turn, the player's two dice and the next seat's; the other seats roll 1 and 1.
+	static List<int> Script(int seats, params int[] turns)
+	{
+		var values = Enumerable.Repeat(1, seats).ToList();
+		for (int t = 0; t < turns.Length; t += 4)
+		{
+			values.AddRange(turns.Skip(t).Take(4));
+			for (int s = 2; s < seats; s++) values.AddRange(new[] { 1, 1 });
+		}
+		return values;
+	}
+
+	// One server action as the player saw it: its kind and seat, and every seat's cash when it ran.
+	record Seen(MB_GAME_ACTION Type, MB_CHESSMAN Order, double[] Cash, float Time);
+
+	// Runs a networked game (each frame: eachFrame with the actions so far) to the result scene, recording each server action as it runs.
+	List<Seen> PlayToResult(Action<List<Seen>> eachFrame)
+	{
+		MBGamePlayManager gm = MBGamePlayManager.Instance();
+		var seen = new List<Seen>();
+		MBAction last = null;
+		Assert.True(m_game.RunUntil(() =>
+		{
+			if (gm.m_CurAction != null && gm.m_CurAction != last)
+			{
+				last = gm.m_CurAction;
+				seen.Add(new Seen(last.e_Type, last.e_Order, Enumerable.Range(0, gm.n_ChessManNumber)
+					.Select(o => MBChessManManager.Instance().GetChessManByOrder((MB_CHESSMAN)o).GetMoneyCash()).ToArray(), Time.time));
+			}
+			eachFrame(seen);
+			return MBSceneManager.Instance().GetCurrentScene() == MB_SCENE._017_RESULT;
+		}), "no result: state " + gm.e_GameState + " turn " + gm.e_ChessManCurrent);
+		return seen;
+	}
+
+	// The result's reward button, the pack's done button (back to the wait room), then back to the main menu.
+	void LeaveResult()
+	{
+		Assert.True(m_game.RunUntil(() => Find<Scene017Result>() != null && Find<Scene017Result>().m_btnGameReward.isEnabled), "no reward button");
+		Find<Scene017Result>().OnClickedReward();
+		MBOpenPackPopup pack = null;
+		Assert.True(m_game.RunUntil(() => (pack = Find<MBOpenPackPopup>()) != null && pack.gameObject.activeInHierarchy), "no reward pack");
+		pack.OnClickedDone();
+		Assert.True(m_game.RunUntil(() => MBSceneManager.Instance().GetCurrentScene() == MB_SCENE._012_WAIT_ROOM && Find<Scene012WaitRoom>() != null
+			&& !Find<Scene012WaitRoom>().IsOpenSelectChannel()), "not back in the wait room");
+		BackToMenu();
+	}
+
+	// A networked game with the server's dice set (the player first, the next seat second): the player buys land 2; the
+	// next seat buys land 4, where the player pays the toll to it (the owner's cash rises by what the player's falls);
+	// the player declines land 28 and, round the board past the start, stops on its own land 2, which costs nothing
+	// and offers nothing. The piece walks every land on the way, one at a time.
+	[Fact]
+	public void TollsAndOwnLandAsTheServerDecidesWithThePieceWalkingLandByLand()
+	{
+		JsonObject tcp = m_game.Server.State.Root["tcp"].AsObject();
+		lock (m_game.Server.State.Lock) tcp["turn_limit"] = 5;
+		try
+		{
+			// me 2 (buy), 2 (toll), 12, 12 (decline 28), 6 (own land 2, past the start); the next seat 4 (buy), then 2 a turn.
+			EnterGame(seats => { lock (m_game.Server.State.Lock) m_game.Server.State.Rng = new Dice(Script(seats, 1, 1, 2, 2, 1, 1, 1, 1, 6, 6, 1, 1, 6, 6, 1, 1, 3, 3, 1, 1)); });
+			MBChessMan mine = null;
+			Assert.True(m_game.RunUntil(() => (mine = MBChessManManager.Instance().GetLocalUser()) != null));
+			Assert.Equal(MB_CHESSMAN.ORDER_0, mine.e_Order);
+			MBGamePlayManager gm = MBGamePlayManager.Instance();
+			var offers = new List<int>();
+			var walk = new List<int> { mine.n_LandId };
+			double toll = 0;
+			List<Seen> seen = PlayToResult(_ =>
+			{
+				if (mine.n_LandId != walk[walk.Count - 1]) walk.Add(mine.n_LandId);
+				MBLand land4 = MBSceneManager.Instance().GetCurrentScene() == MB_SCENE._013_GAME ? MBLandManager.Instance().GetLandById(4) : null;
+				if (land4 != null) toll = land4.GetLandPassagePrice();
+				if (gm.obj_GameDiceButton.m_bEnable && gm.IsMyTurn()) gm.obj_GameDiceButton.DicePress(false, true);
+				PopupBuyLand buy = Find<PopupBuyLand>();
+				if (buy != null && buy.gameObject.activeInHierarchy)
+				{
+					offers.Add(buy.m_land.n_Id);
+					if (buy.m_land.n_Id == 2) buy.OnClickedBuy(); else buy.OnClickedCancel();
+				}
+			});
+			Assert.Equal(new[] { 2, 28 }, offers);
+			// Each seat's cash when its turn started: the player's turn t is the change up to the next seat's turn t.
+			var starts = seen.Where(a => a.Type == MB_GAME_ACTION.TURN_START).ToList();
+			Seen Start(MB_CHESSMAN order, int turn) => starts.Where(a => a.Order == order).ElementAt(turn - 1);
+			Assert.True(toll > 0);
+			Assert.Equal(-toll, Start(MB_CHESSMAN.ORDER_1, 2).Cash[0] - Start(MB_CHESSMAN.ORDER_0, 2).Cash[0]);
+			Assert.Equal(toll, Start(MB_CHESSMAN.ORDER_1, 2).Cash[1] - Start(MB_CHESSMAN.ORDER_0, 2).Cash[1]);
+			Assert.Equal(Start(MB_CHESSMAN.ORDER_0, 5).Cash[0], Start(MB_CHESSMAN.ORDER_1, 5).Cash[0]);
+			// 2 + 2 + 12 + 12 + 6 lands, one step each, through the start (31, 0, 1, 2).
+			Assert.Equal(34, walk.Count - 1);
+			for (int i = 1; i < walk.Count; i++) Assert.Equal((walk[i - 1] + 1) % 32, walk[i]);
+			LeaveResult();
+		}
+		finally { lock (m_game.Server.State.Lock) { tcp.Remove("turn_limit"); m_game.Server.State.Rng = new System.Random(); } }
+	}
+
+	// Too little money for a toll: the player buys land 10 (150,000 of its 200,000), the next seat land 12; the player
+	// stops on 12 and cannot pay its toll of 100,000: the server takes what it has and the player is bankrupt: the
+	// board shows the bankrupt mark, the player's land goes back to the bank and its turns are skipped to the end.
+	[Fact]
+	public void TooLittleMoneyForATollIsBankrupt()
+	{
+		JsonObject tcp = m_game.Server.State.Root["tcp"].AsObject();
+		lock (m_game.Server.State.Lock) { tcp["turn_limit"] = 3; tcp["start_cash"] = 200000; }
+		try
+		{
+			EnterGame(seats => { lock (m_game.Server.State.Lock) m_game.Server.State.Rng = new Dice(Script(seats, 5, 5, 6, 6, 1, 1, 1, 1)); });
+			MBChessMan mine = null;
+			Assert.True(m_game.RunUntil(() => (mine = MBChessManManager.Instance().GetLocalUser()) != null));
+			MBGamePlayManager gm = MBGamePlayManager.Instance();
+			bool markShown = false, owned10 = false;
+			MB_CHESSMAN owner10 = MB_CHESSMAN.ORDER_3;
+			List<Seen> seen = PlayToResult(_ =>
+			{
+				if (gm.obj_GameDiceButton.m_bEnable && gm.IsMyTurn()) gm.obj_GameDiceButton.DicePress(false, true);
+				PopupBuyLand buy = Find<PopupBuyLand>();
+				if (buy != null && buy.gameObject.activeInHierarchy) buy.OnClickedBuy();
+				MBLand land10 = MBLandManager.Instance().GetLandById(10);
+				owned10 |= land10 != null && land10.e_Owner == mine.e_Order;
+				if (mine.IsBankrupt && land10 != null)
+				{
+					markShown |= GameFixture.Field<GameObject>(mine.obj_UserInfo, "obj_Bankrupt").activeSelf;
+					owner10 = land10.e_Owner;
+				}
+			});
+			Assert.True(mine.IsBankrupt);
+			Assert.Equal(0, mine.GetMoneyCash());
+			Assert.True(markShown);
+			Assert.True(owned10);
+			Assert.Equal(MB_CHESSMAN.NULL, owner10);
+			int bankrupt = seen.FindIndex(a => a.Type == MB_GAME_ACTION.BANKRUPT && a.Order == MB_CHESSMAN.ORDER_0);
+			Assert.True(bankrupt > 0);
+			Assert.DoesNotContain(seen.Skip(bankrupt), a => a.Type == MB_GAME_ACTION.TURN_START && a.Order == MB_CHESSMAN.ORDER_0);
+			LeaveResult();
+		}
+		finally { lock (m_game.Server.State.Lock) { tcp.Remove("turn_limit"); tcp.Remove("start_cash"); m_game.Server.State.Rng = new System.Random(); } }
+	}
+
+	// The player leaves the dice alone: when the turn's gauge runs out the client asks for auto-play (the server echoes
+	// it: the auto button shows) and rolls for the player; on auto-play the next turn is rolled at once, and the free
+	// lands offered are answered; the auto button's release takes it back in the game.
+	[Fact]
+	public void AnIdleTurnGoesToAutoPlayUntilThePlayerTakesItBack()
+	{
+		JsonObject tcp = m_game.Server.State.Root["tcp"].AsObject();
+		lock (m_game.Server.State.Lock) tcp["turn_limit"] = 2;
+		try
+		{
+			EnterGame(null);
+			MBChessMan mine = null;
+			Assert.True(m_game.RunUntil(() => (mine = MBChessManManager.Instance().GetLocalUser()) != null));
+			Scene013Game scene = Find<Scene013Game>();
+			bool autoShown = false, released = false, releasedInGame = false;
+			List<Seen> seen = PlayToResult(sofar =>
+			{
+				if (MBSceneManager.Instance().GetCurrentScene() != MB_SCENE._013_GAME) return;
+				autoShown |= mine.IsAutoPlay && scene.m_objAutoOn.activeSelf;
+				if (!released && sofar.Count(a => a.Type == MB_GAME_ACTION.DICE_ROLL && a.Order == mine.e_Order) == 2)
+				{
+					scene.OnChangeAutoStateOn();
+					released = true;
+				}
+				releasedInGame |= released && !mine.IsAutoPlay && !scene.m_objAutoOn.activeSelf;
+				PopupBuyLand buy = Find<PopupBuyLand>();
+				if (released && buy != null && buy.gameObject.activeInHierarchy) buy.OnClickedCancel();
+			});
+			Assert.True(autoShown);
+			Assert.True(releasedInGame);
+			var mineSeen = seen.Where(a => a.Order == mine.e_Order).ToList();
+			var turns = mineSeen.Where(a => a.Type == MB_GAME_ACTION.TURN_START).ToList();
+			var rolls = mineSeen.Where(a => a.Type == MB_GAME_ACTION.DICE_ROLL).ToList();
+			Assert.Equal(2, rolls.Count);
+			// The first roll waited for the gauge; the second, on auto-play, did not.
+			Assert.True(rolls[0].Time - turns[0].Time >= MBConst.DICE_ROLL_SELECT_TIME);
+			Assert.True(rolls[1].Time - turns[1].Time < MBConst.DICE_ROLL_SELECT_TIME);
+			LeaveResult();
 		}
 		finally { lock (m_game.Server.State.Lock) tcp.Remove("turn_limit"); }
 	}

@@ -352,6 +352,36 @@ public class LobbyAccountTests
 		finally { CloseAll(); }
 	}
 
+	// Character viewer: the option's developer button does nothing in a player's build; in a test build it asks, then
+	// opens the viewer over the hidden main frame, which steps through the characters; exit brings the main menu back.
+	[Fact]
+	public void CharacterViewerStepsThroughTheCharactersInTestBuildsOnly()
+	{
+		PopUpOption option = OpenOption();
+		option.OnClickedDEVCharacterViewer();
+		Frames(2);
+		Assert.Same(option, Top());
+		MBBuildSetting.TEST_OPTION = true;
+		try
+		{
+			option.OnClickedDEVCharacterViewer();
+			WaitTop<MBBasicBtn2Popup>().OnBtn0();
+			SceneCharacterViewer viewer = null;
+			Func<string> name = () => GameFixture.Field<UnityEngine.UI.Text>(viewer, "m_textCharacterName").text;
+			Wait(() => (viewer = Find<SceneCharacterViewer>()) != null && !string.IsNullOrEmpty(name()), "no character in the viewer");
+			Assert.False(MBGlobal.Instance().m_MainFrame.gameObject.activeSelf);
+			string first = name();
+			viewer.OnClickedNextCharacter();
+			Assert.NotEqual(first, name());
+			viewer.OnClickedPrevCharacter();
+			Assert.Equal(first, name());
+			viewer.OnClickedNextAnimation();
+			viewer.OnClickedExit();
+			Wait(() => Find<SceneCharacterViewer>() == null && MBGlobal.Instance().m_MainFrame.gameObject.activeSelf, "the viewer stays");
+		}
+		finally { MBBuildSetting.TEST_OPTION = false; CloseAll(); }
+	}
+
 	/// <summary>
 	/// After a restart: waits for the new main menu's start flow to end, as the fixture does at boot, and hands the
 	/// fixture the new main menu for the tests after this one.

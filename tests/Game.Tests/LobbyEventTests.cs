@@ -86,6 +86,37 @@ public class LobbyEventTests
 		CloseAll();
 	}
 
+	// A mission finished since the last look (here on the server) is announced by the ticker after the missions'
+	// sync; tapping the ticker clears it and opens the missions popup.
+	[Fact]
+	public void MissionTickerOpensTheMissions()
+	{
+		int saved = (int)Server(r => r["missions"]["daily"][MissionIndex(r["missions"]["daily"].AsArray(), 2)]["count"]);
+		Action<int> count = n => SetServer(r => r["missions"]["daily"][MissionIndex(r["missions"]["daily"].AsArray(), 2)]["count"] = n);
+		Action<bool> look = done =>
+		{
+			MBGlobal.Instance().m_MainFrame.StartCoroutine(MBNetworkHTTP.Instance().RequestFuncDailyMissionList());
+			Assert.True(RunUntil(() => MBUserInfo.Instance.listDailyMission.Exists(m => m.m_dataId == 2 && m.IsComplete == done)));
+		};
+		count(0);
+		try
+		{
+			look(false);
+			count(5);
+			bool synced = false;
+			MBUtil.SyncMissions(() => synced = true);
+			MBMissionTickerManager ticker = MBMissionTickerManager.Instance;
+			Assert.True(RunUntil(() => synced && ticker.m_current != null && ticker.m_current.nDataId == 2), "no ticker");
+			Assert.True(MBMissionTickerManager.s_ShowGoAchievement_MainMenu);
+			MBGlobal.Instance().m_MainFrame.OnClickedGoAchievement();
+			Assert.Null(ticker.m_current);
+			Assert.True(RunUntil(() => Open<PopUpMission>() != null), "no missions popup");
+		}
+		finally { count(saved); }
+		CloseAll();
+		look(saved >= 5);
+	}
+
 	// A mission not finished yet is refused by the server: nothing is marked claimed.
 	[Fact]
 	public void UnfinishedMissionIsNotClaimed()
@@ -263,6 +294,54 @@ public class LobbyEventTests
 		CloseAll();
 		MBSceneManager.Instance().GetCurrentSceneState().OnClickedBackKey();
 		Assert.True(RunUntil(() => MBSceneManager.Instance().GetCurrentScene() == MB_SCENE._010_MAIN_MENU && MBPopupLayer.GetTopPopup() == null), "not back at the main menu");
+	}
+
+	// Goes to the channel screen and back to the main menu (its start flow runs again).
+	// The channel screen checks for an offer too: away runs once its check has its reply.
+	void ReenterMainMenu(Action away)
+	{
+		DateTime checkedAt = MBUserInfo.Instance.m_allInCareReceiveTime;
+		m_game.MainMenu.OnClickedGameStart();
+		m_game.MainMenu.OnClickedOriginalMode();
+		Assert.True(RunUntil(() => UnityEngine.Object.FindObjectOfType<Scene011MakeRoom>() != null && !FMCoupleGuide.IsPossible()
+			&& MBUserInfo.Instance.m_allInCareReceiveTime != checkedAt), "no channel screen");
+		FMCoupleGuide guide = UnityEngine.Object.FindObjectOfType<FMCoupleGuide>();
+		if (guide != null) guide.OnClickClose();
+		CloseAll();
+		away();
+		MBSceneManager.Instance().GetCurrentSceneState().OnClickedBackKey();
+		Assert.True(RunUntil(() => MBSceneManager.Instance().GetCurrentScene() == MB_SCENE._010_MAIN_MENU), "not back at the main menu");
+	}
+
+	// After going bankrupt (the server's all_in_care) the main menu offers the channel's restore item once: "cancel"
+	// says when it can still be bought; a later bankruptcy, in a later session, is offered again and "buy" pays the
+	// diamonds and restores the money.
+	[Fact]
+	public void BankruptPlayerIsOfferedARestoreOnTheMainMenu()
+	{
+		Action<long> bankrupt = time => SetServer(r => r["all_in_care"] = new JsonObject { ["channel"] = 1, ["time"] = time, ["items"] = new JsonArray(13801) });
+		ReenterMainMenu(() => bankrupt(GameServer.State.Now));
+		Popup_ChannelRestore offer = null;
+		Assert.True(RunUntil(() => (offer = Open<Popup_ChannelRestore>()) != null), "no restore offer");
+		Assert.Equal("Channel restore", offer.m_lbTitle.text);
+		offer.OnClickedCancel();
+		MBBasicBtn1Popup notice = null;
+		Assert.True(RunUntil(() => (notice = Open<MBBasicBtn1Popup>()) != null && notice.m_lDesc.text != ""), "no notice");
+		Assert.Equal(string.Format(MBText.popup_recovery_time_buy, "Channel restore"), notice.m_lDesc.text);
+		CloseAll();
+
+		SetServer(r => r.Remove("all_in_care"));
+		MBGlobal.Instance().bViewRestorePopup = false; // a new session
+		ReenterMainMenu(() => bankrupt(GameServer.State.Now + 1));
+		Assert.True(RunUntil(() => (offer = Open<Popup_ChannelRestore>()) != null), "no second offer");
+		double money = MBUserInfo.Instance.dGame_Money;
+		int diamond = MBUserInfo.Instance.nDiamond.Val;
+		offer.OnClickedBuy();
+		Assert.True(RunUntil(() => MBUserInfo.Instance.dGame_Money == money + 1000000), "money not restored");
+		Assert.Equal(diamond - 30, MBUserInfo.Instance.nDiamond.Val);
+		Assert.Null(Server(r => r["all_in_care"]));
+		Assert.True(RunUntil(() => MBPopupLayer.GetTopPopup() == null), "a popup stayed open");
+		CloseAll();
 	}
 
 	// The gift box (opened from its link) spends friend points for a box; the roulette stops on the server's
