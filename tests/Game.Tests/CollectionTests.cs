@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The collection jobs (characters, building cards, nation skills, dice, character viewer), each
+/// The collection jobs (characters, building cards, nation skills, dice), each
 /// reached from the main menu through the buttons' own handlers, against the server stand-in.
 /// </summary>
 [Collection("game")]
@@ -170,11 +170,14 @@ public class CollectionTests
 		}
 	}
 
-	long AddCharacter(int characterId)
+	long AddCharacter(int characterId, int level = 1)
 	{
-		long id = Server.NextId(Server.Characters, "mycharacter_id", 1);
-		Server.Characters.Add(new JsonObject { ["mycharacter_id"] = id, ["character_id"] = characterId, ["level"] = 1, ["exp"] = 0, ["deck"] = 0, ["is_lock"] = 0, ["get_time"] = 1767225600 });
-		return id;
+		lock (Server.Lock)
+		{
+			long id = Server.NextId(Server.Characters, "mycharacter_id", 1);
+			Server.Characters.Add(new JsonObject { ["mycharacter_id"] = id, ["character_id"] = characterId, ["level"] = level, ["exp"] = 0, ["deck"] = 0, ["is_lock"] = 0, ["get_time"] = 1767225600 });
+			return id;
+		}
 	}
 
 	/// <summary>Characters added on the server reach the client as the inventory is read again.</summary>
@@ -185,14 +188,21 @@ public class CollectionTests
 		Wait(() => done, "no character inventory");
 	}
 
+	/// <summary>Reads the inventory again and opens the character scene at the tab.</summary>
+	Scene100CharacterManageNew OpenCharacters(int tab)
+	{
+		ReloadCharacters();
+		var scene = OpenCharacters();
+		GiveTabs(GameFixture.Field<MBUiTab>(scene, "m_tab"), 3);
+		scene.SetTab(tab);
+		return scene;
+	}
+
 	[Fact]
 	public void CharacterLevelUpSpendsTheMaterialAndGold()
 	{
 		long mainId = AddCharacter(2), matId = AddCharacter(3);
-		ReloadCharacters();
-		var scene = OpenCharacters();
-		GiveTabs(GameFixture.Field<MBUiTab>(scene, "m_tab"), 3);
-		scene.SetTab(1);
+		var scene = OpenCharacters(1);
 		MBInfoCharacterData main = User.GetCharInfoByInvenId(mainId), mat = User.GetCharInfoByInvenId(matId);
 		int level = main.m_nLevel;
 		double serverGold = GameServer.State.Num(Server.User["gold"]);
@@ -230,6 +240,71 @@ public class CollectionTests
 		Assert.NotNull(Row(Server.Characters, "mycharacter_id", User.usingCharacter.m_i64InvenId));
 		Assert.True(GameServer.State.Num(Server.User["gold"]) > gold);
 		Assert.Null(User.GetCharInfoByInvenId(id));
+		Back(scene);
+	}
+
+	[Fact]
+	public void CharacterGradeUpMakesOneOfTheNextGrade()
+	{
+		long mainId = AddCharacter(2, GameServer.State.Int(Server.Rules["character_max_level"], 10));
+		for (int i = 0; i < 3; i++) AddCharacter(2, 1);
+		var scene = OpenCharacters(2);
+		MBInfoCharacterData main = User.GetCharInfoByInvenId(mainId);
+		scene.ClickedCharacter(main);
+		scene.OnClickAutoSlotForGradeUp();
+		var used = scene.ChaSubSelection.Select(c => c.m_i64InvenId).Append(mainId).ToList();
+		Assert.Equal(4, used.Count);
+		int gold = User.nGold.Val;
+		scene.OnClickedGradeUp();
+
+		var panel = GameFixture.Field<MBGradeUpPopupNew>(scene, "m_gradeup");
+		Wait(() => !GameFixture.Field<bool>(scene, "isReqCharacterGradeUp") && !used.Contains(panel.m_mainCharacter.m_i64InvenId), "no grade-up result shown");
+		MBInfoCharacterData made = panel.m_mainCharacter;
+		Assert.Equal(main.GetCharacterData().m_eGrade + 1, made.GetCharacterData().m_eGrade);
+		Assert.Equal(made.m_nId, GameServer.State.Int(Row(Server.Characters, "mycharacter_id", made.m_i64InvenId)["character_id"]));
+		Assert.All(used, id => Assert.Null(Row(Server.Characters, "mycharacter_id", id)));
+		Assert.All(used, id => Assert.Null(User.GetCharInfoByInvenId(id)));
+		Assert.Equal(gold - MBInfoCharacterData.GetGradeUPPrice(main.GetCharacterData().m_eGrade), User.nGold.Val);
+		Back(scene);
+	}
+
+	[Fact]
+	public void CharacterGradeUpWithoutMaterialsIsRefused()
+	{
+		long mainId = AddCharacter(2, GameServer.State.Int(Server.Rules["character_max_level"], 10));
+		var scene = OpenCharacters(2);
+		scene.ClickedCharacter(User.GetCharInfoByInvenId(mainId));
+		scene.OnClickedGradeUp();
+
+		// The server's refusal (an error popup), then the scene's own failure notice.
+		WaitTop<MBBasicBtn1Popup>().OnBtn0();
+		Wait(() => GameFixture.Top() is MBBasicBtn1Popup p && GameFixture.Field<UILabel>(p, "m_lDesc").text == MBText.carddeck_evolution_fail_text, "no grade-up failure notice");
+		Assert.False(GameFixture.Field<bool>(scene, "isReqCharacterGradeUp"));
+		Assert.NotNull(Row(Server.Characters, "mycharacter_id", mainId));
+		Assert.NotNull(User.GetCharInfoByInvenId(mainId));
+		Back(scene);
+	}
+
+	[Fact]
+	public void CharacterEquipAndLockAreSavedOnTheServer()
+	{
+		long id = AddCharacter(1, 1);
+		var scene = OpenCharacters(0);
+		MBInfoCharacterData character = User.GetCharInfoByInvenId(id);
+		scene.ClickedCharacter(character);
+		scene.OnClickedEquip();
+		Wait(() => !scene.IsCardUsingNeedToSync, "the deck was not saved");
+		Assert.Same(character, User.usingCharacter);
+		lock (Server.Lock) Assert.Equal(new[] { id }, Server.Characters.OfType<JsonObject>().Where(c => GameServer.State.Int(c["deck"]) == 1).Select(c => GameServer.State.Long(c["mycharacter_id"])));
+
+		// The lock button of the equipped character's card, then its unlock button.
+		GameObject card = scene.GetCharacterView().UseCharNew.gameObject;
+		scene.OnClickedLock(card);
+		Wait(() => character.m_isLockMaterial == 1, "not locked");
+		Assert.Equal(1, GameServer.State.Int(Row(Server.Characters, "mycharacter_id", id)["is_lock"]));
+		scene.OnClickedUnLock(card);
+		Wait(() => character.m_isLockMaterial == 0, "not unlocked");
+		Assert.Equal(0, GameServer.State.Int(Row(Server.Characters, "mycharacter_id", id)["is_lock"]));
 		Back(scene);
 	}
 
@@ -284,6 +359,37 @@ public class CollectionTests
 		Assert.All(pair, s => Assert.Null(Row(Server.NationItems, "my_nation_item_idx", s.my_nation_item_idx)));
 		Assert.Contains(scene.m_listInventory, s => s.id == 14003 && s.grade == 2);
 		popup.OnClickClose();
+		Back(scene);
+	}
+
+	[Fact]
+	public void NationSkillSaleTakesTheSkillsAndPays()
+	{
+		lock (Server.Lock)
+			Server.NationItems.Add(new JsonObject { ["my_nation_item_idx"] = Server.NextId(Server.NationItems, "my_nation_item_idx", 1), ["id"] = 14003, ["level"] = 1, ["exp"] = 0, ["grade"] = 2, ["deck_nation_code"] = 0, ["skill_active_pct"] = 10, ["deck_order_seq"] = 0 });
+		var scene = OpenSkills();
+		var spare = scene.m_listInventory.Where(s => s.deck_nation_code == 0).Select(s => s.my_nation_item_idx).ToList();
+		double gold = GameServer.State.Num(Server.User["gold"]);
+		scene.OnClickedSale();
+		var sale = (SaleNationSkillPopup)GameFixture.Top();
+		// The blank stand-in of the popup's prefab has no sort arrows: they are given before it starts.
+		while (sale.m_listArrow.Count < 3) sale.m_listArrow.Add(new GameObject("arrow").AddComponent<UISprite>());
+		Wait(() => GameFixture.Field<System.Collections.Generic.List<FMNationSkillServerData>>(sale, "m_listNationSkill").Count > 0, "nothing to sell");
+		sale.OnClickedSortingGrade(sale.m_toggleGrade);
+		sale.OnClickSelectAll();
+		// The blank stand-in of the check mark starts shown, so the first tap unticks it: tick it again.
+		if (GameFixture.Field<System.Collections.Generic.List<FMNationSkillServerData>>(sale, "m_listSellNationSkill").Count == 0) sale.OnClickSelectAll();
+		double price = GameFixture.Field<double>(sale, "m_totalPrice");
+		sale.OnClickedSale();
+		WaitTop<MBBasicBtn2PopupSell>().OnBtn0();
+
+		var done = WaitTop<MBBasicBtn1Popup>();
+		Assert.True(price > 0);
+		Wait(() => GameFixture.Field<UILabel>(done, "m_lDesc").text.Contains(MBUtil.GetCommaNumber(price)), "the reward is not shown");
+		Assert.Equal(gold + price, GameServer.State.Num(Server.User["gold"]));
+		Assert.Equal((int)(gold + price), User.nGold.Val);
+		Assert.All(spare, id => Assert.Null(Row(Server.NationItems, "my_nation_item_idx", id)));
+		Assert.DoesNotContain(scene.m_listInventory, s => spare.Contains(s.my_nation_item_idx));
 		Back(scene);
 	}
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -54,6 +55,27 @@ public sealed class GameFixture : IDisposable
 			if (f != null) return (T)f.GetValue(owner);
 		}
 		throw new ArgumentException(name);
+	}
+
+	// Main menu -> game start -> original mode: the wait room scene on its channel panel, once its channels are set.
+	public Scene011MakeRoom OpenChannels()
+	{
+		Scene010MainMenu menu = Find<Scene010MainMenu>();
+		menu.OnClickedGameStart();
+		menu.OnClickedOriginalMode();
+		Scene011MakeRoom makeRoom = null;
+		Assert.True(RunUntil(() =>
+		{
+			makeRoom = Find<Scene011MakeRoom>();
+			if (makeRoom == null) return false;
+			var open = GameFixture.Field<List<int>>(makeRoom, "m_listOpenPossible");
+			return open != null && open.Contains(GameFixture.Field<int>(makeRoom, "m_selectChannel")) && !FMCoupleGuide.IsPossible();
+		}), "no channel panel");
+		// The couple-event guide opens on the first visit: closed as the player does.
+		FMCoupleGuide guide = Find<FMCoupleGuide>();
+		if (guide != null) guide.OnClickClose();
+		Assert.True(RunUntil(() => MBUIStateManager.Instance.m_sSceneState.Count == 0));
+		return makeRoom;
 	}
 
 	/// <summary>Runs frames until the condition holds; false if it did not within MaxWait.</summary>

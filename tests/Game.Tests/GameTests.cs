@@ -72,20 +72,7 @@ public class GameTests
 	// -> the owner's start: the game scene of a networked game.
 	void EnterGame(Action<int> beforeStart)
 	{
-		Scene010MainMenu menu = Find<Scene010MainMenu>();
-		menu.OnClickedGameStart();
-		menu.OnClickedOriginalMode();
-		Scene011MakeRoom makeRoom = null;
-		Assert.True(m_game.RunUntil(() =>
-		{
-			makeRoom = Find<Scene011MakeRoom>();
-			if (makeRoom == null) return false;
-			var open = GameFixture.Field<List<int>>(makeRoom, "m_listOpenPossible");
-			return open != null && open.Contains(GameFixture.Field<int>(makeRoom, "m_selectChannel")) && !FMCoupleGuide.IsPossible();
-		}), "no channel panel");
-		FMCoupleGuide guide = Find<FMCoupleGuide>();
-		if (guide != null) guide.OnClickClose();
-		Assert.True(m_game.RunUntil(() => Popups().Count == 0));
+		Scene011MakeRoom makeRoom = m_game.OpenChannels();
 		makeRoom.OnClickedDirectStart();
 		Scene012WaitRoom waitRoom = Find<Scene012WaitRoom>();
 		Assert.True(m_game.RunUntil(() => !waitRoom.IsOpenSelectChannel() && MBChessManManager.Instance().GetMyRoomInfo() != null

@@ -19,27 +19,6 @@ public class RoomTests
 
 	static object TopPopup() => GameFixture.Top();
 
-	// Main menu -> game start -> original mode: the wait room scene on its channel panel, once its channels are set.
-	Scene011MakeRoom OpenChannels()
-	{
-		Scene010MainMenu menu = Find<Scene010MainMenu>();
-		menu.OnClickedGameStart();
-		menu.OnClickedOriginalMode();
-		Scene011MakeRoom makeRoom = null;
-		Assert.True(m_game.RunUntil(() =>
-		{
-			makeRoom = Find<Scene011MakeRoom>();
-			if (makeRoom == null) return false;
-			var open = GameFixture.Field<List<int>>(makeRoom, "m_listOpenPossible");
-			return open != null && open.Contains(GameFixture.Field<int>(makeRoom, "m_selectChannel")) && !FMCoupleGuide.IsPossible();
-		}), "no channel panel");
-		// The couple-event guide opens on the first visit: closed as the player does.
-		FMCoupleGuide guide = Find<FMCoupleGuide>();
-		if (guide != null) guide.OnClickClose();
-		Assert.True(m_game.RunUntil(() => Popups().Count == 0));
-		return makeRoom;
-	}
-
 	void BackToMainMenu(Scene011MakeRoom makeRoom)
 	{
 		makeRoom.OnClickedBackKey();
@@ -60,7 +39,7 @@ public class RoomTests
 	[Fact]
 	public void MakeRoomFillsTheOtherSeatsWithAiAndBackLeavesIt()
 	{
-		Scene011MakeRoom makeRoom = OpenChannels();
+		Scene011MakeRoom makeRoom = m_game.OpenChannels();
 		makeRoom.OnClickedMakeRoom();
 		Scene012WaitRoom waitRoom = WaitForRoom();
 
@@ -87,7 +66,7 @@ public class RoomTests
 	[Fact]
 	public void QuickStartJoinsARoomAndTheOwnersStartLoadsTheGame()
 	{
-		Scene011MakeRoom makeRoom = OpenChannels();
+		Scene011MakeRoom makeRoom = m_game.OpenChannels();
 		makeRoom.OnClickedDirectStart();
 		Scene012WaitRoom waitRoom = WaitForRoom();
 		Assert.False(MBGamePlayManager.Instance().m_bPrivateRoom);
@@ -111,7 +90,7 @@ public class RoomTests
 	[Fact]
 	public void ChannelEntryIsRefusedWithoutMoneyOrRoom()
 	{
-		Scene011MakeRoom makeRoom = OpenChannels();
+		Scene011MakeRoom makeRoom = m_game.OpenChannels();
 		int expert = (int)MB_TYPE_CHANNEL.EXPERT;
 		Assert.True(MBUserInfo.Instance.dGame_Money + MBUserInfo.Instance.dGame_Safe_Money < MBDesignData.GetRoomNeedsInitMoney(expert));
 		makeRoom.OnSelectChannelID(expert);
@@ -144,7 +123,7 @@ public class RoomTests
 	[Fact]
 	public void WaitRoomEmoticonShowsItsBalloonAtThePlayersSeat()
 	{
-		Scene011MakeRoom makeRoom = OpenChannels();
+		Scene011MakeRoom makeRoom = m_game.OpenChannels();
 		makeRoom.OnClickedMakeRoom();
 		Scene012WaitRoom waitRoom = WaitForRoom();
 		FMChat chat = waitRoom.m_chat;
@@ -170,7 +149,7 @@ public class RoomTests
 	[Fact]
 	public void WaitRoomChatLineShowsInTheBalloonAndTheHistory()
 	{
-		Scene011MakeRoom makeRoom = OpenChannels();
+		Scene011MakeRoom makeRoom = m_game.OpenChannels();
 		makeRoom.OnClickedMakeRoom();
 		Scene012WaitRoom waitRoom = WaitForRoom();
 		FMChat chat = waitRoom.m_chat;
@@ -199,7 +178,7 @@ public class RoomTests
 	[Fact]
 	public void InGameReportIsRecordedAndConfirmed()
 	{
-		Scene011MakeRoom makeRoom = OpenChannels();
+		Scene011MakeRoom makeRoom = m_game.OpenChannels();
 		makeRoom.OnClickedDirectStart();
 		Scene012WaitRoom waitRoom = WaitForRoom();
 		waitRoom.OnClickedStart();
