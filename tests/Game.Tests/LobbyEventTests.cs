@@ -380,13 +380,37 @@ public class LobbyEventTests
 		CloseAll();
 	}
 
-	// The special present needs three friends who take messages; with fewer it closes at once.
+	// The special present goes to three friends who take messages: chosen in its list and sent, the server records
+	// it and each gets the game message. With fewer such friends it closes at once.
 	[Fact]
-	public void SpecialPresentNeedsThreeFriends()
+	public void SpecialPresentGoesToThreeFriendsAndNeedsThree()
 	{
+		var messages = Kakaogame.SDK.KGKakaoTalkMessage.SentMessages;
+		int sent = messages.Count, events = m_game.Server.State.Root["social_events"]?.AsArray().Count ?? 0;
 		m_game.MainMenu.TempDeepLink(99);
-		Assert.True(RunUntil(() => UnityEngine.Object.FindObjectsOfType<Popup_SpecialPresent>().Length > 0));
-		Assert.True(RunUntil(() => Open<Popup_SpecialPresent>() == null), "the special present stayed open");
+		Popup_SpecialPresent popup = null;
+		Assert.True(RunUntil(() => (popup = Open<Popup_SpecialPresent>()) != null && GameFixture.Field<bool>(popup, "isResponseFuncSNSFriend")), "no special present");
+		// A tap on a friend's row plays its invite animation, whose end ticks the friend.
+		foreach (GameObject row in GameFixture.Field<MBGridOptimized>(popup, "m_InvitabelFriendsGrid").Elements.Take(3))
+			EventDelegate.Execute(row.GetComponent<SelectInviteFriendElement>().m_inviteAni.onFinished);
+		popup.OnClickedSendPresent();
+		MBBasicBtn2Popup confirm = null;
+		Assert.True(RunUntil(() => (confirm = Open<MBBasicBtn2Popup>()) != null), "no send confirmation");
+		confirm.OnBtn0();
+		Assert.True(RunUntil(() => Open<Popup_SpecialPresent>() == null), "the special present was not sent");
+		Assert.Equal(sent + 3, messages.Count);
+		Assert.Equal(events + 1, m_game.Server.State.Root["social_events"].AsArray().Count);
+		CloseAll();
+
+		SocialUser blocking = SocialExtension.Instance.IngameSocialFriends.First(u => u.isAllowedMessage);
+		blocking.isAllowedMessage = false;
+		try
+		{
+			m_game.MainMenu.TempDeepLink(99);
+			Assert.True(RunUntil(() => UnityEngine.Object.FindObjectsOfType<Popup_SpecialPresent>().Length > 0));
+			Assert.True(RunUntil(() => Open<Popup_SpecialPresent>() == null), "the special present stayed open");
+		}
+		finally { blocking.isAllowedMessage = true; }
 		CloseAll();
 	}
 

@@ -260,7 +260,7 @@ public class StoreSocialTests
 		ElementRankUser[] rows = RankRows();
 		var expected = MBUserInfo.Instance.listGameFriends.Cast<MBFriendInfo>().Append(MBUserInfo.Instance).OrderByDescending(f => f.dScore).Select(f => f.strNickname).ToArray();
 		Assert.Equal(expected, rows.Select(Name).ToArray());
-		Assert.Equal(3, rows.Length);
+		Assert.Equal(m_game.Server.State.Root["friends"].AsArray().Count + 1, rows.Length);
 		Assert.True(GameFixture.Field<GameObject>(rows.Single(r => Name(r) == MBUserInfo.Instance.strNickname), "m_me").activeSelf);
 	}
 
