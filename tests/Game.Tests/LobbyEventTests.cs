@@ -98,6 +98,8 @@ public class LobbyEventTests
 			MBGlobal.Instance().m_MainFrame.StartCoroutine(MBNetworkHTTP.Instance().RequestFuncDailyMissionList());
 			Assert.True(RunUntil(() => MBUserInfo.Instance.listDailyMission.Exists(m => m.m_dataId == 2 && m.IsComplete == done)));
 		};
+		// A main menu that came back may still be syncing the missions in its start flow: that sync ends first.
+		Assert.True(RunUntil(() => !MBMainFrame.s_bSyncMissions && MBMainFrame.s_bAddTickerMission && MBMissionTickerManager.Instance.isTickerOn), "the main menu's sync did not end");
 		count(0);
 		try
 		{
@@ -106,7 +108,7 @@ public class LobbyEventTests
 			bool synced = false;
 			MBUtil.SyncMissions(() => synced = true);
 			MBMissionTickerManager ticker = MBMissionTickerManager.Instance;
-			Assert.True(RunUntil(() => synced && ticker.m_current != null && ticker.m_current.nDataId == 2), "no ticker");
+			Assert.True(RunUntil(() => synced && ticker.m_current != null && ticker.m_current.nDataId == 2), "no ticker: synced " + synced + ", showing " + (ticker.m_current == null ? "none" : ticker.m_current.eType + " " + ticker.m_current.nDataId) + ", on " + ticker.isTickerOn + ", daily 2 complete " + MBUserInfo.Instance.listDailyMission.Exists(m => m.m_dataId == 2 && m.IsComplete));
 			Assert.True(MBMissionTickerManager.s_ShowGoAchievement_MainMenu);
 			MBGlobal.Instance().m_MainFrame.OnClickedGoAchievement();
 			Assert.Null(ticker.m_current);
