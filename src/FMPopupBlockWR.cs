@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Reporting / blocking a player in the wait room: the player's name and the report kind; report
-/// sends it with the chat history.
+/// Reporting / blocking a player in the wait room: shows the player's name.
 /// </summary>
 public class FMPopupBlockWR : MBPopupLayer
 {
@@ -10,25 +9,10 @@ public class FMPopupBlockWR : MBPopupLayer
 
     public UILabel m_lbName;
 
-    [System.NonSerialized] public MBChessMan m_target;
-    [System.NonSerialized] public string m_reportName;
-
     public void SetInfo ( MBChessMan target, string reportName )
     {
-        m_target = target;
-        m_reportName = reportName;
         if ( m_lbName != null )
             m_lbName.text = reportName;
-    }
-
-    public void OnClickedReport ()
-    {
-        if ( m_target == null )
-        {
-            CloseStart ();
-            return;
-        }
-        MBNetworkHTTP.Instance ().StartCoroutine ( MBNetworkHTTP.Instance ().RequestFuncChatReport ( m_reportName, m_target.str_uid, m_target.str_Name, string.Empty, FMPopupBlock.FM_ReportBtnType.Abuse, string.Empty, new NetResponse ( ( NetResponse ret ) => CloseStart () ) ) );
     }
 
     public void OnClickClose ()

@@ -2,8 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Monthly pass shop: the monthly items with their prices; buying one sends the purchase, and a
-/// bought pass's daily bonus is claimed with FuncMonthlyAmountBouns.
+/// Monthly pass shop: the monthly items with their prices; buying one sends the purchase.
 /// </summary>
 public class FMShopMonthPopup : MBPopupLayer
 {
@@ -30,13 +29,6 @@ public class FMShopMonthPopup : MBPopupLayer
     {
         if ( index >= 0 && index < m_listItem.Count )
             MBShopPopup.BuyItem ( m_listItem[index], null );
-    }
-
-    public void OnClickedBonus ( int index )
-    {
-        if ( index < 0 || index >= m_listItem.Count )
-            return;
-        MBNetworkHTTP.Instance ().StartCoroutine ( MBNetworkHTTP.Instance ().RequestFuncMonthlyAmountBouns ( m_listItem[index].nID ) );
     }
 
     public void OnClickClose ()

@@ -7,7 +7,6 @@ using UnityEngine;
 /// </summary>
 public class ImageDownloader : MonoBehaviour
 {
-	private string		m_strUrl;
 	private UITexture	m_texTarget;
 	private int			m_nRequest;
 
@@ -18,7 +17,6 @@ public class ImageDownloader : MonoBehaviour
 	public void RequestProfileFromURLOrCache(UITexture texTarget, int nWidth, int nHeight, TextureFormat eFormat, string strUrl, Texture2D texDefault = null, bool bSetDefault = false)
 	{
 		m_texTarget = texTarget;
-		m_strUrl = strUrl;
 		int nRequest = ++m_nRequest;
 
 		if (texTarget == null)
@@ -43,12 +41,6 @@ public class ImageDownloader : MonoBehaviour
 	public void Reset()
 	{
 		m_nRequest++;
-		m_strUrl = null;
 		m_texTarget = null;
-	}
-
-	public string CurrentUrl
-	{
-		get { return m_strUrl; }
 	}
 }

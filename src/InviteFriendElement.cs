@@ -4,25 +4,19 @@ using UnityEngine;
 /// <summary>
 /// One row of the friend invite lists (pending requests, recommendations): profile, nickname,
 /// level and a time text, with accept/cancel buttons whose callbacks the list wires, and a large
-/// profile view opened by tapping the picture.
+/// profile view that the list can close.
 /// </summary>
 public class InviteFriendElement : MonoBehaviour
 {
     public UILabel m_lbNickname;
     public UILabel m_lbLevel;
     public UILabel m_lbTime;
-    public UITexture m_texProfile;
     public GameObject m_objBigProfile;
     public UIButton OkBtn;
     public UIButton CancelBtn;
 
-    [NonSerialized] public MBFriendInfo m_friendInfo;
-    private Action m_onOpenBigProfile;
-
     public void SetData ( MBFriendInfo friendInfo, string strTime, Action onOpenBigProfile )
     {
-        m_friendInfo = friendInfo;
-        m_onOpenBigProfile = onOpenBigProfile;
         if ( m_lbNickname != null )
             m_lbNickname.text = friendInfo != null ? friendInfo.strNickname : string.Empty;
         if ( m_lbLevel != null )
@@ -30,17 +24,6 @@ public class InviteFriendElement : MonoBehaviour
         if ( m_lbTime != null )
             m_lbTime.text = strTime;
         CloseBigProfile ();
-    }
-
-    /// <summary>
-    /// Tap on the profile picture: the list closes any other large profile, then this one opens.
-    /// </summary>
-    public void OnClickedProfile ()
-    {
-        if ( m_onOpenBigProfile != null )
-            m_onOpenBigProfile ();
-        if ( m_objBigProfile != null )
-            m_objBigProfile.SetActive ( true );
     }
 
     public void CloseBigProfile ()

@@ -54,9 +54,6 @@ public static class LeaderBoardForKakao
 	// Game-server friends keyed by Kakao player id.
 	public static Dictionary<string, MBFriendInfo> FriendRanksGameServer = new Dictionary<string, MBFriendInfo>();
 
-	// Player data written to the leaderboard profile (last login, profile option ...).
-	private static readonly Dictionary<string, string> s_dicPlayerInfo = new Dictionary<string, string>();
-
 	/// <summary>
 	/// The game-server friends and me, best score first (the scores as loaded before this game).
 	/// </summary>
@@ -74,15 +71,9 @@ public static class LeaderBoardForKakao
 		}
 	}
 
+	// Player data for the leaderboard profile (last login, profile option ...): nothing reads it back.
 	public static void SetInfo(string strKey, string strValue)
 	{
-		s_dicPlayerInfo[strKey] = strValue;
-	}
-
-	public static string GetInfo(string strKey)
-	{
-		string value;
-		return s_dicPlayerInfo.TryGetValue(strKey, out value) ? value : null;
 	}
 
 	/// <summary>

@@ -29,17 +29,13 @@ public class MBBuildingCardPowerUpPopup : MBPopupLayer
     [NonSerialized] public BUILDINGTAB_TYPE m_eTab = BUILDINGTAB_TYPE.LEVEL_AND_GRADEUP;
     [NonSerialized] public MBInfoCard m_mainCard;
     [NonSerialized] public List<MBInfoCard> m_listSub = new List<MBInfoCard> ();
-    [NonSerialized] public MB_NATION m_eTargetNation;
 
     private bool m_bLockMainSlot = false;
-    private bool m_bVisibleMoneyBar = false;
 
     public bool visibleMoneyBar
     {
-        get { return m_bVisibleMoneyBar; }
         set
         {
-            m_bVisibleMoneyBar = value;
             if ( m_objMoneyBar != null )
                 m_objMoneyBar.SetActive ( value );
         }
@@ -54,7 +50,6 @@ public class MBBuildingCardPowerUpPopup : MBPopupLayer
 
     public void SetTargetDeckNation ( MB_NATION nation )
     {
-        m_eTargetNation = nation;
     }
 
     public void ChangeCardDectType ( BUILDINGTAB_TYPE type )
@@ -110,14 +105,6 @@ public class MBBuildingCardPowerUpPopup : MBPopupLayer
         else if ( MBUtilBuilding.CanPickLevelUpSlot ( m_mainCard, m_listSub, card ) )
             m_listSub.Add ( card );
         ShowSubCards ();
-    }
-
-    /// <summary>
-    /// Picks the materials automatically for the main card.
-    /// </summary>
-    public void OnClickedAutoPick ()
-    {
-        UpdateSubCards ();
     }
 
     private void UpdateSubCards ()

@@ -17,14 +17,11 @@ public class MBBuildingCardSellPopup : MBPopupLayer
 
     // Cards may also be taken to the power-up from here.
     [NonSerialized] public bool canUpgrade = false;
-    private bool m_bVisibleMoneyBar = false;
 
     public bool visibleMoneyBar
     {
-        get { return m_bVisibleMoneyBar; }
         set
         {
-            m_bVisibleMoneyBar = value;
             if ( m_objMoneyBar != null )
                 m_objMoneyBar.SetActive ( value );
         }

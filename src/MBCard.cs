@@ -21,8 +21,6 @@ public class MBCard
 	public static class CARD_TYPE
 	{
 		public const int CARD_TYPE_BUILDING = 0;
-
-		public const int CARD_TYPE_LANDMARK = 1;
 	}
 
 	// Price added per grade and per level of a grade; see GetLevelGardeValue.

@@ -33,17 +33,11 @@ public class MBCardInfoPopupAdded : MBPopupLayer
     // The inventory the card was picked from (null: none).
     [NonSerialized] public MBUIBuildingCardInventory inventory;
     [NonSerialized] public Action onSkillUp;
-    [NonSerialized] public TYPE_BUTTON m_eButton = TYPE_BUTTON.levelUp;
-
-    private bool m_bVisibleSkillBuyButton = false;
-    private bool m_bVisibleMoneyBar = false;
 
     public bool visibleSkillBuyButton
     {
-        get { return m_bVisibleSkillBuyButton; }
         set
         {
-            m_bVisibleSkillBuyButton = value;
             if ( m_objSkillBuyButton != null )
                 m_objSkillBuyButton.SetActive ( value );
         }
@@ -51,10 +45,8 @@ public class MBCardInfoPopupAdded : MBPopupLayer
 
     public bool visibleMoneyBar
     {
-        get { return m_bVisibleMoneyBar; }
         set
         {
-            m_bVisibleMoneyBar = value;
             if ( m_objMoneyBar != null )
                 m_objMoneyBar.SetActive ( value );
         }
@@ -81,7 +73,6 @@ public class MBCardInfoPopupAdded : MBPopupLayer
     /// </summary>
     public void SelectBtn ( TYPE_BUTTON type )
     {
-        m_eButton = type;
         if ( m_objButtons != null )
             m_objButtons.SetActive ( type != TYPE_BUTTON.none );
     }

@@ -19,7 +19,6 @@ public class MBChessManManager
 	public MB_CHESSMAN e_LocalUserOrder = MB_CHESSMAN.NULL;
 	readonly List<MBChessMan> l_ChessMan = new List<MBChessMan>();
 	readonly Dictionary<MB_CHESSMAN, bool> m_dicTurnFinished = new Dictionary<MB_CHESSMAN, bool>();
-	int m_nRoomInfoMyIdx;
 
 	public List<MBChessMan> GetChessManList() { return l_ChessMan; }
 	public int GetChessManCnt() { return l_ChessMan.Count; }

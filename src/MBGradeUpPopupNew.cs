@@ -8,8 +8,6 @@ using UnityEngine;
 /// </summary>
 public class MBGradeUpPopupNew : MonoBehaviour
 {
-    public const int MATERIAL_COUNT = 3;
-
     public CharacterIcon m_iconMain;
     public List<CharacterIcon> m_listIconSub = new List<CharacterIcon> ();
     public UILabel m_lbPrice;

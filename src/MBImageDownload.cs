@@ -70,11 +70,6 @@ public class MBImageDownload : MonoBehaviour
 		return !string.IsNullOrEmpty(strUrl) && strUrl.Length > 2;
 	}
 
-	public bool IsCached(string strUrl)
-	{
-		return strUrl != null && m_dicCache.ContainsKey(strUrl);
-	}
-
 	/// <summary>
 	/// Shows the cached picture of the url, or the default one when it is not cached (nothing is
 	/// downloaded). bSetDefault: also put the default on when the url is cached but empty.

@@ -1,14 +1,11 @@
 using UnityEngine;
 
 /// <summary>
-/// An image notice from the server (its image and link); tapping the image follows the link,
-/// close ends it.
+/// An image notice from the server (its image and link); close ends it.
 /// </summary>
 public class MBImageNoticePopup : MBPopupLayer
 {
     public static string StateName = MBResConst.UI_POPUP_PATH + "Popup_ImageNotice";
-
-    public UITexture m_texImage;
 
     [System.NonSerialized] public MBNoticeInfo noticeInfo;
 

@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Keeps the board's lands and their lookups (by id, next and previous id, corners, gaps), the
-/// local land table rows, and the board-wide land state the server sets: bank, airport and tax
-/// owners, the tax pot, the olympic owner, the prison count and the combos.
+/// Keeps the board's lands and their lookups (by id, next and previous id, corners, gaps) and the
+/// board-wide land state the server sets that the game reads back: bank, airport and tax owners,
+/// the tax pot, the olympic owner and the combos.
 /// </summary>
 public class MBLandManager
 {
@@ -33,10 +33,7 @@ public class MBLandManager
 	public GameObject LandPanel;
 	public int m_nOlypicCnt;
 	MB_CHESSMAN m_eOlympicOwner = MB_CHESSMAN.NULL;
-	int m_nPrisonCnt;
-	readonly List<int> m_listBrightLand = new List<int>();
 	readonly Dictionary<int, MB_CHESSMAN> m_dicCombo = new Dictionary<int, MB_CHESSMAN>();
-	readonly List<MBLandData> m_listLandData = new List<MBLandData>();
 	MBGameObjectPool m_poolBuilding;
 
 	// ---------------------------------------------------------------- lands
@@ -151,8 +148,7 @@ public class MBLandManager
 
 	public void SetOlympicOwner(MB_CHESSMAN eOwner) { m_eOlympicOwner = eOwner; }
 	public MB_CHESSMAN GetLandOwner() { return m_eOlympicOwner; }
-	public void SetPrisonCnt(int nCnt) { m_nPrisonCnt = nCnt; }
-	public int GetPrisonCnt() { return m_nPrisonCnt; }
+	public void SetPrisonCnt(int nCnt) { }
 
 	// ---------------------------------------------------------------- combos
 
@@ -170,11 +166,11 @@ public class MBLandManager
 
 	// ---------------------------------------------------------------- highlight
 
-	public void AddBirghtLand(int nLandId) { if (!m_listBrightLand.Contains(nLandId)) m_listBrightLand.Add(nLandId); }
-	public void ClearBrightLand() { m_listBrightLand.Clear(); }
+	public void AddBirghtLand(int nLandId) { }
+	public void ClearBrightLand() { }
 	public void ChangeLandColorExceptBirghtLand(bool bDark) { }
 	public void ChangeHighlightLand(List<MBLand> lands, bool bOn, bool bOthersDark) { }
-	public void ChangeBlockToNormal() { m_listBrightLand.Clear(); }
+	public void ChangeBlockToNormal() { }
 	public void RemoveTravelBuff() { }
 
 	// ---------------------------------------------------------------- tax panel
@@ -185,11 +181,7 @@ public class MBLandManager
 
 	// ---------------------------------------------------------------- land table
 
-	public void InitLandDataList()
-	{
-		m_listLandData.Clear();
-		m_listLandData.AddRange(MBLandData.l_LandData);
-	}
+	public void InitLandDataList() { }
 
 	public MBLandData GetLandDataByID(int nId) { return MBLandData.GetLandData(nId); }
 
@@ -206,9 +198,7 @@ public class MBLandManager
 		obj_ChessmanGoldKey = null;
 		LuckyMoney = 0;
 		m_nOlypicCnt = 0;
-		m_nPrisonCnt = 0;
 		m_dicCombo.Clear();
-		m_listBrightLand.Clear();
 	}
 
 	/// <summary>Clears every land's owner, buildings and prices for a new game.</summary>

@@ -26,7 +26,6 @@ public class MBLevelUpPopupNew : MonoBehaviour
     public UISlider m_sliderExp;
     public GameObject m_objLevelUpEffect;
     public GameObject m_objEventTag;
-    public GameObject m_objUpButton;
     public SelectGradeInLevelUpPop m_selectGradePop;
 
     // Discount of the level-up price in percent while a level-up event runs.
@@ -133,12 +132,6 @@ public class MBLevelUpPopupNew : MonoBehaviour
     public List<MB_CARD_GRADE> GetSelectGrade ()
     {
         return m_selectGradePop != null ? m_selectGradePop.SELECT_GRADE : new List<MB_CARD_GRADE> ();
-    }
-
-    public void OnClickedSelectGrade ()
-    {
-        if ( m_selectGradePop != null )
-            m_selectGradePop.Open ( m_mainCharacter );
     }
 
     public void CloseSelectGradePop ()

@@ -42,8 +42,6 @@ public class MBShopPopup : MBPopupLayer
     }
 
     public UILabel m_lbTitle;
-    // One row per item of the page shown.
-    public MBGrid m_gridItems;
     // The diamond page (VIP info lives there).
     public MBUIStoreGem m_storeGem;
     // Gold / diamond bar on top of the dialog.
@@ -56,14 +54,11 @@ public class MBShopPopup : MBPopupLayer
 
     private readonly List<StorePopupType> m_stackStore = new List<StorePopupType> ();
     private bool m_bSelfClosePopup = true;
-    private bool m_bVisibleMoneyBar = false;
 
     public bool visibleMoneyBar
     {
-        get { return m_bVisibleMoneyBar; }
         set
         {
-            m_bVisibleMoneyBar = value;
             if ( m_objMoneyBar != null )
                 m_objMoneyBar.SetActive ( value );
         }

@@ -99,12 +99,6 @@ public class MBUIBuildingDeck2 : MonoBehaviour
             scene.m_landTab.OnClickedManager ( this );
     }
 
-    public void OnClickedSkillInfo ()
-    {
-        if ( m_objSkillInfo != null )
-            m_objSkillInfo.SetActive ( true );
-    }
-
     /// <summary>
     /// Closes the nation skill info panel.
     /// </summary>

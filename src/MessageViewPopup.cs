@@ -2,8 +2,7 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// A received message: sender, time and text; delete removes it (the callback does the request)
-/// and closes.
+/// A received message: sender, time and text.
 /// </summary>
 public class MessageViewPopup : MBPopupLayer
 {
@@ -13,13 +12,8 @@ public class MessageViewPopup : MBPopupLayer
     public UILabel m_lbTime;
     public UILabel m_lbMessage;
 
-    [NonSerialized] public MessageInfo m_info;
-    private Action<MessageInfo> m_onDelete;
-
     public void SetData ( MessageInfo info, Action<MessageInfo> onDelete )
     {
-        m_info = info;
-        m_onDelete = onDelete;
         if ( info == null )
             return;
         if ( m_lbSender != null )
@@ -28,13 +22,6 @@ public class MessageViewPopup : MBPopupLayer
             m_lbTime.text = info.m_sendTime.ToString ( "yyyy-MM-dd HH:mm" );
         if ( m_lbMessage != null )
             m_lbMessage.text = info.m_message;
-    }
-
-    public void OnClickedDelete ()
-    {
-        if ( m_onDelete != null && m_info != null )
-            m_onDelete ( m_info );
-        CloseStart ();
     }
 
     public void OnClickClose ()

@@ -22,16 +22,12 @@ public class Popup_ChannelRestore : MBPopupLayer
     public UILabel m_lbPrice;
     public GameObject m_objRoot;
 
-    [NonSerialized] public ePopupMode m_eMode = ePopupMode.eAllInCare;
-    [NonSerialized] public int m_nChannel;
     [NonSerialized] public MBShopItem m_item;
     private Action<bool> m_callback;
     private bool m_bAnswered = false;
 
     public void SetData ( ePopupMode mode, int channel, MBShopItem item, Action<bool> callback )
     {
-        m_eMode = mode;
-        m_nChannel = channel;
         m_item = item;
         m_callback = callback;
         m_bAnswered = false;

@@ -14,14 +14,12 @@ public class Popup_ChannelRestore_2 : MBPopupLayer
     public List<UILabel> m_listItemName = new List<UILabel> ();
     public List<UILabel> m_listItemPrice = new List<UILabel> ();
 
-    [NonSerialized] public int m_nChannel;
     [NonSerialized] public List<MBShopItem> m_listItem = new List<MBShopItem> ();
     private Action<bool> m_callback;
     private bool m_bAnswered = false;
 
     public void SetData ( int channel, List<MBShopItem> items, Action<bool> callback )
     {
-        m_nChannel = channel;
         m_listItem = items != null ? items : new List<MBShopItem> ();
         m_callback = callback;
         m_bAnswered = false;

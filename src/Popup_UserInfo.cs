@@ -76,7 +76,6 @@ public class Popup_UserInfo : MBInGamePopupUi
     public UILabel m_lbWinLose;
     public UILabel m_lbCompetition;
     public UILabel m_lbDeckPrice;
-    public UITexture m_texProfile;
 
     // Runs after the profile was closed.
     [NonSerialized] public Action CloseCallback;

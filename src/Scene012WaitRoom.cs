@@ -51,10 +51,7 @@ public class Scene012WaitRoom : MBSceneUIState
     [NonSerialized] public bool IsWaitingExitRoom = false;
 
     [NonSerialized] public bool m_bTcpConnect = false;
-    [NonSerialized] public bool m_bReady = false;
-    [NonSerialized] public bool m_bNewTeamSeatReady = false;
     [NonSerialized] public int m_nRemainTime = -1;
-    [NonSerialized] public MB_TEAM m_eMatchingTeam;
     [NonSerialized] public List<WaitRoomFriendInfo> m_listFriendInfo = new List<WaitRoomFriendInfo> ();
     // Seat state per wait position.
     [NonSerialized] public Dictionary<int, byte> m_dicSeatState = new Dictionary<int, byte> ();
@@ -64,7 +61,6 @@ public class Scene012WaitRoom : MBSceneUIState
     private Action m_onInviteFailed;
 
     private Popup_UserInfo m_userInfoPopup;
-    private MBPopupLayer m_invitePopup;
     private MBPopupLayer m_inviteFailPopup;
     private MBPopupLayer m_alertRepeatPopup;
     private float m_fAlertBuyInTime = 0f;
@@ -158,7 +154,6 @@ public class Scene012WaitRoom : MBSceneUIState
     {
         if ( m_objChannel != null )
             m_objChannel.TcpConnectInit ();
-        m_bReady = false;
         m_nRemainTime = -1;
         m_dicInviteWaiting.Clear ();
         IsRepeatBuyItem = false;
@@ -182,7 +177,6 @@ public class Scene012WaitRoom : MBSceneUIState
 
     public void SetNewTeamSeatReady ( bool bReady )
     {
-        m_bNewTeamSeatReady = bReady;
     }
 
     public void ChangeTeamTypeToWaitCharacterUI ()
@@ -239,8 +233,6 @@ public class Scene012WaitRoom : MBSceneUIState
 
     public void RecvCommRoomInfo_Finished ( bool bRoomChange )
     {
-        if ( bRoomChange )
-            m_bReady = false;
     }
 
     public void SetMatchingInfo ()
@@ -251,7 +243,6 @@ public class Scene012WaitRoom : MBSceneUIState
 
     public void MatchingColorChange ( MB_TEAM team )
     {
-        m_eMatchingTeam = team;
         if ( m_lbMatching != null )
             m_lbMatching.color = ( team == MB_TEAM.TEAM_A_1 || team == MB_TEAM.TEAM_A_2 ) ? Color.red : Color.blue;
     }
@@ -272,12 +263,6 @@ public class Scene012WaitRoom : MBSceneUIState
 
     // --- ready / start / exit ---------------------------------------------------------------
 
-    public void OnClickedReady ()
-    {
-        m_bReady = !m_bReady;
-        SendNetworkReq ( WAIT_ROOM_NETWORK.eStatChange, null );
-    }
-
     /// <summary>
     /// Owner's start button: asks the server to start the round.
     /// </summary>
@@ -286,13 +271,9 @@ public class Scene012WaitRoom : MBSceneUIState
         MBNetworkTCP.SendRoomGameStart ();
     }
 
+    // The player never sets ready here (the room starts from the owner's start button).
     public void FalseReadyState ()
     {
-        if ( !m_bReady )
-            return;
-        m_bReady = false;
-        if ( MBNetworkTcpManager.Instance ().IsConnected () )
-            MBNetworkTCP.SendReadyState ( false );
     }
 
     public void SendExitRoom ()
@@ -347,9 +328,7 @@ public class Scene012WaitRoom : MBSceneUIState
     }
 
     /// <summary>
-    /// Sends one wait-room request. param: eSeatState (seat, SEAT_STATE), eUserInfo (MB_CHESSMAN),
-    /// eChangeTeam (bool red, byte position), eInviteFriend (uid, seat, recommend),
-    /// eCancelInvite (uid, seat), ePurchaseItem (item id, MB_SHOP_TYPE_PRICE).
+    /// Sends one wait-room request. param: eSeatState (seat, SEAT_STATE), eRepurchase (none).
     /// </summary>
     public void SendNetworkReq ( WAIT_ROOM_NETWORK eType, List<object> param )
     {
@@ -358,33 +337,12 @@ public class Scene012WaitRoom : MBSceneUIState
 
         switch ( eType )
         {
-            case WAIT_ROOM_NETWORK.eStatChange:
-                MBNetworkTCP.SendReadyState ( m_bReady );
-                break;
-            case WAIT_ROOM_NETWORK.eUserInfo:
-                MBNetworkTCP.SendUserInfoInWaitRoom ( (MB_CHESSMAN)param[0] );
-                break;
             case WAIT_ROOM_NETWORK.eSeatState:
                 {
                     int seat = Convert.ToInt32 ( param[0] );
                     m_dicSeatState[seat] = (byte)(SEAT_STATE)param[1];
                     MBNetworkTCP.SendRoomInfo ();
                 }
-                break;
-            case WAIT_ROOM_NETWORK.eChangeTeam:
-                MBNetworkTCP.SendChangeTeam ( (bool)param[0], Convert.ToByte ( param[1] ) );
-                break;
-            case WAIT_ROOM_NETWORK.eCheckStart:
-                MBNetworkTCP.SendCheckStart ();
-                break;
-            case WAIT_ROOM_NETWORK.eInviteFriend:
-                MBNetworkTCP.SendInviteFriend ( (string)param[0], Convert.ToInt32 ( param[1] ), Convert.ToInt32 ( param[2] ) );
-                break;
-            case WAIT_ROOM_NETWORK.eCancelInvite:
-                MBNetworkTCP.SendCancelInviteWaitingRoom ( (string)param[0], Convert.ToByte ( param[1] ) );
-                break;
-            case WAIT_ROOM_NETWORK.ePurchaseItem:
-                MBNetworkTCP.SendRoomBuyItem ( Convert.ToInt32 ( param[0] ), (MB_SHOP_TYPE_PRICE)param[1] );
                 break;
             case WAIT_ROOM_NETWORK.eRepurchase:
                 MBNetworkTCP.SendRoomItemRepurchase ();
@@ -398,14 +356,6 @@ public class Scene012WaitRoom : MBSceneUIState
     }
 
     // --- invites ----------------------------------------------------------------------------
-
-    /// <summary>
-    /// Opens the friend picker for an empty seat.
-    /// </summary>
-    public void OnClickedInviteSeat ( int slotNum )
-    {
-        m_invitePopup = MBUIStateManager.Instance.PushInviteFriendFromWaitRoomPopup ( slotNum, 0 );
-    }
 
     public void OnClickedInviteFriend ( MBFriendInfo friendInfo, int slotNum, Action onSuccess, Action onFailed )
     {
@@ -464,9 +414,6 @@ public class Scene012WaitRoom : MBSceneUIState
 
     public void CloseInvitePopup ()
     {
-        if ( m_invitePopup != null && !m_invitePopup.IsCloseStart () )
-            m_invitePopup.CloseStart ();
-        m_invitePopup = null;
     }
 
     /// <summary>
@@ -482,16 +429,6 @@ public class Scene012WaitRoom : MBSceneUIState
     }
 
     // --- profiles ---------------------------------------------------------------------------
-
-    /// <summary>
-    /// Asks the server for the profile of the player at a seat; it arrives in RecvUserInfoWaitRoom.
-    /// </summary>
-    public void OnClickedSeatUserInfo ( int order )
-    {
-        List<object> param = new List<object> ();
-        param.Add ( (MB_CHESSMAN)order );
-        SendNetworkReq ( WAIT_ROOM_NETWORK.eUserInfo, param );
-    }
 
     public void RecvUserInfoWaitRoom ( Popup_UserInfo.UserInfo userInfo )
     {
@@ -516,19 +453,6 @@ public class Scene012WaitRoom : MBSceneUIState
     }
 
     // --- room items -------------------------------------------------------------------------
-
-    /// <summary>
-    /// Buy button of a room item.
-    /// </summary>
-    public void OnClickedRoomItem ( WaitRoomItemUI item )
-    {
-        if ( item == null || item.m_shopItemInfo == null )
-            return;
-        List<object> param = new List<object> ();
-        param.Add ( item.m_shopItemInfo.nID );
-        param.Add ( item.m_shopItemInfo.eTypePrice );
-        SendNetworkReq ( WAIT_ROOM_NETWORK.ePurchaseItem, param );
-    }
 
     public void RecvResultRoomBuyItem ( int nMoney, byte pos, bool bGameUse, bool isMadeCard, bool bCardItem )
     {

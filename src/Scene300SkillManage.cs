@@ -172,9 +172,4 @@ public class Scene300SkillManage : MBSceneUIState
     {
         MBUIStateManager.Instance.PushPopupSaleNationSkillPopup ();
     }
-
-    public void OnClickedCollection ()
-    {
-        MBUIStateManager.Instance.PushNationSkillCollection ();
-    }
 }

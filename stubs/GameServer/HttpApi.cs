@@ -126,7 +126,6 @@ namespace GameServer
 		// ------------------------------------------------------------------ session
 		void MapSession()
 		{
-			Map("FuncGetUID", c => new JsonObject { ["uid"] = c.S.Uid });
 			Map("FuncSNSLogin", c =>
 			{
 				var r = Copy(Obj(c.S.Root, "login"));
@@ -155,8 +154,6 @@ namespace GameServer
 		void MapUser()
 		{
 			Map("FuncUserInfo", c => Copy(c.User));
-			Map("FuncSaveGender", c => { c.User["gender_type"] = c.I("type"); c.User["gender_catergy"] = c.I("category"); return new JsonObject(); });
-			Map("FuncSaveTutorial", c => { int.TryParse(c.Str("tutorial"), out int t); c.User["tutorial"] = t; return new JsonObject(); });
 			Map("FuncUserGameSetting", c =>
 			{
 				c.User["game_setting_info"] = new JsonArray(c.I("back_music"), c.I("effect_music"), c.I("language"));
@@ -223,32 +220,6 @@ namespace GameServer
 				c.User["game_safe_money"] = Number(total - inGame);
 				return new JsonObject { ["uid"] = c.S.Uid, ["g_money_percent"] = percent, ["g_money"] = Number(inGame), ["g_safe_money"] = Number(total - inGame) };
 			});
-			Map("FuncUserWinInfo", c => Copy(Obj(c.S.Root, "win_info")));
-			Map("FuncWeekTime", c =>
-			{
-				// The week ends at the next Monday 00:00 UTC.
-				var today = DateTime.UtcNow.Date;
-				int days = ((int)DayOfWeek.Monday - (int)today.DayOfWeek + 7) % 7;
-				var end = new DateTimeOffset(today.AddDays(days == 0 ? 7 : days), TimeSpan.Zero);
-				return new JsonObject { ["date_end_week"] = end.ToUnixTimeSeconds() };
-			});
-			Map("FuncLobbyUiCount", c =>
-			{
-				var mail = Obj(c.S.Root, "mail");
-				var m = Obj(c.S.Root, "missions");
-				return new JsonObject
-				{
-					["collection_bdcard_ids"] = new JsonArray(c.S.Cards.Select(x => (JsonNode)Int(x["card_id"])).Distinct().ToArray()),
-					["collection_reward_history"] = CloneAll(Arr(c.S.Root, "collection_reward_history")),
-					["new_mail_cnt"] = Arr(mail, "basic").Count + Arr(mail, "social").Count,
-					["friend_mission_cnt"] = 0,
-					["f_request_cnt"] = Arr(c.S.Root, "friend_requests").Count,
-					["achive_cnt"] = Claimable(Arr(m, "achieve")),
-					["daily_mission_cnt"] = Claimable(Arr(m, "daily")),
-					["week_mission_cnt"] = Claimable(Arr(m, "week")),
-					["unread_message_cnt"] = Arr(c.S.Root, "messages").Count
-				};
-			});
 			Map("FuncChatReport", c => { Arr(c.S.Root, "reports").Add(Clone(c.Req)); return new JsonObject(); });
 		}
 
@@ -261,14 +232,12 @@ namespace GameServer
 				string name = api;
 				Map(name, c => Copy(Obj(Obj(c.S.Root, "design"), name)));
 			}
-			Map("FuncCompetitionOnOff", c => new JsonObject { ["enter_btn_delete"] = State.Str(Obj(c.S.Root, "competition"), "enter_btn_delete", "off") });
 			Map("FuncShopInfo", c => new JsonObject
 			{
 				["iteminfo"] = CloneAll(ShopItems(c.S, c.I("shop"))), ["user_history"] = new JsonArray(),
 				["refresh_remain_timestamp"] = 0, ["refresh_ui"] = "none"
 			});
 			Map("FuncItemBuy", c => BuyItem(c));
-			Map("FuncInAppTry", Empty);
 			// Bankruptcy restore offer: state "all_in_care" {channel, time, items: shop item ids}; none when absent.
 			Map("FuncAllInCareItemCheck", c =>
 			{
@@ -280,21 +249,6 @@ namespace GameServer
 					["item_info_list"] = new JsonArray(ids.Select(id => Clone(AnyShopItem(c.S, Int(id)))).ToArray()), ["lasted_bankrupt_time"] = Number(Num(care?["time"]))
 				};
 			});
-			Map("FuncChannelGoodsBuy", c =>
-			{
-				// Buy-in: diamonds for game money, by the channel's row in rules.channel_goods.
-				var row = Arr(c.S.Rules, "channel_goods").OfType<JsonObject>().FirstOrDefault(g => Int(g["channel"]) == c.I("goods_channel"));
-				Must(row != null, ERR_NOT_FOUND);
-				Must(c.S.Pay(2, Num(row["diamond"])));
-				c.S.AddMoney("game_money", Num(row["game_money"]));
-				return new JsonObject
-				{
-					["uid"] = c.S.Uid, ["diamond"] = Number(c.S.Money("diamond")), ["g_money"] = Number(c.S.Money("game_money")),
-					["g_safe_money"] = Number(c.S.Money("game_safe_money")),
-					["iteminfo"] = new JsonArray(new JsonObject { ["item_type"] = 12, ["item_amount"] = Number(Num(row["game_money"])), ["send_mail"] = 0 })
-				};
-			});
-			Map("FuncMonthlyAmountBouns", Empty);
 		}
 
 		static JsonArray ShopItems(State s, int shop) => Arr(Obj(s.Root, "shop"), shop.ToString());
@@ -380,7 +334,6 @@ namespace GameServer
 			};
 			Map("FuncCardLevelUp_v2", c => up(c, true, false));
 			Map("FuncGradeUp", c => up(c, false, true));
-			Map("FuncCardLevelAndGradeUp", c => up(c, true, true));
 			Map("FuncCardSkillReset", c =>
 			{
 				var card = Find(c.S.Cards, "mycard_id", c.L("mycard_id"));
@@ -400,7 +353,7 @@ namespace GameServer
 				c.S.AddMoney("gold", gold);
 				return new JsonObject { ["refund_gold"] = Number(gold) };
 			});
-			Map(new[] { "FuncSaveDeck", "FuncSaveDeck_v2" }, c =>
+			Map("FuncSaveDeck", c =>
 			{
 				var slots = (c.Req["deck_card"] as JsonArray ?? new JsonArray()).OfType<JsonArray>().Select(p => (id: Long(p[0]), nation: Int(p[1]))).Where(p => p.id != 0).ToList();
 				Must(slots.All(p => Find(c.S.Cards, "mycard_id", p.id) != null), ERR_NOT_FOUND);
@@ -433,16 +386,6 @@ namespace GameServer
 				int exp = Int(c.S.Rules["card_mix_exp"], 10) * Int(mat["level"]);
 				card["exp"] = Int(card["exp"]) + exp;
 				return new JsonObject { ["card_info"] = Clone(card), ["delete_card_idx"] = Long(mat["mycard_id"]), ["action_add_exp"] = exp };
-			});
-			Map("FuncBDCollectionReward", c =>
-			{
-				int cid = c.I("collection_id");
-				var done = Arr(c.S.Root, "collection_reward_history");
-				Must(!done.Any(n => Int(n) == cid));
-				var reward = Arr(c.S.Rules, "collection_rewards").OfType<JsonObject>().FirstOrDefault(x => Int(x["collection_id"]) == cid);
-				Must(reward != null, ERR_NOT_FOUND);
-				done.Add(cid);
-				return new JsonObject { ["new_card"] = Clone(c.S.NewCard(Int(reward["card_id"]))) };
 			});
 			Map("FuncInGameTutorialReward", c =>
 			{
@@ -552,16 +495,6 @@ namespace GameServer
 				return r;
 			};
 			Map("FuncDiceLevelUp", c => diceUp(c, false));
-			Map("FuncDiceMaxLevel", c => diceUp(c, true));
-			Map("FuncDiceSell", c =>
-			{
-				var d = Find(c.S.Dice, "mydice_id", c.L("mydice_id"));
-				Must(d != null && Int(d["deck"]) == 0, ERR_NOT_FOUND);
-				c.S.Dice.Remove(d);
-				double gold = Num(c.S.Rules["dice_sell_price"], 500) * Int(d["level"]);
-				c.S.AddMoney("gold", gold);
-				return new JsonObject { ["sell_gold"] = Number(gold) };
-			});
 		}
 
 		// ------------------------------------------------------------------ nation skills (nation items)
@@ -570,12 +503,6 @@ namespace GameServer
 			const string KEY = "my_nation_item_idx";
 			Map("FuncNationItemList", c => new JsonObject { ["deck_size"] = Int(c.S.Root["nation_deck_size"], 3), ["nation_item_list"] = CloneAll(c.S.NationItems) });
 			Map("FuncNationItemSlotInfo", c => new JsonObject { ["nation_item_slot_list"] = CloneAll(Arr(c.S.Root, "nation_slots")) });
-			Map("FuncNationItemAddDeckSize", c =>
-			{
-				Must(c.S.Pay(2, Num(c.S.Rules["nation_deck_size_price"], 100)));
-				c.S.Root["nation_deck_size"] = Int(c.S.Root["nation_deck_size"], 3) + 1;
-				return new JsonObject { ["deck_size"] = Int(c.S.Root["nation_deck_size"]) };
-			});
 			Map("FuncNationItemSell", c =>
 			{
 				var ids = c.Ids("arr_sell_idx").ToList();
@@ -615,27 +542,6 @@ namespace GameServer
 					["is_level_up"] = 1, ["object_nation_item"] = new JsonArray(Clone(item)),
 					["delete_idx_list"] = new JsonArray(ids.Select(i => (JsonNode)i).ToArray())
 				};
-			});
-			Map("FuncNationItemSaveDeck", c =>
-			{
-				long id = c.L(KEY);
-				int nation = c.I("nation_code"), seq = c.I("order_seq");
-				var slot = Arr(c.S.Root, "nation_slots").OfType<JsonObject>().FirstOrDefault(s => Int(s["nation_code"]) == nation && Int(s["order_seq"]) == seq);
-				Must(slot != null, ERR_NOT_FOUND);
-				var changed = new JsonArray();
-				// Whatever sat in the slot leaves it; the new item (0 = none) takes it.
-				var old = Find(c.S.NationItems, KEY, Long(slot[KEY]));
-				if (old != null) { old["deck_nation_code"] = 0; old["deck_order_seq"] = 0; changed.Add(Clone(old)); }
-				if (id != 0)
-				{
-					var item = Find(c.S.NationItems, KEY, id);
-					Must(item != null, ERR_NOT_FOUND);
-					item["deck_nation_code"] = nation;
-					item["deck_order_seq"] = seq;
-					changed.Add(Clone(item));
-				}
-				slot[KEY] = id;
-				return new JsonObject { ["req_deck_nation_item_list"] = changed, ["req_nation_item_slot_list"] = new JsonArray(Clone(slot)) };
 			});
 		}
 
@@ -693,11 +599,6 @@ namespace GameServer
 			});
 
 			Map("FuncSendMessageList", c => new JsonObject { ["list"] = CloneAll(Arr(c.S.Root, "messages")), ["send_cnt"] = Int(c.User["my_message_send_cnt"]) });
-			Map("FuncSendMessageDelete", c =>
-			{
-				Must(Remove(Arr(c.S.Root, "messages"), "idx", c.L("idx")), ERR_NOT_FOUND);
-				return new JsonObject { ["send_cnt"] = Int(c.User["my_message_send_cnt"]) };
-			});
 			Map("FuncSendMessage", c =>
 			{
 				Arr(c.S.Root, "sent_messages").Add(new JsonObject
@@ -714,7 +615,6 @@ namespace GameServer
 		void MapFriends()
 		{
 			Map("FuncSNSFriend", c => new JsonObject { ["friendlist"] = CloneAll(Arr(c.S.Root, "friends")) });
-			Map("FuncSNSFriendAtWaitRoom", c => new JsonObject { ["friendlist"] = CloneAll(Arr(c.S.Root, "friends")), ["inviteable_user_list"] = new JsonArray() });
 			Map("FuncFriendsListWorld", c =>
 			{
 				// Ranking: the user and the friends by score.
@@ -738,7 +638,6 @@ namespace GameServer
 				if (f != null) foreach (var kv in f) r[kv.Key] = Clone(kv.Value);
 				return r;
 			};
-			Map("FuncFriendUserInfo", profile);
 			Map("FuncFriendUserInfo_v3", profile);
 			Map("FuncFriendSearch", c =>
 			{
@@ -818,12 +717,7 @@ namespace GameServer
 				return r;
 			});
 			Map("FuncSNSSocialLog", c => Copy(Obj(c.S.Root, "social_log")));
-			Map("FuncKakaoUserInfo", c => new JsonObject { ["search_info"] = new JsonArray() });
-			Map("FuncInGameInviteCheck", c => new JsonObject
-			{
-				["friend_info"] = new JsonArray(), ["friend_req_cnt"] = Arr(c.S.Root, "friend_requests").Count, ["friend_cnt"] = Arr(c.S.Root, "friends").Count
-			});
-			Map(new[] { "FuncRejectInvite", "FuncKakaoUserSpecialGift", "FuncOverTake", "FuncCoupleRandomAdd" }, c =>
+			Map(new[] { "FuncKakaoUserSpecialGift", "FuncOverTake", "FuncCoupleRandomAdd" }, c =>
 			{
 				Arr(c.S.Root, "social_events").Add(Clone(c.Req));
 				return new JsonObject();
@@ -838,8 +732,6 @@ namespace GameServer
 				return new JsonObject { ["sended_uids"] = new JsonArray(uids) };
 			});
 			Map("FuncCoupleRandomSearch", c => new JsonObject { ["list"] = new JsonArray(), ["refresh_time"] = 0 });
-			Map("FuncCoupleInviteMsgSend", c => new JsonObject { ["invite_success"] = 1, ["invite_price"] = 0, ["invite_price_type"] = 1 });
-			Map("FuncCoupleInviteMsgRecv", c => new JsonObject { ["is_reject"] = 0, ["add_item_type"] = 1, ["add_item_amount"] = 0 });
 		}
 
 		/// <summary>The user's own profile (same fields as a friend's): deck character, best deck card, win record.</summary>
@@ -861,9 +753,6 @@ namespace GameServer
 		}
 
 		// ------------------------------------------------------------------ missions, events, rewards
-		static int Claimable(JsonArray missions) =>
-			missions.OfType<JsonObject>().Count(m => Int(m["is_reward"]) == 0 && Int(m["count"]) >= Int(m["max_count"]));
-
 		/// <summary>A mission reward: once, when its count has reached its goal.</summary>
 		JsonObject MissionReward(Ctx c, JsonArray list, long id)
 		{
@@ -894,26 +783,9 @@ namespace GameServer
 				MissionReward(c, M(c, "character"), c.L("id"));
 				return new JsonObject { ["result"] = new JsonObject { ["success"] = 1 }, ["send_reward_mail"] = 0 };
 			});
-			Map(new[] { "FuncGoogleAchiveReward", "FuncGoogleQuestReward" }, c => new JsonObject { ["reward_list"] = new JsonArray() });
 
-			// Friend mission: one friend registered, steps rewarded once each.
+			// Friend mission: the state's friend mission as stored.
 			Map("FuncFriendMission", c => new JsonObject { ["friend_mission_list"] = Copy(Obj(Obj(c.S.Root, "missions"), "friend")) });
-			Func<Ctx, JsonObject> register = c =>
-			{
-				var fm = Obj(Obj(c.S.Root, "missions"), "friend");
-				fm["friend_sns_uid"] = c.Str("friend_sns_uid"); fm["friend_uid"] = c.Str("friend_sns_uid");
-				fm["friend_name"] = c.Str("friend_name"); fm["friend_pic"] = c.Str("friend_pic"); fm["time"] = Now.ToString();
-				return new JsonObject { ["fail_type"] = 0 };
-			};
-			Map("FuncFriendMissionRegister", register);
-			Map("FuncFriendMissionLastRegister", register);
-			Map("FuncFriendMissionReset", c =>
-			{
-				var fm = Obj(Obj(c.S.Root, "missions"), "friend");
-				foreach (var k in new[] { "friend_sns_uid", "friend_uid", "friend_name", "friend_pic" }) fm.Remove(k);
-				return new JsonObject();
-			});
-			Map("FuncFriendMissionReward", c => MissionReward(c, Arr(Obj(Obj(c.S.Root, "missions"), "friend"), "rewards"), c.L("mission_id")));
 
 			Map("FuncFortuneCookie", c =>
 			{
@@ -975,9 +847,17 @@ namespace GameServer
 				return new JsonObject { ["is_reward"] = 1, ["reward_info"] = Clone(items) };
 			});
 			Map("FuncDayEvent", c => new JsonObject { ["event"] = CloneAll(Arr(c.S.Root, "day_events")) });
-			Map("FuncSpecialEvent", Empty);
 			Map("FuncComebackEvent", c => Copy(Obj(c.S.Root, "comeback_event")));
-			Map("FuncComebackReward", Empty);
+			Map("FuncComebackReward", c =>
+			{
+				// The offered comeback reward (state "comeback_event" {idx, cur_day}) is taken once: the event leaves the
+				// state, and a reward it names is granted.
+				var ev = c.S.Root["comeback_event"] as JsonObject;
+				Must(ev != null && Int(ev["idx"]) == c.I("evt_idx") && Int(ev["cur_day"]) == c.I("evt_type"), ERR_NOT_FOUND);
+				if (ev["reward_type"] != null) c.S.Grant(Int(ev["reward_type"]), State.Str(ev, "reward_detail", "0"), Num(ev["reward_amount"]), new JsonObject());
+				c.S.Root.Remove("comeback_event");
+				return new JsonObject();
+			});
 			Map("FuncStarPointInfo", c =>
 			{
 				if (!(c.S.Root["star_point"] is JsonObject sp)) throw new ApiError(ERR_NO_STAR_EVENT);
@@ -998,9 +878,7 @@ namespace GameServer
 				c.S.Grant(Int(step["reward_type"]), State.Str(step, "reward_detail", "0"), Num(step["reward_amount"]), r);
 				return r;
 			});
-			Map(new[] { "FuncReqKakaoEmotion" }, c => new JsonObject { ["status"] = "N" });
-			Map("FuncReqKakaoEmotion_v3", c => new JsonObject { ["emoticon_reward_status"] = 0 });
-			Map("FuncBadgeReward", Empty);
+			Map("FuncReqKakaoEmotion_v3", c => new JsonObject { ["emoticon_reward_status"] = Int(c.User["emoticon_reward_status"]) });
 		}
 	}
 }

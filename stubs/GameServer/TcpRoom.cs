@@ -125,7 +125,7 @@ namespace GameServer
 			return w.ToArray();
 		}
 
-		/// <summary>User info body (COMM_GAME_USER_INFO_V2 / COMM_WAITROOM_USER_INFO_V2), same layout.</summary>
+		/// <summary>User info body (COMM_GAME_USER_INFO_V2).</summary>
 		public static byte[] UserInfo(Seat s, State st)
 		{
 			var w = new PacketWriter().U8(s.Order).I32(s.CharacterId).U8(s.CharacterLevel).U8(0).U8(20);

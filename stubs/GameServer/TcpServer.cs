@@ -1,6 +1,6 @@
 // Stand-in for the game's servers: the TCP room server. Accepts the client's connections on
 // 127.0.0.1, reads frames (u16 BE length | u8 type | body) and answers the room messages: connect,
-// ping, join/make room (empty seats filled by AI seats), room info, ready, user info, game start,
+// ping, join/make room (empty seats filled by AI seats), room info, user info, game start,
 // land info, special land prices, round key, in-game start, chat/emoticon/echo relay, back to the
 // wait room and exit.
 using System;
@@ -133,30 +133,13 @@ namespace GameServer
 				case Msg.ROOM_INFO:
 					if (room != null) s.Send(Msg.ROOM_INFO, room.RoomInfo());
 					break;
-				case Msg.GAME_READY:
-				case Msg.GAME_READY_CANCEL:
-					if (room == null) break;
-					MySeat(s).PlayerPos = type == Msg.GAME_READY ? Room.POS_PLAYREADY : Room.POS_ROOM;
-					Broadcast(room, Msg.ROOM_INFO, room.RoomInfo());
-					break;
-				case Msg.GAME_CHANGE_TEAM:
-					if (room == null) break;
-					MySeat(s).Team = r.U8();
-					Broadcast(room, Msg.ROOM_INFO, room.RoomInfo());
-					break;
-				case Msg.ROOM_SIZE_CHANGE:
-					if (room == null) break;
-					for (int i = 0; i < room.SeatState.Length; i++) room.SeatState[i] = r.U8();
-					Broadcast(room, Msg.ROOM_INFO, room.RoomInfo());
-					break;
-				case Msg.WAITROOM_USER_INFO:
 				case Msg.GAME_USER_INFO:
 				{
 					if (room == null) break;
 					int order = r.U8();
 					var seat = room.Seats.FirstOrDefault(x => x.Order == order);
 					if (seat != null)
-						s.Send(type == Msg.GAME_USER_INFO ? Msg.GAME_USER_INFO_V2 : Msg.WAITROOM_USER_INFO_V2, Room.UserInfo(seat, m_state));
+						s.Send(Msg.GAME_USER_INFO_V2, Room.UserInfo(seat, m_state));
 					break;
 				}
 				case Msg.ROOM_GAMESTART:
@@ -195,7 +178,9 @@ namespace GameServer
 					if (room != null) Broadcast(room, type, body);
 					break;
 				case Msg.GAME_BONUS_REWARD:
-					s.Send(Msg.GAME_BONUS_REWARD, new PacketWriter().U8(0).U8(0).ToArray());
+					// [u8 building card inventory full][u8 bonus card count = 0] (no bonus cards are given).
+					bool inventoryFull = m_state.Cards.Count >= Int(m_state.Root["bdinven_size"], 100);
+					s.Send(Msg.GAME_BONUS_REWARD, new PacketWriter().U8(inventoryFull ? 1 : 0).U8(0).ToArray());
 					break;
 				case TcpGame.MSG_REWARD_PACK:
 					TcpGame.RewardPack(s, m_state);
@@ -237,8 +222,6 @@ namespace GameServer
 			w.I32(Int(tcp["move_speed"], 100)).U8(0).U8(Int(tcp["max_multy_revisit"], 5)).U8(Int(tcp["max_multy_olympic"], 5));
 			s.Send(Msg.CONNECT, w.ToArray());
 		}
-
-		static Seat MySeat(TcpSession s) => s.Room.Seats.First(x => x.Human == s);
 
 		static void Broadcast(Room room, byte type, byte[] body)
 		{

@@ -22,22 +22,16 @@ namespace GameServer
 		public const byte ROOM_EXIT_OTHER = 13;
 		public const byte GAME_LAND_INFO = 15;        // REQ_LAND
 		public const byte GAME_DICE_ROLL = 16;        // DICE_ROLL
-		public const byte GAME_READY = 17;            // REQ_READY
-		public const byte GAME_READY_CANCEL = 18;     // REQ_NOT_READY
-		public const byte GAME_CHANGE_TEAM = 19;      // REQ_CHANGE_WAITINGROOM_TEAM
-		public const byte ROOM_SIZE_CHANGE = 20;      // REQ_ROOM_CHANGE
 		public const byte GAME_BONUS_REWARD = 23;     // GAME_BONUS_REWARD
 		public const byte GAME_AUTOPLAY_CHANGE = 29;  // ROUND_AUTO_CHANGE
 		public const byte GAME_LAST_PLAY = 32;        // LASTPLAY
 		public const byte GAME_USER_INFO = 43;        // INGAME_USER_INFO
 		public const byte RE_WAIT_ROOM = 44;          // HST_PONG_REWAIT
 		public const byte GAME_SPECIAL_LAND_INFO = 46;// EVENT_LAND_INFO
-		public const byte WAITROOM_USER_INFO = 56;    // WAITROOM_USER_INFO
 		public const byte GAME_GET_ROUND_KEY = 66;    // GAME_CHAT_ROUND_KEY
 		public const byte COMPETITION_MATCH_CANCEL = 73; // COMPETITION_CANCEL
 		public const byte GAME_SPECIAL_LAND_INFO_NEW = 79;
 		public const byte GAME_USER_INFO_V2 = 80;
-		public const byte WAITROOM_USER_INFO_V2 = 81;
 		public const byte ECHO = 200;                 // HST_PACKET_ECHO_DATA (in-game choice echoes)
 	}
 
@@ -46,7 +40,6 @@ namespace GameServer
 	{
 		public const int NAME = 50;    // NETWORK_UERNAME_LENGTH
 		public const int UID = 32;     // NETWORK_UID_LENGTH
-		public const int VERSION = 16; // NETWORK_VISION_LENGTH
 		public const int PIC = 100;    // NETWORK_PICURL_LENGTH
 		public const int SERVER_VERSION = 190101; // >= 181228: V2 user info, new rules, alliance blocks
 	}

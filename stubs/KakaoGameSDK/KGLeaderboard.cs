@@ -1,5 +1,5 @@
-// Stand-in for the Kakao game SDK (namespace Kakaogame.SDK): leaderboards. Scores start from the
-// "leaderboard" list of kakao-user.json; an update keeps the better score in memory.
+// Stand-in for the Kakao game SDK (namespace Kakaogame.SDK): leaderboards. Scores come from the
+// "leaderboard" list of kakao-user.json.
 using System;
 using System.Collections.Generic;
 
@@ -32,22 +32,6 @@ namespace Kakaogame.SDK
 					list[i].rank = i + 1;
 			}
 			KGSession.Answer(callback, error, list);
-		}
-
-		// Records the signed-in player's score; the higher of the old and new score is kept.
-		public static void UpdateScore(string leaderboardKey, long score, Action<KGResult> callback)
-		{
-			KGResult error = KGSession.CheckLoggedIn();
-			if (error == null)
-			{
-				string me = KGSession.currentPlayer.playerId;
-				KGScore mine = KGSession.Settings.scores.Find(s => s.leaderboardKey == leaderboardKey && s.playerId == me);
-				if (mine == null)
-					KGSession.Settings.scores.Add(new KGScore { leaderboardKey = leaderboardKey, playerId = me, score = score });
-				else if (score > mine.score)
-					mine.score = score;
-			}
-			KGSession.Answer(callback, error);
 		}
 	}
 }

@@ -91,15 +91,6 @@ public class EventDelegate
 		}
 	}
 
-	public bool isValid
-	{
-		get
-		{
-			if (mCallback != null) return true;
-			return mTarget != null && !string.IsNullOrEmpty(mMethodName);
-		}
-	}
-
 	public bool isEnabled
 	{
 		get
@@ -237,13 +228,6 @@ public class EventDelegate
 			if (del != null && del.oneShot) { list.RemoveAt(i); continue; }
 			i++;
 		}
-	}
-
-	public static bool IsValid(List<EventDelegate> list)
-	{
-		if (list == null) return false;
-		foreach (EventDelegate del in list) if (del != null && del.isValid) return true;
-		return false;
 	}
 
 	public static EventDelegate Set(List<EventDelegate> list, Callback callback)

@@ -15,12 +15,6 @@ public class UIAtlas : MonoBehaviour
 
 	public Texture texture { get { return material != null ? material.mainTexture : null; } }
 
-	public List<UISpriteData> spriteList
-	{
-		get { return mSprites; }
-		set { mSprites = value ?? new List<UISpriteData>(); }
-	}
-
 	/// <summary>The sprite of that name, or null when the atlas has none.</summary>
 	public UISpriteData GetSprite(string name)
 	{
@@ -31,12 +25,5 @@ public class UIAtlas : MonoBehaviour
 			if (s != null && s.name == name) return s;
 		}
 		return null;
-	}
-
-	public List<string> GetListOfSprites()
-	{
-		List<string> list = new List<string>();
-		foreach (UISpriteData s in mSprites) if (s != null) list.Add(s.name);
-		return list;
 	}
 }

@@ -21,13 +21,6 @@ public abstract class UIBasicSprite : UIWidget
 		Radial360,
 	}
 
-	public enum AdvancedType
-	{
-		Invisible,
-		Sliced,
-		Tiled,
-	}
-
 	public enum Flip
 	{
 		Nothing,
@@ -39,10 +32,7 @@ public abstract class UIBasicSprite : UIWidget
 	[SerializeField] protected Type mType = Type.Simple;
 	[SerializeField] protected FillDirection mFillDirection = FillDirection.Radial360;
 	[SerializeField] protected float mFillAmount = 1f;
-	[SerializeField] protected bool mInvert = false;
 	[SerializeField] protected Flip mFlip = Flip.Nothing;
-
-	public AdvancedType centerType = AdvancedType.Sliced;
 
 	public virtual Type type
 	{
@@ -71,11 +61,5 @@ public abstract class UIBasicSprite : UIWidget
 			float val = Mathf.Clamp01(value);
 			if (mFillAmount != val) { mFillAmount = val; MarkAsChanged(); }
 		}
-	}
-
-	public bool invert
-	{
-		get { return mInvert; }
-		set { if (mInvert != value) { mInvert = value; MarkAsChanged(); } }
 	}
 }

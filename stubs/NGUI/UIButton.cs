@@ -8,7 +8,6 @@ public class UIButton : UIButtonColor
 {
 	public static UIButton current;
 
-	public bool dragHighlight = false;
 	public string hoverSprite;
 	public string pressedSprite;
 	public string disabledSprite;
@@ -28,21 +27,6 @@ public class UIButton : UIButtonColor
 			if (!mInitDone) OnInit();
 			mIsEnabled = value;
 			SetState(value ? State.Normal : State.Disabled, true);
-		}
-	}
-
-	public string normalSprite
-	{
-		get
-		{
-			if (!mInitDone) OnInit();
-			return mNormalSprite;
-		}
-		set
-		{
-			if (!mInitDone) OnInit();
-			mNormalSprite = value;
-			if (mState == State.Normal && mSprite != null) mSprite.spriteName = value;
 		}
 	}
 

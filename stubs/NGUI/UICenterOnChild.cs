@@ -1,5 +1,5 @@
-// Stand-in for NGUI's UICenterOnChild: springs the scroll view so a chosen child (or the child nearest the
-// centre) sits at the middle of the clipped area; remembers it as centeredObject.
+// Stand-in for NGUI's UICenterOnChild: springs the scroll view so a chosen child sits at the middle of the
+// clipped area; remembers it as centeredObject.
 using UnityEngine;
 
 public class UICenterOnChild : MonoBehaviour
@@ -7,7 +7,6 @@ public class UICenterOnChild : MonoBehaviour
 	public delegate void OnCenterCallback(GameObject centeredObject);
 
 	public float springStrength = 8f;
-	public float nextPageThreshold = 0f;
 	public SpringPanel.OnFinished onFinished;
 	public OnCenterCallback onCenter;
 
@@ -18,28 +17,6 @@ public class UICenterOnChild : MonoBehaviour
 	private UIScrollView FindScrollView()
 	{
 		return NGUITools.FindInParents<UIScrollView>(gameObject);
-	}
-
-	/// <summary>Centres on the active child nearest the middle of the view.</summary>
-	public void Recenter()
-	{
-		UIScrollView sv = FindScrollView();
-		UIPanel panel = sv != null ? sv.panel : null;
-		if (panel == null) return;
-		Vector4 clip = panel.finalClipRegion;
-		Vector3 center = new Vector3(clip.x, clip.y, 0f);
-		Transform best = null;
-		float bestDist = float.MaxValue;
-		Transform trans = transform;
-		for (int i = 0; i < trans.childCount; i++)
-		{
-			Transform t = trans.GetChild(i);
-			if (!t.gameObject.activeInHierarchy) continue;
-			Vector3 p = NGUIMath.PositionIn(t, panel.transform);
-			float d = (p - center).sqrMagnitude;
-			if (d < bestDist) { bestDist = d; best = t; }
-		}
-		if (best != null) CenterOn(best);
 	}
 
 	/// <summary>Springs the view so the target sits at its middle.</summary>

@@ -24,41 +24,14 @@ public class UIInput : MonoBehaviour
 		Filename,
 	}
 
-	public enum KeyboardType
-	{
-		Default = 0,
-		ASCIICapable = 1,
-		NumbersAndPunctuation = 2,
-		URL = 3,
-		NumberPad = 4,
-		PhonePad = 5,
-		NamePhonePad = 6,
-		EmailAddress = 7,
-	}
-
-	public enum OnReturnKey
-	{
-		Default,
-		Submit,
-		NewLine,
-	}
-
 	public delegate char OnValidate(string text, int charIndex, char addedChar);
 
 	public static UIInput current;
-	public static UIInput selection;
 
 	public UILabel label;
 	public InputType inputType = InputType.Standard;
-	public OnReturnKey onReturnKey = OnReturnKey.Default;
-	public KeyboardType keyboardType = KeyboardType.Default;
-	public bool hideInput = false;
 	public Validation validation = Validation.None;
 	public int characterLimit = 0;
-	public string savedAs;
-	public Color activeTextColor = Color.white;
-	public Color caretColor = new Color(1f, 1f, 1f, 0.8f);
-	public Color selectionColor = new Color(1f, 223f / 255f, 141f / 255f, 0.5f);
 	public OnValidate onValidate;
 
 	public List<EventDelegate> onSubmit = new List<EventDelegate>();
@@ -87,16 +60,6 @@ public class UIInput : MonoBehaviour
 			mDefaultText = value;
 			mDefaultTextSet = true;
 			UpdateLabel();
-		}
-	}
-
-	public bool isSelected
-	{
-		get { return selection == this; }
-		set
-		{
-			if (value) selection = this;
-			else if (selection == this) selection = null;
 		}
 	}
 
@@ -186,11 +149,6 @@ public class UIInput : MonoBehaviour
 		}
 	}
 
-	public void RemoveFocus()
-	{
-		isSelected = false;
-	}
-
 	/// <summary>Shows the value (masked for passwords), or the default text when empty.</summary>
 	public void UpdateLabel()
 	{
@@ -202,10 +160,5 @@ public class UIInput : MonoBehaviour
 			return;
 		}
 		label.text = inputType == InputType.Password ? new string('*', v.Length) : v;
-	}
-
-	protected virtual void OnSelect(bool isSelected)
-	{
-		this.isSelected = isSelected;
 	}
 }

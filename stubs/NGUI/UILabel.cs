@@ -21,13 +21,6 @@ public class UILabel : UIWidget
 		ResizeHeight,
 	}
 
-	public enum Crispness
-	{
-		Never,
-		OnDesktop,
-		Always,
-	}
-
 	[SerializeField] private string mText = "";
 	[SerializeField] private int mFontSize = 16;
 	[SerializeField] private Overflow mOverflow = Overflow.ShrinkContent;
@@ -120,25 +113,6 @@ public class UILabel : UIWidget
 	{
 		get { return mSpacingX; }
 		set { if (mSpacingX != value) { mSpacingX = value; MarkTextChanged(); } }
-	}
-
-	public int spacingY
-	{
-		get { return mSpacingY; }
-		set { if (mSpacingY != value) { mSpacingY = value; MarkTextChanged(); } }
-	}
-
-	public int maxLineCount
-	{
-		get { return mMaxLineCount; }
-		set { if (mMaxLineCount != value) { mMaxLineCount = Mathf.Max(value, 0); MarkTextChanged(); } }
-	}
-
-	/// <summary>Whether [rrggbb]-style symbols in the text are read as markup (and not printed).</summary>
-	public bool supportEncoding
-	{
-		get { return mEncoding; }
-		set { if (mEncoding != value) { mEncoding = value; MarkTextChanged(); } }
 	}
 
 	/// <summary>The size the text takes when printed, in pixels.</summary>

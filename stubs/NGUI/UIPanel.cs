@@ -66,8 +66,6 @@ public class UIPanel : UIRect
 		set { if (mClipping != value) { mClipping = value; SetDirty(); } }
 	}
 
-	public bool hasClipping { get { return mClipping == UIDrawCall.Clipping.SoftClip || mClipping == UIDrawCall.Clipping.TextureMask; } }
-
 	/// <summary>The clipping region before the offset: centre (x, y) and size (z, w).</summary>
 	public Vector4 baseClipRegion
 	{
@@ -126,8 +124,6 @@ public class UIPanel : UIRect
 			return t != null ? NGUITools.FindInParents<UIPanel>(t.gameObject) : null;
 		}
 	}
-
-	public bool isDirty { get { return mDirty; } }
 
 	/// <summary>Sets the clipping rectangle: centre (x, y), size (width, height).</summary>
 	public void SetRect(float x, float y, float width, float height)

@@ -72,7 +72,6 @@ public class UIProgressBar : UIWidgetContainer
 	}
 
 	protected bool isHorizontal { get { return mFill == FillDirection.LeftToRight || mFill == FillDirection.RightToLeft; } }
-	protected bool isInverted { get { return mFill == FillDirection.RightToLeft || mFill == FillDirection.TopToBottom; } }
 
 	protected void Set(float val, bool notify)
 	{

@@ -39,15 +39,6 @@ public abstract class UIRect : MonoBehaviour
 
 	public abstract float alpha { get; set; }
 
-	public bool isAnchored
-	{
-		get
-		{
-			return leftAnchor.target != null || rightAnchor.target != null
-				|| topAnchor.target != null || bottomAnchor.target != null;
-		}
-	}
-
 	/// <summary>Anchors all four sides to the target (null removes the anchors).</summary>
 	public void SetAnchor(Transform t)
 	{
@@ -70,6 +61,4 @@ public abstract class UIRect : MonoBehaviour
 		topAnchor.rect = topAnchor.target != null ? NGUITools.FindOn<UIRect>(topAnchor.target.gameObject) : null;
 		bottomAnchor.rect = bottomAnchor.target != null ? NGUITools.FindOn<UIRect>(bottomAnchor.target.gameObject) : null;
 	}
-
-	public void UpdateAnchors() { }
 }

@@ -20,26 +20,13 @@ public class UIScrollView : MonoBehaviour
 		MomentumAndSpring,
 	}
 
-	public enum ShowCondition
-	{
-		Always,
-		OnlyIfNeeded,
-		WhenDragging,
-	}
-
 	public delegate void OnDragNotification();
 
 	public Movement movement = Movement.Horizontal;
 	public DragEffect dragEffect = DragEffect.MomentumAndSpring;
 	public bool restrictWithinPanel = true;
-	public bool disableDragIfFits = false;
-	public bool smoothDragStart = true;
-	public bool iOSDragEmulation = true;
-	public float scrollWheelFactor = 0.25f;
-	public float momentumAmount = 35f;
 	public UIProgressBar horizontalScrollBar;
 	public UIProgressBar verticalScrollBar;
-	public ShowCondition showScrollBars = ShowCondition.OnlyIfNeeded;
 	public Vector2 customMovement = new Vector2(1f, 0f);
 	public UIWidget.Pivot contentPivot = UIWidget.Pivot.TopLeft;
 
@@ -52,8 +39,6 @@ public class UIScrollView : MonoBehaviour
 	protected bool mDragStarted;
 
 	public UIPanel panel { get { return NGUITools.FindOn<UIPanel>(gameObject); } }
-
-	public bool isDragging { get { return mPressed && mDragStarted; } }
 
 	public bool canMoveHorizontally
 	{
@@ -87,19 +72,6 @@ public class UIScrollView : MonoBehaviour
 		}
 	}
 
-	public virtual bool shouldMoveVertically
-	{
-		get
-		{
-			Vector2 min, max;
-			NGUIMath.CalculateRelativeWidgetBounds(transform, out min, out max);
-			float size = max.y - min.y;
-			UIPanel p = panel;
-			if (p != null && p.clipping == UIDrawCall.Clipping.SoftClip) size += p.clipSoftness.y * 2f;
-			return p != null && Mathf.RoundToInt(size - p.finalClipRegion.w) > 0;
-		}
-	}
-
 	/// <summary>Moves the content by the offset: the panel moves, its clip region stays where it was on screen.</summary>
 	public virtual void MoveRelative(Vector3 relative)
 	{
@@ -113,11 +85,6 @@ public class UIScrollView : MonoBehaviour
 			p.clipOffset = co;
 		}
 		UpdateScrollbars(false);
-	}
-
-	public void MoveAbsolute(Vector3 absolute)
-	{
-		MoveRelative(absolute);
 	}
 
 	/// <summary>Shows the content at the given fractions (0 = left/top, 1 = right/bottom).</summary>

@@ -34,8 +34,6 @@ public class UISprite : UIBasicSprite
 		}
 	}
 
-	public bool isValid { get { return GetAtlasSprite() != null; } }
-
 	public override Material material
 	{
 		get { return mAtlas != null ? mAtlas.spriteMaterial : base.material; }

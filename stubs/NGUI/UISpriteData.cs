@@ -18,9 +18,6 @@ public class UISpriteData
 	public int paddingTop = 0;
 	public int paddingBottom = 0;
 
-	public bool hasBorder { get { return (borderLeft | borderRight | borderTop | borderBottom) != 0; } }
-	public bool hasPadding { get { return (paddingLeft | paddingRight | paddingTop | paddingBottom) != 0; } }
-
 	public void SetRect(int x, int y, int width, int height)
 	{
 		this.x = x;
@@ -29,27 +26,11 @@ public class UISpriteData
 		this.height = height;
 	}
 
-	public void SetPadding(int left, int bottom, int right, int top)
-	{
-		paddingLeft = left;
-		paddingBottom = bottom;
-		paddingRight = right;
-		paddingTop = top;
-	}
-
 	public void SetBorder(int left, int bottom, int right, int top)
 	{
 		borderLeft = left;
 		borderBottom = bottom;
 		borderRight = right;
 		borderTop = top;
-	}
-
-	public void CopyFrom(UISpriteData sd)
-	{
-		name = sd.name;
-		x = sd.x; y = sd.y; width = sd.width; height = sd.height;
-		borderLeft = sd.borderLeft; borderRight = sd.borderRight; borderTop = sd.borderTop; borderBottom = sd.borderBottom;
-		paddingLeft = sd.paddingLeft; paddingRight = sd.paddingRight; paddingTop = sd.paddingTop; paddingBottom = sd.paddingBottom;
 	}
 }

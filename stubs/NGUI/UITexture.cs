@@ -5,12 +5,6 @@ public class UITexture : UIBasicSprite
 {
 	[SerializeField] private Rect mRect = new Rect(0f, 0f, 1f, 1f);
 
-	public Rect uvRect
-	{
-		get { return mRect; }
-		set { mRect = value; MarkAsChanged(); }
-	}
-
 	/// <summary>A texture takes its texture's size.</summary>
 	public override void MakePixelPerfect()
 	{

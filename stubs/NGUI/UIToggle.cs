@@ -10,10 +10,8 @@ public class UIToggle : MonoBehaviour
 
 	public int group = 0;
 	public UIWidget activeSprite;
-	public Animation activeAnimation;
 	public Animator animator;
 	public bool startsActive = false;
-	public bool instantTween = false;
 	public bool optionCanBeNone = false;
 
 	public List<EventDelegate> onChange = new List<EventDelegate>();
@@ -36,8 +34,6 @@ public class UIToggle : MonoBehaviour
 		}
 	}
 
-	public bool isColliderEnabled { get { return enabled; } }
-
 	private void Init()
 	{
 		if (mInit) return;
@@ -45,17 +41,6 @@ public class UIToggle : MonoBehaviour
 		mIsActive = startsActive;
 		if (activeSprite != null) activeSprite.alpha = mIsActive ? 1f : 0f;
 		if (!list.Contains(this)) list.Add(this);
-	}
-
-	/// <summary>The toggle that is on in the group, if any.</summary>
-	public static UIToggle GetActiveToggle(int group)
-	{
-		for (int i = 0; i < list.Count; i++)
-		{
-			UIToggle toggle = list[i];
-			if (toggle != null && toggle.group == group && toggle.mIsActive) return toggle;
-		}
-		return null;
 	}
 
 	public void Set(bool state, bool notify = true)

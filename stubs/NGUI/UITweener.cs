@@ -70,8 +70,6 @@ public abstract class UITweener : MonoBehaviour
 		}
 	}
 
-	public bool isForward { get { return amountPerDelta > 0f; } }
-
 	protected virtual void Start()
 	{
 		DoUpdate();
@@ -168,7 +166,6 @@ public abstract class UITweener : MonoBehaviour
 	public void SetOnFinished(EventDelegate del) { EventDelegate.Set(onFinished, del); }
 	public void AddOnFinished(EventDelegate.Callback del) { EventDelegate.Add(onFinished, del); }
 	public void AddOnFinished(EventDelegate del) { EventDelegate.Add(onFinished, del); }
-	public void RemoveOnFinished(EventDelegate del) { EventDelegate.Remove(onFinished, del); }
 
 	protected virtual void OnDisable()
 	{

@@ -28,8 +28,6 @@ public class UIWidget : UIRect
 	protected Shader mShader;
 	protected bool mChanged = true;
 
-	public bool autoResizeBoxCollider;
-
 	public Color color
 	{
 		get { return mColor; }
@@ -148,8 +146,6 @@ public class UIWidget : UIRect
 		set { mShader = value; MarkAsChanged(); }
 	}
 
-	public bool hasChanged { get { return mChanged; } }
-
 	/// <summary>The panel the widget draws in: the nearest UIPanel on it or above it.</summary>
 	public UIPanel panel { get { return NGUITools.FindInParents<UIPanel>(gameObject); } }
 
@@ -170,8 +166,6 @@ public class UIWidget : UIRect
 	}
 
 	protected virtual void OnDimensionsChanged() { }
-
-	public void ResizeCollider() { }
 
 	public virtual void MakePixelPerfect()
 	{

@@ -15,7 +15,6 @@ namespace Newtonsoft.Json.ObservableSupport
 	// Argument of AddingNewEventHandler: the object being added.
 	public class AddingNewEventArgs : EventArgs
 	{
-		public object NewObject { get; set; }
 	}
 
 	public delegate void NotifyCollectionChangedEventHandler(object sender, EventArgs e);

@@ -7,9 +7,4 @@ public class UniClipboard
 	{
 		s_text = text ?? string.Empty;
 	}
-
-	public static string GetText()
-	{
-		return s_text;
-	}
 }

@@ -17,8 +17,6 @@ namespace UnityEngine
 		}
 
 		public float length { get; internal set; }
-		public float frameRate { get; set; } = 30f;
-		public bool legacy { get; set; }
 
 		// Poses the object at that time: nothing to pose here.
 		public void SampleAnimation(GameObject go, float time) { }
@@ -34,7 +32,6 @@ namespace UnityEngine
 
 		public string name { get; set; }
 		public AnimationClip clip { get; internal set; }
-		public float speed { get; set; } = 1f;
 		public float time { get; set; }
 		public bool enabled { get; set; }
 		public float length { get { return clip == null ? 0f : clip.length; } }
@@ -76,14 +73,13 @@ namespace UnityEngine
 			}
 		}
 
-		// Playing until the clip's length (divided by the state's speed) has passed since Play.
+		// Playing until the clip's length has passed since Play.
 		public bool isPlaying
 		{
 			get
 			{
 				if (m_Playing == null) return false;
-				float speed = m_Playing.speed == 0f ? 1f : System.Math.Abs(m_Playing.speed);
-				return Time.time - m_PlayStart < m_Playing.length / speed;
+				return Time.time - m_PlayStart < m_Playing.length;
 			}
 		}
 

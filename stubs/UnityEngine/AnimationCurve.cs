@@ -32,16 +32,6 @@ namespace UnityEngine
 
 		public AnimationCurve() : this(new Keyframe[0]) { }
 
-		public Keyframe[] keys
-		{
-			get { return (Keyframe[])m_Keys.Clone(); }
-			set
-			{
-				m_Keys = value == null ? new Keyframe[0] : (Keyframe[])value.Clone();
-				System.Array.Sort(m_Keys, (a, b) => a.time.CompareTo(b.time));
-			}
-		}
-
 		public int length { get { return m_Keys.Length; } }
 
 		public Keyframe this[int index] { get { return m_Keys[index]; } }

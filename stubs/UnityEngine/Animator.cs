@@ -25,27 +25,13 @@ namespace UnityEngine
 	{
 		public string name { get; set; }
 		public AnimatorControllerParameterType type { get; set; }
-		public float defaultFloat { get; set; }
-		public int defaultInt { get; set; }
-		public bool defaultBool { get; set; }
 	}
 
 	public struct AnimatorStateInfo
 	{
 		readonly string m_Name;
-		readonly float m_NormalizedTime;
-		readonly float m_Length;
 
-		internal AnimatorStateInfo(string name, float normalizedTime, float length)
-		{
-			m_Name = name;
-			m_NormalizedTime = normalizedTime;
-			m_Length = length;
-		}
-
-		public float normalizedTime { get { return m_NormalizedTime; } }
-		public float length { get { return m_Length; } }
-		public int shortNameHash { get { return Animator.StringToHash(m_Name); } }
+		internal AnimatorStateInfo(string name) { m_Name = name; }
 
 		// The state's name, alone or after its layer ("Base Layer.Idle").
 		public bool IsName(string name)
@@ -74,9 +60,7 @@ namespace UnityEngine
 		int m_StateFrame;
 
 		public AnimatorCullingMode cullingMode { get; set; }
-		public float speed { get; set; } = 1f;
 		public float playbackTime { get; set; }
-		public bool applyRootMotion { get; set; }
 
 		public RuntimeAnimatorController runtimeAnimatorController
 		{
@@ -98,23 +82,6 @@ namespace UnityEngine
 			}
 		}
 
-		public int parameterCount { get { return m_Parameters.Count; } }
-
-		public static int StringToHash(string name)
-		{
-			// A stable hash of the name (Unity uses CRC32; any stable number serves the code).
-			unchecked
-			{
-				uint crc = 0xFFFFFFFF;
-				foreach (char ch in name ?? string.Empty)
-				{
-					crc ^= ch;
-					for (int k = 0; k < 8; k++) crc = (crc & 1) != 0 ? (crc >> 1) ^ 0xEDB88320 : crc >> 1;
-				}
-				return (int)~crc;
-			}
-		}
-
 		public void Play(string stateName) { Play(stateName, -1, 0f); }
 		public void Play(string stateName, int layer) { Play(stateName, layer, 0f); }
 
@@ -131,16 +98,13 @@ namespace UnityEngine
 		{
 			float length = ClipLength(m_State);
 			float elapsed = Time.time - m_StateStart;
-			if (m_State != DefaultState && Time.frameCount > m_StateFrame && elapsed * speed >= length)
+			if (m_State != DefaultState && Time.frameCount > m_StateFrame && elapsed >= length)
 			{
 				m_State = DefaultState;
 				m_StateStart = Time.time;
 				m_StateFrame = Time.frameCount;
-				length = 0f;
-				elapsed = 0f;
 			}
-			float normalized = length > 0f ? elapsed * speed / length : 0f;
-			return new AnimatorStateInfo(m_State, normalized, length);
+			return new AnimatorStateInfo(m_State);
 		}
 
 		public void Rebind()
@@ -152,14 +116,10 @@ namespace UnityEngine
 		}
 
 		public void StopPlayback() { }
-		public void StartPlayback() { }
 
 		public void SetBool(string name, bool value) { Set(name, AnimatorControllerParameterType.Bool, value ? 1f : 0f); }
-		public bool GetBool(string name) { return Get(name) != 0f; }
 		public void SetFloat(string name, float value) { Set(name, AnimatorControllerParameterType.Float, value); }
 		public float GetFloat(string name) { return Get(name); }
-		public void SetInteger(string name, int value) { Set(name, AnimatorControllerParameterType.Int, value); }
-		public int GetInteger(string name) { return (int)Get(name); }
 		public void SetTrigger(string name) { Set(name, AnimatorControllerParameterType.Trigger, 1f); }
 		public void ResetTrigger(string name) { Set(name, AnimatorControllerParameterType.Trigger, 0f); }
 

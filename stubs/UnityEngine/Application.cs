@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Application (Unity engine): plain values for this machine; Quit asks the frame
-// loop to stop (EngineHost.QuitRequested); OpenURL only records the address (EngineHost.OpenedUrls).
+// loop to stop (EngineHost.QuitRequested); OpenURL opens nothing.
 using System.IO;
 
 namespace UnityEngine
@@ -31,6 +31,6 @@ namespace UnityEngine
 			}
 		}
 
-		public static void OpenURL(string url) { EngineHost.s_OpenedUrls.Add(url); }
+		public static void OpenURL(string url) { }
 	}
 }

@@ -12,10 +12,8 @@ namespace UnityEngine
 	public class AssetBundleRequest : AsyncOperation
 	{
 		internal Object m_Asset;
-		internal Object[] m_AllAssets = new Object[0];
 
 		public Object asset { get { return m_Asset; } }
-		public Object[] allAssets { get { return m_AllAssets; } }
 	}
 
 	public class AssetBundleManifest : Object
@@ -48,9 +46,6 @@ namespace UnityEngine
 		{
 			return Hash128.Compute(assetBundleName);
 		}
-
-		public string[] GetAllDependencies(string assetBundleName) { return new string[0]; }
-		public string[] GetDirectDependencies(string assetBundleName) { return new string[0]; }
 	}
 
 	public class AssetBundle : Object
@@ -98,10 +93,6 @@ namespace UnityEngine
 			return folder == null ? null : new AssetBundle(Path.GetFileName(folder), folder);
 		}
 
-		public static AssetBundle LoadFromFile(string path) { return LoadFromDataFolder(NameFromPath(path)); }
-
-		public bool isStreamedSceneAssetBundle { get { return false; } }
-
 		public bool Contains(string name)
 		{
 			if (IsManifestName(name)) return true;
@@ -127,43 +118,11 @@ namespace UnityEngine
 		{
 			var request = new AssetBundleRequest();
 			request.m_Asset = LoadAsset(name, type);
-			request.m_AllAssets = request.m_Asset == null ? new Object[0] : new Object[] { request.m_Asset };
 			request.SetDone();
 			return request;
 		}
 
 		public AssetBundleRequest LoadAssetAsync<T>(string name) where T : Object { return LoadAssetAsync(name, typeof(T)); }
-
-		// The text assets of the bundle.
-		public Object[] LoadAllAssets() { return LoadAllAssets(typeof(Object)); }
-
-		public Object[] LoadAllAssets(Type type)
-		{
-			var list = new List<Object>();
-			if (!m_Destroyed && type.IsAssignableFrom(typeof(TextAsset)))
-				foreach (string n in GetAllAssetNames())
-					list.Add(AssetFiles.LoadText(m_Folder, n));
-			return list.ToArray();
-		}
-
-		public T[] LoadAllAssets<T>() where T : Object
-		{
-			var list = new List<T>();
-			foreach (Object o in LoadAllAssets(typeof(T)))
-				if (o is T t) list.Add(t);
-			return list.ToArray();
-		}
-
-		// The bundle's files, relative to its folder, lower case.
-		public string[] GetAllAssetNames()
-		{
-			var names = new List<string>();
-			if (Directory.Exists(m_Folder))
-				foreach (string f in Directory.GetFiles(m_Folder, "*", SearchOption.AllDirectories))
-					names.Add(Path.GetRelativePath(m_Folder, f).Replace('\\', '/').ToLowerInvariant());
-			names.Sort(StringComparer.Ordinal);
-			return names.ToArray();
-		}
 
 		// The bundle is gone afterwards (compares equal to null); loaded assets stay.
 		public void Unload(bool unloadAllLoadedObjects)

@@ -5,19 +5,15 @@ namespace UnityEngine
 	public class AsyncOperation : YieldInstruction, IEngineYield
 	{
 		internal bool m_IsDone;
-		internal float m_Progress;
 
 		public bool isDone { get { return m_IsDone; } }
-		public float progress { get { return m_Progress; } }
-		public int priority { get; set; }
-		public bool allowSceneActivation { get; set; } = true;
+		public float progress { get { return m_IsDone ? 1f : 0f; } }
 
 		bool IEngineYield.keepWaiting { get { return !m_IsDone; } }
 
 		/// <summary>Marks the operation finished (progress 1).</summary>
 		internal void SetDone()
 		{
-			m_Progress = 1f;
 			m_IsDone = true;
 		}
 	}

@@ -12,9 +12,6 @@ namespace UnityEngine
 		}
 
 		public float length { get; private set; }
-		public int frequency { get { return 44100; } }
-		public int channels { get { return 2; } }
-		public int samples { get { return (int)(length * frequency); } }
 	}
 
 	public sealed class AudioSource : Behaviour
@@ -27,8 +24,6 @@ namespace UnityEngine
 
 		public AudioClip clip { get; set; }
 		public float volume { get; set; } = 1f;
-		public float pitch { get; set; } = 1f;
-		public bool mute { get; set; }
 		public bool loop { get; set; }
 		public bool playOnAwake { get; set; } = true;
 

@@ -31,11 +31,6 @@ namespace UnityEngine
 		/// <summary>Seconds each frame advances Time by.</summary>
 		public static float FrameDeltaTime { get; set; } = 1f / 30f;
 
-		internal static readonly List<string> s_OpenedUrls = new List<string>();
-
-		/// <summary>The addresses given to Application.OpenURL, in order.</summary>
-		public static IReadOnlyList<string> OpenedUrls { get { return s_OpenedUrls; } }
-
 		/// <summary>Loads a scene at once (Single mode): its root object gets Awake/OnEnable now, Start on the first frame.</summary>
 		public static void LoadFirstScene(string name) { SceneManager.LoadNow(name, LoadSceneMode.Single); }
 
@@ -64,7 +59,6 @@ namespace UnityEngine
 			internal MonoBehaviour target;
 			internal string method;
 			internal float time;
-			internal float repeat;
 			internal bool cancelled;
 		}
 
@@ -185,23 +179,16 @@ namespace UnityEngine
 		}
 
 		// ---- Invoke ----
-		internal static void AddInvoke(MonoBehaviour target, string method, float delay, float repeat)
+		internal static void AddInvoke(MonoBehaviour target, string method, float delay)
 		{
-			s_Invokes.Add(new InvokeEntry { target = target, method = method, time = Time.time + delay, repeat = repeat });
+			s_Invokes.Add(new InvokeEntry { target = target, method = method, time = Time.time + delay });
 		}
 
-		internal static void CancelInvokes(MonoBehaviour target, string method)
+		internal static void CancelInvokes(MonoBehaviour target)
 		{
 			foreach (InvokeEntry e in s_Invokes)
-				if (ReferenceEquals(e.target, target) && (method == null || e.method == method)) e.cancelled = true;
+				if (ReferenceEquals(e.target, target)) e.cancelled = true;
 			s_Invokes.RemoveAll(e => e.cancelled);
-		}
-
-		internal static bool IsInvoking(MonoBehaviour target, string method)
-		{
-			foreach (InvokeEntry e in s_Invokes)
-				if (!e.cancelled && ReferenceEquals(e.target, target) && (method == null || e.method == method)) return true;
-			return false;
 		}
 
 		static void RunInvokes()
@@ -211,8 +198,7 @@ namespace UnityEngine
 				if (e.cancelled) continue;
 				if (e.target.m_Destroyed) { e.cancelled = true; continue; }
 				if (Time.time < e.time) continue;
-				if (e.repeat >= 0f) e.time += Math.Max(e.repeat, 0.0001f);
-				else e.cancelled = true;
+				e.cancelled = true;
 				Messages.Call(e.target, e.method);
 			}
 			s_Invokes.RemoveAll(e => e.cancelled);
@@ -273,7 +259,6 @@ namespace UnityEngine
 			SceneManager.Reset();
 			Time.Reset();
 			EngineHost.QuitRequested = false;
-			EngineHost.s_OpenedUrls.Clear();
 			EngineStateReset.ResetLeafStatics();
 		}
 	}

@@ -1,4 +1,4 @@
-// Part of the Unity engine stand-in: puts the statics of the data, device and input stand-ins back
+// Part of the Unity engine stand-in: puts the statics of the data and device stand-ins back
 // to their start values. EngineHost.Reset is meant to call it.
 namespace UnityEngine
 {
@@ -9,8 +9,6 @@ namespace UnityEngine
 			AssetFiles.Reset();
 			Caching.ClearCache();
 			Screen.ResetState();
-			Input.ResetInputAxes();
-			Input.mousePosition = Vector3.zero;
 		}
 	}
 }

@@ -13,7 +13,6 @@ namespace UnityEngine
 		public static void Label(Rect position, string text) { }
 		public static bool Button(Rect position, string text) { return false; }
 		public static string TextArea(Rect position, string text) { return text; }
-		public static string TextField(Rect position, string text) { return text; }
 		public static bool Toggle(Rect position, bool value, string text) { return value; }
 	}
 }

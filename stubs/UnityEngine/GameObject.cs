@@ -68,13 +68,10 @@ namespace UnityEngine
 			return go;
 		}
 
-		internal bool isPlaceholder { get { return m_IsPlaceholder; } }
-
 		public GameObject gameObject { get { return this; } }
 		public Transform transform { get { return m_Transform; } }
 
 		public int layer { get; set; }
-		public bool isStatic { get; set; }
 
 		public string tag
 		{
@@ -106,9 +103,6 @@ namespace UnityEngine
 				return true;
 			}
 		}
-
-		[Obsolete("gameObject.active is obsolete. Use GameObject.SetActive(), GameObject.activeSelf or GameObject.activeInHierarchy.")]
-		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 
 		public void SetActive(bool value)
 		{
@@ -306,19 +300,6 @@ namespace UnityEngine
 			return any;
 		}
 
-		public void SendMessageUpwards(string methodName) { SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessageUpwards(string methodName, object value) { SendMessageUpwards(methodName, value, SendMessageOptions.RequireReceiver); }
-		public void SendMessageUpwards(string methodName, SendMessageOptions options) { SendMessageUpwards(methodName, null, options); }
-
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
-		{
-			bool any = false;
-			for (Transform t = m_Transform; !(t is null); t = t.m_Parent)
-				any |= Messages.SendToObject(t.m_GameObject, methodName, value);
-			if (!any && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("SendMessageUpwards " + methodName + " has no receiver!");
-		}
-
 		// ---- find ----
 		public static GameObject Find(string name)
 		{
@@ -356,22 +337,6 @@ namespace UnityEngine
 				if (!(f is null)) return f;
 			}
 			return null;
-		}
-
-		public static GameObject FindWithTag(string tag)
-		{
-			GameObject[] all = FindGameObjectsWithTag(tag);
-			return all.Length > 0 ? all[0] : null;
-		}
-
-		public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
-
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			List<GameObject> list = new List<GameObject>();
-			foreach (GameObject go in Engine.AllGameObjects())
-				if (go.activeInHierarchy && go.m_Tag == tag) list.Add(go);
-			return list.ToArray();
 		}
 	}
 }

@@ -10,34 +10,17 @@ namespace UnityEngine
 		readonly ulong m_U64_0;
 		readonly ulong m_U64_1;
 
-		public Hash128(uint u32_0, uint u32_1, uint u32_2, uint u32_3)
-		{
-			m_U64_0 = ((ulong)u32_1 << 32) | u32_0;
-			m_U64_1 = ((ulong)u32_3 << 32) | u32_2;
-		}
-
 		Hash128(ulong u64_0, ulong u64_1)
 		{
 			m_U64_0 = u64_0;
 			m_U64_1 = u64_1;
 		}
 
-		public bool isValid { get { return m_U64_0 != 0 || m_U64_1 != 0; } }
-
 		// The MD5 of the string's UTF-8 bytes.
 		public static Hash128 Compute(string data)
 		{
 			byte[] md5 = MD5.HashData(Encoding.UTF8.GetBytes(data ?? string.Empty));
 			return new Hash128(BitConverter.ToUInt64(md5, 0), BitConverter.ToUInt64(md5, 8));
-		}
-
-		public static Hash128 Parse(string hashString)
-		{
-			string s = (hashString ?? string.Empty).PadRight(32, '0');
-			byte[] bytes = new byte[16];
-			for (int i = 0; i < 16; i++)
-				bytes[i] = Convert.ToByte(s.Substring(i * 2, 2), 16);
-			return new Hash128(BitConverter.ToUInt64(bytes, 0), BitConverter.ToUInt64(bytes, 8));
 		}
 
 		public override string ToString()

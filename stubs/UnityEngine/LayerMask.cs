@@ -41,22 +41,5 @@ namespace UnityEngine
 				return -1;
 			}
 		}
-
-		public static string LayerToName(int layer)
-		{
-			if (layer < 0 || layer >= s_Names.Length) return string.Empty;
-			return s_Names[layer] ?? string.Empty;
-		}
-
-		public static int GetMask(params string[] layerNames)
-		{
-			int mask = 0;
-			foreach (string name in layerNames)
-			{
-				int layer = NameToLayer(name);
-				if (layer != -1) mask |= 1 << layer;
-			}
-			return mask;
-		}
 	}
 }

@@ -13,8 +13,6 @@ namespace UnityEngine
 		internal bool m_Running;     // OnEnable sent and OnDisable not (yet)
 		internal bool m_Started;
 
-		public bool useGUILayout { get; set; } = true;
-
 		public static void print(object message) { Debug.Log(message); }
 
 		// ---- lifecycle (called by the engine) ----
@@ -46,7 +44,7 @@ namespace UnityEngine
 			if (m_Destroyed) return;
 			EngineDisable();
 			CoroutineRunner.StopAll(this);
-			Engine.CancelInvokes(this, null);
+			Engine.CancelInvokes(this);
 			if (m_Awoken) Messages.Send(this, "OnDestroy");
 			m_Destroyed = true;
 		}
@@ -82,20 +80,12 @@ namespace UnityEngine
 			return CoroutineRunner.Start(this, e, methodName);
 		}
 
-		[Obsolete("StartCoroutine_Auto has been deprecated. Use StartCoroutine instead")]
-		public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
-
 		public void StopCoroutine(IEnumerator routine) { CoroutineRunner.Stop(this, routine); }
 		public void StopCoroutine(Coroutine routine) { CoroutineRunner.Stop(this, routine); }
 		public void StopCoroutine(string methodName) { CoroutineRunner.Stop(this, methodName); }
 		public void StopAllCoroutines() { CoroutineRunner.StopAll(this); }
 
 		// ---- Invoke ----
-		public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1f); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
-		public void CancelInvoke() { Engine.CancelInvokes(this, null); }
-		public void CancelInvoke(string methodName) { Engine.CancelInvokes(this, methodName); }
-		public bool IsInvoking() { return Engine.IsInvoking(this, null); }
-		public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
+		public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time); }
 	}
 }

@@ -24,8 +24,6 @@ namespace UnityEngine
 		internal virtual string GetObjectName() { return m_Name; }
 		internal virtual void SetObjectName(string value) { m_Name = value ?? ""; }
 
-		public int GetInstanceID() { return m_InstanceID; }
-
 		public override int GetHashCode() { return m_InstanceID; }
 
 		public override bool Equals(object other)

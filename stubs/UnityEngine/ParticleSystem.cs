@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.ParticleSystem (Unity engine) with its main module and MinMaxCurve, and
-// the legacy ParticleEmitter: play state, particle count and settings kept as set; no particles
-// are simulated or drawn.
+// the legacy ParticleEmitter: play state and settings kept as set; no particles are simulated or
+// drawn.
 using System;
 
 namespace UnityEngine
@@ -9,17 +9,12 @@ namespace UnityEngine
 	{
 		bool m_Playing;
 		bool m_Paused;
-		int m_ParticleCount;
 
 		internal MinMaxCurve m_StartSize = new MinMaxCurve(1f);
 		internal MinMaxCurve m_StartSpeed = new MinMaxCurve(5f);
-		internal MinMaxCurve m_StartLifetime = new MinMaxCurve(5f);
 		internal MinMaxCurve m_GravityModifier = new MinMaxCurve(0f);
 
 		public bool isPlaying { get { return m_Playing && !m_Paused; } }
-		public bool isPaused { get { return m_Paused; } }
-		public bool isStopped { get { return !m_Playing; } }
-		public int particleCount { get { return m_ParticleCount; } }
 		public bool loop { get; set; } = true;
 		public float duration { get; set; } = 5f;
 		public bool playOnAwake { get; set; } = true;
@@ -29,8 +24,6 @@ namespace UnityEngine
 		public float startSize { get { return m_StartSize.constant; } set { m_StartSize = new MinMaxCurve(value); } }
 		[Obsolete("startSpeed property is deprecated. Use main.startSpeed instead.")]
 		public float startSpeed { get { return m_StartSpeed.constant; } set { m_StartSpeed = new MinMaxCurve(value); } }
-		[Obsolete("startLifetime property is deprecated. Use main.startLifetime instead.")]
-		public float startLifetime { get { return m_StartLifetime.constant; } set { m_StartLifetime = new MinMaxCurve(value); } }
 		[Obsolete("gravityModifier property is deprecated. Use main.gravityModifier instead.")]
 		public float gravityModifier { get { return m_GravityModifier.constant; } set { m_GravityModifier = new MinMaxCurve(value); } }
 
@@ -59,18 +52,6 @@ namespace UnityEngine
 			if (withChildren) ForChildren(ps => ps.Pause(false));
 		}
 
-		public void Clear() { Clear(true); }
-		public void Clear(bool withChildren)
-		{
-			m_ParticleCount = 0;
-			if (withChildren) ForChildren(ps => ps.Clear(false));
-		}
-
-		public void Emit(int count)
-		{
-			if (count > 0) m_ParticleCount += count;
-		}
-
 		void ForChildren(Action<ParticleSystem> action)
 		{
 			if (gameObject == null) return;
@@ -86,7 +67,6 @@ namespace UnityEngine
 
 			public MinMaxCurve startSize { get { return m_ParticleSystem.m_StartSize; } set { m_ParticleSystem.m_StartSize = value; } }
 			public MinMaxCurve startSpeed { get { return m_ParticleSystem.m_StartSpeed; } set { m_ParticleSystem.m_StartSpeed = value; } }
-			public MinMaxCurve startLifetime { get { return m_ParticleSystem.m_StartLifetime; } set { m_ParticleSystem.m_StartLifetime = value; } }
 			public MinMaxCurve gravityModifier { get { return m_ParticleSystem.m_GravityModifier; } set { m_ParticleSystem.m_GravityModifier = value; } }
 			public bool loop { get { return m_ParticleSystem.loop; } set { m_ParticleSystem.loop = value; } }
 			public float duration { get { return m_ParticleSystem.duration; } set { m_ParticleSystem.duration = value; } }
@@ -117,6 +97,5 @@ namespace UnityEngine
 	// The legacy emitter (removed from Unity 2018.3): only a field type in the game.
 	public class ParticleEmitter : Component
 	{
-		public bool emit { get; set; } = true;
 	}
 }

@@ -1,13 +1,9 @@
-// Stand-in for UnityEngine.Random (Unity engine): a seedable pseudo-random source.
-using System;
-
+// Stand-in for UnityEngine.Random (Unity engine): a pseudo-random source.
 namespace UnityEngine
 {
 	public static class Random
 	{
-		static System.Random s_Random = new System.Random();
-
-		public static void InitState(int seed) { s_Random = new System.Random(seed); }
+		static readonly System.Random s_Random = new System.Random();
 
 		// Float range: min and max both inclusive, as in Unity.
 		public static float Range(float min, float max)
@@ -31,18 +27,6 @@ namespace UnityEngine
 				while (true)
 				{
 					Vector3 v = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f));
-					if (v.sqrMagnitude <= 1f) return v;
-				}
-			}
-		}
-
-		public static Vector2 insideUnitCircle
-		{
-			get
-			{
-				while (true)
-				{
-					Vector2 v = new Vector2(Range(-1f, 1f), Range(-1f, 1f));
 					if (v.sqrMagnitude <= 1f) return v;
 				}
 			}

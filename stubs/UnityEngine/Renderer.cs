@@ -9,8 +9,6 @@ namespace UnityEngine
 
 		public bool enabled { get; set; } = true;
 		public int sortingOrder { get; set; }
-		public string sortingLayerName { get; set; } = "Default";
-		public bool isVisible { get { return enabled && gameObject != null && gameObject.activeInHierarchy; } }
 
 		// A renderer nothing set up has one blank material.
 		Material[] Shared

@@ -28,7 +28,6 @@ namespace UnityEngine
 
 		public static int width { get { return s_Width; } }
 		public static int height { get { return s_Height; } }
-		public static float dpi { get { return 96f; } }
 		public static bool fullScreen { get { return s_FullScreen; } set { s_FullScreen = value; } }
 		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
 

@@ -26,7 +26,6 @@ namespace UnityEngine
 		public static string deviceModel { get { return RuntimeInformation.OSArchitecture + " PC"; } }
 		public static string deviceName { get { return Environment.MachineName; } }
 		public static string operatingSystem { get { return RuntimeInformation.OSDescription; } }
-		public static int processorCount { get { return Environment.ProcessorCount; } }
 
 		// Megabytes, as Unity gives them.
 		public static int systemMemorySize

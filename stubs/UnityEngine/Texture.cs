@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine.Texture, Texture2D and RenderTexture (Unity engine): sizes and settings
-// only; no pixels are kept or drawn.
+// Stand-in for UnityEngine.Texture, Texture2D and RenderTexture (Unity engine): sizes only; no
+// pixels are kept or drawn.
 namespace UnityEngine
 {
 	public class Texture : Object
@@ -21,15 +21,10 @@ namespace UnityEngine
 		{
 			m_Width = width;
 			m_Height = height;
-			format = textureFormat;
-			mipmapCount = mipChain ? 2 : 1;
 		}
 
 		// A blank texture (an asset loaded from data that has no image).
 		internal Texture2D() : this(2, 2) { }
-
-		public TextureFormat format { get; private set; }
-		public int mipmapCount { get; private set; }
 
 		public bool Resize(int width, int height)
 		{
@@ -37,9 +32,6 @@ namespace UnityEngine
 			m_Height = height;
 			return true;
 		}
-
-		public void Apply() { }
-		public void Apply(bool updateMipmaps) { }
 	}
 
 	public class RenderTexture : Texture
@@ -48,14 +40,8 @@ namespace UnityEngine
 		{
 			m_Width = width;
 			m_Height = height;
-			this.depth = depth;
 		}
 
 		internal RenderTexture() : this(256, 256, 24) { }
-
-		public int depth { get; set; }
-
-		public bool Create() { return true; }
-		public void Release() { }
 	}
 }

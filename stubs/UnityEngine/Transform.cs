@@ -22,12 +22,6 @@ namespace UnityEngine
 		public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = value; } }
 		public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; } }
 
-		public Vector3 localEulerAngles
-		{
-			get { return m_LocalRotation.eulerAngles; }
-			set { m_LocalRotation = Quaternion.Euler(value); }
-		}
-
 		// ---- world values ----
 		public Vector3 position
 		{
@@ -52,7 +46,6 @@ namespace UnityEngine
 			get { return m_Parent is null ? m_LocalScale : Vector3.Scale(m_Parent.lossyScale, m_LocalScale); }
 		}
 
-		public Vector3 right { get { return rotation * new Vector3(1f, 0f, 0f); } }
 		public Vector3 up { get { return rotation * new Vector3(0f, 1f, 0f); } }
 		public Vector3 forward { get { return rotation * new Vector3(0f, 0f, 1f); } }
 
@@ -62,21 +55,12 @@ namespace UnityEngine
 			return m_Parent is null ? p : m_Parent.TransformPoint(p);
 		}
 
-		public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
-
 		public Vector3 InverseTransformPoint(Vector3 position)
 		{
 			Vector3 p = m_Parent is null ? position : m_Parent.InverseTransformPoint(position);
 			p = Quaternion.Inverse(m_LocalRotation) * (p - m_LocalPosition);
 			return new Vector3(Div(p.x, m_LocalScale.x), Div(p.y, m_LocalScale.y), Div(p.z, m_LocalScale.z));
 		}
-
-		public Vector3 InverseTransformPoint(float x, float y, float z) { return InverseTransformPoint(new Vector3(x, y, z)); }
-
-		public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
-		public Vector3 InverseTransformDirection(Vector3 direction) { return Quaternion.Inverse(rotation) * direction; }
-
-		public Vector3 TransformVector(Vector3 vector) { return TransformPoint(vector) - TransformPoint(Vector3.zero); }
 
 		static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
 
@@ -86,8 +70,6 @@ namespace UnityEngine
 			get { return m_Parent; }
 			set { SetParent(value, true); }
 		}
-
-		public void SetParent(Transform parent) { SetParent(parent, true); }
 
 		public void SetParent(Transform parent, bool worldPositionStays)
 		{
@@ -156,26 +138,6 @@ namespace UnityEngine
 			return false;
 		}
 
-		public int GetSiblingIndex() { return m_Parent is null ? 0 : m_Parent.m_Children.IndexOf(this); }
-
-		public void SetSiblingIndex(int index)
-		{
-			if (m_Parent is null) return;
-			List<Transform> list = m_Parent.m_Children;
-			list.Remove(this);
-			if (index < 0) index = 0;
-			if (index > list.Count) index = list.Count;
-			list.Insert(index, this);
-		}
-
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
-		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-
-		public void DetachChildren()
-		{
-			foreach (Transform c in m_Children.ToArray()) c.SetParent(null, true);
-		}
-
 		/// <summary>Finds a child by name or by a path of names separated by '/'. Inactive children are found too.</summary>
 		public Transform Find(string n)
 		{
@@ -201,7 +163,6 @@ namespace UnityEngine
 		}
 
 		[Obsolete("FindChild has been deprecated. Use Find instead")]
-		public Transform FindChild(string n) { return Find(n); }
 
 		public IEnumerator GetEnumerator() { return m_Children.ToArray().GetEnumerator(); }
 	}

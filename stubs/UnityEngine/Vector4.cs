@@ -21,7 +21,6 @@ namespace UnityEngine
 		public static Vector4 one { get { return new Vector4(1f, 1f, 1f, 1f); } }
 
 		public float sqrMagnitude { get { return x * x + y * y + z * z + w * w; } }
-		public float magnitude { get { return (float)Math.Sqrt(sqrMagnitude); } }
 
 		public static Vector4 Lerp(Vector4 a, Vector4 b, float t)
 		{

@@ -85,14 +85,12 @@ namespace UnityEngine
 		public string url { get { return m_Url; } }
 		public bool isDone { get { return m_IsDone; } }
 		public float progress { get { return m_IsDone ? 1f : 0f; } }
-		public float uploadProgress { get { return m_IsDone ? 1f : 0f; } }
 
 		// Null while running and after success (HTTP 2xx); otherwise a message such as
 		// "404 Not Found" or the transport error's message.
 		public string error { get { return m_IsDone ? m_Error : null; } }
 
 		public byte[] bytes { get { return m_IsDone ? m_Bytes : new byte[0]; } }
-		public int bytesDownloaded { get { return m_IsDone ? m_Bytes.Length : 0; } }
 
 		public string text
 		{
@@ -111,18 +109,6 @@ namespace UnityEngine
 		{
 			get { return m_IsDone ? m_ResponseHeaders : new Dictionary<string, string>(); }
 		}
-
-		public Texture2D texture
-		{
-			get
-			{
-				Texture2D tex = new Texture2D(2, 2);
-				LoadImageIntoTexture(tex);
-				return tex;
-			}
-		}
-
-		public Texture2D textureNonReadable { get { return texture; } }
 
 		// Sizes the texture to the downloaded PNG or JPEG image; no pixels are kept.
 		public void LoadImageIntoTexture(Texture2D tex)

@@ -42,11 +42,10 @@ public class iTween : MonoBehaviour
 		pingPong,
 	}
 
-	// Every running tween, for Stop(type) and StopByName.
+	// Every running tween, for Stop(type).
 	private static readonly List<iTween> s_Tweens = new List<iTween>();
 
 	public string type;
-	public string _name;
 	public float time = 1f;
 	public float delay = 0f;
 	public EaseType easeType = EaseType.easeOutExpo;
@@ -130,15 +129,6 @@ public class iTween : MonoBehaviour
 		}
 	}
 
-	/// <summary>Stops every running tween given that "name".</summary>
-	public static void StopByName(string name)
-	{
-		foreach (iTween t in s_Tweens.ToArray())
-		{
-			if (t != null && t._name == name) t.Dispose();
-		}
-	}
-
 	// ---- set-up ----
 
 	private static void Launch(GameObject target, Hashtable args, string type)
@@ -156,7 +146,6 @@ public class iTween : MonoBehaviour
 	{
 		this.type = type;
 		mArgs = args;
-		_name = GetString("name");
 		time = GetFloat("time", 1f);
 		delay = GetFloat("delay", 0f);
 		mDelayLeft = delay;

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
+using static GameFixture;
 
 /// <summary>
 /// The collection jobs (characters, building cards, nation skills, dice), each
@@ -18,14 +19,6 @@ public class CollectionTests
 	static MBSceneManager Scenes => MBSceneManager.Instance();
 	static MBUserInfo User => MBUserInfo.Instance;
 	GameServer.State Server => m_game.Server.State;
-
-	// The dialog stack of the (internal) MBUIStateManager.
-	static MBUIState Top()
-	{
-		Type t = typeof(MBUIState).Assembly.GetType("MBUIStateManager");
-		var stack = GameFixture.Field<MBStack<MBUIState>>(t.GetProperty("Instance").GetValue(null), "m_sSceneState");
-		return stack.Count == 0 ? null : stack.Peek();
-	}
 
 	/// <summary>Runs frames until the condition holds, for at most 20 s of wall time (replies take wall time).</summary>
 	void Wait(Func<bool> condition, string what)

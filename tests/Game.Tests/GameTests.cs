@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
+using static GameFixture;
 
 /// <summary>The board game: the in-game tutorial against the device AI; the networked game to its result.</summary>
 [Collection("game")]
@@ -13,7 +14,6 @@ public class GameTests
 
 	public GameTests(GameFixture game) { m_game = game; }
 
-	static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
 
 	// Main menu -> game start -> original mode (channel screen) -> "tutorial" -> confirm: the scripted game against the
 	// device AI runs on the board built from the land table with no server: the player reads the explanations, rolls,

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
+using static GameFixture;
 
 /// <summary>
 /// Lobby and account jobs from the main menu: mailbox, fortune cookie, nickname change, profile, coupon,
@@ -15,11 +16,9 @@ public class LobbyAccountTests
 
 	public LobbyAccountTests(GameFixture game) { m_game = game; }
 
-	static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
 
 	static MBStack<MBUIState> Popups => MBUIStateManager.Instance.m_sSceneState;
 
-	static MBUIState Top() => GameFixture.Top();
 
 	/// <summary>Runs frames until the condition holds, for at most 20 s of wall time (replies take wall time).</summary>
 	void Wait(Func<bool> condition, string what, int seconds = 20)

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
+using static GameFixture;
 
 /// <summary>Make or join a room (the wait room), competition mode, chat and emoticons in the wait room.</summary>
 [Collection("game")]
@@ -13,17 +14,15 @@ public class RoomTests
 
 	public RoomTests(GameFixture game) { m_game = game; }
 
-	static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
 
 	static MBStack<MBUIState> Popups() => MBUIStateManager.Instance.m_sSceneState;
 
-	static object TopPopup() => GameFixture.Top();
 
 	void BackToMainMenu(Scene011MakeRoom makeRoom)
 	{
 		makeRoom.OnClickedBackKey();
 		Assert.True(m_game.RunUntil(() => MBSceneManager.Instance().GetCurrentScene() == MB_SCENE._010_MAIN_MENU
-			&& Find<Scene010MainMenu>() != null && !Find<Scene010MainMenu>().isMainNoticeFlow && Popups().Count == 0), "not back at the main menu: " + MBSceneManager.Instance().GetCurrentScene() + " " + TopPopup());
+			&& Find<Scene010MainMenu>() != null && !Find<Scene010MainMenu>().isMainNoticeFlow && Popups().Count == 0), "not back at the main menu: " + MBSceneManager.Instance().GetCurrentScene() + " " + Top());
 	}
 
 	Scene012WaitRoom WaitForRoom()
@@ -82,7 +81,7 @@ public class RoomTests
 		// Leaving the game (REQ_EXIT_ROOM) takes the player back to the main menu.
 		MBNetworkTCP.SendExitRoom();
 		Assert.True(m_game.RunUntil(() => MBSceneManager.Instance().GetCurrentScene() == MB_SCENE._010_MAIN_MENU
-			&& Find<Scene010MainMenu>() != null && !Find<Scene010MainMenu>().isMainNoticeFlow && Popups().Count == 0), "not back at the main menu: " + MBSceneManager.Instance().GetCurrentScene() + " " + TopPopup());
+			&& Find<Scene010MainMenu>() != null && !Find<Scene010MainMenu>().isMainNoticeFlow && Popups().Count == 0), "not back at the main menu: " + MBSceneManager.Instance().GetCurrentScene() + " " + Top());
 	}
 
 	// A channel whose entry money the player's money does not reach is refused with a notice (no connection);
@@ -96,7 +95,7 @@ public class RoomTests
 		makeRoom.OnSelectChannelID(expert);
 		Assert.True(m_game.RunUntil(() => GameFixture.Field<int>(makeRoom, "m_selectChannel") == expert));
 		makeRoom.OnClickedDirectStart();
-		var notice = Assert.IsAssignableFrom<MBBasicBtn0Popup>(TopPopup());
+		var notice = Assert.IsAssignableFrom<MBBasicBtn0Popup>(Top());
 		Assert.True(m_game.RunUntil(() => notice.m_lDesc.text == MBText.channel_enter_fail2), notice.m_lDesc.text);
 		Assert.False(makeRoom.ClickJoinRoom);
 		Assert.True(m_game.RunUntil(() => Popups().Count == 0 && GameFixture.Field<int>(makeRoom, "m_selectChannel") != expert));
@@ -106,10 +105,10 @@ public class RoomTests
 		try
 		{
 			makeRoom.OnClickedDirectStart();
-			Assert.True(m_game.RunUntil(() => TopPopup() is MBBasicBtn1Popup), "no popup");
+			Assert.True(m_game.RunUntil(() => Top() is MBBasicBtn1Popup), "no popup");
 		}
 		finally { lock (m_game.Server.State.Lock) tcp.Remove("room_server_tcp_type"); }
-		var noRoom = (MBBasicBtn1Popup)TopPopup();
+		var noRoom = (MBBasicBtn1Popup)Top();
 		Assert.True(m_game.RunUntil(() => noRoom.m_lDesc.text == MBText.popup_error_no_room), noRoom.m_lDesc.text);
 		Assert.False(MBNetworkTcpManager.Instance().IsConnected());
 		noRoom.OnBtn0();
@@ -204,7 +203,7 @@ public class RoomTests
 		try
 		{
 			block.OnclickedReport();
-			var done = Assert.IsType<MBBasicBtn6Popup>(TopPopup());
+			var done = Assert.IsType<MBBasicBtn6Popup>(Top());
 			Assert.True(m_game.RunUntil(() => done.m_lDesc.text == string.Format(MBText.ingame_report_complete, ai.str_Name)), done.m_lDesc.text);
 			Assert.True(m_game.RunUntil(() => { lock (m_game.Server.State.Lock) return (m_game.Server.State.Root["reports"]?.AsArray().Count ?? 0) > reports; }), "no report");
 			string sent;
@@ -218,7 +217,7 @@ public class RoomTests
 
 		MBNetworkTCP.SendExitRoom();
 		Assert.True(m_game.RunUntil(() => MBSceneManager.Instance().GetCurrentScene() == MB_SCENE._010_MAIN_MENU
-			&& Find<Scene010MainMenu>() != null && !Find<Scene010MainMenu>().isMainNoticeFlow && Popups().Count == 0), "not back at the main menu: " + MBSceneManager.Instance().GetCurrentScene() + " " + TopPopup());
+			&& Find<Scene010MainMenu>() != null && !Find<Scene010MainMenu>().isMainNoticeFlow && Popups().Count == 0), "not back at the main menu: " + MBSceneManager.Instance().GetCurrentScene() + " " + Top());
 	}
 
 	// Main menu -> competition mode: the competition scene with the ticket count the server gave.
@@ -232,7 +231,7 @@ public class RoomTests
 			&& !FMCompetitionGuide.IsPossibleOpen()), "no competition scene: " + ticketText);
 		FMCompetitionGuide guide = Find<FMCompetitionGuide>();
 		if (guide != null) guide.OnClickClose();
-		Assert.True(m_game.RunUntil(() => Popups().Count == 0), "open: " + TopPopup());
+		Assert.True(m_game.RunUntil(() => Popups().Count == 0), "open: " + Top());
 		return competition;
 	}
 
@@ -254,7 +253,7 @@ public class RoomTests
 
 		MBNetworkTCP.SendExitRoom();
 		Assert.True(m_game.RunUntil(() => MBSceneManager.Instance().GetCurrentScene() == MB_SCENE._010_MAIN_MENU
-			&& Find<Scene010MainMenu>() != null && !Find<Scene010MainMenu>().isMainNoticeFlow && Popups().Count == 0), "not back at the main menu: " + MBSceneManager.Instance().GetCurrentScene() + " " + TopPopup());
+			&& Find<Scene010MainMenu>() != null && !Find<Scene010MainMenu>().isMainNoticeFlow && Popups().Count == 0), "not back at the main menu: " + MBSceneManager.Instance().GetCurrentScene() + " " + Top());
 	}
 
 	// Without a ticket the start button opens the ticket shop instead of matching; back leaves for the main menu.
@@ -268,7 +267,7 @@ public class RoomTests
 		try { competition = OpenCompetition(0); }
 		finally { lock (m_game.Server.State.Lock) user["challenge_ticket"] = tickets; }
 		competition.OnClickedGameStart();
-		var shop = Assert.IsType<FMCompetitionBuyTicket>(TopPopup());
+		var shop = Assert.IsType<FMCompetitionBuyTicket>(Top());
 		Assert.True(shop.IsIntentionToGamePlay);
 		Assert.False(MBNetworkTcpManager.Instance().IsConnected());
 		shop.OnClickClose();
@@ -280,7 +279,7 @@ public class RoomTests
 			EngineHost.Frame();
 		}
 		Assert.True(m_game.RunUntil(() => MBSceneManager.Instance().GetCurrentScene() == MB_SCENE._010_MAIN_MENU
-			&& Find<Scene010MainMenu>() != null && !Find<Scene010MainMenu>().isMainNoticeFlow && Popups().Count == 0), "not back at the main menu: " + MBSceneManager.Instance().GetCurrentScene() + " " + TopPopup());
+			&& Find<Scene010MainMenu>() != null && !Find<Scene010MainMenu>().isMainNoticeFlow && Popups().Count == 0), "not back at the main menu: " + MBSceneManager.Instance().GetCurrentScene() + " " + Top());
 	}
 
 	static JsonObject Obj(JsonObject o, string key) { return o[key].AsObject(); }

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
+using static GameFixture;
 
 /// <summary>
 /// Store (gold and diamond purchases, unpaid store billing), friends (invites, gifts) and ranking from the main menu.
@@ -14,9 +15,7 @@ public class StoreSocialTests
 
 	public StoreSocialTests(GameFixture game) { m_game = game; }
 
-	static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
 
-	static MBUIState Top() => GameFixture.Top();
 
 	T WaitTop<T>() where T : MBUIState
 	{

@@ -23,9 +23,6 @@ namespace UnityEngine.SceneManagement
 		public string name { get { return m_Data == null ? null : m_Data.name; } }
 		public bool isLoaded { get { return m_Data != null && m_Data.isLoaded; } }
 		public int handle { get { return m_Data == null ? 0 : m_Data.handle; } }
-		public int rootCount { get { return GetRootGameObjects().Length; } }
-
-		public bool IsValid() { return m_Data != null; }
 
 		public GameObject[] GetRootGameObjects()
 		{

@@ -49,12 +49,6 @@ namespace UnityEngine.SceneManagement
 			return new Scene(null);
 		}
 
-		public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
-		public static void LoadScene(string sceneName, LoadSceneMode mode)
-		{
-			s_Pending.Add(new Pending { op = new AsyncOperation(), name = sceneName, mode = mode });
-		}
-
 		public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
 		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
 		{
@@ -100,11 +94,6 @@ namespace UnityEngine.SceneManagement
 					if (s != null) UnloadNow(s);
 					p.op.SetDone();
 					continue;
-				}
-				if (!p.op.allowSceneActivation)
-				{
-					p.op.m_Progress = 0.9f;
-					return;   // later operations wait behind it, as in Unity
 				}
 				s_Pending.RemoveAt(0);
 				LoadNow(p.name, p.mode);
