@@ -128,10 +128,11 @@ public class AndroidPluginManager : NativePluginManager
     }
 
     /// <summary>
-    /// For tests only: the next store purchase succeeds with a receipt carrying this order id (or a
-    /// generated one). Nothing in the game calls this.
+    /// For tests only (internal: the tests see the game's internals, the player calls public methods only): the
+    /// next store purchase succeeds with a receipt carrying this order id (or a generated one). Nothing in the game
+    /// calls this.
     /// </summary>
-    public void CompleteNextPurchaseForTest(string orderId = null)
+    internal void CompleteNextPurchaseForTest(string orderId = null)
     {
         m_completeNextPurchase = true;
         m_testOrderId = orderId;

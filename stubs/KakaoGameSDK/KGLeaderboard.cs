@@ -1,5 +1,5 @@
 // Stand-in for the Kakao game SDK (namespace Kakaogame.SDK): leaderboards. Scores come from the
-// "leaderboard" list of kakao-user.json.
+// "leaderboard" list of kakao-user.json; the answer comes on the next frame, as the service's does.
 using System;
 using System.Collections.Generic;
 
@@ -31,7 +31,8 @@ namespace Kakaogame.SDK
 				for (int i = 0; i < list.Count; i++)
 					list[i].rank = i + 1;
 			}
-			KGSession.Answer(callback, error, list);
+			// The service answers on a later frame.
+			UnityEngine.EngineHost.Post(() => KGSession.Answer(callback, error, list));
 		}
 	}
 }

@@ -1,7 +1,7 @@
 // Stand-in for the Kakao game SDK (namespace Kakaogame.SDK): sign-in. There is no Kakao service: sign-in
 // always succeeds as the one local user described in kakao-user.json, which is read from beside this
 // assembly (or from KGSession.SettingsPath when a test sets it). The same file gives the friends and the
-// leaderboard scores. Callbacks are called right away.
+// leaderboard scores. Callbacks are called right away (the leaderboard's on the next frame).
 using System;
 using System.Collections.Generic;
 using System.IO;

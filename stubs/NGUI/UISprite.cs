@@ -4,7 +4,7 @@ using UnityEngine;
 public class UISprite : UIBasicSprite
 {
 	[SerializeField] private UIAtlas mAtlas;
-	[SerializeField] private string mSpriteName;
+	[SerializeField] private string mSpriteName = "";   // a blank serialized name is empty, as in a saved prefab
 
 	private bool mGrayScale;
 

@@ -46,6 +46,25 @@ public static class GamePlayer
 		{ "Scene_CharacterViewer", "SceneCharacterViewer" },
 	};
 
+	/// <summary>
+	/// Serialized lists that the game's prefabs fill and its code indexes: "Class.field" -> how many blank entries the
+	/// blank prefab holds (the most that the code indexes).
+	/// </summary>
+	public static readonly IReadOnlyDictionary<string, int> PrefabListCounts = new Dictionary<string, int>
+	{
+		{ "MBUiTab.m_listElement", 6 },                       // the building cards' tabs: MBUIBuildingTab.BUILDINGTAB_TYPE
+		{ "SaleNationSkillPopup.m_listArrow", 3 },            // the sort arrows: OnClickedSortingTab, SortingCurrentTab
+		{ "FMPopupBlock.m_listBtnBgOn", 4 },                  // the four report reasons: SetBtnBg
+		{ "FMPopupBlock.m_listLabelInfo", 4 },
+		{ "Scene030Competition.m_listTrophyItemObject", 4 },  // the trophy shop's fixed slots: UpdateUI
+		{ "MBUIBuildingTabLand.m_clickedLine", 5 },           // all lands and the four lines: OnClickedLine
+	};
+
+	public static int ResolvePrefabListCount(Type owner, string field)
+	{
+		return PrefabListCounts.TryGetValue(owner.Name + "." + field, out int count) ? count : 0;
+	}
+
 	static Assembly s_Game;
 
 	/// <summary>The root class of a scene, looked up by name in the game assembly (null if there is none).</summary>
@@ -91,6 +110,7 @@ public static class GamePlayer
 	{
 		EngineHost.SceneRootResolver = ResolveSceneRoot;
 		EngineHost.PlaceholderComponentResolver = ResolvePrefabComponent;
+		EngineHost.PlaceholderListCountResolver = ResolvePrefabListCount;
 		EngineHost.LoadFirstScene(FirstScene);
 	}
 
@@ -141,10 +161,12 @@ public static class GamePlayer
 }
 
 /// <summary>
-/// The player's input, standing in for the touch screen: lines on standard input. `call Class.Method [args]` invokes
-/// that method on the live (active) object of that class, as tapping the button wired to it would (args are parsed to
-/// the parameter types, a GameObject argument by the object's name; a method that returns IEnumerator runs as a
-/// coroutine); `show` prints the open screens and popups with the texts of their labels; `quit` ends the run.
+/// The player's input, standing in for the touch screen: lines on standard input. `call Class.Method[@ObjectName]
+/// [args]` invokes that public method on the live (active) object of that class, as tapping the button wired to it
+/// would; with @ObjectName, on the one on the object of that name or under an ancestor of that name (rows made by
+/// MBGrid are named Element_N). Args are parsed to the parameter types, a GameObject argument by the object's name; a
+/// method that returns IEnumerator runs as a coroutine. `show` prints the open screens and popups with the texts of
+/// their labels; `quit` ends the run.
 /// </summary>
 public static class PlayerInput
 {
@@ -173,15 +195,16 @@ public static class PlayerInput
 			case "quit": Application.Quit(); return "quit";
 			case "show": return Show();
 			case "call":
-				if (words.Length < 2 || words[1].LastIndexOf('.') < 1) return "usage: call Class.Method [args]";
-				string cls = words[1].Substring(0, words[1].LastIndexOf('.')), name = words[1].Substring(cls.Length + 1);
+				string[] aim = words.Length < 2 ? new string[0] : words[1].Split('@', 2);
+				if (aim.Length == 0 || aim[0].LastIndexOf('.') < 1) return "usage: call Class.Method[@ObjectName] [args]";
+				string cls = aim[0].Substring(0, aim[0].LastIndexOf('.')), name = aim[0].Substring(cls.Length + 1);
 				Type type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(cls, false)).FirstOrDefault(t => t != null);
 				if (type == null) return "no class " + cls;
-				object target = typeof(Component).IsAssignableFrom(type) ? Object.FindObjectOfType(type) : null;
-				MethodInfo m = type.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static)
+				Component target = typeof(Component).IsAssignableFrom(type) ? Live(type, aim.Length > 1 ? aim[1] : null) : null;
+				MethodInfo m = type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static)
 					.FirstOrDefault(x => x.Name == name && x.GetParameters().Length >= words.Length - 2 && x.GetParameters().Skip(words.Length - 2).All(p => p.IsOptional));
-				if (m == null) return "no method " + words[1] + " taking " + (words.Length - 2) + " arguments";
-				if (!m.IsStatic && target == null) return "no open " + cls;
+				if (m == null) return "no public method " + aim[0] + " taking " + (words.Length - 2) + " arguments";
+				if (!m.IsStatic && target == null) return "no open " + cls + (aim.Length > 1 ? " on " + aim[1] : "");
 				ParameterInfo[] ps = m.GetParameters();
 				object[] values = new object[ps.Length];
 				for (int i = 0; i < ps.Length; i++)
@@ -195,7 +218,20 @@ public static class PlayerInput
 				if (result is IEnumerator routine && target is MonoBehaviour mb) mb.StartCoroutine(routine);
 				return "called " + words[1];
 		}
-		return "commands: call Class.Method [args] | show | quit";
+		return "commands: call Class.Method[@ObjectName] [args] | show | quit";
+	}
+
+	// The live (active) component of that class; with a name, the one on the object of that name or under an ancestor
+	// of that name.
+	static Component Live(Type type, string objectName)
+	{
+		foreach (Component c in (Component[])Object.FindObjectsOfType(type))
+		{
+			if (objectName == null) return c;
+			for (Transform t = c.transform; t != null; t = t.parent)
+				if (t.name == objectName) return c;
+		}
+		return null;
 	}
 
 	// A GameObject argument (a button handed to its handler) is named: the first active object of that name.

@@ -1,6 +1,6 @@
 // Stand-in for the Unity player loop (the host): EngineHost is the API the player program and the tests
 // drive (load the first scene, run frames); Engine keeps the live objects and runs one frame: Start, FixedUpdate,
-// Update, Invoke, coroutines, LateUpdate, end-of-frame coroutines, then pending Destroy calls.
+// posted plug-in answers, Update, Invoke, coroutines, LateUpdate, end-of-frame coroutines, then pending Destroy calls.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -18,6 +18,12 @@ namespace UnityEngine
 		/// requested type on that placeholder adds (null: the requested type itself). The player fills it from the game.
 		/// </summary>
 		public static Func<string, Type, Type> PlaceholderComponentResolver { get; set; }
+
+		/// <summary>
+		/// Serialized lists that a prefab fills: (declaring class, field name) -> how many blank entries a blank prefab
+		/// holds (0: none, the list stays empty). The player fills it from its table.
+		/// </summary>
+		public static Func<Type, string, int> PlaceholderListCountResolver { get; set; }
 
 		/// <summary>Whether the object is the root of a copy made by Instantiate (as a prefab's instance is).</summary>
 		public static bool IsInstantiated(GameObject go) { return go.m_Instantiated; }
@@ -48,6 +54,9 @@ namespace UnityEngine
 			return condition();
 		}
 
+		/// <summary>Runs the action on the next frame, before Update: how a native plug-in's answer reaches the game.</summary>
+		public static void Post(Action action) { Engine.Post(action); }
+
 		/// <summary>Destroys every object and clears the engine's state, for a fresh boot.</summary>
 		public static void Reset() { Engine.Reset(); }
 	}
@@ -73,6 +82,7 @@ namespace UnityEngine
 		static readonly List<MonoBehaviour> s_PendingStart = new List<MonoBehaviour>();
 		static readonly List<DestroyEntry> s_PendingDestroy = new List<DestroyEntry>();
 		static readonly List<InvokeEntry> s_Invokes = new List<InvokeEntry>();
+		static readonly List<Action> s_Posted = new List<Action>();
 		static bool s_QuitSent;
 
 		internal static void Register(GameObject go) { s_Objects.Add(go); }
@@ -204,6 +214,15 @@ namespace UnityEngine
 			s_Invokes.RemoveAll(e => e.cancelled);
 		}
 
+		internal static void Post(Action action) { s_Posted.Add(action); }
+
+		static void RunPosted()
+		{
+			Action[] due = s_Posted.ToArray();
+			s_Posted.Clear();
+			foreach (Action a in due) a();
+		}
+
 		// ---- the frame ----
 		static void RunStarts()
 		{
@@ -229,6 +248,7 @@ namespace UnityEngine
 			RunStarts();
 			MonoBehaviour[] list = s_Behaviours.ToArray();
 			SendToRunning(list, "FixedUpdate");
+			RunPosted();
 			SendToRunning(list, "Update");
 			RunInvokes();
 			CoroutineRunner.Step(false);
@@ -254,6 +274,7 @@ namespace UnityEngine
 			s_PendingStart.Clear();
 			s_PendingDestroy.Clear();
 			s_Invokes.Clear();
+			s_Posted.Clear();
 			s_QuitSent = false;
 			CoroutineRunner.Reset();
 			SceneManager.Reset();

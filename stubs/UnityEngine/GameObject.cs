@@ -14,6 +14,8 @@ namespace UnityEngine
 		internal bool m_ActiveSelf = true;
 		internal bool m_IsPlaceholder;
 		internal bool m_Instantiated;
+		internal object m_FilledOwner;         // a blank made for a field: the field's owner and the field
+		internal FieldInfo m_FilledField;
 		internal SceneManagement.SceneData m_Scene;   // meaningful on root objects
 		string m_Tag = "Untagged";
 

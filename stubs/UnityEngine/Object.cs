@@ -105,11 +105,12 @@ namespace UnityEngine
 
 		public static Object[] FindObjectsOfType(Type type)
 		{
-			// Like Unity: only objects that are active in the hierarchy (and enabled scripts are not required).
+			// Like Unity: only objects that are active in the hierarchy (and enabled scripts are not required); blanks
+			// that the game's code replaced by its own objects are not there.
 			List<Object> found = new List<Object>();
 			foreach (GameObject go in Engine.AllGameObjects())
 			{
-				if (!go.activeInHierarchy) continue;
+				if (!go.activeInHierarchy || IsReplacedBlank(go)) continue;
 				if (type.IsAssignableFrom(typeof(GameObject))) { found.Add(go); continue; }
 				foreach (Component c in go.m_Components)
 					if (IsAlive(c) && type.IsInstanceOfType(c)) found.Add(c);
@@ -118,6 +119,13 @@ namespace UnityEngine
 			Array arr = Array.CreateInstance(elem, found.Count);
 			for (int i = 0; i < found.Count; i++) arr.SetValue(found[i], i);
 			return (Object[])arr;
+		}
+
+		static bool IsReplacedBlank(GameObject go)
+		{
+			for (Transform t = go.m_Transform; !(t is null); t = t.m_Parent)
+				if (Placeholders.IsReplaced(t.m_GameObject)) return true;
+			return false;
 		}
 
 		public static T[] FindObjectsOfType<T>() where T : Object { return (T[])FindObjectsOfType(typeof(T)); }

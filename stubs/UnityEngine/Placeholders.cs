@@ -1,11 +1,13 @@
 // Stand-in for what Unity's scenes and prefabs would supply (Unity engine): engine scenes, prefabs and art are
 // not written, so when a script component is created each serialized field (public, or [SerializeField]) that
 // is still null gets a blank value: a Component field -> a blank placeholder child object named after the field
-// carrying that component; a GameObject field -> a blank placeholder child; arrays and List<T> -> empty; string
-// -> ""; a [Serializable] plain class -> a new instance, filled the same way; the empty slots of an array sized in
-// code are filled likewise. A type already being filled higher
-// up is not filled again, and the depth is capped. Fields declared by the stand-in libraries' own classes are
-// left to those classes.
+// carrying that component; a GameObject field -> a blank placeholder child; arrays and List<T> -> empty, or as many
+// blank entries as the game's code indexes where the player's table names the field (an empty list the field starts
+// with is a prefab's too); string -> ""; a [Serializable] plain class -> a new instance, filled the same way; the
+// empty slots of an array sized in code are filled likewise. A type already being filled higher up is not filled
+// again, and the depth is capped. A blank whose field the game's code later sets to an object of its own is not
+// found by FindObjectsOfType (on the device the field held no such object). Fields declared by the stand-in
+// libraries' own classes are left to those classes.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -101,6 +103,21 @@ namespace UnityEngine
 				{
 					if (f.FieldType.IsValueType || !IsSerialized(f)) continue;
 					object cur = f.GetValue(target);
+					Func<Type, string, int> counts = EngineHost.PlaceholderListCountResolver;
+					int count = counts == null ? 0 : counts(t, f.Name);
+					if (count > 0 && (cur == null || cur is IList empty && empty.Count == 0))
+					{
+						// A list that the prefab fills: as many blank entries as the game's code indexes.
+						Type elem = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.GetGenericArguments()[0];
+						IList list = f.FieldType.IsArray ? Array.CreateInstance(elem, count) : (IList)Activator.CreateInstance(f.FieldType);
+						for (int i = 0; i < count; i++)
+						{
+							object entry = MakeValue(elem, f.Name + i, owner, depth);
+							if (list is Array a) a.SetValue(entry, i); else list.Add(entry);
+						}
+						f.SetValue(target, list);
+						continue;
+					}
 					if (cur is Array arr && arr.Rank == 1)
 					{
 						// An array sized in code: its empty slots are what the prefab would have set.
@@ -110,9 +127,24 @@ namespace UnityEngine
 					}
 					if (cur != null) continue;
 					object value = MakeValue(f.FieldType, f.Name, owner, depth);
-					if (value != null) f.SetValue(target, value);
+					if (value == null) continue;
+					f.SetValue(target, value);
+					GameObject made = value as GameObject ?? (value as Component)?.m_GameObject;
+					if (!(made is null)) { made.m_FilledOwner = target; made.m_FilledField = f; }
 				}
 			}
+		}
+
+		/// <summary>
+		/// Whether the blank was made for a field that the game's code has since set to an object of its own: the
+		/// object it stood in for is the code's, and the blank would not exist on the device.
+		/// </summary>
+		internal static bool IsReplaced(GameObject go)
+		{
+			if (go.m_FilledField == null) return false;
+			object cur = go.m_FilledField.GetValue(go.m_FilledOwner);
+			GameObject now = cur as GameObject ?? (cur as Component)?.m_GameObject;
+			return Object.IsAlive(now) && !ReferenceEquals(now, go);
 		}
 
 		static object MakeValue(Type ft, string name, GameObject owner, int depth)

@@ -153,16 +153,6 @@ public class CollectionTests
 
 	Scene100CharacterManageNew OpenCharacters() => Open<Scene100CharacterManageNew>(() => MainMenu.TempDeepLink(12), MB_SCENE._100_CHARACTER_MANAGE);
 
-	/// <summary>The blank stand-in for a scene's prefab has no tab buttons: they are given first.</summary>
-	static void GiveTabs(MBUiTab tab, int count)
-	{
-		while (tab.m_listElement.Count < count)
-		{
-			tab.m_listElement.Add(new GameObject("tab" + tab.m_listElement.Count));
-			tab.m_listElementEnable.Add(true);
-		}
-	}
-
 	long AddCharacter(int characterId, int level = 1)
 	{
 		lock (Server.Lock)
@@ -186,7 +176,6 @@ public class CollectionTests
 	{
 		ReloadCharacters();
 		var scene = OpenCharacters();
-		GiveTabs(GameFixture.Field<MBUiTab>(scene, "m_tab"), 3);
 		scene.SetTab(tab);
 		return scene;
 	}
@@ -365,8 +354,6 @@ public class CollectionTests
 		double gold = GameServer.State.Num(Server.User["gold"]);
 		scene.OnClickedSale();
 		var sale = (SaleNationSkillPopup)GameFixture.Top();
-		// The blank stand-in of the popup's prefab has no sort arrows: they are given before it starts.
-		while (sale.m_listArrow.Count < 3) sale.m_listArrow.Add(new GameObject("arrow").AddComponent<UISprite>());
 		Wait(() => GameFixture.Field<System.Collections.Generic.List<FMNationSkillServerData>>(sale, "m_listNationSkill").Count > 0, "nothing to sell");
 		sale.OnClickedSortingGrade(sale.m_toggleGrade);
 		sale.OnClickSelectAll();

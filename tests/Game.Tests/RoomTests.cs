@@ -189,15 +189,6 @@ public class RoomTests
 		lock (m_game.Server.State.Lock) reports = m_game.Server.State.Root["reports"]?.AsArray().Count ?? 0;
 		FMChatHistory.Instance().AddChat("a line before the report");
 
-		// The blank stand-in for the popup's prefab has no report-kind buttons: its four are given first.
-		MBPopupManager.Instance().AddGamePopupUi(MB_POPUP_TYPE.BLOCK, true, true, true);
-		var blank = MBPopupManager.Instance().GetGamePopupUi(MB_POPUP_TYPE.BLOCK).GetComponent<FMPopupBlock>();
-		while (blank.m_listBtnBgOn.Count < 4)
-		{
-			blank.m_listBtnBgOn.Add(new GameObject("on" + blank.m_listBtnBgOn.Count));
-			blank.m_listLabelInfo.Add(new GameObject("label" + blank.m_listLabelInfo.Count).AddComponent<UILabel>());
-		}
-
 		ai.obj_UserInfo.OnclickedBlockBtn();
 		FMPopupBlock block = MBPopupManager.Instance().GetGamePopupUi(MB_POPUP_TYPE.BLOCK).GetComponent<FMPopupBlock>();
 		try

@@ -166,18 +166,10 @@ public class StoreSocialTests
 		return popup;
 	}
 
-	/// <summary>
-	/// Taps a tab of the popup's tab bar; the tab's select event calls the popup's OnSelectTab. The blank stand-in for
-	/// the popup's prefab has no tab buttons: they are given first (the invite tab and the search tab).
-	/// </summary>
+	/// <summary>Taps a tab of the popup's tab bar; the tab's select event calls the popup's OnSelectTab.</summary>
 	static void SelectTab(PopUpInviteFriends popup, int index)
 	{
 		MBUiTab tab = GameFixture.Field<MBUiTab>(popup, "m_tabObj");
-		while (tab.m_listElement.Count < 2)
-		{
-			tab.m_listElement.Add(new GameObject("tab" + tab.m_listElement.Count));
-			tab.m_listElementEnable.Add(true);
-		}
 		tab.OnClicked(tab.m_listElement[index]);
 		popup.OnSelectTab(tab);
 	}
