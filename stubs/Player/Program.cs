@@ -164,7 +164,7 @@ public static class GamePlayer
 /// The player's input, standing in for the touch screen: lines on standard input. `call Class.Method[@ObjectName]
 /// [args]` invokes that public method on the live (active) object of that class, as tapping the button wired to it
 /// would; with @ObjectName, on the one on the object of that name or under an ancestor of that name (rows made by
-/// MBGrid are named Element_N). Args are parsed to the parameter types, a GameObject argument by the object's name; a
+/// MBGrid are named Element_N; "Element_2/m_recvBT": the one of that name in that row). Args are parsed to the parameter types, a GameObject argument by the object's name; a
 /// method that returns IEnumerator runs as a coroutine. `show` prints the open screens and popups with the texts of
 /// their labels; `quit` ends the run.
 /// </summary>
@@ -222,14 +222,16 @@ public static class PlayerInput
 	}
 
 	// The live (active) component of that class; with a name, the one on the object of that name or under an ancestor
-	// of that name.
+	// of that name ("Row/Button": on or under a Button that is under a Row).
 	static Component Live(Type type, string objectName)
 	{
+		string[] names = objectName == null ? new string[0] : objectName.Split('/');
 		foreach (Component c in (Component[])Object.FindObjectsOfType(type))
 		{
-			if (objectName == null) return c;
-			for (Transform t = c.transform; t != null; t = t.parent)
-				if (t.name == objectName) return c;
+			int k = names.Length - 1;
+			for (Transform t = c.transform; t != null && k >= 0; t = t.parent)
+				if (t.name == names[k]) k--;
+			if (k < 0) return c;
 		}
 		return null;
 	}

@@ -223,6 +223,8 @@ public class RoomTests
 		FMCompetitionGuide guide = Find<FMCompetitionGuide>();
 		if (guide != null) guide.OnClickClose();
 		Assert.True(m_game.RunUntil(() => Popups().Count == 0), "open: " + Top());
+		// The player's ranking comes from the leaderboard a frame later; then the screen's wait ends.
+		Assert.True(m_game.RunUntil(() => GameFixture.Field<int>(MBGlobal.Instance().m_MainFrame, "m_nWaitPopupCnt") == 0), "still waiting");
 		return competition;
 	}
 
