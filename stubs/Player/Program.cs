@@ -164,9 +164,9 @@ public static class GamePlayer
 /// The player's input, standing in for the touch screen: lines on standard input. `call Class.Method[@ObjectName]
 /// [args]` invokes that public method on the live (active) object of that class, as tapping the button wired to it
 /// would; with @ObjectName, on the one on the object of that name or under an ancestor of that name (rows made by
-/// MBGrid are named Element_N; "Element_2/m_recvBT": the one of that name in that row). Args are parsed to the parameter types, a GameObject argument by the object's name; a
-/// method that returns IEnumerator runs as a coroutine. `show` prints the open screens and popups with the texts of
-/// their labels; `quit` ends the run.
+/// MBGrid are named Element_N; "Element_2/m_recvBT": the one of that name in that row). Args are parsed to the
+/// parameter types, a GameObject argument by the object's name; a method that returns IEnumerator runs as a
+/// coroutine. `show` prints the open screens and popups with the texts of their labels; `quit` ends the run.
 /// </summary>
 public static class PlayerInput
 {

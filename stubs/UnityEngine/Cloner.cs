@@ -24,7 +24,15 @@ namespace UnityEngine
 			Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 			GameObject copy = CopyTree(src, map);
 			foreach (KeyValuePair<object, object> kv in new List<KeyValuePair<object, object>>(map))
+			{
 				if (kv.Key is Component sc && !(sc is Transform)) CopyFields(sc, (Component)kv.Value, map);
+				// A blank made for a field stays the blank of the copied field.
+				if (kv.Key is GameObject sg && sg.m_FilledField != null && map.TryGetValue(sg.m_FilledOwner, out object owner))
+				{
+					((GameObject)kv.Value).m_FilledOwner = owner;
+					((GameObject)kv.Value).m_FilledField = sg.m_FilledField;
+				}
+			}
 			copy.name = src.name + "(Clone)";
 			copy.m_Instantiated = true;
 
