@@ -20,13 +20,19 @@ namespace GameServer
 
 	public sealed class HttpApi
 	{
-		// Retcodes the client knows (MBNetworkHTTP.3.cs, MBNetworkHTTP.9.cs; values other than these are plain error popups).
+		// Retcodes the client knows (MBNetworkHTTP.3.cs, MBNetworkHTTP.9.cs, SaleFriendsPopup, SaleNationSkillPopup).
 		const int ERR_IAP_RECEIPT = 1310;   // in-app receipt refused (unpaid)
-		const int ERR_NOT_ENOUGH = 1001;    // not enough money or material
-		const int ERR_NOT_FOUND = 1002;     // no such item
 		const int ERR_NO_STAR_EVENT = 1062; // no star point event
 		const int ERR_STAR_ALREADY = 1064;  // star point step already received
+		const int ERR_CHAR_NOT_OWNED = 1023, ERR_CHAR_IN_USE = 1052, ERR_CHAR_LOCKED = 1053; // character sale
+		const int ERR_SKILL_NOT_OWNED = 1231, ERR_SKILL_IN_USE = 1232; // nation skill sale (MTOS_ERRORCODE_*)
+		// Refusals the client has no text of its own for (a plain error popup with the code; 1001 and 1002 have texts of
+		// other meanings).
 		const int ERR_BAD_REQUEST = 1000;   // a request the stand-in cannot read
+		const int ERR_NOT_ENOUGH = 1003;    // not enough money or material
+		const int ERR_NOT_FOUND = 1004;     // no such item
+		const int ERR_ALREADY = 1005;       // already owned or received
+		const int ERR_NOT_NOW = 1006;       // not possible now: not done yet, at its top level, used up
 
 		sealed class Ctx
 		{
@@ -198,7 +204,7 @@ namespace GameServer
 			{
 				var rule = Obj(c.S.Rules, "game_money_charge");
 				int cnt = Int(c.User["game_money_charge_cnt"]);
-				Must(cnt < Int(rule["max_count"], 5));
+				Must(cnt < Int(rule["max_count"], 5), ERR_NOT_NOW);
 				c.S.AddMoney("game_money", Num(rule["amount"], 1000000));
 				c.User["game_money_charge_cnt"] = cnt + 1;
 				return Pick(c.User, "game_money", "game_money_charge_cnt", "game_money_charge_reset_time");
@@ -320,7 +326,7 @@ namespace GameServer
 				var card = Find(c.S.Cards, "mycard_id", id);
 				Must(card != null, ERR_NOT_FOUND);
 				int maxLevel = Int(c.S.Rules["card_max_level"], 10), maxGrade = Int(c.S.Rules["card_max_grade"], 6);
-				Must((!level || Int(card["level"]) < maxLevel) && (!grade || Int(card["grade"]) < maxGrade));
+				Must((!level || Int(card["level"]) < maxLevel) && (!grade || Int(card["grade"]) < maxGrade), ERR_NOT_NOW);
 				double price = Num(c.S.Rules["card_levelup_price"], 1000) * Int(card["level"]);
 				Must(c.S.Pay(c.I("price_type") == 0 ? 1 : c.I("price_type"), price));
 				TakeMaterials(c.S.Cards, "mycard_id", c.Ids("material"), id);
@@ -415,7 +421,7 @@ namespace GameServer
 				long id = c.L("mycharacter_id");
 				var ch = Find(c.S.Characters, "mycharacter_id", id);
 				Must(ch != null, ERR_NOT_FOUND);
-				Must(Int(ch["level"]) < Int(c.S.Rules["character_max_level"], 10));
+				Must(Int(ch["level"]) < Int(c.S.Rules["character_max_level"], 10), ERR_NOT_NOW);
 				var mats = c.Ids("material").ToList();
 				Must(mats.All(m => Int(Find(c.S.Characters, "mycharacter_id", m)?["is_lock"]) == 0 && Int(Find(c.S.Characters, "mycharacter_id", m)?["deck"]) == 0), ERR_NOT_FOUND);
 				double price = Num(c.S.Rules["character_levelup_price"], 1000) * Int(ch["level"]);
@@ -450,7 +456,9 @@ namespace GameServer
 			Map("FuncCharacterSell", c =>
 			{
 				var ids = c.Ids("mycharacter_ids").ToList();
-				Must(ids.All(i => Int(Find(c.S.Characters, "mycharacter_id", i)?["deck"]) == 0 && Int(Find(c.S.Characters, "mycharacter_id", i)?["is_lock"]) == 0), ERR_NOT_FOUND);
+				Must(ids.All(i => Find(c.S.Characters, "mycharacter_id", i) != null), ERR_CHAR_NOT_OWNED);
+				Must(ids.All(i => Int(Find(c.S.Characters, "mycharacter_id", i)["deck"]) == 0), ERR_CHAR_IN_USE);
+				Must(ids.All(i => Int(Find(c.S.Characters, "mycharacter_id", i)["is_lock"]) == 0), ERR_CHAR_LOCKED);
 				var sold = TakeMaterials(c.S.Characters, "mycharacter_id", ids, 0);
 				double gold = sold.Sum(x => Num(c.S.Rules["character_sell_price"], 500) * Int(x["level"]));
 				c.S.AddMoney("gold", gold);
@@ -476,7 +484,7 @@ namespace GameServer
 			Map("FuncDiceOpen", c =>
 			{
 				int diceId = c.I("dice_id");
-				Must(!c.S.Dice.OfType<JsonObject>().Any(d => Int(d["dice_id"]) == diceId));
+				Must(!c.S.Dice.OfType<JsonObject>().Any(d => Int(d["dice_id"]) == diceId), ERR_ALREADY);
 				Must(c.S.Pay(c.I("price_type"), c.I("price")));
 				c.S.NewDice(diceId);
 				return new JsonObject { ["dice_list"] = CloneAll(c.S.Dice) };
@@ -486,7 +494,7 @@ namespace GameServer
 				var d = Find(c.S.Dice, "mydice_id", c.L("mydice_id"));
 				Must(d != null, ERR_NOT_FOUND);
 				int max = Int(c.S.Rules["dice_max_level"], 10);
-				Must(Int(d["level"]) < max);
+				Must(Int(d["level"]) < max, ERR_NOT_NOW);
 				double price = toMax ? 0 : Num(c.S.Rules["dice_levelup_price"], 1000) * Int(d["level"]);
 				Must(c.S.Pay(c.I("price_type") == 0 ? 1 : c.I("price_type"), price));
 				d["level"] = toMax ? max : Int(d["level"]) + 1;
@@ -506,7 +514,8 @@ namespace GameServer
 			Map("FuncNationItemSell", c =>
 			{
 				var ids = c.Ids("arr_sell_idx").ToList();
-				Must(ids.All(i => Int(Find(c.S.NationItems, KEY, i)?["deck_nation_code"]) == 0), ERR_NOT_FOUND);
+				Must(ids.All(i => Find(c.S.NationItems, KEY, i) != null), ERR_SKILL_NOT_OWNED);
+				Must(ids.All(i => Int(Find(c.S.NationItems, KEY, i)["deck_nation_code"]) == 0), ERR_SKILL_IN_USE);
 				var sold = TakeMaterials(c.S.NationItems, KEY, ids, 0);
 				// The price of each grade is the design's sell_price[grade - 1]; the reply gives the gold after the sale.
 				var prices = Arr(Obj(Obj(c.S.Root, "design"), "FuncNationItemDesignData"), "sell_price");
@@ -758,7 +767,8 @@ namespace GameServer
 		{
 			var m = Find(list, "id", id);
 			Must(m != null, ERR_NOT_FOUND);
-			Must(Int(m["is_reward"]) == 0 && Int(m["count"]) >= Int(m["max_count"]));
+			Must(Int(m["is_reward"]) == 0, ERR_ALREADY);
+			Must(Int(m["count"]) >= Int(m["max_count"]), ERR_NOT_NOW);
 			m["is_reward"] = 1;
 			var r = new JsonObject();
 			c.S.Grant(Int(m["reward_type"]), State.Str(m, "reward_detail", "0"), Num(m["reward_amount"]), r);
@@ -803,7 +813,7 @@ namespace GameServer
 				var f = Obj(c.S.Root, "fortune");
 				var days = Arr(f, "amounts");
 				int day = Int(f["day_id"], 1);
-				Must(day >= 1 && day <= days.Count && Long(f["next_time"]) <= Now);
+				Must(day >= 1 && day <= days.Count && Long(f["next_time"]) <= Now, ERR_NOT_NOW);
 				double amount = Num(days[day - 1]);
 				c.S.AddMoney("game_money", amount);
 				f["day_id"] = day + 1;
@@ -872,7 +882,7 @@ namespace GameServer
 				Must(!done.Any(n => Int(n) == stepNo), ERR_STAR_ALREADY);
 				var step = Arr(sp, "steps").OfType<JsonObject>().FirstOrDefault(x => Int(x["step"]) == stepNo);
 				Must(step != null, ERR_NOT_FOUND);
-				Must(Num(sp["total"]) >= Num(step["need_point"]));
+				Must(Num(sp["total"]) >= Num(step["need_point"]), ERR_NOT_NOW);
 				done.Add(stepNo);
 				var r = new JsonObject();
 				c.S.Grant(Int(step["reward_type"]), State.Str(step, "reward_detail", "0"), Num(step["reward_amount"]), r);

@@ -154,7 +154,7 @@ public class CollectionTests
 	Scene100CharacterManageNew OpenCharacters() => Open<Scene100CharacterManageNew>(() => MainMenu.TempDeepLink(12), MB_SCENE._100_CHARACTER_MANAGE);
 
 	/// <summary>The blank stand-in for a scene's prefab has no tab buttons: they are given first.</summary>
-	static void GiveTabs(MBUiTab tab, int count)
+	internal static void GiveTabs(MBUiTab tab, int count)
 	{
 		while (tab.m_listElement.Count < count)
 		{
@@ -233,6 +233,36 @@ public class CollectionTests
 		Assert.NotNull(Row(Server.Characters, "mycharacter_id", User.usingCharacter.m_i64InvenId));
 		Assert.True(GameServer.State.Num(Server.User["gold"]) > gold);
 		Assert.Null(User.GetCharInfoByInvenId(id));
+		Back(scene);
+	}
+
+	// A character locked meanwhile (here on the server) is refused with the sale's own reason; nothing is sold.
+	[Fact]
+	public void CharacterSaleOfALockedCharacterIsRefusedWithItsReason()
+	{
+		long id = AddCharacter(3);
+		ReloadCharacters();
+		var scene = OpenCharacters();
+		lock (Server.Lock) Row(Server.Characters, "mycharacter_id", id)["is_lock"] = 1;
+		try
+		{
+			scene.OnClickedOpenSalePopup();
+			var sale = WaitTop<SaleFriendsPopup>();
+			Wait(() => GameFixture.Field<System.Collections.Generic.List<MBInfoCharacterData>>(sale, "m_listCharacter").Count > 0, "nothing to sell");
+			sale.OnClickSelectAll();
+			if (GameFixture.Field<System.Collections.Generic.List<MBInfoCharacterData>>(sale, "m_listSaleCharacter").Count == 0) sale.OnClickSelectAll();
+			sale.OnClickedSale();
+			WaitTop<MBBasicBtn2PopupSell>().OnBtn0();
+			var error = WaitTop<MBBasicBtn1Popup>();
+			Wait(() => error.m_lDesc.text != "", "no error text");
+			Assert.Equal(MBText.http_error_title + "\n(1053)", error.m_lDesc.text);
+			error.OnBtn0();
+			Wait(() => Top() is MBBasicBtn1Popup reason && reason.m_lDesc.text == MBText.character_sell_text_result_fail_lock, "no reason given");
+			Assert.NotNull(Row(Server.Characters, "mycharacter_id", id));
+			Assert.NotNull(User.GetCharInfoByInvenId(id));
+		}
+		finally { lock (Server.Lock) GameServer.State.Remove(Server.Characters, "mycharacter_id", id); }
+		ReloadCharacters();
 		Back(scene);
 	}
 

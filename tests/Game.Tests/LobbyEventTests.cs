@@ -119,7 +119,8 @@ public class LobbyEventTests
 		look(saved >= 5);
 	}
 
-	// A mission not finished yet is refused by the server: nothing is marked claimed.
+	// A mission not finished yet is refused by the server with a code of that meaning (the client's plain error
+	// popup with the code, not the text of another code): nothing is marked claimed.
 	[Fact]
 	public void UnfinishedMissionIsNotClaimed()
 	{
@@ -130,7 +131,9 @@ public class LobbyEventTests
 		Assert.NotNull(open);
 		int badge = MBUserInfo.Instance.iRewardCountDaily.Val;
 		popup.OnClickedReward(MBUserInfo.Instance.listDailyMission.IndexOf(open));
-		Assert.True(RunUntil(() => Open<MBBasicBtn1Popup>() != null), "no error shown");
+		MBBasicBtn1Popup error = null;
+		Assert.True(RunUntil(() => (error = Open<MBBasicBtn1Popup>()) != null && error.m_lDesc.text != ""), "no error shown");
+		Assert.Equal(MBText.http_error_title + "\n(1006)", error.m_lDesc.text);
 		Assert.False(open.m_isRewarded);
 		Assert.Equal(badge, MBUserInfo.Instance.iRewardCountDaily.Val);
 		CloseAll();
