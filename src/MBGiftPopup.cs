@@ -3,7 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// Gift boxes: opening a box (normal, higher, diamond higher) asks the server for its reward
-/// (FuncGiftBoxReward) and plays the reward roulette that stops on it.
+/// (FuncGiftBoxReward) and plays the reward roulette that stops on it; when it has stopped the reward
+/// is the player's (or waits in the mailbox when the server sent it there).
 /// </summary>
 public class MBGiftPopup : MBPopupLayer
 {
@@ -34,8 +35,26 @@ public class MBGiftPopup : MBPopupLayer
         {
             if ( !ret.isSuccess () || reward.contents == null )
                 return;
-            MBUIStateManager.Instance.PushRoulettePopupFPReward ( type, reward.contents, new List<MBRewardInfo> (), null, null, UpdateInfo );
+            MBRewardInfo info = reward.contents;
+            MBUIStateManager.Instance.PushRoulettePopupFPReward ( type, info, new List<MBRewardInfo> (), SetElement, () => GiveReward ( info ), UpdateInfo );
         } ) ) );
+    }
+
+    // A roulette element shows the reward it stands for.
+    private void SetElement ( GameObject obj, MBRewardInfo info )
+    {
+        UILabel label = obj.GetComponentInChildren<UILabel> ( true );
+        if ( label != null )
+            label.text = string.Format ( "{0} {1}", info.RewardName (), info.amount );
+    }
+
+    private void GiveReward ( MBRewardInfo info )
+    {
+        if ( info.send_reward_mail == 1 )
+            MBUserInfo.Instance.MailAdd ();
+        else
+            MBRewardInfo.Reward ( info.itemType, info.detail, (int)info.amount );
+        MBTopInfomation.Instance.UpdateUI ();
     }
 
     public void OnClickClose ()

@@ -84,6 +84,8 @@ public class MBRewardInfo
 			return MBText.reward_gold_name;
 		case MB_SHOP_TYPE_ITEM.DIAMOND:
 			return MBText.reward_diamond_name;
+		case MB_SHOP_TYPE_ITEM.ENERGY:
+			return MBText.reward_energy_name;
 		}
 		return itemType.ToString();
 	}

@@ -349,25 +349,59 @@ public class LobbyEventTests
 		CloseAll();
 	}
 
-	// The gift box (opened from its link) spends friend points for a box; the roulette stops on the server's
-	// reward and a tap closes it.
+	// The gift box (opened from its link) spends friend points for a box (five boxes' worth for the higher one) or
+	// 10 diamonds, the same on the server and the client; the roulette shows the server's reward and stops on it, the
+	// reward is the player's, and a tap closes it.
 	[Fact]
 	public void GiftBoxSpinsTheRouletteToTheReward()
 	{
 		m_game.MainMenu.TempDeepLink(6);
 		MBGiftPopup gift = null;
 		Assert.True(RunUntil(() => (gift = Open<MBGiftPopup>()) != null), "no gift box");
-		double fp = (double)Server(r => r["user"]["fp"]);
-		int clientFp = MBUserInfo.Instance.nFriendPoint.Val;
-		gift.OnClickedOpenBox(0);
-		MBRoulettePopup roulette = null;
-		Assert.True(RunUntil(() => (roulette = Open<MBRoulettePopup>()) != null), "no roulette");
-		Assert.Equal(fp - 100, (double)Server(r => r["user"]["fp"]));
-		Assert.Equal(clientFp - MBDesignData.friendPointMax, MBUserInfo.Instance.nFriendPoint.Val);
-		Assert.True(RunUntil(() => roulette.roulette.m_isDone), "the roulette did not stop");
-		roulette.roulette.OnClicked();
-		Assert.True(RunUntil(() => Open<MBRoulettePopup>() == null), "the roulette stayed open");
-		Assert.Equal(MBUtil.GetCommaNumber(MBUserInfo.Instance.nFriendPoint.Val), gift.m_lbFriendPoint.text);
+		MBUserInfo user = MBUserInfo.Instance;
+		Func<string, double> money = k => (double)Server(r => r["user"][k]);
+		// Opens a box and spins its roulette to the end; each figure has moved the same on server and client.
+		Action<int, string> open = (box, reward) =>
+		{
+			double fp = money("fp"), diamond = money("diamond"), gold = money("gold"), energy = money("energy");
+			int clientFp = user.nFriendPoint.Val, clientDiamond = user.nDiamond.Val, clientGold = user.nGold.Val, clientEnergy = user.nEnergy.Val;
+			gift.OnClickedOpenBox(box);
+			MBRoulettePopup roulette = null;
+			Assert.True(RunUntil(() => (roulette = Open<MBRoulettePopup>()) != null), "no roulette");
+			if (reward != null) Assert.Contains(reward, roulette.GetComponentsInChildren<UILabel>().Select(l => l.text));
+			Assert.True(RunUntil(() => roulette.roulette.m_isDone), "the roulette did not stop");
+			roulette.roulette.OnClicked();
+			Assert.True(RunUntil(() => Open<MBRoulettePopup>() == null), "the roulette stayed open");
+			Assert.Equal(money("fp") - fp, user.nFriendPoint.Val - clientFp);
+			Assert.Equal(money("diamond") - diamond, user.nDiamond.Val - clientDiamond);
+			Assert.Equal(money("gold") - gold, user.nGold.Val - clientGold);
+			Assert.Equal(money("energy") - energy, user.nEnergy.Val - clientEnergy);
+			Assert.Equal(MBUtil.GetCommaNumber(user.nFriendPoint.Val), gift.m_lbFriendPoint.text);
+		};
+		double before = money("fp");
+		open(0, null);
+		Assert.Equal(before - MBDesignData.friendPointMax, money("fp"));
+
+		JsonNode rules = Server(r => r["rules"]["giftbox"]);
+		SetServer(r =>
+		{
+			r["user"]["fp"] = 5 * MBDesignData.friendPointMax;
+			r["rules"]["giftbox"]["2"]["rewards"] = new JsonArray(new JsonObject { ["select_group"] = 1, ["reward_type"] = 1, ["reward_amount"] = 5000 });
+		});
+		// The client reads the new friend points as the user info is read again.
+		bool read = false;
+		MBNetworkHTTP.Instance().StartCoroutine(MBNetworkHTTP.Instance().RequestFuncUserInfo(new NetResponse(r => read = true)));
+		Assert.True(RunUntil(() => read && user.nFriendPoint.Val == 5 * MBDesignData.friendPointMax), "the user info was not read");
+		try
+		{
+			double gold = money("gold"), diamond = money("diamond");
+			open(1, MBText.reward_gold_name + " 5000");
+			Assert.Equal(0, money("fp"));
+			open(2, MBText.reward_gold_name + " 5000");
+			Assert.Equal(diamond - 10, money("diamond"));
+			Assert.Equal(gold + 10000, money("gold"));
+		}
+		finally { SetServer(r => r["rules"]["giftbox"] = GameServer.State.Clone(rules)); }
 		gift.OnClickClose();
 		CloseAll();
 	}
