@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Comeback event: the days attended and today's reward from the comeback event reply; the reward
-/// button claims it (FuncComebackReward).
+/// button claims it (FuncComebackReward) and the reward the reply names is the player's.
 /// </summary>
 public class FMReturnPopup : MBPopupLayer
 {
@@ -29,8 +29,10 @@ public class FMReturnPopup : MBPopupLayer
     {
         MBNetworkHTTP.Instance ().StartCoroutine ( MBNetworkHTTP.Instance ().RequestFuncComebackReward ( m_nIdx, m_nCurDay, new NetResponse ( ( NetResponse ret ) =>
         {
-            if ( ret.isSuccess () )
-                CloseStart ();
+            if ( !ret.isSuccess () )
+                return;
+            MBRewardInfo.RewardArray ( ret.retdata["reward"].AsArray );
+            CloseStart ();
         } ) ) );
     }
 

@@ -59,14 +59,21 @@ public class Popup_StarPoint : MBPopupLayer
     }
 
     /// <summary>
-    /// Claims the next reward step.
+    /// Claims a reward step: the reward the reply names is the player's, and the popup shows the
+    /// reply's star points; a step already received (1064) is told so.
     /// </summary>
     public void OnClickedReward ( int step )
     {
         MBNetworkHTTP.Instance ().StartCoroutine ( MBNetworkHTTP.Instance ().RequestFuncStarPointReward ( step, new NetResponse ( ( NetResponse ret ) =>
         {
             if ( ret.isSuccess () )
+            {
+                MBRewardInfo.RewardArray ( ret.retdata["reward"].AsArray );
+                SetData ( ret );
                 MBUIStateManager.Instance.PushStarPointResultPopup ();
+            }
+            else if ( ret.retcode == 1064 )
+                MBUIStateManager.Instance.PushPopupBasic1BtnOk ( string.Empty, MBText.evnet_starpoint_already_get, 2, 34, false, false, false );
         } ) ) );
     }
 

@@ -24,6 +24,7 @@ namespace GameServer
 		const int ERR_IAP_RECEIPT = 1310;   // in-app receipt refused (unpaid)
 		const int ERR_NO_STAR_EVENT = 1062; // no star point event
 		const int ERR_STAR_ALREADY = 1064;  // star point step already received
+		const int ERR_NO_COMEBACK = 1057;   // no comeback event
 		const int ERR_CHAR_NOT_OWNED = 1023, ERR_CHAR_IN_USE = 1052, ERR_CHAR_LOCKED = 1053; // character sale
 		const int ERR_SKILL_NOT_OWNED = 1231, ERR_SKILL_IN_USE = 1232; // nation skill sale (MTOS_ERRORCODE_*)
 		// Refusals the client has no text of its own for (a plain error popup with the code; 1001 and 1002 have texts of
@@ -775,6 +776,21 @@ namespace GameServer
 			return r;
 		}
 
+		/// <summary>Grants the reward a row names (reward_type, reward_detail, reward_amount) and adds it to the reply's "reward" list.</summary>
+		static void GrantNamed(State s, JsonObject row, JsonObject reply)
+		{
+			s.Grant(Int(row["reward_type"]), State.Str(row, "reward_detail", "0"), Num(row["reward_amount"]), reply);
+			Arr(reply, "reward").Add(new JsonObject { ["reward_type"] = Int(row["reward_type"]), ["reward_amount"] = Number(Num(row["reward_amount"])), ["detail"] = State.Str(row, "reward_detail", "0") });
+		}
+
+		/// <summary>The star point state with reward_cnt: the steps reached and not yet received.</summary>
+		static JsonObject StarPoints(JsonObject sp)
+		{
+			var r = Copy(sp);
+			r["reward_cnt"] = Arr(sp, "steps").OfType<JsonObject>().Count(x => Num(sp["total"]) >= Num(x["need_point"]) && !Arr(sp, "rewarded_steps").Any(n => Int(n) == Int(x["step"])));
+			return r;
+		}
+
 		void MapMissionsAndEvents()
 		{
 			JsonArray M(Ctx c, string k) => Arr(Obj(c.S.Root, "missions"), k);
@@ -857,21 +873,26 @@ namespace GameServer
 				return new JsonObject { ["is_reward"] = 1, ["reward_info"] = Clone(items) };
 			});
 			Map("FuncDayEvent", c => new JsonObject { ["event"] = CloneAll(Arr(c.S.Root, "day_events")) });
-			Map("FuncComebackEvent", c => Copy(Obj(c.S.Root, "comeback_event")));
+			Map("FuncComebackEvent", c =>
+			{
+				if (!(c.S.Root["comeback_event"] is JsonObject ev)) throw new ApiError(ERR_NO_COMEBACK);
+				return Copy(ev);
+			});
 			Map("FuncComebackReward", c =>
 			{
 				// The offered comeback reward (state "comeback_event" {idx, cur_day}) is taken once: the event leaves the
-				// state, and a reward it names is granted.
+				// state, and a reward it names is granted and named in the reply.
 				var ev = c.S.Root["comeback_event"] as JsonObject;
-				Must(ev != null && Int(ev["idx"]) == c.I("evt_idx") && Int(ev["cur_day"]) == c.I("evt_type"), ERR_NOT_FOUND);
-				if (ev["reward_type"] != null) c.S.Grant(Int(ev["reward_type"]), State.Str(ev, "reward_detail", "0"), Num(ev["reward_amount"]), new JsonObject());
+				Must(ev != null && Int(ev["idx"]) == c.I("evt_idx") && Int(ev["cur_day"]) == c.I("evt_type"), ERR_NO_COMEBACK);
+				var r = new JsonObject { ["reward"] = new JsonArray() };
+				if (ev["reward_type"] != null) GrantNamed(c.S, ev, r);
 				c.S.Root.Remove("comeback_event");
-				return new JsonObject();
+				return r;
 			});
 			Map("FuncStarPointInfo", c =>
 			{
 				if (!(c.S.Root["star_point"] is JsonObject sp)) throw new ApiError(ERR_NO_STAR_EVENT);
-				return Copy(sp);
+				return StarPoints(sp);
 			});
 			Map("FuncStarPointReward", c =>
 			{
@@ -884,8 +905,9 @@ namespace GameServer
 				Must(step != null, ERR_NOT_FOUND);
 				Must(Num(sp["total"]) >= Num(step["need_point"]), ERR_NOT_NOW);
 				done.Add(stepNo);
-				var r = new JsonObject();
-				c.S.Grant(Int(step["reward_type"]), State.Str(step, "reward_detail", "0"), Num(step["reward_amount"]), r);
+				var r = StarPoints(sp);
+				r["reward"] = new JsonArray();
+				GrantNamed(c.S, step, r);
 				return r;
 			});
 			Map("FuncReqKakaoEmotion_v3", c => new JsonObject { ["emoticon_reward_status"] = Int(c.User["emoticon_reward_status"]) });

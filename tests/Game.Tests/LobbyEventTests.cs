@@ -173,10 +173,11 @@ public class LobbyEventTests
 		icon.FoldPopup();
 	}
 
-	// The star point icon shows the points collected; a reached step is rewarded once. The comeback icon shows
-	// the comeback event.
+	// The star point icon shows the points collected and the rewards left (as the server counts them); a reached step
+	// is rewarded once and the reward is the player's at once. The comeback icon shows the comeback event, whose reward
+	// is taken once; after that there is no event and the server says so.
 	[Fact]
-	public void StarPointAndComebackEventsOpenTheirPopups()
+	public void StarPointAndComebackRewardsReachThePlayer()
 	{
 		m_game.MainMenu.StarPointEvent2Popup();
 		Popup_StarPoint star = null;
@@ -185,22 +186,42 @@ public class LobbyEventTests
 		Assert.Equal(MBUtil.GetCommaNumber(total), star.m_lbTotal.text);
 
 		bool stepDone = Server(r => r["star_point"]["rewarded_steps"]).AsArray().Any(n => (int)n == 1);
+		Assert.Equal(stepDone ? "0" : "1", star.m_lbRewardCount.text);
 		int gold = MBUserInfo.Instance.nGold.Val;
-		star.OnClickedReward(1);
 		if (!stepDone)
+		{
+			star.OnClickedReward(1);
 			Assert.True(RunUntil(() => Open<Popup_StarPoint_result>() != null), "no reward result");
+			Assert.Equal(gold + (int)Server(r => r["star_point"]["steps"][0]["reward_amount"]), MBUserInfo.Instance.nGold.Val);
+			Assert.Equal("0", star.m_lbRewardCount.text);
+		}
 		Assert.Contains(1, Server(r => r["star_point"]["rewarded_steps"]).AsArray().Select(n => (int)n));
 		CloseAll();
 
-		m_game.MainMenu.ReturnEvent2Popup();
-		FMReturnPopup comeback = null;
-		Assert.True(RunUntil(() => (comeback = Open<FMReturnPopup>()) != null), "no comeback popup");
-		comeback.OnClickClose();
+		JsonNode saved = Server(r => r["comeback_event"]);
+		try
+		{
+			m_game.MainMenu.ReturnEvent2Popup();
+			FMReturnPopup comeback = null;
+			Assert.True(RunUntil(() => (comeback = Open<FMReturnPopup>()) != null), "no comeback popup");
+			gold = MBUserInfo.Instance.nGold.Val;
+			comeback.OnClickedReward();
+			Assert.True(RunUntil(() => Open<FMReturnPopup>() == null), "the comeback reward was not taken");
+			Assert.Equal(gold + (int)saved["reward_amount"], MBUserInfo.Instance.nGold.Val);
+			Assert.Null(Server(r => r["comeback_event"]));
+
+			m_game.MainMenu.ReturnEvent2Popup();
+			MBBasicBtn1Popup none = null;
+			Assert.True(RunUntil(() => (none = Open<MBBasicBtn1Popup>()) != null && none.m_lDesc.text != ""), "no refusal shown");
+			Assert.Equal(MBText.http_error_title + "\n(1057)", none.m_lDesc.text);
+			Assert.Null(Open<FMReturnPopup>());
+		}
+		finally { SetServer(r => r["comeback_event"] = GameServer.State.Clone(saved)); }
 		CloseAll();
 	}
 
 	// With no star point event on the server (1062) the player is told it is over, and confirming removes
-	// the icon; a step already received (1064) changes nothing.
+	// the icon; a step already received (1064) is told so and changes nothing.
 	[Fact]
 	public void StarPointEventOverAndStepAlreadyReceived()
 	{
@@ -218,6 +239,20 @@ public class LobbyEventTests
 				Assert.False(icon.activeSelf);
 		}
 		finally { SetServer(r => r["star_point"] = GameServer.State.Clone(saved)); }
+		CloseAll();
+
+		SetServer(r => { var done = r["star_point"]["rewarded_steps"].AsArray(); if (!done.Any(n => (int)n == 1)) done.Add(1); });
+		m_game.MainMenu.StarPointEvent2Popup();
+		Popup_StarPoint star = null;
+		Assert.True(RunUntil(() => (star = Open<Popup_StarPoint>()) != null), "no star point popup");
+		int gold = MBUserInfo.Instance.nGold.Val;
+		star.OnClickedReward(1);
+		MBBasicBtn1Popup already = null;
+		Assert.True(RunUntil(() => (already = Open<MBBasicBtn1Popup>()) != null && already.m_lDesc.text != ""), "no already-received notice");
+		Assert.Equal(MBText.evnet_starpoint_already_get, already.m_lDesc.text);
+		Assert.Null(Open<Popup_StarPoint_result>());
+		Assert.Equal(gold, MBUserInfo.Instance.nGold.Val);
+		Assert.Single(Server(r => r["star_point"]["rewarded_steps"]).AsArray(), n => (int)n == 1);
 		CloseAll();
 	}
 
