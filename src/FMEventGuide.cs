@@ -4,7 +4,8 @@ using UnityEngine;
 /// <summary>
 /// The event guide of the landmark and character screens: the same balloon steps as the menu
 /// tutorial (a title or pointing balloon starts it, queued steps follow after their delay or on a
-/// touch), keyed by the screen's part and step number.
+/// touch), keyed by the screen's part and step number. Leaving the step marked last records the
+/// part as shown (FMMenuTutorialData).
 /// </summary>
 public class FMEventGuide : FMMenuTutorial
 {
@@ -28,7 +29,7 @@ public class FMEventGuide : FMMenuTutorial
 	public void StartBalloon(Enum ePart, int nStep, EventTutoBalloonType eType, GameObject objTarget, Vector3 vPos, string strText,
 		bool bBlock, float fTime, UIBasicSprite.Flip flip, float fScale, string strSprite, bool bLast)
 	{
-		Show(new Step { objTarget = objTarget, strText = strText, fDelay = fTime, bTouch = true });
+		Show(new Step { objTarget = objTarget, strText = strText, fDelay = fTime, bTouch = true, onNext = Done(ePart, bLast) });
 	}
 
 	public void StartBalloon(EventTutoBalloonType eType, GameObject objTarget, Vector3 vPos, string strText)
@@ -45,7 +46,12 @@ public class FMEventGuide : FMMenuTutorial
 	public void SetTouchNextStep(Enum ePart, int nStep, EventTutoBalloonType eType, GameObject objTarget, Vector3 vPos, string strText,
 		bool bBlock, float fDelay, UIBasicSprite.Flip flip, float fScale, string strSprite, bool bLast)
 	{
-		Queue(new Step { objTarget = objTarget, strText = strText, fDelay = fDelay, bTouch = true });
+		Queue(new Step { objTarget = objTarget, strText = strText, fDelay = fDelay, bTouch = true, onNext = Done(ePart, bLast) });
+	}
+
+	static Action Done(Enum ePart, bool bLast)
+	{
+		return bLast ? () => FMMenuTutorialData.Instance().SetTutoState(ePart) : (Action)null;
 	}
 
 	/// <summary>From here on a touch on the background moves the guide on.</summary>

@@ -219,6 +219,12 @@ public class FMFriendsMissionListItem : MonoBehaviour {
                             logDataForKakaoMissionComplete.valueNo = (long)m_tableData.m_nRewardAmount;
                             LogForKakao.SendActionLog(LogForKakao.eActionLog.mission_complet, logDataForKakaoMissionComplete);
 
+                            // The reward is the player's now, or waits in the mailbox when the server sent it there.
+                            if (sendMailResult == 1)
+                                MBUserInfo.Instance.MailAdd();
+                            else
+                                MBRewardInfo.Reward((MB_SHOP_TYPE_ITEM)m_tableData.m_nRewardType, string.Empty, (int)m_tableData.m_nRewardAmount);
+
                             // NEW 알림 팝업.
                             MBUIStateManager.Instance.PushFriendsMissionCompleteNoticePopup(m_tableData, MBText.popup_friends_mission_reward_title, m_tableData.m_strTitle);
 

@@ -35,4 +35,12 @@ public class FMMenuTutorialData
 	public bool GetLandMarkTutoState(LandMarkPart ePart) { return PlayerPrefs.GetInt(LANDMARK_KEY + (int)ePart, 0) == 1; }
 	public bool GetLandMarkTutoState(CharacterPart ePart) { return PlayerPrefs.GetInt(CHARACTER_KEY + (int)ePart, 0) == 1; }
 	public bool GetSkillTutoState(SkillPart ePart) { return PlayerPrefs.GetInt(SKILL_KEY + (int)ePart, 0) == 1; }
+
+	/// <summary>Records a land-mark, character or skill tutorial part as shown.</summary>
+	public void SetTutoState(Enum ePart)
+	{
+		string key = ePart is CharacterPart ? CHARACTER_KEY : ePart is SkillPart ? SKILL_KEY : LANDMARK_KEY;
+		PlayerPrefs.SetInt(key + Convert.ToInt32(ePart), 1);
+		PlayerPrefs.Save();
+	}
 }

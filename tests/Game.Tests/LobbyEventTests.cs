@@ -140,33 +140,67 @@ public class LobbyEventTests
 	}
 
 	// The friends-mission icon shows the character's missions with their progress; a finished one offers its
-	// reward, which takes the player to the character screen's mission popup, where it is claimed.
+	// reward, which takes the player to the character screen's mission popup once that screen's tutorial has been
+	// shown on this device (the guide records it when its last step is left), where it is claimed and the reward is
+	// the player's at once.
 	[Fact]
 	public void FriendsMissionIconListsAndClaimsTheCharactersMission()
 	{
 		FMFriendsMission_MainMenu icon = MBCommonUIManager.Instance.m_friendsMissionBtn_MainMenu;
-		icon.onClickedFriendsMissionIcon();
-		Assert.True(RunUntil(() => icon.isOpen()), "no mission list");
-		FMFriendsMissionListItem row = icon.m_FriendsMissionListItem[0];
+		Func<FMFriendsMissionListItem> link = () =>
+		{
+			// A tap soon after the last one is not taken: tapped until the list is open.
+			Assert.True(RunUntil(() =>
+			{
+				if (!icon.isOpen()) icon.onClickedFriendsMissionIcon();
+				return icon.isOpen();
+			}), "no mission list");
+			return icon.m_FriendsMissionListItem[0];
+		};
+		FMFriendsMissionListItem row = link();
 		Assert.Equal("Play 1 game(1/1)", row.m_lbInfo.text);
 		Assert.True(row.m_goBtnReward.activeSelf);
 
-		// This device has shown the character screen's tutorial, so the link opens the mission popup there.
+		// A fresh device of a player below level 5: the link opens the character screen and its tutorial.
 		string tutoKey = "CharacterTuto_" + (int)CharacterPart.CharacterScene;
-		int tuto = PlayerPrefs.GetInt(tutoKey, 0);
-		PlayerPrefs.SetInt(tutoKey, 1);
+		int tuto = PlayerPrefs.GetInt(tutoKey, 0), level = MBUserInfo.Instance.nLevel.Val;
+		PlayerPrefs.SetInt(tutoKey, 0);
+		MBUserInfo.Instance.nLevel.Val = 4;
 		try
 		{
 			row.onClickedFriendsMissionList_Reward();
+			Scene100CharacterManageNew scene = null;
+			Assert.True(RunUntil(() => (scene = GameFixture.Find<Scene100CharacterManageNew>()) != null && MBSceneManager.Instance().GetCurrentScene() == MB_SCENE._100_CHARACTER_MANAGE), "no character screen");
+			Assert.Null(Open<Popup_FriendsMission>());
+			CollectionTests.GiveTabs(GameFixture.Field<MBUiTab>(scene, "m_tab"), 3);
+			scene.SetTab(0);
+			FMEventGuide guide = GameFixture.Find<FMEventGuide>();
+			Assert.NotNull(guide);
+			Assert.True(RunUntil(() =>
+			{
+				guide.OnClickedBg();
+				return PlayerPrefs.GetInt(tutoKey, 0) == 1;
+			}), "the guide did not end");
+			scene.OnClickedBackKey();
+			Assert.True(RunUntil(() => MBSceneManager.Instance().GetCurrentScene() == MB_SCENE._010_MAIN_MENU && MBPopupLayer.GetTopPopup() == null), "not back at the main menu");
+
+			// Now the link opens the mission popup there, where the reward is claimed.
+			link().onClickedFriendsMissionList_Reward();
 			Popup_FriendsMission popup = null;
 			Assert.True(RunUntil(() => (popup = Open<Popup_FriendsMission>()) != null), "no friends mission popup");
+			int gold = MBUserInfo.Instance.nGold.Val;
 			popup.m_FriendsMissionListItem[0].onClickedFriendsMissionList_Reward();
 			Assert.True(RunUntil(() => Open<MBBasicBtnPopupWithIcon>() != null), "no reward notice");
 			JsonArray missions = Server(r => r["missions"]["character"]).AsArray();
 			Assert.Equal(1, (int)missions[MissionIndex(missions, 31)]["is_reward"]);
 			Assert.True(popup.m_FriendsMissionListItem[0].m_goBtnComplete.activeSelf);
+			Assert.Equal(gold + (int)missions[MissionIndex(missions, 31)]["reward_amount"], MBUserInfo.Instance.nGold.Val);
 		}
-		finally { PlayerPrefs.SetInt(tutoKey, tuto); }
+		finally
+		{
+			PlayerPrefs.SetInt(tutoKey, tuto);
+			MBUserInfo.Instance.nLevel.Val = level;
+		}
 		CloseAll();
 		MBSceneManager.Instance().GetCurrentSceneState().OnClickedBackKey();
 		Assert.True(RunUntil(() => MBSceneManager.Instance().GetCurrentScene() == MB_SCENE._010_MAIN_MENU && MBPopupLayer.GetTopPopup() == null), "not back at the main menu");
