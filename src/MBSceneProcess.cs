@@ -51,6 +51,7 @@ public static class MBSceneProcess
 			if (nextScene == MB_SCENE._010_MAIN_MENU)
 			{
 				MBEventQueue.enableEventQueue_mainMenuFirst = true;
+				MBMainFrame.s_bSyncMissions = true;
 			}
 			break;
 

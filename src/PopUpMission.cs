@@ -137,17 +137,21 @@ public class PopUpMission : MBPopupLayer
     }
 
     /// <summary>
-    /// Claims the reward of the mission at index of the page shown.
+    /// Claims the reward of the mission at index of the page shown; a claimed mission is announced
+    /// with its reward.
     /// </summary>
     public void OnClickedReward ( int index )
     {
         MBUserInfo user = MBUserInfo.Instance;
+        MBInfoMission mission = GetMission ( index );
         NetResponse result = new NetResponse ( ( NetResponse ret ) =>
         {
             if ( !ret.isSuccess () )
                 return;
             if ( this != null )
                 ShowPage ();
+            MBMissionData data = mission.GetMissionData ();
+            MBUIStateManager.Instance.PushMissionCompleteNoticePopup ( data, MBText.mission_reward_success_title, data.m_strTitle, mission );
             // The reward went to the player's balances on the server: the top bar shows them anew.
             MBNetworkHTTP.Instance ().StartCoroutine ( RefreshUserInfo () );
         } );

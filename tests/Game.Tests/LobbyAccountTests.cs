@@ -399,11 +399,12 @@ public class LobbyAccountTests
 	}
 
 	// Log out: the option's logout asks first; on yes the Kakao session ends and the game restarts to the title, which
-	// signs the player in again and comes back to the main menu.
+	// signs the player in again and comes back to the main menu, whose start flow reads the missions.
 	[Fact]
 	public void LogoutRestartsAndSignsInAgain()
 	{
 		Scene010MainMenu old = m_game.MainMenu;
+		MBUserInfo.Instance.listDailyMission.Clear();
 		PopUpOption option = OpenOption();
 		option.OnClickedLogout();
 		MBBasicBtn2Popup confirm = WaitTop<MBBasicBtn2Popup>();
@@ -413,6 +414,7 @@ public class LobbyAccountTests
 		WaitForNewMainMenu(old);
 		Assert.True(Kakao3.IS_SNS_CONNECT);
 		Assert.Equal(m_game.Server.State.Uid, MBUserInfo.Instance.strUID);
+		Assert.Equal(State(m_game.Server.State.Root, "missions", "daily").Count, MBUserInfo.Instance.listDailyMission.Count);
 	}
 
 	// Unregister: after the confirmation the server deletes the account's data (it starts again from the state file),

@@ -52,7 +52,7 @@ public class LobbyEventTests
 	}
 
 	// Left menu -> missions: the daily page lists the server's missions; a finished one is claimed once, its
-	// reward reaches the top bar; the achievements tab does the same for an achievement.
+	// reward reaches the top bar and a notice names the mission; the achievements tab does the same for an achievement.
 	[Fact]
 	public void MissionsClaimFinishedDailyMissionAndAchievement()
 	{
@@ -70,6 +70,10 @@ public class LobbyEventTests
 		JsonArray serverDaily = Server(r => r["missions"]["daily"]).AsArray();
 		Assert.Equal(1, (int)serverDaily[MissionIndex(serverDaily, mission.m_dataId)]["is_reward"]);
 		Assert.True(MBUserInfo.Instance.nGold.Val >= gold + (int)mission.GetMissionData().m_rewardAmount);
+		MBBasicBtnPopupWithIcon notice = null;
+		Assert.True(RunUntil(() => (notice = Open<MBBasicBtnPopupWithIcon>()) != null), "no reward notice");
+		Assert.Equal(string.Format(MBText.popup_mission_reward_descrition, mission.GetMissionData().m_strTitle), notice.m_lDesc.text);
+		notice.OnBtn0();
 
 		// The achievements tab.
 		popup.SetPage(PopUpMission.PAGE_ACHIEVEMENT);
@@ -80,6 +84,7 @@ public class LobbyEventTests
 		int diamond = MBUserInfo.Instance.nDiamond.Val;
 		popup.OnClickedReward(MBUserInfo.Instance.listAchievement.IndexOf(achievement));
 		Assert.True(RunUntil(() => achievement.m_isRewarded && MBUserInfo.Instance.nDiamond.Val != diamond), "achievement not claimed");
+		Assert.True(RunUntil(() => Open<MBBasicBtnPopupWithIcon>() != null), "no achievement notice");
 
 		popup.OnClickClose();
 		Assert.True(RunUntil(() => Open<PopUpMission>() == null));
