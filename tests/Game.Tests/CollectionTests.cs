@@ -225,6 +225,36 @@ public class CollectionTests
 		Back(scene);
 	}
 
+	// A character locked meanwhile (here on the server) is refused with the sale's own reason; nothing is sold.
+	[Fact]
+	public void CharacterSaleOfALockedCharacterIsRefusedWithItsReason()
+	{
+		long id = AddCharacter(3);
+		ReloadCharacters();
+		var scene = OpenCharacters();
+		lock (Server.Lock) Row(Server.Characters, "mycharacter_id", id)["is_lock"] = 1;
+		try
+		{
+			scene.OnClickedOpenSalePopup();
+			var sale = WaitTop<SaleFriendsPopup>();
+			Wait(() => GameFixture.Field<System.Collections.Generic.List<MBInfoCharacterData>>(sale, "m_listCharacter").Count > 0, "nothing to sell");
+			sale.OnClickSelectAll();
+			if (GameFixture.Field<System.Collections.Generic.List<MBInfoCharacterData>>(sale, "m_listSaleCharacter").Count == 0) sale.OnClickSelectAll();
+			sale.OnClickedSale();
+			WaitTop<MBBasicBtn2PopupSell>().OnBtn0();
+			var error = WaitTop<MBBasicBtn1Popup>();
+			Wait(() => error.m_lDesc.text != "", "no error text");
+			Assert.Equal(MBText.http_error_title + "\n(1053)", error.m_lDesc.text);
+			error.OnBtn0();
+			Wait(() => Top() is MBBasicBtn1Popup reason && reason.m_lDesc.text == MBText.character_sell_text_result_fail_lock, "no reason given");
+			Assert.NotNull(Row(Server.Characters, "mycharacter_id", id));
+			Assert.NotNull(User.GetCharInfoByInvenId(id));
+		}
+		finally { lock (Server.Lock) GameServer.State.Remove(Server.Characters, "mycharacter_id", id); }
+		ReloadCharacters();
+		Back(scene);
+	}
+
 	[Fact]
 	public void CharacterGradeUpMakesOneOfTheNextGrade()
 	{

@@ -52,7 +52,7 @@ public class LobbyEventTests
 	}
 
 	// Left menu -> missions: the daily page lists the server's missions; a finished one is claimed once, its
-	// reward reaches the top bar; the achievements tab does the same for an achievement.
+	// reward reaches the top bar and a notice names the mission; the achievements tab does the same for an achievement.
 	[Fact]
 	public void MissionsClaimFinishedDailyMissionAndAchievement()
 	{
@@ -70,6 +70,10 @@ public class LobbyEventTests
 		JsonArray serverDaily = Server(r => r["missions"]["daily"]).AsArray();
 		Assert.Equal(1, (int)serverDaily[MissionIndex(serverDaily, mission.m_dataId)]["is_reward"]);
 		Assert.True(MBUserInfo.Instance.nGold.Val >= gold + (int)mission.GetMissionData().m_rewardAmount);
+		MBBasicBtnPopupWithIcon notice = null;
+		Assert.True(RunUntil(() => (notice = Open<MBBasicBtnPopupWithIcon>()) != null), "no reward notice");
+		Assert.Equal(string.Format(MBText.popup_mission_reward_descrition, mission.GetMissionData().m_strTitle), notice.m_lDesc.text);
+		notice.OnBtn0();
 
 		// The achievements tab.
 		popup.SetPage(PopUpMission.PAGE_ACHIEVEMENT);
@@ -80,6 +84,7 @@ public class LobbyEventTests
 		int diamond = MBUserInfo.Instance.nDiamond.Val;
 		popup.OnClickedReward(MBUserInfo.Instance.listAchievement.IndexOf(achievement));
 		Assert.True(RunUntil(() => achievement.m_isRewarded && MBUserInfo.Instance.nDiamond.Val != diamond), "achievement not claimed");
+		Assert.True(RunUntil(() => Open<MBBasicBtnPopupWithIcon>() != null), "no achievement notice");
 
 		popup.OnClickClose();
 		Assert.True(RunUntil(() => Open<PopUpMission>() == null));
@@ -119,7 +124,8 @@ public class LobbyEventTests
 		look(saved >= 5);
 	}
 
-	// A mission not finished yet is refused by the server: nothing is marked claimed.
+	// A mission not finished yet is refused by the server with a code of that meaning (the client's plain error
+	// popup with the code, not the text of another code): nothing is marked claimed.
 	[Fact]
 	public void UnfinishedMissionIsNotClaimed()
 	{
@@ -130,50 +136,86 @@ public class LobbyEventTests
 		Assert.NotNull(open);
 		int badge = MBUserInfo.Instance.iRewardCountDaily.Val;
 		popup.OnClickedReward(MBUserInfo.Instance.listDailyMission.IndexOf(open));
-		Assert.True(RunUntil(() => Open<MBBasicBtn1Popup>() != null), "no error shown");
+		MBBasicBtn1Popup error = null;
+		Assert.True(RunUntil(() => (error = Open<MBBasicBtn1Popup>()) != null && error.m_lDesc.text != ""), "no error shown");
+		Assert.Equal(MBText.http_error_title + "\n(1006)", error.m_lDesc.text);
 		Assert.False(open.m_isRewarded);
 		Assert.Equal(badge, MBUserInfo.Instance.iRewardCountDaily.Val);
 		CloseAll();
 	}
 
 	// The friends-mission icon shows the character's missions with their progress; a finished one offers its
-	// reward, which takes the player to the character screen's mission popup, where it is claimed.
+	// reward, which takes the player to the character screen's mission popup once that screen's tutorial has been
+	// shown on this device (the guide records it when its last step is left), where it is claimed and the reward is
+	// the player's at once.
 	[Fact]
 	public void FriendsMissionIconListsAndClaimsTheCharactersMission()
 	{
 		FMFriendsMission_MainMenu icon = MBCommonUIManager.Instance.m_friendsMissionBtn_MainMenu;
-		icon.onClickedFriendsMissionIcon();
-		Assert.True(RunUntil(() => icon.isOpen()), "no mission list");
-		FMFriendsMissionListItem row = icon.m_FriendsMissionListItem[0];
+		Func<FMFriendsMissionListItem> link = () =>
+		{
+			// A tap soon after the last one is not taken: tapped until the list is open.
+			Assert.True(RunUntil(() =>
+			{
+				if (!icon.isOpen()) icon.onClickedFriendsMissionIcon();
+				return icon.isOpen();
+			}), "no mission list");
+			return icon.m_FriendsMissionListItem[0];
+		};
+		FMFriendsMissionListItem row = link();
 		Assert.Equal("Play 1 game(1/1)", row.m_lbInfo.text);
 		Assert.True(row.m_goBtnReward.activeSelf);
 
-		// This device has shown the character screen's tutorial, so the link opens the mission popup there.
+		// A fresh device of a player below level 5: the link opens the character screen and its tutorial.
 		string tutoKey = "CharacterTuto_" + (int)CharacterPart.CharacterScene;
-		int tuto = PlayerPrefs.GetInt(tutoKey, 0);
-		PlayerPrefs.SetInt(tutoKey, 1);
+		int tuto = PlayerPrefs.GetInt(tutoKey, 0), level = MBUserInfo.Instance.nLevel.Val;
+		PlayerPrefs.SetInt(tutoKey, 0);
+		MBUserInfo.Instance.nLevel.Val = 4;
 		try
 		{
 			row.onClickedFriendsMissionList_Reward();
+			Scene100CharacterManageNew scene = null;
+			Assert.True(RunUntil(() => (scene = GameFixture.Find<Scene100CharacterManageNew>()) != null && MBSceneManager.Instance().GetCurrentScene() == MB_SCENE._100_CHARACTER_MANAGE), "no character screen");
+			Assert.Null(Open<Popup_FriendsMission>());
+			scene.SetTab(0);
+			FMEventGuide guide = GameFixture.Find<FMEventGuide>();
+			Assert.NotNull(guide);
+			Assert.True(RunUntil(() =>
+			{
+				guide.OnClickedBg();
+				return PlayerPrefs.GetInt(tutoKey, 0) == 1;
+			}), "the guide did not end");
+			scene.OnClickedBackKey();
+			Assert.True(RunUntil(() => MBSceneManager.Instance().GetCurrentScene() == MB_SCENE._010_MAIN_MENU && MBPopupLayer.GetTopPopup() == null), "not back at the main menu");
+
+			// Now the link opens the mission popup there, where the reward is claimed.
+			link().onClickedFriendsMissionList_Reward();
 			Popup_FriendsMission popup = null;
 			Assert.True(RunUntil(() => (popup = Open<Popup_FriendsMission>()) != null), "no friends mission popup");
+			int gold = MBUserInfo.Instance.nGold.Val;
 			popup.m_FriendsMissionListItem[0].onClickedFriendsMissionList_Reward();
 			Assert.True(RunUntil(() => Open<MBBasicBtnPopupWithIcon>() != null), "no reward notice");
 			JsonArray missions = Server(r => r["missions"]["character"]).AsArray();
 			Assert.Equal(1, (int)missions[MissionIndex(missions, 31)]["is_reward"]);
 			Assert.True(popup.m_FriendsMissionListItem[0].m_goBtnComplete.activeSelf);
+			Assert.Equal(gold + (int)missions[MissionIndex(missions, 31)]["reward_amount"], MBUserInfo.Instance.nGold.Val);
 		}
-		finally { PlayerPrefs.SetInt(tutoKey, tuto); }
+		finally
+		{
+			PlayerPrefs.SetInt(tutoKey, tuto);
+			MBUserInfo.Instance.nLevel.Val = level;
+		}
 		CloseAll();
 		MBSceneManager.Instance().GetCurrentSceneState().OnClickedBackKey();
 		Assert.True(RunUntil(() => MBSceneManager.Instance().GetCurrentScene() == MB_SCENE._010_MAIN_MENU && MBPopupLayer.GetTopPopup() == null), "not back at the main menu");
 		icon.FoldPopup();
 	}
 
-	// The star point icon shows the points collected; a reached step is rewarded once. The comeback icon shows
-	// the comeback event.
+	// The star point icon shows the points collected and the rewards left (as the server counts them); a reached step
+	// is rewarded once and the reward is the player's at once. The comeback icon shows the comeback event, whose reward
+	// is taken once; after that there is no event and the server says so.
 	[Fact]
-	public void StarPointAndComebackEventsOpenTheirPopups()
+	public void StarPointAndComebackRewardsReachThePlayer()
 	{
 		m_game.MainMenu.StarPointEvent2Popup();
 		Popup_StarPoint star = null;
@@ -182,22 +224,42 @@ public class LobbyEventTests
 		Assert.Equal(MBUtil.GetCommaNumber(total), star.m_lbTotal.text);
 
 		bool stepDone = Server(r => r["star_point"]["rewarded_steps"]).AsArray().Any(n => (int)n == 1);
+		Assert.Equal(stepDone ? "0" : "1", star.m_lbRewardCount.text);
 		int gold = MBUserInfo.Instance.nGold.Val;
-		star.OnClickedReward(1);
 		if (!stepDone)
+		{
+			star.OnClickedReward(1);
 			Assert.True(RunUntil(() => Open<Popup_StarPoint_result>() != null), "no reward result");
+			Assert.Equal(gold + (int)Server(r => r["star_point"]["steps"][0]["reward_amount"]), MBUserInfo.Instance.nGold.Val);
+			Assert.Equal("0", star.m_lbRewardCount.text);
+		}
 		Assert.Contains(1, Server(r => r["star_point"]["rewarded_steps"]).AsArray().Select(n => (int)n));
 		CloseAll();
 
-		m_game.MainMenu.ReturnEvent2Popup();
-		FMReturnPopup comeback = null;
-		Assert.True(RunUntil(() => (comeback = Open<FMReturnPopup>()) != null), "no comeback popup");
-		comeback.OnClickClose();
+		JsonNode saved = Server(r => r["comeback_event"]);
+		try
+		{
+			m_game.MainMenu.ReturnEvent2Popup();
+			FMReturnPopup comeback = null;
+			Assert.True(RunUntil(() => (comeback = Open<FMReturnPopup>()) != null), "no comeback popup");
+			gold = MBUserInfo.Instance.nGold.Val;
+			comeback.OnClickedReward();
+			Assert.True(RunUntil(() => Open<FMReturnPopup>() == null), "the comeback reward was not taken");
+			Assert.Equal(gold + (int)saved["reward_amount"], MBUserInfo.Instance.nGold.Val);
+			Assert.Null(Server(r => r["comeback_event"]));
+
+			m_game.MainMenu.ReturnEvent2Popup();
+			MBBasicBtn1Popup none = null;
+			Assert.True(RunUntil(() => (none = Open<MBBasicBtn1Popup>()) != null && none.m_lDesc.text != ""), "no refusal shown");
+			Assert.Equal(MBText.http_error_title + "\n(1057)", none.m_lDesc.text);
+			Assert.Null(Open<FMReturnPopup>());
+		}
+		finally { SetServer(r => r["comeback_event"] = GameServer.State.Clone(saved)); }
 		CloseAll();
 	}
 
 	// With no star point event on the server (1062) the player is told it is over, and confirming removes
-	// the icon; a step already received (1064) changes nothing.
+	// the icon; a step already received (1064) is told so and changes nothing.
 	[Fact]
 	public void StarPointEventOverAndStepAlreadyReceived()
 	{
@@ -215,6 +277,20 @@ public class LobbyEventTests
 				Assert.False(icon.activeSelf);
 		}
 		finally { SetServer(r => r["star_point"] = GameServer.State.Clone(saved)); }
+		CloseAll();
+
+		SetServer(r => { var done = r["star_point"]["rewarded_steps"].AsArray(); if (!done.Any(n => (int)n == 1)) done.Add(1); });
+		m_game.MainMenu.StarPointEvent2Popup();
+		Popup_StarPoint star = null;
+		Assert.True(RunUntil(() => (star = Open<Popup_StarPoint>()) != null), "no star point popup");
+		int gold = MBUserInfo.Instance.nGold.Val;
+		star.OnClickedReward(1);
+		MBBasicBtn1Popup already = null;
+		Assert.True(RunUntil(() => (already = Open<MBBasicBtn1Popup>()) != null && already.m_lDesc.text != ""), "no already-received notice");
+		Assert.Equal(MBText.evnet_starpoint_already_get, already.m_lDesc.text);
+		Assert.Null(Open<Popup_StarPoint_result>());
+		Assert.Equal(gold, MBUserInfo.Instance.nGold.Val);
+		Assert.Single(Server(r => r["star_point"]["rewarded_steps"]).AsArray(), n => (int)n == 1);
 		CloseAll();
 	}
 
@@ -346,25 +422,59 @@ public class LobbyEventTests
 		CloseAll();
 	}
 
-	// The gift box (opened from its link) spends friend points for a box; the roulette stops on the server's
-	// reward and a tap closes it.
+	// The gift box (opened from its link) spends friend points for a box (five boxes' worth for the higher one) or
+	// 10 diamonds, the same on the server and the client; the roulette shows the server's reward and stops on it, the
+	// reward is the player's, and a tap closes it.
 	[Fact]
 	public void GiftBoxSpinsTheRouletteToTheReward()
 	{
 		m_game.MainMenu.TempDeepLink(6);
 		MBGiftPopup gift = null;
 		Assert.True(RunUntil(() => (gift = Open<MBGiftPopup>()) != null), "no gift box");
-		double fp = (double)Server(r => r["user"]["fp"]);
-		int clientFp = MBUserInfo.Instance.nFriendPoint.Val;
-		gift.OnClickedOpenBox(0);
-		MBRoulettePopup roulette = null;
-		Assert.True(RunUntil(() => (roulette = Open<MBRoulettePopup>()) != null), "no roulette");
-		Assert.Equal(fp - 100, (double)Server(r => r["user"]["fp"]));
-		Assert.Equal(clientFp - MBDesignData.friendPointMax, MBUserInfo.Instance.nFriendPoint.Val);
-		Assert.True(RunUntil(() => roulette.roulette.m_isDone), "the roulette did not stop");
-		roulette.roulette.OnClicked();
-		Assert.True(RunUntil(() => Open<MBRoulettePopup>() == null), "the roulette stayed open");
-		Assert.Equal(MBUtil.GetCommaNumber(MBUserInfo.Instance.nFriendPoint.Val), gift.m_lbFriendPoint.text);
+		MBUserInfo user = MBUserInfo.Instance;
+		Func<string, double> money = k => (double)Server(r => r["user"][k]);
+		// Opens a box and spins its roulette to the end; each figure has moved the same on server and client.
+		Action<int, string> open = (box, reward) =>
+		{
+			double fp = money("fp"), diamond = money("diamond"), gold = money("gold"), energy = money("energy");
+			int clientFp = user.nFriendPoint.Val, clientDiamond = user.nDiamond.Val, clientGold = user.nGold.Val, clientEnergy = user.nEnergy.Val;
+			gift.OnClickedOpenBox(box);
+			MBRoulettePopup roulette = null;
+			Assert.True(RunUntil(() => (roulette = Open<MBRoulettePopup>()) != null), "no roulette");
+			if (reward != null) Assert.Contains(reward, roulette.GetComponentsInChildren<UILabel>().Select(l => l.text));
+			Assert.True(RunUntil(() => roulette.roulette.m_isDone), "the roulette did not stop");
+			roulette.roulette.OnClicked();
+			Assert.True(RunUntil(() => Open<MBRoulettePopup>() == null), "the roulette stayed open");
+			Assert.Equal(money("fp") - fp, user.nFriendPoint.Val - clientFp);
+			Assert.Equal(money("diamond") - diamond, user.nDiamond.Val - clientDiamond);
+			Assert.Equal(money("gold") - gold, user.nGold.Val - clientGold);
+			Assert.Equal(money("energy") - energy, user.nEnergy.Val - clientEnergy);
+			Assert.Equal(MBUtil.GetCommaNumber(user.nFriendPoint.Val), gift.m_lbFriendPoint.text);
+		};
+		double before = money("fp");
+		open(0, null);
+		Assert.Equal(before - MBDesignData.friendPointMax, money("fp"));
+
+		JsonNode rules = Server(r => r["rules"]["giftbox"]);
+		SetServer(r =>
+		{
+			r["user"]["fp"] = 5 * MBDesignData.friendPointMax;
+			r["rules"]["giftbox"]["2"]["rewards"] = new JsonArray(new JsonObject { ["select_group"] = 1, ["reward_type"] = 1, ["reward_amount"] = 5000 });
+		});
+		// The client reads the new friend points as the user info is read again.
+		bool read = false;
+		MBNetworkHTTP.Instance().StartCoroutine(MBNetworkHTTP.Instance().RequestFuncUserInfo(new NetResponse(r => read = true)));
+		Assert.True(RunUntil(() => read && user.nFriendPoint.Val == 5 * MBDesignData.friendPointMax), "the user info was not read");
+		try
+		{
+			double gold = money("gold"), diamond = money("diamond");
+			open(1, MBText.reward_gold_name + " 5000");
+			Assert.Equal(0, money("fp"));
+			open(2, MBText.reward_gold_name + " 5000");
+			Assert.Equal(diamond - 10, money("diamond"));
+			Assert.Equal(gold + 10000, money("gold"));
+		}
+		finally { SetServer(r => r["rules"]["giftbox"] = GameServer.State.Clone(rules)); }
 		gift.OnClickClose();
 		CloseAll();
 	}
