@@ -25,6 +25,8 @@ public class MBRankViewTab : MonoBehaviour
         if ( m_gridRanking != null )
             m_gridRanking.OnElementUpdate = OnElementUpdate;
         SetRankView ( m_uiTabRank != null ? m_uiTabRank.SelectIndex : 0 );
+        // The game server's ranking of the friends (scores and ranks) redraws the view when it has come.
+        StartCoroutine ( MBNetworkHTTP.Instance ().RequestFuncFriendsListWorld () );
     }
 
     /// <summary>
@@ -34,10 +36,7 @@ public class MBRankViewTab : MonoBehaviour
     {
         m_nTab = tab;
         m_listRank.Clear ();
-        m_listRank.AddRange ( MBUserInfo.Instance.listGameFriends );
-        if ( !m_listRank.Contains ( MBUserInfo.Instance ) )
-            m_listRank.Add ( MBUserInfo.Instance );
-        m_listRank.Sort ( ( a, b ) => b.dScore.CompareTo ( a.dScore ) );
+        m_listRank.AddRange ( LeaderBoardForKakao.FriendRanksGameServerBuffer );
 
         if ( m_gridRanking == null )
             return;
@@ -64,9 +63,29 @@ public class MBRankViewTab : MonoBehaviour
             return;
         MBFriendInfo info = m_listRank[index];
         if ( m_nTab == 0 )
-            element.SetFriendRank ( info, null );
+            element.SetFriendRank ( info, () => OpenUserInfoView ( info ) );
         else
-            element.SetWorldRank ( info, null );
+            element.SetWorldRank ( info, () => OpenUserInfoView ( info ) );
+    }
+
+    /// <summary>
+    /// A row's profile: the player's own as from the top bar, a friend's from the server's reply
+    /// (FuncFriendUserInfo_v3) in the panel's profile view.
+    /// </summary>
+    private void OpenUserInfoView ( MBFriendInfo info )
+    {
+        if ( info == MBUserInfo.Instance )
+        {
+            OpenMyInfoView ();
+            return;
+        }
+        if ( m_userInfo == null )
+        {
+            GameObject obj = MBUtil.LoadPrefabOrigTransform ( Popup_UserInfo.StateName_01 );
+            m_userInfo = obj.GetComponent<Popup_UserInfo> ();
+            obj.SetActive ( false );
+        }
+        StartCoroutine ( MBNetworkHTTP.Instance ().RequestFuncFriendUserInfoInMenu ( info, m_userInfo, null, false, m_nTab == 0 ) );
     }
 
     /// <summary>

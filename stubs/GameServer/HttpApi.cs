@@ -624,7 +624,7 @@ namespace GameServer
 					["score"] = Number(Num(c.User["score"])), ["grade"] = Int(c.User["grade"]), ["online_location"] = 0, ["energy_send_time"] = "0",
 					["k_uid"] = c.S.Uid, ["k_playerId"] = State.Str(c.User, "k_playerId", c.S.Uid)
 				};
-				var all = Arr(c.S.Root, "friends").OfType<JsonObject>().Select(f => Copy(f)).Append(me).OrderByDescending(f => Num(f["score"])).ToList();
+				var all = Arr(c.S.Root, "friends").OfType<JsonObject>().Select(f => { var r = Copy(f); r["k_uid"] = Clone(f["sns_uid"]); return r; }).Append(me).OrderByDescending(f => Num(f["score"])).ToList();
 				for (int i = 0; i < all.Count; i++) all[i]["ranking"] = (i + 1).ToString();
 				return new JsonObject { ["user_list"] = new JsonArray(all.ToArray()), ["score_next_grade"] = 0 };
 			});

@@ -242,25 +242,47 @@ public class StoreSocialTests
 		CloseAll();
 	}
 
-	/// <summary>The rows of the main menu's friend ranking, in the order shown.</summary>
+	/// <summary>The rows of the main menu's friend ranking, in the order shown, once the server's ranking has come.</summary>
 	ElementRankUser[] RankRows()
 	{
 		MBRankViewTab view = m_game.MainMenu.m_viewRank;
+		Assert.True(m_game.RunUntil(() => LeaderBoardForKakao.FriendRanksGameServer.Count == ServerFriends.Length), "no friend ranking");
 		view.RefreshRankView();
 		return view.m_gridRanking.Elements.Select(e => e.GetComponent<ElementRankUser>()).ToArray();
 	}
 
-	static string Name(ElementRankUser row) { return GameFixture.Field<UILabel>(row, "m_name").text; }
+	JsonObject[] ServerFriends { get { return m_game.Server.State.Root["friends"].AsArray().OfType<JsonObject>().ToArray(); } }
 
-	// Ranking: the main menu's rank view lists the game friends and the player by score, the player's row marked.
+	static string Label(ElementRankUser row, string name) { return GameFixture.Field<UILabel>(row, name).text; }
+
+	// Ranking: the main menu's rank view shows the server's friend ranking (FuncFriendsListWorld): the friends and the
+	// player by score with the ranks and scores it gave, the player's row marked; a friend's row opens that friend's
+	// profile with the server's figures (FuncFriendUserInfo_v3).
 	[Fact]
-	public void RankingListsFriendsByScore()
+	public void RankingShowsTheServersRanksAndAFriendsProfile()
 	{
 		ElementRankUser[] rows = RankRows();
-		var expected = MBUserInfo.Instance.listGameFriends.Cast<MBFriendInfo>().Append(MBUserInfo.Instance).OrderByDescending(f => f.dScore).Select(f => f.strNickname).ToArray();
-		Assert.Equal(expected, rows.Select(Name).ToArray());
-		Assert.Equal(m_game.Server.State.Root["friends"].AsArray().Count + 1, rows.Length);
-		Assert.True(GameFixture.Field<GameObject>(rows.Single(r => Name(r) == MBUserInfo.Instance.strNickname), "m_me").activeSelf);
+		JsonObject[] ranked = ServerFriends.Append(ServerUser).OrderByDescending(f => (double)f["score"]).ToArray();
+		Assert.Equal(ranked.Select(f => (string)f["uid"] ?? m_game.Server.State.Uid), rows.Select(r => r.GetUserInfo().strUID));
+		for (int i = 0; i < rows.Length; i++)
+		{
+			Assert.Equal((i + 1).ToString(), Label(rows[i], "m_rankNum"));
+			Assert.Equal(MBUtil.GetMoneyStringTwoLayer((double)ranked[i]["score"], false), Label(rows[i], "m_score"));
+		}
+		Assert.True(GameFixture.Field<GameObject>(rows.Single(r => r.GetUserInfo() == MBUserInfo.Instance), "m_me").activeSelf);
+
+		JsonObject friend = ranked.First(f => f != ServerUser);
+		UIButton picture = GameFixture.Field<UIButton>(rows.First(r => r.GetUserInfo().strUID == (string)friend["uid"]), "m_userpopBT");
+		Assert.True(m_game.RunUntil(() => picture.onClick.Count > 0), "the row's picture takes no tap");
+		picture.SendMessage("OnClick");
+		Popup_UserInfo profile = m_game.MainMenu.m_viewRank.m_userInfo;
+		Assert.True(m_game.RunUntil(() => profile != null && profile.IsOpen() && profile.m_friendInfo?.strUID == (string)friend["uid"]), "no profile");
+		JsonObject figures = m_game.Server.State.Root["profiles"]["default"].AsObject();
+		Assert.Equal((string)friend["nickname"], profile.m_lbNickname.text);
+		Assert.Equal(figures["win_rate"] + "%", profile.m_lbWinLose.text);
+		Assert.False(profile.m_bMe);
+		profile.OnClickClose();
+		Assert.False(profile.gameObject.activeSelf);
 	}
 
 	// Friend gift: a ranking row's send button sends a ticket to that friend (FuncSNSMessageLog); the server stamps the
@@ -271,19 +293,19 @@ public class StoreSocialTests
 		var state = m_game.Server.State;
 		JsonObject friend = state.Root["friends"].AsArray().OfType<JsonObject>().First(f => (string)f["uid"] == "u0003");
 		lock (state.Lock) friend["energy_send_time"] = "0";
-		MBFriendInfo info = MBUserInfo.Instance.listGameFriends.Single(f => f.strUID == "u0003");
+		ElementRankUser row = RankRows().Single(r => r.GetUserInfo().strUID == "u0003");
+		MBFriendInfo info = row.GetUserInfo();
 		info.lSendEnergyTimeStamp = 0;
 
-		ElementRankUser row = RankRows().Single(r => Name(r) == info.strNickname);
 		row.OnClickedSendTicket();
 		WaitTop<MBBasicBtn2Popup>().OnBtn0();
 		WaitTop<MBBasicBtn1Popup>();
-		AssertMessage<MBBasicBtn1Popup>(string.Format(MBText.popup_friendpoint_request_txt, info.strNickname, MBMainFrame.s_nTodaySendTicketCount));
+		AssertMessage<MBBasicBtn1Popup>(string.Format(MBText.popup_friendpoint_request_txt, info.socialInfo.NickName, MBMainFrame.s_nTodaySendTicketCount));
 		Assert.NotEqual("0", (string)friend["energy_send_time"]);
 		Assert.NotEqual(0, info.lSendEnergyTimeStamp);
 		CloseAll();
 
-		row = RankRows().Single(r => Name(r) == info.strNickname);
+		row = RankRows().Single(r => r.GetUserInfo().strUID == "u0003");
 		row.OnClickedSendTicket();
 		WaitTop<MBBasicBtn2Popup>().OnBtn0();
 		AssertMessage<MBBasicBtn1Popup>(MBText.popup_friendpoint_fail_txt);
