@@ -65,10 +65,23 @@ public class Scene300SkillManage : MBSceneUIState
             m_lbSkillCount.text = m_listInventory.Count.ToString ();
         if ( m_gridInventory != null )
         {
+            m_gridInventory.OnElementUpdate = OnInventoryElementUpdate;
+            while ( m_gridInventory.Elements.Count > m_listInventory.Count )
+                m_gridInventory.RemoveObject ( m_gridInventory.Elements.Count - 1, false );
+            while ( m_gridInventory.Elements.Count < m_listInventory.Count )
+                m_gridInventory.InsertObject ( -1, 0, false, 0f );
             m_gridInventory.RefreshScrollElement ();
             if ( resetPosition )
                 m_gridInventory.SetScroll ( 0, false, false, 5f, null );
         }
+    }
+
+    // An inventory element shows the skill at its index.
+    private void OnInventoryElementUpdate ( int index, int type, GameObject obj )
+    {
+        FMElementNationSkill element = obj.GetComponent<FMElementNationSkill> ();
+        if ( element != null && index < m_listInventory.Count )
+            element.SetData ( m_listInventory[index] );
     }
 
     /// <summary>
@@ -83,12 +96,18 @@ public class Scene300SkillManage : MBSceneUIState
     public void OnClickedTabLevelUp ()
     {
         m_eTab = eTab.eLevelUp;
+        // The other tab's picks do not carry over.
+        m_selectMain = null;
+        m_listMaterial.Clear ();
         RefreshInventoryElement ( eInvenState.eLevelUpView, true );
     }
 
     public void OnClickedTabMerge ()
     {
         m_eTab = eTab.eMerge;
+        // The other tab's picks do not carry over.
+        m_selectMain = null;
+        m_listMaterial.Clear ();
         RefreshInventoryElement ( eInvenState.eMergeView, true );
     }
 

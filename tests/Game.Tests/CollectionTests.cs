@@ -318,6 +318,7 @@ public class CollectionTests
 		var scene = OpenSkills();
 		Assert.Equal(Server.NationItems.Count, scene.m_listInventory.Count);
 		Assert.Equal(Server.NationItems.Count.ToString(), scene.m_lbSkillCount.text);
+		Assert.Equal(scene.m_listInventory, scene.m_gridInventory.Elements.Select(e => e.GetComponent<FMElementNationSkill>().GetSkillData()));
 		scene.OnClickedTabLevelUp();
 		int main = scene.m_listInventory.FindIndex(s => s.deck_nation_code == 0);
 		int mat = scene.m_listInventory.FindIndex(main + 1, s => s.deck_nation_code == 0);
@@ -341,8 +342,11 @@ public class CollectionTests
 	{
 		AddSkills(14003, 14003);
 		var scene = OpenSkills();
-		scene.OnClickedTabMerge();
 		var pair = scene.m_listInventory.Where(s => s.deck_nation_code == 0 && s.id == 14003 && s.grade == 1).Take(2).ToList();
+		// A pick on the level-up tab does not carry over to the merge tab.
+		scene.OnClickedTabLevelUp();
+		scene.OnClickedInventory(scene.m_listInventory.IndexOf(pair[0]));
+		scene.OnClickedTabMerge();
 		foreach (var s in pair) scene.OnClickedInventory(scene.m_listInventory.IndexOf(s));
 		int count = Server.NationItems.Count;
 		scene.OnClickedMerge();
