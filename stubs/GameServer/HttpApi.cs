@@ -452,7 +452,14 @@ namespace GameServer
 				var ids = c.Ids("mycharacter_ids").ToList();
 				Must(ids.All(i => Int(Find(c.S.Characters, "mycharacter_id", i)?["deck"]) == 0 && Int(Find(c.S.Characters, "mycharacter_id", i)?["is_lock"]) == 0), ERR_NOT_FOUND);
 				var sold = TakeMaterials(c.S.Characters, "mycharacter_id", ids, 0);
-				double gold = sold.Sum(x => Num(c.S.Rules["character_sell_price"], 500) * Int(x["level"]));
+				// Each character pays its grade's price (grades from the character config) and a price per exp point, its exp
+				// being at least where its level starts (the characters' exp table).
+				var config = Arr(Obj(Obj(c.S.Root, "design"), "FuncCharacterConfig"), "character_list").OfType<JsonObject>().ToList();
+				var prices = Arr(c.S.Rules, "character_sell_price");
+				var levelExp = Arr(c.S.Rules, "character_level_exp");
+				Func<JsonObject, double> price = x => Num(prices[Int(config.FirstOrDefault(d => Int(d["id"]) == Int(x["character_id"]))?["grade"], 1) - 1]);
+				Func<JsonObject, int> exp = x => Math.Max(Int(x["exp"]), Int(levelExp[Math.Min(Int(x["level"]), levelExp.Count - 1)]));
+				double gold = sold.Sum(x => price(x) + Num(c.S.Rules["character_sell_exp_price"]) * exp(x));
 				c.S.AddMoney("gold", gold);
 				return new JsonObject { ["sell_gold"] = Number(gold) };
 			});

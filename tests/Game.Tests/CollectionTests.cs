@@ -215,6 +215,7 @@ public class CollectionTests
 	public void CharacterSaleSellsTheCharactersNotInUse()
 	{
 		long id = AddCharacter(3);
+		lock (Server.Lock) Row(Server.Characters, "mycharacter_id", id)["exp"] = 200;
 		ReloadCharacters();
 		var scene = OpenCharacters();
 		double gold = GameServer.State.Num(Server.User["gold"]);
@@ -224,6 +225,7 @@ public class CollectionTests
 		sale.OnClickSelectAll();
 		// The blank stand-in of the check mark starts shown, so the first tap unticks it: tick it again.
 		if (GameFixture.Field<System.Collections.Generic.List<MBInfoCharacterData>>(sale, "m_listSaleCharacter").Count == 0) sale.OnClickSelectAll();
+		double price = GameFixture.Field<double>(sale, "m_totalPrice");
 		sale.OnClickedSale();
 		var confirm = WaitTop<MBBasicBtn2PopupSell>();
 		confirm.OnBtn0();
@@ -231,7 +233,10 @@ public class CollectionTests
 		Assert.Null(Row(Server.Characters, "mycharacter_id", id));
 		Assert.NotNull(User.usingCharacter);
 		Assert.NotNull(Row(Server.Characters, "mycharacter_id", User.usingCharacter.m_i64InvenId));
-		Assert.True(GameServer.State.Num(Server.User["gold"]) > gold);
+		// The server pays what the popup quoted.
+		Assert.True(price > 0);
+		Assert.Equal(gold + price, GameServer.State.Num(Server.User["gold"]));
+		Assert.Equal((int)(gold + price), User.nGold.Val);
 		Assert.Null(User.GetCharInfoByInvenId(id));
 		Back(scene);
 	}
