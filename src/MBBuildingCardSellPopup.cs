@@ -49,15 +49,20 @@ public class MBBuildingCardSellPopup : MBPopupLayer
         if ( inventory == null )
             return;
         List<MBInfoCard> sell = new List<MBInfoCard> ();
+        int price = 0;
         for ( int i = 0; i < inventory.m_listSelected.Count; i++ )
         {
             if ( !inventory.m_listSelected[i].m_bUsing )
+            {
                 sell.Add ( inventory.m_listSelected[i] );
+                // A card sells for (grade + 1) * 50, as the sale request credits it.
+                price += ( (int)inventory.m_listSelected[i].grade + 1 ) * 50;
+            }
         }
         if ( sell.Count == 0 )
             return;
 
-        MBBasicBtn2Popup popup = MBUIStateManager.Instance.PushPopupBasic2BtnYesOrNo ( MBText.carddeck_user_card_sell_popup_title, string.Format ( MBText.carddeck_user_card_sell_popup_text, sell.Count * 50 ), false );
+        MBBasicBtn2Popup popup = MBUIStateManager.Instance.PushPopupBasic2BtnYesOrNo ( MBText.carddeck_user_card_sell_popup_title, string.Format ( MBText.carddeck_user_card_sell_popup_text, price ), false );
         popup.m_onBtn0 = () =>
         {
             MBNetworkHTTP.Instance ().StartCoroutine ( MBNetworkHTTP.Instance ().RequestFuncCardSell ( sell, new NetResponse ( ( NetResponse ret ) =>

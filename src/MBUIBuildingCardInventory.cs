@@ -110,7 +110,7 @@ public class MBUIBuildingCardInventory : MonoBehaviour
         UIEventListener.Get ( obj ).onClick = ( GameObject go ) => OnClickedCard ( index );
     }
 
-    private void OnClickedCard ( int index )
+    public void OnClickedCard ( int index )
     {
         if ( index < 0 || index >= m_listCard.Count )
             return;

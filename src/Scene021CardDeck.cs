@@ -77,6 +77,14 @@ public class Scene021CardDeck : MBSceneUIState
     }
 
     /// <summary>
+    /// A tap on the sell button: the building-card inventory in sell mode.
+    /// </summary>
+    public void OnClickedSell ()
+    {
+        MBUIStateManager.Instance.PushBuildingCardSellPopup ( MBUIBuildingCardInventory.InventoryType.Sell, true );
+    }
+
+    /// <summary>
     /// Saves the building deck to the server (when it changed) and runs the building mission sync.
     /// </summary>
     public IEnumerator SyncBuldingDeck ()

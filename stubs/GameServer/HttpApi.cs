@@ -347,7 +347,7 @@ namespace GameServer
 				{
 					var card = Find(c.S.Cards, "mycard_id", id);
 					Must(card != null && Int(card["deck"]) == 0, ERR_NOT_FOUND);
-					gold += Num(c.S.Rules["card_sell_price"], 500) * Int(card["level"]) * Math.Max(1, Int(card["grade"]));
+					gold += Num(c.S.Rules["card_sell_price"], 50) * Math.Max(1, Int(card["grade"]));
 					c.S.Cards.Remove(card);
 				}
 				c.S.AddMoney("gold", gold);
@@ -383,8 +383,13 @@ namespace GameServer
 				var card = Find(c.S.Cards, "mycard_id", id);
 				Must(card != null, ERR_NOT_FOUND);
 				var mat = TakeMaterials(c.S.Cards, "mycard_id", new[] { c.L("material_card_idx") }, id)[0];
-				int exp = Int(c.S.Rules["card_mix_exp"], 10) * Int(mat["level"]);
-				card["exp"] = Int(card["exp"]) + exp;
+				// A card's exp is at least where its level starts (step x grade x L(L + 1) / 2, L the level below the top
+				// one); the material gives its exp at the percentage for the start grades of the material's and the card's kinds.
+				Func<JsonObject, int> level = x => Math.Min(Int(x["level"]), Int(c.S.Rules["card_max_level"], 10) - 1);
+				Func<JsonObject, int> held = x => Math.Max(Int(x["exp"]), Int(c.S.Rules["card_exp_step"], 100) * Int(x["grade"]) * level(x) * (level(x) + 1) / 2);
+				Func<JsonObject, int> start = x => Int(Obj(c.S.Rules, "card_start_grade")[State.Str(x, "card_id")], 1);
+				int exp = (int)Math.Ceiling(held(mat) * Num(Arr(c.S.Rules, "card_mix_percent")[start(mat) - 1][start(card) - 1]) / 100);
+				card["exp"] = held(card) + exp;
 				return new JsonObject { ["card_info"] = Clone(card), ["delete_card_idx"] = Long(mat["mycard_id"]), ["action_add_exp"] = exp };
 			});
 			Map("FuncInGameTutorialReward", c =>

@@ -466,20 +466,32 @@ public class CollectionTests
 		Back(scene);
 	}
 
+	// The deck scene's sell button opens the inventory in sell mode; the picked card is sold for the price quoted,
+	// which the server pays.
 	[Fact]
-	public void BuildingCardSaleTakesTheCardAndPays()
+	public void BuildingCardSaleFromTheDeckPaysTheQuotedPrice()
 	{
 		long spare = AddCard(FreeCardId((int)MB_NATION.South_Korea));
 		var scene = OpenCardDeck();
 		MBInfoCard card = User.listCard.Find(c => c.m_i64InvenId == spare);
 		double gold = GameServer.State.Num(Server.User["gold"]);
-		MBUIStateManager.Instance.PushCardInfoPopupAdded(card).OnClickedSell();
+		int userGold = User.nGold.Val;
+		scene.OnClickedSell();
+		var sale = WaitTop<MBBuildingCardSellPopup>();
+		Wait(() => sale.inventory.m_listCard.Contains(card), "the card is not listed");
+		sale.inventory.OnClickedCard(sale.inventory.m_listCard.IndexOf(card));
+		Assert.Equal("1", sale.m_lbSellCount.text);
+		sale.OnClickedSell();
+		int price = ((int)card.grade + 1) * 50;
 		var confirm = WaitTop<MBBasicBtn2Popup>();
+		Wait(() => confirm.m_lDesc.text == string.Format(MBText.carddeck_user_card_sell_popup_text, price), "the price is not quoted");
 		confirm.OnBtn0();
 
-		Wait(() => !User.listCard.Contains(card), "the card was not sold");
+		Wait(() => !sale.inventory.m_listCard.Contains(card), "the card was not sold");
+		Assert.DoesNotContain(card, User.listCard);
 		Assert.Null(Row(Server.Cards, "mycard_id", spare));
-		Assert.True(GameServer.State.Num(Server.User["gold"]) > gold);
+		Assert.Equal(gold + price, GameServer.State.Num(Server.User["gold"]));
+		Assert.Equal(userGold + price, User.nGold.Val);
 		Back(scene);
 	}
 
@@ -506,14 +518,19 @@ public class CollectionTests
 		ask.OnBtn0();
 		info.OnClickedSeleCard_1();
 		MBInfoCard target = GameFixture.Field<MBCardFrame2>(info, "m_SelectCard").m_infoCard;
-		int exp = GameServer.State.Int(Row(Server.Cards, "mycard_id", target.m_i64InvenId)["exp"]);
+		int exp = target.m_nExp;
 		info.OnCardMix();
-		WaitTop<MBBasicBtn2PopupSell>().OnBtn0();
+		var confirm = WaitTop<MBBasicBtn2PopupSell>();
+		string quote = confirm.m_lSellPrice.text;
+		confirm.OnBtn0();
 
+		// The card gains the exp that the confirmation quoted.
 		Wait(() => !User.listCard.Exists(c => c.m_i64InvenId == spare) && !info.gameObject.activeSelf, "the mix did not end");
 		Assert.Null(Row(Server.Cards, "mycard_id", spare));
 		int mixed = GameServer.State.Int(Row(Server.Cards, "mycard_id", target.m_i64InvenId)["exp"]);
 		Assert.True(mixed > exp);
+		Assert.Equal(string.Format(MBText.landmark_upgrade_count, target.GetCard().StrName, mixed - exp), quote);
+		Assert.Equal(mixed, User.listCard.Find(c => c.m_i64InvenId == target.m_i64InvenId).m_nExp);
 		Back(scene);
 	}
 
