@@ -193,7 +193,19 @@ public class MBShopPopup : MBPopupLayer
     {
         if ( index < 0 || index >= m_listItems.Count )
             return;
-        BuyItem ( m_listItems[index], null );
+        BuyItem ( m_listItems[index], OpenPack );
+    }
+
+    // The cards of a bought pack open in the pack popup, as a pack from the mail box or a game does.
+    private static void OpenPack ( NetResponse ret )
+    {
+        BuyItemResponse bought = ret as BuyItemResponse;
+        if ( bought == null || !bought.isSuccess () )
+            return;
+        if ( bought.m_cards.Count > 0 )
+            MBUIStateManager.Instance.PushOpenPackBuildingPopup ( MBOpenPackPopup.PACK_TYPE.BUILDING, bought.m_cards );
+        else if ( bought.m_chars.Count > 0 )
+            MBUIStateManager.Instance.PushOpenPackCharPopupV2 ( MBOpenPackPopup.PACK_TYPE.CHARACTER, MBOpenPackCharacterPopup.CharacterPopupType.CharacterPackDetail, bought.m_chars );
     }
 
     /// <summary>

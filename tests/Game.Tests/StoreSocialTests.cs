@@ -77,7 +77,7 @@ public class StoreSocialTests
 	}
 
 	// Store, building pack page: the pack costs gold; the card it holds joins the player's cards
-	// (a card of a kind already held takes its place in the client's list).
+	// (a card of a kind already held takes its place in the client's list) and shows in the pack popup.
 	[Fact]
 	public void StoreBuysABuildingPackWithGold()
 	{
@@ -91,6 +91,10 @@ public class StoreSocialTests
 		Assert.Equal(cards + 1, m_game.Server.State.Cards.Count);
 		long newCard = (long)m_game.Server.State.Cards[cards]["mycard_id"];
 		Assert.Contains(MBUserInfo.Instance.listCard, c => c.m_i64InvenId == newCard);
+		MBOpenPackPopup pack = WaitTop<MBOpenPackPopup>();
+		Assert.True(m_game.RunUntil(() => pack.m_listCard.Count > 0), "the pack shows no card");
+		Assert.Equal(newCard, pack.m_listCard.Single().m_i64InvenId);
+		pack.OnClickedDone();
 		CloseAll();
 	}
 
