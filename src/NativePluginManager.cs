@@ -95,6 +95,11 @@ public abstract class NativePluginManager : MonoBehaviour
     public abstract void ClearNotification();
     public abstract void SetAppIconBadge(int cnt);
 
+    // A local notification the phone shows at info.when (unix seconds), by id (a new one of an id
+    // replaces the old), and its cancel. A device without them ignores both.
+    public virtual void AddLocalNotification(int id, LocalPushInfo info) { }
+    public virtual void CancelLocalNotification(int id) { }
+
     public abstract void InAppInit(System.Action<bool> onIAPInit = null
                                                 , System.Action<List<IAPReceipt>> onRestore = null);
     /// <summary>

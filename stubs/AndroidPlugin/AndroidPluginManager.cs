@@ -3,6 +3,7 @@
 // store connects (InAppInitResult("1")) but knows no products and takes no payment, so a purchase answers
 // at once through the IAPDelegate as failed (unpaid). Only a test's own call to CompleteNextPurchaseForTest
 // makes the next purchase succeed; nothing in the game or its settings reaches it.
+// The local notifications that the game schedules are kept by id until cancelled.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -36,6 +37,7 @@ public class AndroidPluginManager : NativePluginManager
     public int ClearedNotificationCount { get; private set; }
     public readonly List<string> PurchaseRequests = new List<string>();
     public readonly List<IAPReceipt> FinishedReceipts = new List<IAPReceipt>();
+    public readonly Dictionary<int, LocalPushInfo> LocalNotifications = new Dictionary<int, LocalPushInfo>();
 
     private bool m_completeNextPurchase;
     private string m_testOrderId;
@@ -65,6 +67,16 @@ public class AndroidPluginManager : NativePluginManager
     public override void SetAppIconBadge(int cnt)
     {
         AppIconBadge = cnt;
+    }
+
+    public override void AddLocalNotification(int id, LocalPushInfo info)
+    {
+        LocalNotifications[id] = info;
+    }
+
+    public override void CancelLocalNotification(int id)
+    {
+        LocalNotifications.Remove(id);
     }
 
     /// <summary>

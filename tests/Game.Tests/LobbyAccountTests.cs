@@ -154,7 +154,8 @@ public class LobbyAccountTests
 		RunCoroutine(PopupFortuneCookie.RequestFuncFortuneCookie());
 	}
 
-	// Fortune cookie: the left menu's cookie opens the popup; cracking it gives the day's game money, shown on the popup.
+	// Fortune cookie: the left menu's cookie opens the popup; cracking it gives the day's game money, shown on the popup,
+	// and schedules the phone's reminder for ten minutes after the next cookie's cooldown.
 	[Fact]
 	public void FortuneCookieGivesTheDaysMoney()
 	{
@@ -168,6 +169,8 @@ public class LobbyAccountTests
 			Wait(() => MBUserInfo.Instance.dGame_Money == money + 200000, "no cookie money");
 			Assert.Equal(MBUtil.GetMoneyStringTwoLayer(200000), cookie.m_getReward.text);
 			Assert.Equal(3, GameServer.State.Int(GameServer.State.Obj(m_game.Server.State.Root, "fortune")["day_id"]));
+			long remind = MBUtil.UnixTimeNow() + MBUserInfo.Instance.fortuneCookie.GetCooltime() + 600;
+			Assert.InRange(AndroidPluginManager.Instance.LocalNotifications[(int)LocalNotificationManager.eType.kCookie].when, remind - 60, remind + 60);
 		}
 		finally { CloseAll(); }
 	}
@@ -312,8 +315,9 @@ public class LobbyAccountTests
 		finally { CloseAll(); }
 	}
 
-	// Options: the sound toggle keeps the setting, the day/night push toggles switch the Kakao push state (turning day
-	// off turns both off, turning night on turns both on), the profile toggle saves the settings and language on the server.
+	// Options: the sound toggle keeps the setting, the local push toggle takes the scheduled reminders off the phone and
+	// puts them back, the day/night push toggles switch the Kakao push state (turning day off turns both off, turning
+	// night on turns both on), the profile toggle saves the settings and language on the server.
 	[Fact]
 	public void OptionsChangeSoundPushAndProfile()
 	{
@@ -328,6 +332,18 @@ public class LobbyAccountTests
 			Assert.Equal(!bgm ? 1 : 0, PlayerPrefs.GetInt("LocalBGSoundOption"));
 			option.OnclickedOptionOn(toggles[0].gameObject);
 			Assert.Equal(bgm, toggles[0].value);
+
+			var scheduled = AndroidPluginManager.Instance.LocalNotifications;
+			const int cookie = (int)LocalNotificationManager.eType.kCookie;
+			LocalNotificationManager.AddLocalNotification(LocalNotificationManager.eType.kCookie, LocalNotificationManager.eTimeType.kMinutes, 70);
+			long when = scheduled[cookie].when;
+			Assert.True(toggles[4].value);
+			option.OnclickedOptionOn(toggles[4].gameObject);
+			Assert.False(MBGlobal.Instance().SettingData.m_bNotification);
+			Assert.False(scheduled.ContainsKey(cookie));
+			option.OnclickedOptionOn(toggles[4].gameObject);
+			Assert.True(MBGlobal.Instance().SettingData.m_bNotification);
+			Assert.Equal(when, scheduled[cookie].when);
 
 			if (!toggles[5].value) option.OnclickedOptionOn(toggles[5].gameObject);
 			if (!toggles[6].value) option.OnclickedOptionOn(toggles[6].gameObject);
