@@ -29,9 +29,7 @@ public static class LocalNotificationManager
 	public static void AddLocalNotification(eType type, eTimeType timeType, int nTime)
 	{
 		NativePluginManager.LocalPushInfo info = new NativePluginManager.LocalPushInfo();
-		info.title = MBText.option_notification;
 		info.msg = MBText.popup_cookie_info_text;
-		info.ticker = info.msg;
 		info.when = MBUtil.UnixTimeNow() + nTime * 60L;
 		m_cookieNoti.m_info = info;
 		NativePluginManager.Instance.AddLocalNotification((int)type, info);
