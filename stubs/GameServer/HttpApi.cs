@@ -354,7 +354,7 @@ namespace GameServer
 				{
 					var card = Find(c.S.Cards, "mycard_id", id);
 					Must(card != null && Int(card["deck"]) == 0, ERR_NOT_FOUND);
-					gold += Num(c.S.Rules["card_sell_price"], 500) * Int(card["level"]) * Math.Max(1, Int(card["grade"]));
+					gold += Num(c.S.Rules["card_sell_price"], 50) * Math.Max(1, Int(card["grade"]));
 					c.S.Cards.Remove(card);
 				}
 				c.S.AddMoney("gold", gold);
@@ -390,8 +390,13 @@ namespace GameServer
 				var card = Find(c.S.Cards, "mycard_id", id);
 				Must(card != null, ERR_NOT_FOUND);
 				var mat = TakeMaterials(c.S.Cards, "mycard_id", new[] { c.L("material_card_idx") }, id)[0];
-				int exp = Int(c.S.Rules["card_mix_exp"], 10) * Int(mat["level"]);
-				card["exp"] = Int(card["exp"]) + exp;
+				// A card's exp is at least where its level starts (step x grade x L(L + 1) / 2, L the level below the top
+				// one); the material gives its exp at the percentage for the start grades of the material's and the card's kinds.
+				Func<JsonObject, int> level = x => Math.Min(Int(x["level"]), Int(c.S.Rules["card_max_level"], 10) - 1);
+				Func<JsonObject, int> held = x => Math.Max(Int(x["exp"]), Int(c.S.Rules["card_exp_step"], 100) * Int(x["grade"]) * level(x) * (level(x) + 1) / 2);
+				Func<JsonObject, int> start = x => Int(Obj(c.S.Rules, "card_start_grade")[State.Str(x, "card_id")], 1);
+				int exp = (int)Math.Ceiling(held(mat) * Num(Arr(c.S.Rules, "card_mix_percent")[start(mat) - 1][start(card) - 1]) / 100);
+				card["exp"] = held(card) + exp;
 				return new JsonObject { ["card_info"] = Clone(card), ["delete_card_idx"] = Long(mat["mycard_id"]), ["action_add_exp"] = exp };
 			});
 			Map("FuncInGameTutorialReward", c =>
@@ -461,7 +466,14 @@ namespace GameServer
 				Must(ids.All(i => Int(Find(c.S.Characters, "mycharacter_id", i)["deck"]) == 0), ERR_CHAR_IN_USE);
 				Must(ids.All(i => Int(Find(c.S.Characters, "mycharacter_id", i)["is_lock"]) == 0), ERR_CHAR_LOCKED);
 				var sold = TakeMaterials(c.S.Characters, "mycharacter_id", ids, 0);
-				double gold = sold.Sum(x => Num(c.S.Rules["character_sell_price"], 500) * Int(x["level"]));
+				// Each character pays its grade's price (grades from the character config) and a price per exp point, its exp
+				// being at least where its level starts (the characters' exp table).
+				var config = Arr(Obj(Obj(c.S.Root, "design"), "FuncCharacterConfig"), "character_list").OfType<JsonObject>().ToList();
+				var prices = Arr(c.S.Rules, "character_sell_price");
+				var levelExp = Arr(c.S.Rules, "character_level_exp");
+				Func<JsonObject, double> price = x => Num(prices[Int(config.FirstOrDefault(d => Int(d["id"]) == Int(x["character_id"]))?["grade"], 1) - 1]);
+				Func<JsonObject, int> exp = x => Math.Max(Int(x["exp"]), Int(levelExp[Math.Min(Int(x["level"]), levelExp.Count - 1)]));
+				double gold = sold.Sum(x => price(x) + Num(c.S.Rules["character_sell_exp_price"]) * exp(x));
 				c.S.AddMoney("gold", gold);
 				return new JsonObject { ["sell_gold"] = Number(gold) };
 			});
@@ -634,7 +646,7 @@ namespace GameServer
 					["score"] = Number(Num(c.User["score"])), ["grade"] = Int(c.User["grade"]), ["online_location"] = 0, ["energy_send_time"] = "0",
 					["k_uid"] = c.S.Uid, ["k_playerId"] = State.Str(c.User, "k_playerId", c.S.Uid)
 				};
-				var all = Arr(c.S.Root, "friends").OfType<JsonObject>().Select(f => Copy(f)).Append(me).OrderByDescending(f => Num(f["score"])).ToList();
+				var all = Arr(c.S.Root, "friends").OfType<JsonObject>().Select(f => { var r = Copy(f); r["k_uid"] = Clone(f["sns_uid"]); return r; }).Append(me).OrderByDescending(f => Num(f["score"])).ToList();
 				for (int i = 0; i < all.Count; i++) all[i]["ranking"] = (i + 1).ToString();
 				return new JsonObject { ["user_list"] = new JsonArray(all.ToArray()), ["score_next_grade"] = 0 };
 			});

@@ -204,6 +204,7 @@ public class CollectionTests
 	public void CharacterSaleSellsTheCharactersNotInUse()
 	{
 		long id = AddCharacter(3);
+		lock (Server.Lock) Row(Server.Characters, "mycharacter_id", id)["exp"] = 200;
 		ReloadCharacters();
 		var scene = OpenCharacters();
 		double gold = GameServer.State.Num(Server.User["gold"]);
@@ -213,6 +214,7 @@ public class CollectionTests
 		sale.OnClickSelectAll();
 		// The blank stand-in of the check mark starts shown, so the first tap unticks it: tick it again.
 		if (GameFixture.Field<System.Collections.Generic.List<MBInfoCharacterData>>(sale, "m_listSaleCharacter").Count == 0) sale.OnClickSelectAll();
+		double price = GameFixture.Field<double>(sale, "m_totalPrice");
 		sale.OnClickedSale();
 		var confirm = WaitTop<MBBasicBtn2PopupSell>();
 		confirm.OnBtn0();
@@ -220,7 +222,10 @@ public class CollectionTests
 		Assert.Null(Row(Server.Characters, "mycharacter_id", id));
 		Assert.NotNull(User.usingCharacter);
 		Assert.NotNull(Row(Server.Characters, "mycharacter_id", User.usingCharacter.m_i64InvenId));
-		Assert.True(GameServer.State.Num(Server.User["gold"]) > gold);
+		// The server pays what the popup quoted.
+		Assert.True(price > 0);
+		Assert.Equal(gold + price, GameServer.State.Num(Server.User["gold"]));
+		Assert.Equal((int)(gold + price), User.nGold.Val);
 		Assert.Null(User.GetCharInfoByInvenId(id));
 		Back(scene);
 	}
@@ -337,6 +342,7 @@ public class CollectionTests
 		var scene = OpenSkills();
 		Assert.Equal(Server.NationItems.Count, scene.m_listInventory.Count);
 		Assert.Equal(Server.NationItems.Count.ToString(), scene.m_lbSkillCount.text);
+		Assert.Equal(scene.m_listInventory, scene.m_gridInventory.Elements.Select(e => e.GetComponent<FMElementNationSkill>().GetSkillData()));
 		scene.OnClickedTabLevelUp();
 		int main = scene.m_listInventory.FindIndex(s => s.deck_nation_code == 0);
 		int mat = scene.m_listInventory.FindIndex(main + 1, s => s.deck_nation_code == 0);
@@ -360,8 +366,11 @@ public class CollectionTests
 	{
 		AddSkills(14003, 14003);
 		var scene = OpenSkills();
-		scene.OnClickedTabMerge();
 		var pair = scene.m_listInventory.Where(s => s.deck_nation_code == 0 && s.id == 14003 && s.grade == 1).Take(2).ToList();
+		// A pick on the level-up tab does not carry over to the merge tab.
+		scene.OnClickedTabLevelUp();
+		scene.OnClickedInventory(scene.m_listInventory.IndexOf(pair[0]));
+		scene.OnClickedTabMerge();
 		foreach (var s in pair) scene.OnClickedInventory(scene.m_listInventory.IndexOf(s));
 		int count = Server.NationItems.Count;
 		scene.OnClickedMerge();
@@ -474,20 +483,32 @@ public class CollectionTests
 		Back(scene);
 	}
 
+	// The deck scene's sell button opens the inventory in sell mode; the picked card is sold for the price quoted,
+	// which the server pays.
 	[Fact]
-	public void BuildingCardSaleTakesTheCardAndPays()
+	public void BuildingCardSaleFromTheDeckPaysTheQuotedPrice()
 	{
 		long spare = AddCard(FreeCardId((int)MB_NATION.South_Korea));
 		var scene = OpenCardDeck();
 		MBInfoCard card = User.listCard.Find(c => c.m_i64InvenId == spare);
 		double gold = GameServer.State.Num(Server.User["gold"]);
-		MBUIStateManager.Instance.PushCardInfoPopupAdded(card).OnClickedSell();
+		int userGold = User.nGold.Val;
+		scene.OnClickedSell();
+		var sale = WaitTop<MBBuildingCardSellPopup>();
+		Wait(() => sale.inventory.m_listCard.Contains(card), "the card is not listed");
+		sale.inventory.OnClickedCard(sale.inventory.m_listCard.IndexOf(card));
+		Assert.Equal("1", sale.m_lbSellCount.text);
+		sale.OnClickedSell();
+		int price = ((int)card.grade + 1) * 50;
 		var confirm = WaitTop<MBBasicBtn2Popup>();
+		Wait(() => confirm.m_lDesc.text == string.Format(MBText.carddeck_user_card_sell_popup_text, price), "the price is not quoted");
 		confirm.OnBtn0();
 
-		Wait(() => !User.listCard.Contains(card), "the card was not sold");
+		Wait(() => !sale.inventory.m_listCard.Contains(card), "the card was not sold");
+		Assert.DoesNotContain(card, User.listCard);
 		Assert.Null(Row(Server.Cards, "mycard_id", spare));
-		Assert.True(GameServer.State.Num(Server.User["gold"]) > gold);
+		Assert.Equal(gold + price, GameServer.State.Num(Server.User["gold"]));
+		Assert.Equal(userGold + price, User.nGold.Val);
 		Back(scene);
 	}
 
@@ -514,14 +535,19 @@ public class CollectionTests
 		ask.OnBtn0();
 		info.OnClickedSeleCard_1();
 		MBInfoCard target = GameFixture.Field<MBCardFrame2>(info, "m_SelectCard").m_infoCard;
-		int exp = GameServer.State.Int(Row(Server.Cards, "mycard_id", target.m_i64InvenId)["exp"]);
+		int exp = target.m_nExp;
 		info.OnCardMix();
-		WaitTop<MBBasicBtn2PopupSell>().OnBtn0();
+		var confirm = WaitTop<MBBasicBtn2PopupSell>();
+		string quote = confirm.m_lSellPrice.text;
+		confirm.OnBtn0();
 
+		// The card gains the exp that the confirmation quoted.
 		Wait(() => !User.listCard.Exists(c => c.m_i64InvenId == spare) && !info.gameObject.activeSelf, "the mix did not end");
 		Assert.Null(Row(Server.Cards, "mycard_id", spare));
 		int mixed = GameServer.State.Int(Row(Server.Cards, "mycard_id", target.m_i64InvenId)["exp"]);
 		Assert.True(mixed > exp);
+		Assert.Equal(string.Format(MBText.landmark_upgrade_count, target.GetCard().StrName, mixed - exp), quote);
+		Assert.Equal(mixed, User.listCard.Find(c => c.m_i64InvenId == target.m_i64InvenId).m_nExp);
 		Back(scene);
 	}
 
