@@ -516,6 +516,54 @@ public static class Kakao3
 
 	#endregion
 
+	#region option events
+
+	/// <summary>
+	/// Fills the option events (MBUtil.s_dicKakaoEventOption) from the SDK's app options of the
+	/// signed-in player: one option per event, named as eKaKaoEventType, as JSON {on, start, end
+	/// (unix seconds), param {key: text}, url {key: url}, weburl, review {active, lv_min, lv_max,
+	/// desc, url}}. An event without an option stays off.
+	/// </summary>
+	public static void LoadEventOptions()
+	{
+		MBUtil.s_dicKakaoEventOption.Clear();
+		foreach (eKaKaoEventType eType in Enum.GetValues(typeof(eKaKaoEventType)))
+		{
+			string strValue = KGAppOption.GetValue(eType.ToString());
+			if (string.IsNullOrEmpty(strValue))
+				continue;
+
+			SimpleJSON.JSONNode node = SimpleJSON.JSON.Parse(strValue);
+			MBUtil.KakaoEventOption option = new MBUtil.KakaoEventOption();
+			option.bOn = node["on"].AsInt == 1;
+			if (node["start"] != null)
+				option.lStartTime = node["start"].AsLong;
+			if (node["end"] != null)
+				option.lEndTime = node["end"].AsLong;
+			if (node["param"] != null || node["url"] != null || node["weburl"] != null)
+			{
+				option.param = new KakaoOptionParam();
+				foreach (KeyValuePair<string, SimpleJSON.JSONNode> pair in node["param"].AsObject.GetDictinary())
+					option.param.mapData[pair.Key] = pair.Value.Value;
+				foreach (KeyValuePair<string, SimpleJSON.JSONNode> pair in node["url"].AsObject.GetDictinary())
+					option.param.keyUrl[pair.Key] = pair.Value.Value;
+				option.param.weburl = node["weburl"].Value;
+			}
+			if (node["review"] != null)
+			{
+				option.review = new KakaoOptionParamReview();
+				option.review.bActive = node["review"]["active"].AsInt == 1;
+				option.review.nLvMin = node["review"]["lv_min"].AsInt;
+				option.review.nLvMax = node["review"]["lv_max"].AsInt;
+				option.review.desc = node["review"]["desc"].Value;
+				option.review.url = node["review"]["url"].Value;
+			}
+			MBUtil.s_dicKakaoEventOption[eType] = option;
+		}
+	}
+
+	#endregion
+
 	#region shop events
 
 	/// <summary>

@@ -4,7 +4,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The events the main menu plays when it opens (cards won in packs and mails, the mail issue
+/// The events the main menu plays when it opens (the login's attendance, notices and ranking
+/// result on the first visit, achievements reached, cards won in packs and mails, the mail issue
 /// after a game), and the hand-over to the main menu's start flow: when the queue has played,
 /// Scene010MainMenu.isMainNoticeFlow is set and its OnStart goes on.
 /// </summary>
@@ -59,8 +60,8 @@ public static class MBEventQueue
 	}
 
 	/// <summary>
-	/// Plays the main menu's queue: the mail issue (when asked), the recorded card results, then
-	/// lets the main menu's start flow continue.
+	/// Plays the main menu's queue: the login's popups (first visit), the achievements reached, the
+	/// mail issue (when asked), the recorded card results, then lets the main menu's start flow continue.
 	/// </summary>
 	public static IEnumerator EventQueueSceneMainMenu(MonoBehaviour runner, bool bApplyMailIssue = false)
 	{
@@ -68,8 +69,22 @@ public static class MBEventQueue
 
 		if (enableEventQueue_mainMenuFirst)
 		{
-			// The first queue after login starts from a clean record.
+			// The first queue after login also plays what the login and version replies gave.
 			enableEventQueue_mainMenuFirst = false;
+			yield return runner.StartCoroutine(PlayLoginEvents());
+		}
+
+		// The achievements that the replies' tickers reached, one popup each.
+		List<int> listAchievement = MBUserInfo.Instance.AchievementOnPopup;
+		if (listAchievement.Count > 0)
+		{
+			yield return runner.StartCoroutine(MBNetworkHTTP.Instance().RequestFuncAchieveList());
+			foreach (int id in listAchievement.ToArray())
+			{
+				MBInfoAchievement achievement = MBUserInfo.Instance.listAchievement.Find(a => a.m_dataId == id);
+				yield return MBPopupLayer.WaitForClose(MBUIStateManager.Instance.PushPopupAchievement(achievement != null ? achievement.GetMissionData() : MBMissionData.GetData(id, null), null));
+			}
+			listAchievement.Clear();
 		}
 
 		if (bApplyMailIssue)
@@ -85,6 +100,30 @@ public static class MBEventQueue
 		Scene010MainMenu scene = MBUtil.GetScene010MainMenu();
 		if (scene != null)
 			scene.isMainNoticeFlow = true;
+	}
+
+	/// <summary>
+	/// The popups of the login: today's attendance (once a session), the image notices of the
+	/// version check that show at the main menu and have not expired, last week's ranking result.
+	/// Each waits until the player has closed it.
+	/// </summary>
+	private static IEnumerator PlayLoginEvents()
+	{
+		MBUserInfo info = MBUserInfo.Instance;
+		if (!info.dailyBonusChecked && info.iAttendDay > 0)
+		{
+			info.dailyBonusChecked = true;
+			yield return MBPopupLayer.WaitForClose(MBUIStateManager.Instance.PushPopupDailyBonusPopup(info.iAttendSet, info.iAttendDay, true));
+		}
+
+		foreach (MBNoticeInfo notice in MBGlobal.Instance().mListNoticeInfo.ToArray())
+		{
+			if ((notice.showScene == MB_SCENE_SERVER.NULL || notice.showScene == MB_SCENE_SERVER._010_MAIN_MENU) && (notice.timelimit <= 0 || notice.timelimit > MBUtil.UnixTimeNow()))
+				yield return MBPopupLayer.WaitForClose(MBUIStateManager.Instance.PushPopupImageNotice(notice));
+		}
+
+		if (MBWeeklyRankingResult.s_friendResult != null || MBWeeklyRankingResult.s_worldResult != null)
+			yield return MBPopupLayer.WaitForClose(MBUIStateManager.Instance.PushWeeklyRankingResultPopup());
 	}
 
 	/// <summary>

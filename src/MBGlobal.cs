@@ -323,11 +323,27 @@ public class MBGlobal
 			UpdateStoreFreePackCount();
 	}
 
+	/// <summary>
+	/// Keeps the dice missions and compares them with the player's dice: each mission done (and
+	/// not rewarded) whose dice the player has not got yet is shown (the mission's id is its
+	/// dice's id); noneMission runs when there is none to show.
+	/// </summary>
 	public void CompareDiceMissionList(JSONArray userMissionList, Action noneMission)
 	{
 		MBUserInfo.Instance.SetDiceMissionList(userMissionList);
 
-		if (noneMission != null)
+		bool bShown = false;
+		foreach (MBDiceMission mission in MBUserInfo.Instance.DiceMissionList.Values)
+		{
+			MBInfoDiceData dice = MBUserInfo.Instance.FindDiceInfoByDataId(mission.m_nId);
+			MBDiceData data = MBDiceData.GetDiceById(mission.m_nId);
+			if (mission.m_nCount < mission.m_nMaxCount || mission.m_isRewarded || (dice != null && dice.IsRetain) || data == null)
+				continue;
+			MBUIStateManager.Instance.PushPopupDiceMissionPopup(data, null);
+			bShown = true;
+		}
+
+		if (!bShown && noneMission != null)
 			noneMission();
 	}
 

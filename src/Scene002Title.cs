@@ -3,7 +3,8 @@ using System.Collections;
 
 /// <summary>
 /// Title scene: runs the steps between the logo and the main menu, in order.
-/// 1. version check (FuncAppVersionCheck): a forced update stops here;
+/// 1. version check (FuncAppVersionCheck): a forced update stops here; the emergency notices
+///    it carries are shown;
 /// 2. patch: the asset bundles of the version the reply names are downloaded or taken from the
 ///    cache (AssetBundleDownLoader);
 /// 3. sign-in (SocialExtension -> Kakao), logging in when there is no signed-in user;
@@ -92,6 +93,23 @@ public class Scene002Title : MBSceneUIState
 			yield break;
 		}
 
+		// The server's emergency notices, one after another; a forced one opens its link and quits.
+		foreach (MBEmergencyInfo emergency in version.m_emergencies)
+		{
+			bool bRead = false;
+			MBEmergencyInfo info = emergency;
+			MBUIStateManager.Instance.PushNotice(info.type, info.title, info.message, () =>
+			{
+				Application.OpenURL(info.link_url);
+				if (info.type == MB_NOTICE_TYPE.FORCED)
+					Application.Quit();
+				else
+					bRead = true;
+			}, () => { bRead = true; });
+			while (!bRead)
+				yield return null;
+		}
+
 		m_strAssetBundleURL = version.m_strAssetBundleURL;
 		m_nAssetBundleVersion = version.m_nAssetBundleVersion;
 
@@ -112,6 +130,9 @@ public class Scene002Title : MBSceneUIState
 			while (!bDone)
 				yield return null;
 		}
+
+		// The option events of the signed-in player switch the event icons and marks on.
+		Kakao3.LoadEventOptions();
 
 		// 4. Game-server login.
 		Container<int> tcpType = new Container<int>(0);

@@ -1039,6 +1039,18 @@ public class Scene010MainMenu : MBSceneUIState
             {
                 Debug.LogRed("# RequestFuncGameSafeMoneyCheck 실패.");
             }
+            else
+            {
+                // The server moved money into or out of the safe: the player is shown how, and the
+                // top bar gets the new money.
+                GameSafeMoney safe = MBUserInfo.Instance.m_infoGameSafeMoney;
+                if (safe.last_game_safe_money != safe.update_game_safe_money)
+                {
+                    popup_safeMoney = MBUIStateManager.Instance.PushPopupChannelSafeMoney(safe.update_game_safe_money > safe.last_game_safe_money, safe.current_ingame_channel,
+                        safe.last_game_money, safe.update_game_money, safe.last_game_safe_money, safe.update_game_safe_money, null);
+                    StartCoroutine(BannedRefreshUserInfo());
+                }
+            }
         })));
 
         if (popup_safeMoney != null)

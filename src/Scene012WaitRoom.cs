@@ -61,6 +61,7 @@ public class Scene012WaitRoom : MBSceneUIState
     private Action m_onInviteFailed;
 
     private Popup_UserInfo m_userInfoPopup;
+    private MBSelectInviteFriendPopup m_invitePopup;
     private MBPopupLayer m_inviteFailPopup;
     private MBPopupLayer m_alertRepeatPopup;
     private float m_fAlertBuyInTime = 0f;
@@ -357,6 +358,23 @@ public class Scene012WaitRoom : MBSceneUIState
 
     // --- invites ----------------------------------------------------------------------------
 
+    /// <summary>
+    /// An open seat's button (not the player's own or another player's): the friends who can be
+    /// invited are asked for, then the seat is marked as choosing and the friend list opens.
+    /// </summary>
+    public void OnClickedSeat ( int slotNum )
+    {
+        byte state;
+        if ( !m_dicSeatState.TryGetValue ( slotNum, out state ) || state != (byte)SEAT_STATE.eOpen
+            || MBChessManManager.Instance ().l_ChessManRoomInfo.Exists ( info => info.byWaitPosition == slotNum && !info.bAI ) )
+            return;
+        StartCoroutine ( MBNetworkHTTP.Instance ().RequestFuncSNSFriendAtWaitRoom ( () =>
+        {
+            m_dicSeatState[slotNum] = (byte)SEAT_STATE.eInviteSelecting;
+            m_invitePopup = MBUIStateManager.Instance.PushInviteFriendFromWaitRoomPopup ( slotNum, (int)GENDER_TYPE.ALL );
+        } ) );
+    }
+
     public void OnClickedInviteFriend ( MBFriendInfo friendInfo, int slotNum, Action onSuccess, Action onFailed )
     {
         if ( friendInfo == null )
@@ -414,6 +432,9 @@ public class Scene012WaitRoom : MBSceneUIState
 
     public void CloseInvitePopup ()
     {
+        if ( m_invitePopup != null && !m_invitePopup.IsCloseStart () )
+            m_invitePopup.CloseStart ();
+        m_invitePopup = null;
     }
 
     /// <summary>

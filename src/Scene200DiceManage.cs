@@ -2,9 +2,10 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Dice scene: the player's dice list with the dice in use marked; a dice can be equipped
-/// (FuncSaveDiceDeck) or levelled up with gold (FuncDiceLevelUp). The list is refreshed after the
-/// dice inventory was reloaded (UpdateNow) or another dice was equipped (UpdateUsedDice).
+/// Dice scene: the dice list (the player's and those on offer) with the dice in use marked; a dice
+/// can be equipped (FuncSaveDiceDeck), levelled up with gold (FuncDiceLevelUp) or, when not owned,
+/// bought (FuncDiceOpen). The list is refreshed after the dice inventory was reloaded (UpdateNow)
+/// or another dice was equipped (UpdateUsedDice).
 /// </summary>
 public class Scene200DiceManage : MBSceneUIState
 {
@@ -83,6 +84,22 @@ public class Scene200DiceManage : MBSceneUIState
             return;
         long nowId = used != null ? used.m_i64InvenId : 0;
         StartCoroutine ( MBNetworkHTTP.Instance ().RequestFuncSaveDiceDeck ( dice.m_i64InvenId, nowId, ( long id ) => UpdateNow (), new NetResponse () ) );
+    }
+
+    /// <summary>
+    /// Offers the dice at index, when the player has not got it yet, for its price (FuncDiceOpen);
+    /// the list is redrawn once it is bought.
+    /// </summary>
+    public void OnClickedBuy ( int index )
+    {
+        if ( index < 0 || index >= m_listDice.Count || m_listDice[index].IsRetain )
+            return;
+        MBDiceData data = m_listDice[index].GetDiceData ();
+        MBUIStateManager.Instance.PushPopupBuyDicePopup ( data.m_ePriceType == MB_SHOP_TYPE_PRICE.GOLD, data, new NetResponse ( ( NetResponse ret ) =>
+        {
+            if ( ret.isSuccess () )
+                UpdateNow ();
+        } ) );
     }
 
     /// <summary>

@@ -134,6 +134,12 @@ namespace GameServer
 				r["tcp_server_info"] = TcpServerInfo();
 				if (r["tcp_type"] == null) r["tcp_type"] = 0;
 				r["freecardpack_info"] = CloneAll(Arr(c.S.Root, "freecardpack_info"));
+				// The achievements done and not rewarded that were not announced yet (each once).
+				var announced = Arr(c.S.Root, "announced_achievements");
+				var done = Arr(Obj(c.S.Root, "missions"), "achieve").OfType<JsonObject>()
+					.Where(m => Int(m["count"]) >= Int(m["max_count"]) && Int(m["is_reward"]) == 0 && !announced.Any(id => Int(id) == Int(m["id"]))).Select(m => Int(m["id"])).ToList();
+				foreach (int id in done) announced.Add(id);
+				r["achieve_mission_ticker"] = new JsonArray(done.Select(id => (JsonNode)id).ToArray());
 				return r;
 			});
 			// tcp_type: the state's tcp.room_server_tcp_type (0 = go on; 1 = an unfinished game; 3 = no room yet).
@@ -142,6 +148,9 @@ namespace GameServer
 			{
 				var r = Copy(Obj(c.S.Root, "version"));
 				r["asset_url"] = m_server.HttpUrl + "assets/";
+				// A notice image given by path is served from here.
+				foreach (var n in Arr(r, "notice_list").OfType<JsonObject>())
+					if (!State.Str(n, "image_link", "").Contains("://")) n["image_link"] = m_server.HttpUrl + State.Str(n, "image_link", "");
 				r["current_server_time"] = Now;
 				return r;
 			});
@@ -203,10 +212,18 @@ namespace GameServer
 				c.User["game_money_charge_cnt"] = cnt + 1;
 				return Pick(c.User, "game_money", "game_money_charge_cnt", "game_money_charge_reset_time");
 			});
-			Map("FuncGameSafeMoneyCheck", c => new JsonObject
+			// The money is split again by the buy-in share (as FuncGameMoneyPercent splits it): what moved into or out of the safe is reported.
+			Map("FuncGameSafeMoneyCheck", c =>
 			{
-				["current_ingame_channel"] = 0, ["last_game_money"] = Number(c.S.Money("game_money")), ["last_game_safe_money"] = Number(c.S.Money("game_safe_money")),
-				["update_game_money"] = Number(c.S.Money("game_money")), ["update_game_safe_money"] = Number(c.S.Money("game_safe_money"))
+				double money = c.S.Money("game_money"), safe = c.S.Money("game_safe_money");
+				double inGame = Math.Floor((money + safe) * Math.Clamp(Int(c.User["g_money_percent"], 100), 0, 100) / 100);
+				c.User["game_money"] = Number(inGame);
+				c.User["game_safe_money"] = Number(money + safe - inGame);
+				return new JsonObject
+				{
+					["current_ingame_channel"] = Int(c.User["open_best_channel"]), ["last_game_money"] = Number(money), ["last_game_safe_money"] = Number(safe),
+					["update_game_money"] = Number(inGame), ["update_game_safe_money"] = Number(money + safe - inGame)
+				};
 			});
 			Map("FuncGameMoneyPercent", c =>
 			{
@@ -615,6 +632,16 @@ namespace GameServer
 		void MapFriends()
 		{
 			Map("FuncSNSFriend", c => new JsonObject { ["friendlist"] = CloneAll(Arr(c.S.Root, "friends")) });
+			// The friends who can be invited into a wait room: those not dormant, online unless their row says where they are.
+			Map("FuncSNSFriendAtWaitRoom", c => new JsonObject
+			{
+				["friendlist"] = CloneAll(Arr(c.S.Root, "friends")),
+				["inviteable_user_list"] = new JsonArray(Arr(c.S.Root, "friends").OfType<JsonObject>().Where(f => f["dormant"]?.GetValue<bool>() != true).Select(f => (JsonNode)new JsonObject
+				{
+					["uid"] = State.Str(f, "uid", ""), ["location"] = Int(f["location"], 1), ["game_money"] = Number(Num(f["game_money"])), ["game_safe_money"] = 0,
+					["reject_invite"] = false, ["is_inviteable"] = true, ["min_enter_ch_speed"] = 0, ["time"] = 0, ["gender_type"] = Int(f["gender_type"]), ["gender_category"] = 0, ["lv"] = Int(f["level"], 1)
+				}).ToArray())
+			});
 			Map("FuncFriendsListWorld", c =>
 			{
 				// Ranking: the user and the friends by score.

@@ -1,8 +1,8 @@
 // Stand-in for the game's servers: the TCP room server. Accepts the client's connections on
 // 127.0.0.1, reads frames (u16 BE length | u8 type | body) and answers the room messages: connect,
 // ping, join/make room (empty seats filled by AI seats), room info, user info, game start,
-// land info, special land prices, round key, in-game start, chat/emoticon/echo relay, back to the
-// wait room and exit.
+// land info, special land prices, round key, in-game start, chat/emoticon/echo relay, friend invites,
+// back to the wait room and exit.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -195,6 +195,9 @@ namespace GameServer
 					// No unfinished game is kept between connections: "none" (the client disconnects).
 					s.Send(Msg.GAME_LAST_PLAY, new PacketWriter().U8(0).U8(9).ToArray());
 					break;
+				case Msg.ROOM_INVITE_REQ:
+					Invite(s, r.Str(Wire.UID), r.U8());
+					break;
 				case Msg.EXIT_ROOM:
 					Leave(s, true);
 					s.Send(Msg.EXIT_ROOM, null);
@@ -258,6 +261,28 @@ namespace GameServer
 			Broadcast(room, Msg.ROOM_INFO, room.RoomInfo());
 			// A competition match has no wait room: matched (AI fill the other seats), it starts at once.
 			if (competition == 1) StartRound(room);
+		}
+
+		/// <summary>
+		/// An invite into a seat of the room: a friend of the state file who is not dormant accepts and takes the
+		/// seat (played like an AI seat, under the friend's uid and nickname); anyone else refuses. [u8 accepted].
+		/// </summary>
+		void Invite(TcpSession s, string uid, int slot)
+		{
+			var room = s.Room;
+			var friend = Arr(m_state.Root, "friends").OfType<JsonObject>().FirstOrDefault(f => Str(f, "uid") == uid && f["dormant"]?.GetValue<bool>() != true);
+			bool ok = room != null && !room.Started && friend != null && slot < room.Seats.Count && room.Seats[slot].Ai && !room.Seats.Any(x => x.Uid == uid);
+			if (ok)
+			{
+				var seat = Room.AiSeat(slot, m_state, m_nextUserId++);
+				seat.Uid = uid;
+				seat.Name = Str(friend, "nickname", uid);
+				seat.UserLevel = Int(friend["level"], 1);
+				room.Seats[slot] = seat;
+				room.Renumber();
+			}
+			s.Send(Msg.ROOM_INVITE_RES, new PacketWriter().U8(ok ? 1 : 0).ToArray());
+			if (ok) Broadcast(room, Msg.ROOM_INFO, room.RoomInfo());
 		}
 
 		/// <summary>Starts the room's game: the first turn, the board, COMM_ROOM_GAMESTART to every human.</summary>

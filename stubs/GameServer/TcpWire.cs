@@ -29,6 +29,8 @@ namespace GameServer
 		public const byte RE_WAIT_ROOM = 44;          // HST_PONG_REWAIT
 		public const byte GAME_SPECIAL_LAND_INFO = 46;// EVENT_LAND_INFO
 		public const byte GAME_GET_ROUND_KEY = 66;    // GAME_CHAT_ROUND_KEY
+		public const byte ROOM_INVITE_REQ = 35;       // INVITE_FRIEND
+		public const byte ROOM_INVITE_RES = 36;       // INVITE_RESPOND
 		public const byte COMPETITION_MATCH_CANCEL = 73; // COMPETITION_CANCEL
 		public const byte GAME_SPECIAL_LAND_INFO_NEW = 79;
 		public const byte GAME_USER_INFO_V2 = 80;

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Text.Json.Nodes;
 using Xunit;
 
 [Collection("game")]
@@ -16,5 +18,28 @@ public class BootTests
 		UILabel mailMark = GameFixture.Field<UILabel>(MBCommonUIManager.Instance.m_leftMenu, "m_MailCount");
 		Assert.True(mailMark.gameObject.activeSelf);
 		Assert.Equal("N", mailMark.text);
+	}
+
+	// The notices of the version check and the login, each shown once with the server's values on the way in: the
+	// emergency notice at the title, then at the first visit of the main menu the attendance, the image notice,
+	// last week's ranking and the achievement reached (the fixture closes them as the player does).
+	[Fact]
+	public void ServerNoticesShowOnTheWayIn()
+	{
+		JsonNode version, login, achievement;
+		lock (m_game.Server.State.Lock)
+		{
+			version = GameServer.State.Clone(m_game.Server.State.Root["version"]);
+			login = GameServer.State.Clone(m_game.Server.State.Root["login"]);
+			achievement = GameServer.State.Clone(m_game.Server.State.Root["missions"]["achieve"][0]);
+		}
+		List<string> seen = m_game.StartPopups;
+		Assert.Contains("MBBasicBtn1Popup m_lBtn0=OK m_lTitle=" + version["emergency_list"][0]["title"] + " m_lDesc=" + version["emergency_list"][0]["message"], seen);
+		Assert.Contains("MBDailyBonusPopup m_lbDay=" + login["attend"]["day"], seen);
+		Assert.Contains("MBImageNoticePopup m_texImage=" + m_game.Server.HttpUrl + version["notice_list"][0]["image_link"], seen);
+		JsonNode friend = login["weekly_friend_result"], world = login["weekly_world_result"];
+		Assert.Contains(string.Format("MBWeeklyRankingResultPopup labelRanking={0} labelRewardAmount=x{1} labelRanking={2} labelRewardAmount=x{3}",
+			friend["ranking"], friend["reward_amount"], world["ranking"], world["reward_amount"]), seen);
+		Assert.Contains(string.Format("Popup_Achievement m_lbTitle={0} m_lbReward={1} x{2}", achievement["title"], (MB_SHOP_TYPE_ITEM)(int)achievement["reward_type"], achievement["reward_amount"]), seen);
 	}
 }

@@ -31,10 +31,35 @@ public sealed class GameFixture : IDisposable
 		bool started = false;
 		Assert.True(RunUntil(() =>
 		{
+			CloseStartPopup();
 			Scene010MainMenu menu = MainMenu;
 			if (menu != null && menu.isMainNoticeFlow) started = true;
 			return started && menu != null && !menu.isMainNoticeFlow;
 		}), "the main menu's start flow did not end");
+	}
+
+	/// <summary>The notices met on the way to the main menu, each as "Class label=text ..." (see CloseStartPopup).</summary>
+	public readonly List<string> StartPopups = new List<string>();
+	MBPopupLayer m_startPopup;
+
+	/// <summary>
+	/// Called each frame on the way to the main menu: the notices that the server's replies open there (the title's
+	/// emergency notice, the first visit's attendance, image notice, ranking result, achievement) are read and
+	/// closed as the player does, once they have shown (a frame after they opened; an image once it has come).
+	/// </summary>
+	public void CloseStartPopup()
+	{
+		MBPopupLayer top = MBPopupLayer.GetTopPopup();
+		bool notice = top is MBDailyBonusPopup || top is MBImageNoticePopup || top is MBWeeklyRankingResultPopup || top is Popup_Achievement
+			|| (top is MBBasicBtn1Popup && Find<Scene002Title>() != null);
+		if (!notice || top.IsCloseStart() || top is MBImageNoticePopup n && n.m_texImage.mainTexture == null) return;
+		if (top != m_startPopup) { m_startPopup = top; return; }
+		string seen = top.GetType().Name;
+		foreach (UILabel label in top.GetComponentsInChildren<UILabel>()) if (!string.IsNullOrEmpty(label.text)) seen += " " + label.name + "=" + label.text;
+		foreach (UITexture texture in top.GetComponentsInChildren<UITexture>()) if (texture.mainTexture != null) seen += " " + texture.name + "=" + texture.mainTexture.name;
+		StartPopups.Add(seen);
+		if (top is MBBasicBtn1Popup ok) ok.OnBtn0();
+		else top.GetType().GetMethod("OnClickClose").Invoke(top, null);
 	}
 
 	public static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }

@@ -382,8 +382,8 @@ public class LobbyAccountTests
 	}
 
 	/// <summary>
-	/// After a restart: waits for the new main menu's start flow to end, as the fixture does at boot, and hands the
-	/// fixture the new main menu for the tests after this one.
+	/// After a restart: waits for the new main menu's start flow to end, closing the notices on the way as the
+	/// fixture does at boot, and hands the fixture the new main menu for the tests after this one.
 	/// </summary>
 	void WaitForNewMainMenu(Scene010MainMenu old)
 	{
@@ -391,6 +391,7 @@ public class LobbyAccountTests
 		Scene010MainMenu menu = null;
 		Wait(() =>
 		{
+			m_game.CloseStartPopup();
 			menu = Find<Scene010MainMenu>();
 			if (menu != null && !ReferenceEquals(menu, old) && menu.isMainNoticeFlow) started = true;
 			return started && !menu.isMainNoticeFlow;
