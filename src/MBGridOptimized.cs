@@ -102,8 +102,21 @@ public class MBGridOptimized : MBGrid
 
     protected override void OnElementChanged ( int index )
     {
+        m_bUnfilled |= OnElementUpdate == null;
         UpdateElement ( OnElementUpdate, index );
         UpdateElement ( OnSteadyElementUpdate, index );
+    }
+
+    // Elements made before the owner set OnElementUpdate are filled once it has (a frame later), as
+    // the elements scrolled into view are.
+    private bool m_bUnfilled;
+
+    private void LateUpdate ()
+    {
+        if ( !m_bUnfilled || OnElementUpdate == null )
+            return;
+        m_bUnfilled = false;
+        RefreshScrollElement ();
     }
 
     private void UpdateSteady ()

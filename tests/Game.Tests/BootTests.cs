@@ -42,4 +42,20 @@ public class BootTests
 			friend["ranking"], friend["reward_amount"], world["ranking"], world["reward_amount"]), seen);
 		Assert.Contains(string.Format("Popup_Achievement m_lbTitle={0} m_lbReward={1} x{2}", achievement["title"], (MB_SHOP_TYPE_ITEM)(int)achievement["reward_type"], achievement["reward_amount"]), seen);
 	}
+
+	// The sign-in's option events (the Kakao stand-in's appOption) are taken at sign-in and switch the main menu's
+	// event-2 and slot icons and the competition mode's event mark on.
+	[Fact]
+	public void SignInOptionEventsSwitchTheEventIconsOn()
+	{
+		JsonObject options = JsonNode.Parse(System.IO.File.ReadAllText(Kakaogame.SDK.KGSession.SettingsPath))["appOption"].AsObject();
+		foreach (var option in options)
+			Assert.True(MBUtil.IsKaKaoEventOnOff(System.Enum.Parse<eKaKaoEventType>(option.Key)), option.Key);
+		Assert.False(MBUtil.IsKaKaoEventOnOff(eKaKaoEventType.delete_main_competition_btn));
+		Assert.Equal((int)options["review_link"]["review"]["lv_min"], MBUtil.GetKakaoParamsForReview(eKaKaoEventType.review_link).nLvMin);
+
+		Assert.True(MBCommonUIManager.Instance.m_objEventIcon.ContainsKey(eRightIcon.kEmoticon));
+		Assert.True(MBCommonUIManager.Instance.m_objEventIcon.ContainsKey(eRightIcon.kWorldCup));
+		Assert.True(GameFixture.Field<UnityEngine.GameObject>(m_game.MainMenu, "m_startEventCompetition").activeSelf);
+	}
 }

@@ -149,6 +149,45 @@ public class CollectionTests
 		Back(scene);
 	}
 
+	// A dice the player has not got is offered at its price; buying it takes the price on the server, which adds the
+	// dice, and the list shows it owned.
+	[Fact]
+	public void DiceOnOfferIsBought()
+	{
+		var scene = OpenDice();
+		int i = scene.m_listDice.FindIndex(d => !d.IsRetain);
+		Assert.True(i >= 0);
+		MBInfoDiceData offer = scene.m_listDice[i];
+		MBDiceData data = offer.GetDiceData();
+		int diamond = User.nDiamond.Val;
+		scene.OnClickedBuy(i);
+		var popup = WaitTop<MBBuyDicePopup>();
+		Assert.Equal(data.m_strName, popup.m_lbName.text);
+		Assert.Equal(MBUtil.GetCommaNumber(data.m_nPrice), popup.m_lbPrice.text);
+		try
+		{
+			popup.OnClickedBuy();
+			Wait(() => scene.m_listDice.Exists(d => d.m_dataId == data.m_nId && d.IsRetain), "the dice was not bought");
+			lock (Server.Lock) Assert.Contains(Server.Dice.OfType<JsonObject>(), d => GameServer.State.Int(d["dice_id"]) == data.m_nId);
+			Assert.Equal(MB_SHOP_TYPE_PRICE.DIAMOND, data.m_ePriceType);
+			Assert.Equal(diamond - data.m_nPrice, User.nDiamond.Val);
+		}
+		finally
+		{
+			// The dice goes again and the diamonds come back, for the tests after this one.
+			lock (Server.Lock)
+			{
+				Server.Dice.Remove(Server.Dice.OfType<JsonObject>().FirstOrDefault(d => GameServer.State.Int(d["dice_id"]) == data.m_nId));
+				Server.User["diamond"] = diamond;
+			}
+			bool done = false;
+			MBGlobal.Instance().m_MainFrame.StartCoroutine(MBNetworkHTTP.Instance().RequestFuncDiceInven(false, null, new NetResponse(r => done = true)));
+			Wait(() => done, "no dice inventory");
+			scene.UpdateNow();
+		}
+		Back(scene);
+	}
+
 	// ------------------------------------------------------------------ characters
 
 	Scene100CharacterManageNew OpenCharacters() => Open<Scene100CharacterManageNew>(() => MainMenu.TempDeepLink(12), MB_SCENE._100_CHARACTER_MANAGE);

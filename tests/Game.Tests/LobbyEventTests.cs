@@ -299,14 +299,15 @@ public class LobbyEventTests
 	}
 
 	// Goes to the channel screen and back to the main menu (its start flow runs again).
-	// The channel screen checks for an offer too: away runs once its check has its reply.
+	// The channel screen checks for an offer and the safe money too: away runs once its safe-money check (the later
+	// one) has its reply, which sets the channel that the check marks here.
 	void ReenterMainMenu(Action away)
 	{
-		DateTime checkedAt = MBUserInfo.Instance.m_allInCareReceiveTime;
+		MBUserInfo.Instance.m_infoGameSafeMoney.current_ingame_channel = -1;
 		m_game.MainMenu.OnClickedGameStart();
 		m_game.MainMenu.OnClickedOriginalMode();
 		Assert.True(RunUntil(() => UnityEngine.Object.FindObjectOfType<Scene011MakeRoom>() != null && !FMCoupleGuide.IsPossible()
-			&& MBUserInfo.Instance.m_allInCareReceiveTime != checkedAt), "no channel screen");
+			&& MBUserInfo.Instance.m_infoGameSafeMoney.current_ingame_channel != -1), "no channel screen");
 		FMCoupleGuide guide = UnityEngine.Object.FindObjectOfType<FMCoupleGuide>();
 		if (guide != null) guide.OnClickClose();
 		CloseAll();
@@ -343,6 +344,54 @@ public class LobbyEventTests
 		Assert.Equal(diamond - 30, MBUserInfo.Instance.nDiamond.Val);
 		Assert.Null(Server(r => r["all_in_care"]));
 		Assert.True(RunUntil(() => MBPopupLayer.GetTopPopup() == null), "a popup stayed open");
+		CloseAll();
+	}
+
+	// With a buy-in share below all, the server's safe-money check at the main menu moves the rest of the money into
+	// the safe: the main menu shows the channel and the money and safe money before and after.
+	[Fact]
+	public void SafeMoneyMoveIsShownOnTheMainMenu()
+	{
+		double money = (double)Server(r => r["user"]["game_money"]), safe = (double)Server(r => r["user"]["game_safe_money"]);
+		try
+		{
+			ReenterMainMenu(() => SetServer(r => r["user"]["g_money_percent"] = 50));
+			Popup_ChannelSafeMoney popup = null;
+			Assert.True(RunUntil(() => (popup = Open<Popup_ChannelSafeMoney>()) != null), "no safe-money popup");
+			double inGame = Math.Floor((money + safe) / 2);
+			Assert.Equal(Popup_ChannelSafeMoney.ePopupMode.eInSafeMoney, popup.m_eMode);
+			Assert.Equal(MBUtil.GetChannelName((int)Server(r => r["user"]["open_best_channel"])), popup.m_lbChannel.text);
+			Assert.Equal(MBUtil.GetMoneyStringTwoLayer(money) + " > " + MBUtil.GetMoneyStringTwoLayer(inGame), popup.m_lbMoney.text);
+			Assert.Equal(MBUtil.GetMoneyStringTwoLayer(safe) + " > " + MBUtil.GetMoneyStringTwoLayer(money + safe - inGame), popup.m_lbSafeMoney.text);
+			Assert.Equal(inGame, (double)Server(r => r["user"]["game_money"]));
+			popup.OnClickClose();
+			Assert.True(RunUntil(() => MBUserInfo.Instance.dGame_Money == inGame), "the money was not refreshed");
+		}
+		finally
+		{
+			SetServer(r => { r["user"]["g_money_percent"] = 100; r["user"]["game_money"] = money; r["user"]["game_safe_money"] = safe; });
+		}
+		CloseAll();
+		MBGlobal.Instance().m_MainFrame.StartCoroutine(MBNetworkHTTP.Instance().RequestFuncUserInfo(null));
+		Assert.True(RunUntil(() => MBUserInfo.Instance.dGame_Money == money));
+	}
+
+	// A dice mission done on the server whose dice the player has not got is shown when the main menu checks the dice
+	// missions at the end of its start flow: the dice and the mission's progress.
+	[Fact]
+	public void DoneDiceMissionIsShownOnTheMainMenu()
+	{
+		int diceId = MBUserInfo.Instance.listDice.Find(d => !d.IsRetain).m_dataId;
+		try
+		{
+			ReenterMainMenu(() => SetServer(r => r["dice_missions"] = new JsonArray(new JsonObject { ["id"] = diceId, ["count"] = 5, ["max_count"] = 5, ["is_reward"] = 0 })));
+			Popup_DiceMission popup = null;
+			Assert.True(RunUntil(() => (popup = Open<Popup_DiceMission>()) != null), "no dice mission");
+			Assert.Equal(MBDiceData.GetDiceById(diceId).m_strName, popup.m_lbName.text);
+			Assert.Equal("5/5", popup.m_lbMission.text);
+			popup.OnClickClose();
+		}
+		finally { SetServer(r => r["dice_missions"] = new JsonArray()); }
 		CloseAll();
 	}
 

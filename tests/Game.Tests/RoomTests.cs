@@ -60,6 +60,36 @@ public class RoomTests
 		BackToMainMenu(makeRoom);
 	}
 
+	// An open seat's button asks the server for the friends who can be invited and lists them; inviting one (yes in the
+	// confirmation) sends the invite, the friend takes the seat and the list closes.
+	[Fact]
+	public void FriendInvitedIntoAnOpenSeatTakesIt()
+	{
+		Scene011MakeRoom makeRoom = m_game.OpenChannels();
+		makeRoom.OnClickedMakeRoom();
+		Scene012WaitRoom waitRoom = WaitForRoom();
+		int slot = MBChessManManager.Instance().l_ChessManRoomInfo.First(s => s.bAI).byWaitPosition;
+		waitRoom.OnClickedSeat(slot);
+		Assert.True(m_game.RunUntil(() => Top() is MBSelectInviteFriendPopup), "no friend list");
+		var popup = (MBSelectInviteFriendPopup)Top();
+		Assert.Equal((byte)SEAT_STATE.eInviteSelecting, waitRoom.m_dicSeatState[slot]);
+		JsonArray friends = (JsonArray)GameServer.State.Clone(m_game.Server.State.Root["friends"]);
+		Assert.Equal(friends.Count, popup.m_gridFriend.Elements.Count);
+
+		var row = popup.m_gridFriend.Elements[0].GetComponent<SelectInviteFriendElement>();
+		Assert.True(m_game.RunUntil(() => GameFixture.Field<InviteFriendUID>(row, "m_onAirFriendInfo") != null), "the row shows no friend");
+		MBFriendInfo friend = GameFixture.Field<MBFriendInfo>(row, "m_friendInfo");
+		row.OnClickedInviteFriend();
+		Assert.True(m_game.RunUntil(() => Top() is MBBasicBtn2Popup), "no invite confirmation");
+		((MBBasicBtn2Popup)Top()).OnBtn0();
+		Assert.True(m_game.RunUntil(() => Popups().Count == 0 && MBChessManManager.Instance().l_ChessManRoomInfo.Exists(s => s.byWaitPosition == slot && s.str_uid == friend.strUID)), "the friend did not come");
+		Assert.Equal((string)friends.First(f => (string)f["uid"] == friend.strUID)["nickname"], MBChessManManager.Instance().l_ChessManRoomInfo.First(s => s.byWaitPosition == slot).str_UserName);
+
+		waitRoom.OnClickedBackKey();
+		Assert.True(m_game.RunUntil(() => waitRoom.IsOpenSelectChannel() && !MBNetworkTcpManager.Instance().IsConnected()), "still in the room");
+		BackToMainMenu(makeRoom);
+	}
+
 	// Channel panel -> "quick start" joins a room; the owner's start (ST_ROUND) makes the server start the game:
 	// the game scene loads with one piece a seat and the channel's energy is paid.
 	[Fact]
