@@ -94,10 +94,9 @@ public class Scene002Title : MBSceneUIState
 		}
 
 		// The server's emergency notices, one after another; a forced one opens its link and quits.
-		foreach (MBEmergencyInfo emergency in version.m_emergencies)
+		foreach (MBEmergencyInfo info in version.m_emergencies)
 		{
 			bool bRead = false;
-			MBEmergencyInfo info = emergency;
 			MBUIStateManager.Instance.PushNotice(info.type, info.title, info.message, () =>
 			{
 				Application.OpenURL(info.link_url);

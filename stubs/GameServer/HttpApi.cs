@@ -212,7 +212,8 @@ namespace GameServer
 				c.User["game_money_charge_cnt"] = cnt + 1;
 				return Pick(c.User, "game_money", "game_money_charge_cnt", "game_money_charge_reset_time");
 			});
-			// The money is split again by the buy-in share (as FuncGameMoneyPercent splits it): what moved into or out of the safe is reported.
+			// The money is split again by the buy-in share (as FuncGameMoneyPercent splits it); what moved into or out of
+			// the safe is reported.
 			Map("FuncGameSafeMoneyCheck", c =>
 			{
 				double money = c.S.Money("game_money"), safe = c.S.Money("game_safe_money");
