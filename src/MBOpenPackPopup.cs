@@ -5,7 +5,7 @@ using UnityEngine;
 /// <summary>
 /// Opening a pack of building cards (shop, mail, game reward): the cards the request carries
 /// (slot 0: PACK_TYPE, slot 2: List&lt;MBInfoCard&gt;) are shown one per frame; a tapped card opens
-/// its info (the sub popup). Done closes the dialog.
+/// its info (the sub popup). Done closes the dialog (and, after a game's result in the game scene, leaves the game).
 /// </summary>
 public class MBOpenPackPopup : MBPopupLayer
 {
@@ -56,6 +56,8 @@ public class MBOpenPackPopup : MBPopupLayer
     [NonSerialized] public bool m_isOpenInSocialMailBox = false;
 
     private MBPopupLayer m_subPopup;
+    // Opened by the game's result in the game scene: Done leaves the game.
+    private bool m_bInGameResult = false;
 
     protected override void Start ()
     {
@@ -75,6 +77,7 @@ public class MBOpenPackPopup : MBPopupLayer
     /// </summary>
     public void InGameResultStart ()
     {
+        m_bInGameResult = true;
         m_ePackType = receivePackType;
         PopupStart ();
         ShowCards ();
@@ -127,7 +130,9 @@ public class MBOpenPackPopup : MBPopupLayer
     public void OnClickedDone ()
     {
         CloseSubPopup ();
-        if ( MBUIStateManager.Instance.ContainsState ( this ) )
+        if ( m_bInGameResult )
+            MBGamePlayManager.ExitGameSceneUnload ( this );
+        else if ( MBUIStateManager.Instance.ContainsState ( this ) )
             CloseStart ();
         else
         {

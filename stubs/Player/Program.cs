@@ -47,8 +47,9 @@ public static class GamePlayer
 	};
 
 	/// <summary>
-	/// Serialized lists that the game's prefabs fill and its code indexes: "Class.field" -> how many blank entries the
-	/// blank prefab holds (the most that the code indexes).
+	/// Serialized fields whose prefab content the blank prefab must match: "Class.field" -> for a list that the prefab
+	/// fills and the code indexes, how many blank entries it holds (the most that the code indexes); for a single
+	/// object, 0: the prefab leaves it empty and the game's code fills it.
 	/// </summary>
 	public static readonly IReadOnlyDictionary<string, int> PrefabListCounts = new Dictionary<string, int>
 	{
@@ -58,11 +59,26 @@ public static class GamePlayer
 		{ "FMPopupBlock.m_listLabelInfo", 4 },
 		{ "Scene030Competition.m_listTrophyItemObject", 4 },  // the trophy shop's fixed slots: UpdateUI
 		{ "MBUIBuildingTabLand.m_clickedLine", 5 },           // all lands and the four lines: OnClickedLine
+		{ "MBResultPopup.m_openPackPopup", 0 },               // a prefab holds no scene object: the game scene's pack
 	};
 
-	public static int ResolvePrefabListCount(Type owner, string field)
+	/// <summary>
+	/// The events of the clips that the game plays and then waits for (the clips are art, not shipped): state name ->
+	/// the method and argument that the clip's event calls.
+	/// </summary>
+	public static readonly IReadOnlyDictionary<string, (string method, object argument)> AnimationEvents = new Dictionary<string, (string, object)>
 	{
-		return PrefabListCounts.TryGetValue(owner.Name + "." + field, out int count) ? count : 0;
+		{ "Result_box_2_ani", ("OnAniEventClick", 0) },   // the result's box opens: MBResultPopup opens the reward
+	};
+
+	public static (string method, object argument)? ResolveAnimationEvent(string state)
+	{
+		return AnimationEvents.TryGetValue(state, out var clipEvent) ? clipEvent : null;
+	}
+
+	public static int? ResolvePrefabListCount(Type owner, string field)
+	{
+		return PrefabListCounts.TryGetValue(owner.Name + "." + field, out int count) ? count : null;
 	}
 
 	static Assembly s_Game;
@@ -111,6 +127,7 @@ public static class GamePlayer
 		EngineHost.SceneRootResolver = ResolveSceneRoot;
 		EngineHost.PlaceholderComponentResolver = ResolvePrefabComponent;
 		EngineHost.PlaceholderListCountResolver = ResolvePrefabListCount;
+		EngineHost.AnimationEventResolver = ResolveAnimationEvent;
 		EngineHost.LoadFirstScene(FirstScene);
 	}
 

@@ -1,7 +1,8 @@
 // Stand-in for UnityEngine.Animator and its companions (Unity engine, Mecanim): the current state,
 // parameter values and settings, as the code reads them back; nothing moves. The controllers are not
 // shipped: a blank controller has no clips, and a played state returns to the "Default" state once
-// its clip (length 0 when unknown) has ended, at the earliest on the next frame.
+// its clip (length 0 when unknown) has ended, at the earliest on the next frame. A played clip's event (from the
+// player's table) is sent on the next frame to the animator's object and its parents, whose scripts take it.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -92,6 +93,13 @@ namespace UnityEngine
 			float length = ClipLength(stateName);
 			m_StateStart = Time.time - normalizedTime * length;
 			m_StateFrame = Time.frameCount;
+			var clipEvent = EngineHost.AnimationEventResolver?.Invoke(stateName);
+			if (clipEvent != null)
+				EngineHost.Post(() =>
+				{
+					for (Transform t = transform; !(t is null); t = t.parent)
+						t.gameObject.SendMessage(clipEvent.Value.method, clipEvent.Value.argument, SendMessageOptions.DontRequireReceiver);
+				});
 		}
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)

@@ -20,10 +20,17 @@ namespace UnityEngine
 		public static Func<string, Type, Type> PlaceholderComponentResolver { get; set; }
 
 		/// <summary>
-		/// Serialized lists that a prefab fills: (declaring class, field name) -> how many blank entries a blank prefab
-		/// holds (0: none, the list stays empty). The player fills it from its table.
+		/// Serialized fields whose prefab content is known: (declaring class, field name) -> how many blank entries a
+		/// list holds, or 0 for a single object that the prefab leaves empty (null: not known, the field gets a blank
+		/// as usual). The player fills it from its table.
 		/// </summary>
-		public static Func<Type, string, int> PlaceholderListCountResolver { get; set; }
+		public static Func<Type, string, int?> PlaceholderListCountResolver { get; set; }
+
+		/// <summary>
+		/// The events of the clips that the game plays and waits for: state (clip) name -> the method and argument that
+		/// the clip's event calls (null: the clip has none). The player fills it from its table.
+		/// </summary>
+		public static Func<string, (string method, object argument)?> AnimationEventResolver { get; set; }
 
 		/// <summary>Whether the object is the root of a copy made by Instantiate (as a prefab's instance is).</summary>
 		public static bool IsInstantiated(GameObject go) { return go.m_Instantiated; }

@@ -1,10 +1,11 @@
 // Stand-in for what Unity's scenes and prefabs would supply (Unity engine): engine scenes, prefabs and art are
 // not written, so when a script component is created each serialized field (public, or [SerializeField]) that
 // is still null gets a blank value: a Component field -> a blank placeholder child object named after the field
-// carrying that component; a GameObject field -> a blank placeholder child; arrays and List<T> -> empty, or as many
-// blank entries as the game's code indexes where the player's table names the field (an empty list the field starts
-// with is a prefab's too); string -> ""; a [Serializable] plain class -> a new instance, filled the same way; the
-// empty slots of an array sized in code are filled likewise. A type already being filled higher up is not filled
+// carrying that component, unless the player's table says the prefab leaves it empty; a GameObject field -> a blank
+// placeholder child; arrays and List<T> -> empty, or as many blank entries as the game's code indexes where the
+// player's table names the field (an empty list the field starts with is a prefab's too); string -> ""; a
+// [Serializable] plain class -> a new instance, filled the same way; the empty slots of an array sized in code are
+// filled likewise. A type already being filled higher up is not filled
 // again, and the depth is capped. A blank whose field the game's code later sets to an object of its own is not
 // found by FindObjectsOfType (on the device the field held no such object). Fields declared by the stand-in
 // libraries' own classes are left to those classes.
@@ -103,13 +104,14 @@ namespace UnityEngine
 				{
 					if (f.FieldType.IsValueType || !IsSerialized(f)) continue;
 					object cur = f.GetValue(target);
-					Func<Type, string, int> counts = EngineHost.PlaceholderListCountResolver;
-					int count = counts == null ? 0 : counts(t, f.Name);
+					Func<Type, string, int?> counts = EngineHost.PlaceholderListCountResolver;
+					int? count = counts == null ? null : counts(t, f.Name);
+					if (count == 0 && !typeof(IList).IsAssignableFrom(f.FieldType)) continue;   // left empty by the prefab
 					if (count > 0 && (cur == null || cur is IList empty && empty.Count == 0))
 					{
 						// A list that the prefab fills: as many blank entries as the game's code indexes.
 						Type elem = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.GetGenericArguments()[0];
-						IList list = f.FieldType.IsArray ? Array.CreateInstance(elem, count) : (IList)Activator.CreateInstance(f.FieldType);
+						IList list = f.FieldType.IsArray ? Array.CreateInstance(elem, count.Value) : (IList)Activator.CreateInstance(f.FieldType);
 						for (int i = 0; i < count; i++)
 						{
 							object entry = MakeValue(elem, f.Name + i, owner, depth);
