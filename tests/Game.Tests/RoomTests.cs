@@ -104,7 +104,8 @@ public class RoomTests
 
 		waitRoom.OnClickedStart();
 		Assert.True(m_game.RunUntil(() => MBSceneManager.Instance().GetCurrentScene() == MB_SCENE._013_GAME && Find<Scene013Game>() != null), "no game");
-		Assert.Equal(MBDesignData.GetRoomLevelNeedsEnergy((int)MBGamePlayManager.Instance().m_eTypeChannel), energy - MBUserInfo.Instance.nEnergy.Val);
+		int needs = MBDesignData.GetRoomLevelNeedsEnergy((int)MBGamePlayManager.Instance().m_eTypeChannel);
+		Assert.True(m_game.RunUntil(() => energy - MBUserInfo.Instance.nEnergy.Val == needs), "the room's energy was not spent");
 		Assert.Equal(seats, MBChessManManager.Instance().l_ChessManRoomInfo.Select(s => s.eOrder).Distinct().Count());
 		Assert.Contains(MBChessManManager.Instance().l_ChessManRoomInfo, s => s.str_uid == MBUserInfo.Instance.strUID && s.eOrder == MBChessManManager.Instance().e_LocalUserOrder);
 
