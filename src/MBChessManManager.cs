@@ -96,7 +96,7 @@ public class MBChessManManager
 	}
 
 	/// <summary>Whether chat is on for the user with this uid (off for users the local player banned).</summary>
-	public bool GetChattingOn(string strUid) { return true; }
+	public bool GetChattingOn(string strUid) { return !FMChatBanData.Instance.IsBanPlayer(strUid); }
 
 	// ---------------------------------------------------------------- pieces
 

@@ -125,7 +125,8 @@ public partial class MBNetworkTCP
             if (MBGlobal.Instance().IsCompetition)
             {
                 // In competition there is no wait room, so the room is joined right away as a
-                // single player on the normal channel.
+                // single player on the normal channel, with the seat count the competition room server was asked for.
+                MBGamePlayManager.Instance().n_ChessManNumber = (int)Scene011MakeRoom.TYPE_PLAYER.TWO;
                 MBNetworkTCP.SendJoinRoom(MBGamePlayManager.Instance().n_ChessManNumber, MB_TYPE_PLAY.SINGLE, false, MB_TYPE_CHANNEL.NORMAL, false);
             }
         }

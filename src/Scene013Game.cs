@@ -531,7 +531,7 @@ public class Scene013Game : MBSceneUIState
 
         charSkill.Destroy(eSkillType);
 
-        // Every player except the local one (COM1) gets the effect at 1.2× scale.
+        // Every player except the local one (LOCAL) gets the effect at 1.2× scale.
         if (curChessMan != null)
         {
             if (curChessMan.e_UserType != MB_USER_TYPE.LOCAL)
@@ -1433,7 +1433,7 @@ public class Scene013Game : MBSceneUIState
 
         for (int i = 0; i < allChessman.Count; i++)
         {
-            // The local player is the chessman with type COM1. With no such chessman, nothing is
+            // The local player is the chessman with type LOCAL. With no such chessman, nothing is
             // sent.
             if (allChessman[i].e_UserType == MB_USER_TYPE.LOCAL)
             {

@@ -4,7 +4,7 @@ using UnityEngine;
 public class UISprite : UIBasicSprite
 {
 	[SerializeField] private UIAtlas mAtlas;
-	[SerializeField] private string mSpriteName;
+	[SerializeField] private string mSpriteName = "";
 
 	private bool mGrayScale;
 

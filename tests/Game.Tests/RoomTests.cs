@@ -173,7 +173,8 @@ public class RoomTests
 	}
 
 	// In the game, an AI player's block button on its board opens the report popup; its report sends FuncChatReport
-	// (recorded by the server with the player's chat history), blocks that player and shows the confirmation.
+	// (recorded by the server with the player's chat history), blocks that player (its chat is off) and shows the
+	// confirmation.
 	[Fact]
 	public void InGameReportIsRecordedAndConfirmed()
 	{
@@ -212,6 +213,7 @@ public class RoomTests
 			Assert.Contains("a line before the report", sent);
 			Assert.Null(FMChatHistory.Instance().GetChatHistory());
 			Assert.True(Singleton<FMChatBanData>.Instance.IsReportPlayer(ai.str_uid));
+			Assert.False(MBChessManManager.Instance().GetChattingOn(ai.str_uid));
 		}
 		finally { Singleton<FMChatBanData>.Instance.RemoveBanList(ai.str_uid); }
 
@@ -238,18 +240,30 @@ public class RoomTests
 	static JsonObject UserCompetition(GameFixture game) { return Obj(Obj(Obj(game.Server.State.Root, "design"), "FuncCompetitionDesign"), "user_info"); }
 
 	// Competition mode -> start: the room server matches the player with an AI player and starts the match at once
-	// (no wait room); the game scene loads as a competition game.
+	// (no wait room); the game scene loads as a competition game of two, whose pieces play (here on auto-play) to
+	// the result.
 	[Fact]
-	public void CompetitionMatchStartsTheGame()
+	public void CompetitionMatchPlaysToItsResult()
 	{
-		Scene030Competition competition = OpenCompetition((int)UserCompetition(m_game)["challenge_ticket"]);
-		competition.OnClickedGameStart();
-		Assert.True(m_game.RunUntil(() => MBSceneManager.Instance().GetCurrentScene() == MB_SCENE._013_GAME && Find<Scene013Game>() != null), "no game");
-		Assert.True(MBGlobal.Instance().IsCompetition);
-		List<MBChessManRoomInfo> seats = MBChessManManager.Instance().l_ChessManRoomInfo;
-		Assert.Equal(2, seats.Count);
-		Assert.Contains(seats, s => s.str_uid == MBUserInfo.Instance.strUID);
-		Assert.Contains(seats, s => s.bAI);
+		JsonObject tcp = m_game.Server.State.Root["tcp"].AsObject();
+		lock (m_game.Server.State.Lock) tcp["turn_limit"] = 3;
+		try
+		{
+			MBGamePlayManager.Instance().n_ChessManNumber = 0;	// as after the start, before any room was made
+			Scene030Competition competition = OpenCompetition((int)UserCompetition(m_game)["challenge_ticket"]);
+			competition.OnClickedGameStart();
+			Assert.True(m_game.RunUntil(() => MBSceneManager.Instance().GetCurrentScene() == MB_SCENE._013_GAME && Find<Scene013Game>() != null
+				&& MBChessManManager.Instance().GetLocalUser() != null && MBGamePlayManager.Instance().IsGamePlayReady), "no game");
+			Assert.True(MBGlobal.Instance().IsCompetition);
+			List<MBChessManRoomInfo> seats = MBChessManManager.Instance().l_ChessManRoomInfo;
+			Assert.Equal(2, seats.Count);
+			Assert.Contains(seats, s => s.str_uid == MBUserInfo.Instance.strUID);
+			Assert.Contains(seats, s => s.bAI);
+			Assert.Equal(2, MBChessManManager.Instance().GetChessManCnt());
+			Find<Scene013Game>().OnChangeAutoStateOff();
+			Assert.True(m_game.RunUntil(() => MBSceneManager.Instance().GetCurrentScene() == MB_SCENE._017_RESULT && Find<Scene017Result>() != null), "no result");
+		}
+		finally { lock (m_game.Server.State.Lock) tcp.Remove("turn_limit"); }
 
 		MBNetworkTCP.SendExitRoom();
 		Assert.True(m_game.RunUntil(() => MBSceneManager.Instance().GetCurrentScene() == MB_SCENE._010_MAIN_MENU
