@@ -58,7 +58,8 @@ public class MBAutoPlay
 	/// <summary>
 	/// The turn ran out (or auto-play plays it): chooses for the player through the usual handlers. On
 	/// the player's dice turn the dice are rolled; a primed choice is answered: a free land is bought when
-	/// the cash covers it, the last-pang selection is sent.
+	/// the cash covers it, the last-pang selection is sent, the prison is left by a roll, the travel goes to
+	/// the next land, the lands are sold in board order.
 	/// </summary>
 	public void SendEchoTimeOverSelect()
 	{
@@ -83,6 +84,31 @@ public class MBAutoPlay
 			case MB_AUTOPLAYTYPE.LAST_PANG:
 				MBNetworkTCP.Send_LastPang_Select(m_listInfo.Count > 0 ? m_listInfo[0] : 0);
 				break;
+			case MB_AUTOPLAYTYPE.PRISON_SELECT:
+			{
+				PopupPrisonSelect prison = MBPopupManager.Instance().GetGamePopupUi(MB_POPUP_TYPE.PRISON_SELECT) as PopupPrisonSelect;
+				if (prison != null) prison.OnClickedDice();
+				break;
+			}
+			case MB_AUTOPLAYTYPE.TRAVEL_SELECT:
+			{
+				// The land after the travel land.
+				MBInGamePopupUi travel = MBPopupManager.Instance().GetGamePopupUi(MB_POPUP_TYPE.TRAVEL_SELECT);
+				if (travel == null || m_chessMan == null) break;
+				travel.PopupSetting(travel.m_eType, gm.GetLandIdFrom(m_chessMan.n_LandId, 1), true, true);
+				((PopupTravelSelect)travel).OnClickedOk();
+				break;
+			}
+			case MB_AUTOPLAYTYPE.SELL_SELECT:
+			{
+				// The player's lands in board order until the toll is covered.
+				PopupSellLand sell = MBPopupManager.Instance().GetGamePopupUi(MB_POPUP_TYPE.SELL_SELECT) as PopupSellLand;
+				if (sell == null || m_chessMan == null) break;
+				foreach (MBLand land in MBLandManager.Instance().GetLandList())
+					if (land.e_Owner == m_chessMan.e_Order && m_chessMan.GetLackMoneyAfterCurrentLandSell() > 0) m_chessMan.LandSellList(land);
+				sell.OnClickedSell();
+				break;
+			}
 		}
 		ActionEnd();
 	}

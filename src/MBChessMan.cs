@@ -80,7 +80,7 @@ public class MBChessMan : MonoBehaviour
 	public double dTotalSumPriceBdDeck;
 	public double PassSaleMoney;
 	double m_dNeedMoney;
-	readonly List<MBLand> m_listSellLand = new List<MBLand>();
+	public readonly List<MBLand> m_listSellLand = new List<MBLand>();	// the own lands picked to sell
 
 	// prison, travel, gold keys
 	int m_nPrisonDiceNum;
@@ -176,10 +176,10 @@ public class MBChessMan : MonoBehaviour
 		return d;
 	}
 
-	/// <summary>Adds the land to the sell selection, or takes it out when it is there.</summary>
+	/// <summary>Adds one of the piece's lands to the sell selection, or takes it out when it is there.</summary>
 	public void LandSellList(MBLand land)
 	{
-		if (land == null) return;
+		if (land == null || land.e_Owner != e_Order) return;
 		if (m_listSellLand.Contains(land)) m_listSellLand.Remove(land);
 		else m_listSellLand.Add(land);
 	}
@@ -202,8 +202,19 @@ public class MBChessMan : MonoBehaviour
 	}
 
 	public void UpdateUserMoney() { if (obj_UserInfo != null) obj_UserInfo.gameObject.SetActive(true); }
-	public void CashMoneyAni(bool bUp, bool bShow) { }
-	public void TotalMoneyAni(bool bUp) { }
+	/// <summary>The board shows the piece's cash and total assets.</summary>
+	public void CashMoneyAni(bool bUp, bool bShow)
+	{
+		if (obj_UserInfo == null) return;
+		obj_UserInfo.SetMoneyPossess(m_dMoneyCash);
+		obj_UserInfo.SetMoneyTotal(m_dMoneyTotal);
+	}
+
+	/// <summary>The board shows the piece's total assets (only they changed).</summary>
+	public void TotalMoneyAni(bool bUp)
+	{
+		if (obj_UserInfo != null) obj_UserInfo.SetMoneyTotal(m_dMoneyTotal);
+	}
 	public void LoadMoneyBundle() { }
 	public void RentCostPopup(double dPrice, Action onEnd) { if (onEnd != null) onEnd(); }
 

@@ -542,8 +542,8 @@ public partial class MBGamePlayManager
     }
 
     /// <summary>
-    /// Ranks pieces by total money, starting at 1. The rank counts up with every match against the
-    /// sorted list.
+    /// Ranks pieces by total money, starting at 1; pieces with the same total take the next ranks in
+    /// turn.
     /// </summary>
     void SetRank()
     {
@@ -576,6 +576,8 @@ public partial class MBGamePlayManager
                     MBChessMan chessMan = MBChessManManager.Instance().GetChessManByOrder(data.Key);
                     chessMan.obj_UserInfo.SetRank(rank);
                     chessMan.SetRank(rank++);
+                    userData.Remove(data.Key);
+                    break;
                 }
             }
         }

@@ -325,8 +325,9 @@ public partial class MBGamePlayManager
 
 	/// <summary>
 	/// Shows one server action (layout at MBNetworkTCP.COMM_GAME_ACTION): the turn's start (the dice
-	/// button on the player's turn), the dice and the move, the buy offer on a free land, a bought land,
-	/// a toll. Other actions end at once.
+	/// button on the player's turn), the prison and travel choices, the dice and the move, the flight, the
+	/// buy offer on a free land, the sell offer, a bought or sold land, the players' money. Other actions
+	/// end at once.
 	/// </summary>
 	void RunNetworkAction(MBAction action)
 	{
@@ -341,6 +342,7 @@ public partial class MBGamePlayManager
 				int nTurn = MBUtil.GetUInt8(body, ref n);
 				int nLimit = MBUtil.GetUInt8(body, ref n);
 				m_nCurTurn = nLimit - nTurn + 1;
+				if (chessMan != null) chessMan.SetPrisonDiceNum(MBUtil.GetUInt8(body, ref n));
 				ChangeGameState(MB_GAME_STATE.DICE);
 				StartDiceFlow();	// the dice button on the player's turn, and the turn gauge
 				break;
@@ -357,10 +359,59 @@ public partial class MBGamePlayManager
 					chessMan.SetDiceNumber(n_Dice[0], n_Dice[1]);
 					// The piece walks the dice's count land by land; the walk's end finishes this action.
 					ChangeGameState(MB_GAME_STATE.MOVING);
-					chessMan.MoveToLandByNumber(n_Dice[0] + n_Dice[1], MB_GAME_ACTION.DICE_ROLL, nLandId);
+					// A roll that leaves the piece on its land (in prison, no double) moves nothing.
+					chessMan.MoveToLandByNumber(nLandId == chessMan.n_LandId ? 0 : n_Dice[0] + n_Dice[1], MB_GAME_ACTION.DICE_ROLL, nLandId);
 					return;
 				}
 				ChangeGameState(MB_GAME_STATE.MOVE_FINISHED);
+				break;
+			}
+			case MB_GAME_ACTION.PRISON_EXIT_SELECT:
+				// In prison: the player pays the exit price or rolls for a double (the prison popup).
+				if (chessMan == null || !IsMyTurn()) break;
+				chessMan.m_dPrisonExitPrice = MBUtil.GetInt64(body, ref n);
+				ChangeGameState(MB_GAME_STATE.PRISON_SELECT);
+				MBInGamePopupUi prison = MBPopupManager.Instance().AddPopup_PrisonSelect(chessMan);
+				if (prison != null) prison.NoOwnerBtn(MB_AUTOPLAYTYPE.PRISON_SELECT);
+				break;
+			case MB_GAME_ACTION.TRAVEL_SELECT:
+			{
+				// On the travel land: the player taps the land to fly to (MBLand.Clicked) and confirms it in the travel popup.
+				if (!IsMyTurn()) break;
+				IsTravelSelect = true;
+				ChangeGameState(MB_GAME_STATE.TRAVEL_SELECT);
+				MBInGamePopupUi travel = MBPopupManager.Instance().AddGamePopupUi(MB_POPUP_TYPE.TRAVEL_SELECT, false);
+				if (travel == null) break;
+				travel.m_nLandId = -1;
+				travel.NoOwnerBtn(MB_AUTOPLAYTYPE.TRAVEL_SELECT);
+				break;
+			}
+			case MB_GAME_ACTION.TRAVEL_SELECT_RESULT:
+			{
+				int nLandId = MBUtil.GetUInt8(body, ref n);
+				IsTravelSelect = false;
+				if (chessMan != null)
+				{
+					if (chessMan.obj_UserInfo != null) chessMan.obj_UserInfo.SetTurnGaugeStart(false);
+					SetTravelLand(chessMan, nLandId);
+					chessMan.SetDirectLand(nLandId);
+				}
+				ChangeGameState(MB_GAME_STATE.MOVE_FINISHED);
+				break;
+			}
+			case MB_GAME_ACTION.LAND_ARRIVAL_OTHERS_SELL_SELECT:
+			{
+				// Too little cash for the toll: the player taps own lands (MBLand.Clicked) to sell in the sell popup.
+				MBUtil.GetUInt8(body, ref n);
+				MBUtil.GetUInt8(body, ref n);
+				if (chessMan == null) break;
+				chessMan.SetNeedMoney(MBUtil.GetInt64(body, ref n));
+				chessMan.RemoveSellPanel();
+				ChangeGameState(MB_GAME_STATE.SELL_OR_FINISH);
+				MBPopupManager.Instance().AddPopup_SellSelect(chessMan);
+				MBInGamePopupUi sell = MBPopupManager.Instance().GetGamePopupUi(MB_POPUP_TYPE.SELL_SELECT);
+				if (sell != null) sell.NoOwnerBtn(MB_AUTOPLAYTYPE.SELL_SELECT);
+				if (chessMan.obj_UserInfo != null) chessMan.obj_UserInfo.SetTurnGaugeStart(true, MBConst.DICE_ROLL_SELECT_TIME);
 				break;
 			}
 			case MB_GAME_ACTION.LAND_ARRIVAL_NO_OWNER:
@@ -382,21 +433,18 @@ public partial class MBGamePlayManager
 			case MB_GAME_ACTION.LAND_INFO_UPDATE:
 			{
 				MBLand land = MBLandManager.Instance().GetLandById(MBUtil.GetUInt8(body, ref n));
-				MB_CHESSMAN eOwner = (MB_CHESSMAN)MBUtil.GetUInt8(body, ref n);
-				double dCash = MBUtil.GetInt64(body, ref n);
-				if (land != null) land.ChangeOwner(eOwner, false, true);
-				if (chessMan != null) chessMan.SetMoneyData(chessMan.GetMoneyTotal(), dCash);
+				int nOwner = MBUtil.GetUInt8(body, ref n);
+				if (land != null) land.ChangeOwner(nOwner == 0xFF ? MB_CHESSMAN.NULL : (MB_CHESSMAN)nOwner, false, true);
 				break;
 			}
-			case MB_GAME_ACTION.LAND_ARRIVAL_OTHERS_PASSAGE_DIRECT:
+			case MB_GAME_ACTION.USER_INFO_UPDATE:
 			{
-				MBUtil.GetUInt8(body, ref n);
-				MBChessMan owner = MBChessManManager.Instance().GetChessManByOrder((MB_CHESSMAN)MBUtil.GetUInt8(body, ref n));
-				MBUtil.GetInt64(body, ref n);
-				double dPayerCash = MBUtil.GetInt64(body, ref n);
-				double dOwnerCash = MBUtil.GetInt64(body, ref n);
-				if (chessMan != null) chessMan.SetMoneyData(chessMan.GetMoneyTotal(), dPayerCash);
-				if (owner != null) owner.SetMoneyData(owner.GetMoneyTotal(), dOwnerCash);
+				// The player's cash and total assets: its board shows them, and the ranks follow the totals.
+				double dCash = MBUtil.GetInt64(body, ref n);
+				double dTotal = MBUtil.GetInt64(body, ref n);
+				if (chessMan == null) break;
+				MBButtonManager.Instance().GetButton(MB_BUTTON_TYPE.GAME_DICE_ROLL).SetMoney(chessMan.e_Order, dCash, dTotal);
+				SetRank();
 				break;
 			}
 			case MB_GAME_ACTION.BANKRUPT:

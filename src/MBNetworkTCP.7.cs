@@ -38,16 +38,25 @@ public partial class MBNetworkTCP
 	public const byte ECHO_SELECT_CARD				= 16;	// order, card id
 	public const byte ECHO_LASTPANG_SELECT			= 17;	// order, 1 accept / 0 decline
 	public const byte ECHO_BUY_LAND_SELECT			= 18;	// order, 1 buy / 0 not (answer to a buy offer)
+	public const byte ECHO_PRISON_SELECT			= 19;	// order, 1 pay the exit price / 0 roll for a double
+	public const byte ECHO_TRAVEL_SELECT			= 20;	// order, land to fly to
+	public const byte ECHO_SELL_SELECT				= 21;	// order, the lands sold to pay a toll (none: bankrupt)
 
 	/// <summary>
 	/// In-game actions of the room server (code free in MB_TCP_MSG_TYPE; the server side is
 	/// stubs/GameServer/TcpGame.cs): [u8 action (MB_GAME_ACTION)][u8 order][payload], each queued as
 	/// an MBAction and run in turn by MBGamePlayManager.RunNetworkAction.
-	///   TURN_START            [u8 turn][u8 turn limit]
-	///   DICE_ROLL             [u8 dice 1][u8 dice 2][u8 land id reached]
+	///   TURN_START            [u8 turn][u8 turn limit][u8 prison turns left]
+	///   PRISON_EXIT_SELECT    [f64 exit price]    in prison: pay and roll, or roll for a double
+	///   TRAVEL_SELECT         (none)    on the travel land: the land to fly to is picked
+	///   DICE_ROLL             [u8 dice 1][u8 dice 2][u8 land id reached]    (the same land: still in prison)
+	///   TRAVEL_SELECT_RESULT  [u8 land id]    the piece flies there
 	///   LAND_ARRIVAL_NO_OWNER [u8 land id][f64 price]    buy offer to the player who landed
-	///   LAND_INFO_UPDATE      [u8 land id][u8 owner order][f64 owner cash]    land bought
-	///   LAND_ARRIVAL_OTHERS_PASSAGE_DIRECT [u8 land id][u8 owner][f64 toll][f64 payer cash][f64 owner cash]
+	///   LAND_ARRIVAL_OTHERS_SELL_SELECT [u8 land id][u8 owner][f64 toll]    too little cash: sell offer to the payer
+	///   LAND_ARRIVAL_OTHERS_PASSAGE_DIRECT [u8 land id][u8 owner][f64 toll paid]
+	///   USER_INFO_UPDATE      [f64 cash][f64 total assets]
+	///   LAND_INFO_UPDATE      [u8 land id][u8 owner order, 255 none]    land bought or sold
+	///   BANKRUPT              (none)
 	/// The game ends with COMM_GAME_EXIT (RecvBankruptGameExit).
 	/// </summary>
 	public const MB_TCP_MSG_TYPE COMM_GAME_ACTION = (MB_TCP_MSG_TYPE)82;
@@ -289,6 +298,26 @@ public partial class MBNetworkTCP
 	public static void Send_BuyLandSelect(bool bBuy)
 	{
 		SendChoiceEcho(ECHO_BUY_LAND_SELECT, LocalOrder(), (byte)(bBuy ? 1 : 0));
+	}
+
+	// Prison: 1 pays the exit price, 0 rolls for a double.
+	public static void Send_PrisonSelect(bool bPay)
+	{
+		SendChoiceEcho(ECHO_PRISON_SELECT, LocalOrder(), (byte)(bPay ? 1 : 0));
+	}
+
+	// Travel: the land to fly to.
+	public static void Send_TravelSelect(int nLandId)
+	{
+		SendChoiceEcho(ECHO_TRAVEL_SELECT, LocalOrder(), (byte)nLandId);
+	}
+
+	// Sell offer: the lands sold to pay the toll (none gives up: bankrupt).
+	public static void Send_SellSelect(List<MBLand> listLand)
+	{
+		List<byte> payload = new List<byte> { LocalOrder() };
+		foreach (MBLand land in listLand) payload.Add((byte)land.n_Id);
+		SendChoiceEcho(ECHO_SELL_SELECT, payload.ToArray());
 	}
 
 	#endregion

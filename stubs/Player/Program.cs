@@ -144,7 +144,7 @@ public static class GamePlayer
 /// The player's input, standing in for the touch screen: lines on standard input. `call Class.Method [args]` invokes
 /// that method on the live (active) object of that class, as tapping the button wired to it would (args are parsed to
 /// the parameter types, a GameObject argument by the object's name; a method that returns IEnumerator runs as a
-/// coroutine); `show` prints the open screens and popups with the texts of their labels; `quit` ends the run.
+/// coroutine); `show` prints the open screens, popups and players' boards with the texts of their labels; `quit` ends the run.
 /// </summary>
 public static class PlayerInput
 {
@@ -212,8 +212,9 @@ public static class PlayerInput
 		StringBuilder sb = new StringBuilder(GamePlayer.SceneLine());
 		foreach (MonoBehaviour mb in (MonoBehaviour[])Object.FindObjectsOfType(typeof(MonoBehaviour)))
 		{
-			if (!IsPopup(mb.GetType()) || !mb.gameObject.activeInHierarchy || !EngineHost.IsInstantiated(mb.gameObject)) continue;
-			sb.Append("\npopup ").Append(mb.GetType().Name).Append(" (").Append(mb.name).Append(")");
+			bool board = mb.GetType().Name == "MBGameUserInfo";	// a player's board in a game
+			if (!(board || IsPopup(mb.GetType()) && EngineHost.IsInstantiated(mb.gameObject)) || !mb.gameObject.activeInHierarchy) continue;
+			sb.Append(board ? "\nboard " : "\npopup ").Append(mb.GetType().Name).Append(" (").Append(mb.name).Append(")");
 			foreach (Component c in mb.GetComponentsInChildren<Component>())
 			{
 				PropertyInfo text = c.GetType().Name == "UILabel" ? c.GetType().GetProperty("text") : null;

@@ -113,6 +113,8 @@ public class GameTests
 			Assert.True(m_game.RunUntil(() =>
 			{
 				if (gm.obj_GameDiceButton != null && gm.obj_GameDiceButton.m_bEnable && gm.IsMyTurn()) { gm.obj_GameDiceButton.DicePress(false, true); rolls++; }
+				PopupPrisonSelect prison = Find<PopupPrisonSelect>();
+				if (prison != null && prison.gameObject.activeInHierarchy) prison.OnClickedDice();
 				PopupBuyLand buy = Find<PopupBuyLand>();
 				if (buy != null && buy.gameObject.activeInHierarchy && buy.m_land != null && buy.m_land.e_Owner == MB_CHESSMAN.NULL && buy.m_land.n_Id >= 0)
 				{
@@ -202,6 +204,89 @@ public class GameTests
 		return seen;
 	}
 
+	// The prison and the travel land take the turn as the player chooses (dice set as above, the others rolling 2 a turn):
+	// the player rolls 8 into the prison; on its next turn the dice stay off and the prison popup offers to roll for a
+	// double or to pay: the roll (no double) leaves the piece there; on the turn after, the player pays the exit price and
+	// rolls out to land 20, then to the travel land 24; on the next turn the dice stay off again, the player taps the land
+	// to fly to (the travel land itself is refused) and confirms: the piece flies to land 30, whose buy offer follows.
+	[Fact]
+	public void PrisonAndTravelTakeTheTurnAsThePlayerChooses()
+	{
+		JsonObject tcp = m_game.Server.State.Root["tcp"].AsObject();
+		lock (m_game.Server.State.Lock) tcp["turn_limit"] = 6;
+		try
+		{
+			// me 8 (prison), 1 + 2 (no double), pay and 12 (land 20), 4 (land 24), the flight to 30, 2 (land 0).
+			EnterGame(seats => { lock (m_game.Server.State.Lock) m_game.Server.State.Rng = new Dice(Script(seats, 4, 4, 1, 1, 1, 2, 1, 1, 6, 6, 1, 1, 2, 2, 1, 1)); });
+			MBChessMan mine = null;
+			Assert.True(m_game.RunUntil(() => (mine = MBChessManManager.Instance().GetLocalUser()) != null));
+			MBGamePlayManager gm = MBGamePlayManager.Instance();
+			var offers = new List<int>();
+			var turnLands = new List<int>();
+			int prisonOffers = 0, refused = 0;
+			List<Seen> seen = PlayToResult(sofar =>
+			{
+				if (sofar.Count(a => a.Type == MB_GAME_ACTION.TURN_START && a.Order == MB_CHESSMAN.ORDER_0) > turnLands.Count) turnLands.Add(mine.n_LandId);
+				if (gm.obj_GameDiceButton.m_bEnable && gm.IsMyTurn()) gm.obj_GameDiceButton.DicePress(false, true);
+				PopupBuyLand buy = Find<PopupBuyLand>();
+				if (buy != null && buy.gameObject.activeInHierarchy) { offers.Add(buy.m_land.n_Id); buy.OnClickedCancel(); }
+				PopupPrisonSelect prison = Find<PopupPrisonSelect>();
+				if (prison != null && prison.gameObject.activeInHierarchy && ++prisonOffers == 1) prison.OnClickedDice();
+				else if (prison != null && prison.gameObject.activeInHierarchy) prison.OnClickedPay();
+				PopupTravelSelect travel = Find<PopupTravelSelect>();
+				if (travel != null && travel.gameObject.activeInHierarchy && gm.IsTravelSelect)
+				{
+					MBLandManager.Instance().GetLandById(24).Clicked();
+					if (travel.m_nLandId == -1) refused++;
+					MBLandManager.Instance().GetLandById(30).Clicked();
+					travel.OnClickedOk();
+				}
+			});
+			Assert.Equal(new[] { 0, 8, 8, 20, 24, 30 }, turnLands);
+			Assert.Equal(2, prisonOffers);
+			Assert.Equal(1, refused);
+			Assert.Equal(new[] { 20, 30 }, offers);
+			var mineSeen = seen.Where(a => a.Order == MB_CHESSMAN.ORDER_0).ToList();
+			Assert.Equal(5, mineSeen.Count(a => a.Type == MB_GAME_ACTION.DICE_ROLL));
+			Assert.Single(mineSeen, a => a.Type == MB_GAME_ACTION.TRAVEL_SELECT_RESULT);
+			// The exit price (the server state's price of the prison) was paid between the third and fourth turns.
+			var starts = mineSeen.Where(a => a.Type == MB_GAME_ACTION.TURN_START).ToList();
+			Assert.Equal(starts[2].Cash[0] - 100000, starts[3].Cash[0]);
+			LeaveResult();
+		}
+		finally { lock (m_game.Server.State.Lock) { tcp.Remove("turn_limit"); m_game.Server.State.Rng = new System.Random(); } }
+	}
+
+	// Games of the server state's 20 turns with the server's own dice (seeded), on auto-play from the start: every turn goes
+	// on (rolls, buy offers, prison, travel, tolls and sales) and each game reaches its result.
+	[Fact]
+	public void TwentyTurnGamesOnAutoPlayReachTheirResult()
+	{
+		for (int game = 1; game <= 3; game++)
+		{
+			try
+			{
+				EnterGame(seats => { lock (m_game.Server.State.Lock) m_game.Server.State.Rng = new System.Random(game); });
+				MBChessMan mine = null;
+				Assert.True(m_game.RunUntil(() => (mine = MBChessManManager.Instance().GetLocalUser()) != null && MBGamePlayManager.Instance().IsGamePlayReady));
+				Find<Scene013Game>().OnChangeAutoStateOff();
+				List<Seen> seen = PlayToResult(_ => { });
+				if (!mine.IsBankrupt) Assert.Equal(20, seen.Count(a => a.Type == MB_GAME_ACTION.TURN_START && a.Order == mine.e_Order));
+				LeaveResult();
+			}
+			finally { lock (m_game.Server.State.Lock) m_game.Server.State.Rng = new System.Random(); }
+		}
+	}
+
+	// Every player's board in seat order: cash, total assets and rank, as its labels show them.
+	static string Boards() => string.Concat(Enumerable.Range(0, MBGamePlayManager.Instance().n_ChessManNumber).Select(o =>
+	{
+		MBGameUserInfo board = MBChessManManager.Instance().GetChessManByOrder((MB_CHESSMAN)o).obj_UserInfo;
+		return string.Join("|", new[] { "obj_MoneyPossess", "obj_MoneyAll", "obj_Rank" }.Select(f => GameFixture.Field<GameObject>(board, f).GetComponent<UILabel>().text)) + ";";
+	}));
+
+	static string Board(double cash, double total, int rank) => MBUtil.GetMoneyStringTwoLayer(cash, false) + "|+" + MBUtil.GetMoneyStringTwoLayer(total, false) + "|" + rank + ";";
+
 	// The result's reward button, the pack's done button (back to the wait room), then back to the main menu.
 	void LeaveResult()
 	{
@@ -215,10 +300,11 @@ public class GameTests
 		BackToMenu();
 	}
 
-	// A networked game with the server's dice set (the player first, the next seat second): the player buys land 2; the
-	// next seat buys land 4, where the player pays the toll to it (the owner's cash rises by what the player's falls);
-	// the player declines land 28 and, round the board past the start, stops on its own land 2, which costs nothing
-	// and offers nothing. The piece walks every land on the way, one at a time.
+	// A networked game with the server's dice set (the player first, the next seat second): the player buys land 3; the
+	// next seat buys land 5, where the player pays the toll to it (the owner's cash rises by what the player's falls);
+	// the player declines lands 17 and 29 and, round the board past the start, stops on its own land 3, which costs
+	// nothing and offers nothing. The piece walks every land on the way, one at a time. Each turn starts with every
+	// player's board showing its cash and total assets (cash and lands), and the ranks by total assets.
 	[Fact]
 	public void TollsAndOwnLandAsTheServerDecidesWithThePieceWalkingLandByLand()
 	{
@@ -226,8 +312,8 @@ public class GameTests
 		lock (m_game.Server.State.Lock) tcp["turn_limit"] = 5;
 		try
 		{
-			// me 2 (buy), 2 (toll), 12, 12 (decline 28), 6 (own land 2, past the start); the next seat 4 (buy), then 2 a turn.
-			EnterGame(seats => { lock (m_game.Server.State.Lock) m_game.Server.State.Rng = new Dice(Script(seats, 1, 1, 2, 2, 1, 1, 1, 1, 6, 6, 1, 1, 6, 6, 1, 1, 3, 3, 1, 1)); });
+			// me 3 (buy), 2 (toll), 12 (decline 17), 12 (decline 29), 6 (own land 3, past the start); the next seat 5 (buy), then 2 a turn.
+			EnterGame(seats => { lock (m_game.Server.State.Lock) m_game.Server.State.Rng = new Dice(Script(seats, 1, 2, 2, 3, 1, 1, 1, 1, 6, 6, 1, 1, 6, 6, 1, 1, 3, 3, 1, 1)); });
 			MBChessMan mine = null;
 			Assert.True(m_game.RunUntil(() => (mine = MBChessManManager.Instance().GetLocalUser()) != null));
 			Assert.Equal(MB_CHESSMAN.ORDER_0, mine.e_Order);
@@ -235,20 +321,23 @@ public class GameTests
 			var offers = new List<int>();
 			var walk = new List<int> { mine.n_LandId };
 			double toll = 0;
-			List<Seen> seen = PlayToResult(_ =>
+			var boards = new List<string>();
+			List<Seen> seen = PlayToResult(sofar =>
 			{
 				if (mine.n_LandId != walk[walk.Count - 1]) walk.Add(mine.n_LandId);
-				MBLand land4 = MBSceneManager.Instance().GetCurrentScene() == MB_SCENE._013_GAME ? MBLandManager.Instance().GetLandById(4) : null;
-				if (land4 != null) toll = land4.GetLandPassagePrice();
+				MBLand land5 = MBSceneManager.Instance().GetCurrentScene() == MB_SCENE._013_GAME ? MBLandManager.Instance().GetLandById(5) : null;
+				if (land5 != null) toll = land5.GetLandPassagePrice();
+				if (gm.m_CurAction != null && gm.m_CurAction.e_Type == MB_GAME_ACTION.TURN_START && boards.Count < sofar.Count(a => a.Type == MB_GAME_ACTION.TURN_START))
+					boards.Add(Boards());
 				if (gm.obj_GameDiceButton.m_bEnable && gm.IsMyTurn()) gm.obj_GameDiceButton.DicePress(false, true);
 				PopupBuyLand buy = Find<PopupBuyLand>();
 				if (buy != null && buy.gameObject.activeInHierarchy)
 				{
 					offers.Add(buy.m_land.n_Id);
-					if (buy.m_land.n_Id == 2) buy.OnClickedBuy(); else buy.OnClickedCancel();
+					if (buy.m_land.n_Id == 3) buy.OnClickedBuy(); else buy.OnClickedCancel();
 				}
 			});
-			Assert.Equal(new[] { 2, 28 }, offers);
+			Assert.Equal(new[] { 3, 17, 29 }, offers);
 			// Each seat's cash when its turn started: the player's turn t is the change up to the next seat's turn t.
 			var starts = seen.Where(a => a.Type == MB_GAME_ACTION.TURN_START).ToList();
 			Seen Start(MB_CHESSMAN order, int turn) => starts.Where(a => a.Order == order).ElementAt(turn - 1);
@@ -256,48 +345,78 @@ public class GameTests
 			Assert.Equal(-toll, Start(MB_CHESSMAN.ORDER_1, 2).Cash[0] - Start(MB_CHESSMAN.ORDER_0, 2).Cash[0]);
 			Assert.Equal(toll, Start(MB_CHESSMAN.ORDER_1, 2).Cash[1] - Start(MB_CHESSMAN.ORDER_0, 2).Cash[1]);
 			Assert.Equal(Start(MB_CHESSMAN.ORDER_0, 5).Cash[0], Start(MB_CHESSMAN.ORDER_1, 5).Cash[0]);
-			// 2 + 2 + 12 + 12 + 6 lands, one step each, through the start (31, 0, 1, 2).
-			Assert.Equal(34, walk.Count - 1);
+			// 3 + 2 + 12 + 12 + 6 lands, one step each, through the start (31, 0, 1, 2, 3).
+			Assert.Equal(35, walk.Count - 1);
 			for (int i = 1; i < walk.Count; i++) Assert.Equal((walk[i - 1] + 1) % 32, walk[i]);
+			// The boards as each turn started: the first with the start cash, the next seat's second turn after the toll.
+			double start = seen[0].Cash[0];
+			Assert.StartsWith(Board(start, start, 1), boards[0]);
+			int second = seen.Where(a => a.Type == MB_GAME_ACTION.TURN_START).ToList().IndexOf(Start(MB_CHESSMAN.ORDER_1, 2));
+			double mineCash = start - 50000 - toll, nextCash = start - 100000 + toll;
+			Assert.StartsWith(Board(mineCash, mineCash + 50000, 3) + Board(nextCash, nextCash + 100000, 1), boards[second]);
 			LeaveResult();
 		}
 		finally { lock (m_game.Server.State.Lock) { tcp.Remove("turn_limit"); m_game.Server.State.Rng = new System.Random(); } }
 	}
 
-	// Too little money for a toll: the player buys land 10 (150,000 of its 200,000), the next seat land 12; the player
-	// stops on 12 and cannot pay its toll of 100,000: the server takes what it has and the player is bankrupt: the
-	// board shows the bankrupt mark, the player's land goes back to the bank and its turns are skipped to the end.
-	[Fact]
-	public void TooLittleMoneyForATollIsBankrupt()
+	// Too little money for a toll: the player buys land 9 (150,000 of its 200,000), the next seat land 12; the player
+	// stops on 12 and its 50,000 do not cover the toll of 100,000: the sell offer opens, measured against the toll (lacking
+	// 50,000). Sell (the player taps its land 9 on the board): the land goes back to the bank for its price, the toll is
+	// paid from it and the game goes on. Give up (nothing sold): the server takes what the player has and the player is
+	// bankrupt: the board shows the bankrupt mark, the player's land goes back to the bank and its turns are skipped.
+	[Theory]
+	[InlineData(true)]
+	[InlineData(false)]
+	public void TooLittleMoneyForATollOffersToSellLandElseIsBankrupt(bool sell)
 	{
 		JsonObject tcp = m_game.Server.State.Root["tcp"].AsObject();
 		lock (m_game.Server.State.Lock) { tcp["turn_limit"] = 3; tcp["start_cash"] = 200000; }
 		try
 		{
-			EnterGame(seats => { lock (m_game.Server.State.Lock) m_game.Server.State.Rng = new Dice(Script(seats, 5, 5, 6, 6, 1, 1, 1, 1)); });
+			EnterGame(seats => { lock (m_game.Server.State.Lock) m_game.Server.State.Rng = new Dice(Script(seats, 4, 5, 6, 6, 1, 2, 1, 1)); });
 			MBChessMan mine = null;
 			Assert.True(m_game.RunUntil(() => (mine = MBChessManManager.Instance().GetLocalUser()) != null));
 			MBGamePlayManager gm = MBGamePlayManager.Instance();
-			bool markShown = false, owned10 = false;
-			MB_CHESSMAN owner10 = MB_CHESSMAN.ORDER_3;
+			bool markShown = false, owned9 = false;
+			MB_CHESSMAN owner9 = MB_CHESSMAN.ORDER_3;
+			string offer = null;
+			double ownerCash = 0;
 			List<Seen> seen = PlayToResult(_ =>
 			{
 				if (gm.obj_GameDiceButton.m_bEnable && gm.IsMyTurn()) gm.obj_GameDiceButton.DicePress(false, true);
 				PopupBuyLand buy = Find<PopupBuyLand>();
-				if (buy != null && buy.gameObject.activeInHierarchy) buy.OnClickedBuy();
-				MBLand land10 = MBLandManager.Instance().GetLandById(10);
-				owned10 |= land10 != null && land10.e_Owner == mine.e_Order;
-				if (mine.IsBankrupt && land10 != null)
+				if (buy != null && buy.gameObject.activeInHierarchy) { if (buy.m_land.n_Id == 9) buy.OnClickedBuy(); else buy.OnClickedCancel(); }
+				MBLand land9 = MBLandManager.Instance().GetLandById(9);
+				owned9 |= land9 != null && land9.e_Owner == mine.e_Order;
+				PopupSellLand popup = Find<PopupSellLand>();
+				if (popup != null && popup.gameObject.activeInHierarchy)
 				{
-					markShown |= GameFixture.Field<GameObject>(mine.obj_UserInfo, "obj_Bankrupt").activeSelf;
-					owner10 = land10.e_Owner;
+					offer = string.Join("|", popup.m_listElement.Select(e => e.m_GameObj.GetComponent<UILabel>().text));
+					ownerCash = MBChessManManager.Instance().GetChessManByOrder(MB_CHESSMAN.ORDER_1).GetMoneyCash();
+					if (sell) land9.Clicked();
+					if (sell) Assert.Equal(0, mine.GetLackMoneyAfterCurrentLandSell());
+					if (sell) popup.OnClickedSell(); else popup.OnClickedBankrupt();
 				}
+				if (land9 != null && (mine.IsBankrupt || offer != null)) owner9 = land9.e_Owner;
+				if (mine.IsBankrupt && land9 != null) markShown |= GameFixture.Field<GameObject>(mine.obj_UserInfo, "obj_Bankrupt").activeSelf;
 			});
+			Assert.True(owned9);
+			Assert.Equal(MBUtil.GetMoneyStringTwoLayer(100000, false) + "|" + MBUtil.GetMoneyStringTwoLayer(50000, false), offer);
+			Assert.Equal(MB_CHESSMAN.NULL, owner9);
+			int toll = seen.FindIndex(a => a.Type == MB_GAME_ACTION.LAND_ARRIVAL_OTHERS_PASSAGE_DIRECT && a.Order == MB_CHESSMAN.ORDER_0);
+			if (sell)
+			{
+				// 50,000 + 150,000 for the land - 100,000 toll; the owner has the toll; the player plays on.
+				Assert.False(mine.IsBankrupt);
+				Assert.Equal(100000, seen.Last(a => a.Type == MB_GAME_ACTION.TURN_START).Cash[0]);
+				Assert.Equal(ownerCash + 100000, seen.Last(a => a.Type == MB_GAME_ACTION.TURN_START).Cash[1]);
+				Assert.Contains(seen.Skip(toll), a => a.Type == MB_GAME_ACTION.TURN_START && a.Order == MB_CHESSMAN.ORDER_0);
+				LeaveResult();
+				return;
+			}
 			Assert.True(mine.IsBankrupt);
 			Assert.Equal(0, mine.GetMoneyCash());
 			Assert.True(markShown);
-			Assert.True(owned10);
-			Assert.Equal(MB_CHESSMAN.NULL, owner10);
 			int bankrupt = seen.FindIndex(a => a.Type == MB_GAME_ACTION.BANKRUPT && a.Order == MB_CHESSMAN.ORDER_0);
 			Assert.True(bankrupt > 0);
 			Assert.DoesNotContain(seen.Skip(bankrupt), a => a.Type == MB_GAME_ACTION.TURN_START && a.Order == MB_CHESSMAN.ORDER_0);
