@@ -59,7 +59,7 @@ public class MBAutoPlay
 	/// The turn ran out (or auto-play plays it): chooses for the player through the usual handlers. On
 	/// the player's dice turn the dice are rolled; a primed choice is answered: a free land is bought when
 	/// the cash covers it, the last-pang selection is sent, the prison is left by a roll, the travel goes to
-	/// the next land, the lands are sold in board order.
+	/// the next land, the olympic raises the first land, the lands are sold in board order.
 	/// </summary>
 	public void SendEchoTimeOverSelect()
 	{
@@ -97,6 +97,13 @@ public class MBAutoPlay
 				if (travel == null || m_chessMan == null) break;
 				travel.PopupSetting(travel.m_eType, gm.GetLandIdFrom(m_chessMan.n_LandId, 1), true, true);
 				((PopupTravelSelect)travel).OnClickedOk();
+				break;
+			}
+			case MB_AUTOPLAYTYPE.OLYMPIC_SELECT:
+			{
+				// The player's first land.
+				MBLand land = m_chessMan == null ? null : MBLandManager.Instance().GetLandList().Find(l => l.e_Owner == m_chessMan.e_Order);
+				if (land != null) land.Clicked();
 				break;
 			}
 			case MB_AUTOPLAYTYPE.SELL_SELECT:

@@ -326,8 +326,8 @@ public partial class MBGamePlayManager
 	/// <summary>
 	/// Shows one server action (layout at MBNetworkTCP.COMM_GAME_ACTION): the turn's start (the dice
 	/// button on the player's turn), the prison and travel choices, the dice and the move, the flight, the
-	/// buy offer on a free land, the sell offer, a bought or sold land, the players' money. Other actions
-	/// end at once.
+	/// olympic's choice and raised toll, the buy offer on a free land, the sell offer, a bought or sold land,
+	/// the players' money. Other actions end at once.
 	/// </summary>
 	void RunNetworkAction(MBAction action)
 	{
@@ -397,6 +397,22 @@ public partial class MBGamePlayManager
 					chessMan.SetDirectLand(nLandId);
 				}
 				ChangeGameState(MB_GAME_STATE.MOVE_FINISHED);
+				break;
+			}
+			case MB_GAME_ACTION.LAND_ARRIVAL_OLYMPIC_SELECT:
+				// On the olympic land: the player taps one of its lands (MBLand.Clicked), whose toll the olympic raises.
+				if (chessMan == null || !IsMyTurn()) break;
+				ChangeGameState(MB_GAME_STATE.OLYMPIC_SELECT);
+				MBAutoPlay.Instance().SetAutoData(MB_AUTOPLAYTYPE.OLYMPIC_SELECT, chessMan, true);
+				if (chessMan.obj_UserInfo != null) chessMan.obj_UserInfo.SetTurnGaugeStart(true, MBConst.DICE_ROLL_SELECT_TIME);
+				break;
+			case MB_GAME_ACTION.LAND_OLYMPIC_LAND_INFO:
+			{
+				MBLand land = MBLandManager.Instance().GetLandById(MBUtil.GetUInt8(body, ref n));
+				if (land == null) break;
+				land.OlympicCnt++;
+				land.SetPassageMoney(MBUtil.GetInt64(body, ref n));
+				if (chessMan != null && chessMan.obj_UserInfo != null) chessMan.obj_UserInfo.SetTurnGaugeStart(false);
 				break;
 			}
 			case MB_GAME_ACTION.LAND_ARRIVAL_OTHERS_SELL_SELECT:

@@ -51,6 +51,8 @@ public partial class MBNetworkTCP
 	///   TRAVEL_SELECT         (none)    on the travel land: the land to fly to is picked
 	///   DICE_ROLL             [u8 dice 1][u8 dice 2][u8 land id reached]    (the same land: still in prison)
 	///   TRAVEL_SELECT_RESULT  [u8 land id]    the piece flies there
+	///   LAND_ARRIVAL_OLYMPIC_SELECT (none)    to the player who landed: the land whose toll the olympic raises is picked
+	///   LAND_OLYMPIC_LAND_INFO [u8 land id][f64 toll]    the raised toll
 	///   LAND_ARRIVAL_NO_OWNER [u8 land id][f64 price]    buy offer to the player who landed
 	///   LAND_ARRIVAL_OTHERS_SELL_SELECT [u8 land id][u8 owner][f64 toll]    too little cash: sell offer to the payer
 	///   LAND_ARRIVAL_OTHERS_PASSAGE_DIRECT [u8 land id][u8 owner][f64 toll paid]

@@ -11,7 +11,9 @@
 // bank, its turns are skipped). One's own land gives nothing. The prison keeps a piece PRISON_TURNS turns:
 // on each, a human chooses to pay tcp.special_prices."3" and roll, or to roll for a double (echo), an AI
 // rolls for a double; a failed roll stays. On the turn after reaching the travel land the seat picks any
-// other land (a human by echo, an AI at random) and flies there, with that land's outcome. Every money
+// other land (a human by echo, an AI at random) and flies there, with that land's outcome. On the olympic
+// land a seat with land picks one (a human by echo, an AI its first) whose toll doubles, up to
+// tcp.max_multy_olympic times a land. Every money
 // change is sent as the seat's cash and total assets (cash and its lands' prices). After the turn limit
 // (tcp.turn_limit in the state file), or when one seat is left, the game ends: COMM_GAME_EXIT with every
 // seat's rank (by total assets) and rewards.
@@ -23,13 +25,15 @@
 //   TRAVEL_SELECT         (0x0a): (no payload)   the seat in turn picks the land to travel to
 //   DICE_ROLL             (0x0b): [u8 dice 1][u8 dice 2][u8 land id reached] (the same land: still in prison)
 //   TRAVEL_SELECT_RESULT  (0x5c): [u8 land id]   the piece flies there
+//   LAND_ARRIVAL_OLYMPIC_SELECT (0x0f): (no payload)   only to the human who landed: the land to raise is picked
+//   LAND_OLYMPIC_LAND_INFO (0x3a): [u8 land id][f64 toll]   the land's raised toll
 //   LAND_ARRIVAL_NO_OWNER (0x10): [u8 land id][f64 price]   only to the human who landed: the buy offer
 //   LAND_ARRIVAL_OTHERS_SELL_SELECT (0x13): [u8 land id][u8 owner order][f64 toll]   only to the human who must sell
 //   LAND_ARRIVAL_OTHERS_PASSAGE_DIRECT (0x14): [u8 land id][u8 owner order][f64 toll paid]
 //   USER_INFO_UPDATE      (0x37): [f64 cash][f64 total assets]
 //   LAND_INFO_UPDATE      (0x39): [u8 land id][u8 owner order, 0xFF none]
 //   BANKRUPT              (0x36): (no payload)   the seat could not pay the toll
-// Client -> server: choice echoes (COMM_ECHO, [0][len][kind][order][choice]): 18 buy ([1 buy / 0 not]),
+// Client -> server: choice echoes (COMM_ECHO, [0][len][kind][order][choice]): 11 olympic ([1][land id]), 18 buy ([1 buy / 0 not]),
 // 19 prison ([1 pay / 0 roll]), 20 travel ([land id]), 21 sell ([land id]... the lands to sell).
 // After the end, the result's reward request (BIND_POINT_REWARD, 52) writes the player's game-end rewards
 // (exp, gold) into the user state and is answered on 52: [u8 card count = 0] (no building cards are given).
@@ -45,9 +49,9 @@ namespace GameServer
 	{
 		public const byte MSG_GAME_ACTION = 82;
 		public const byte TURN_START = 0x08, PRISON_SELECT = 0x09, TRAVEL_SELECT = 0x0a, DICE_ROLL = 0x0b, LAND_ARRIVAL_NO_OWNER = 0x10, SELL_SELECT = 0x13,
-			PASSAGE = 0x14, BANKRUPT = 0x36, USER_INFO_UPDATE = 0x37, LAND_INFO_UPDATE = 0x39, TRAVEL_RESULT = 0x5c;
-		public const byte ECHO_BUY_LAND_SELECT = 18, ECHO_PRISON_SELECT = 19, ECHO_TRAVEL_SELECT = 20, ECHO_SELL_SELECT = 21;
-		const int TYPE_PRISON = 3, TYPE_TRAVEL = 5, PRISON_TURNS = 3;   // the client's MBConst.PRISON_STAY_NUM_MAX
+			PASSAGE = 0x14, BANKRUPT = 0x36, USER_INFO_UPDATE = 0x37, LAND_INFO_UPDATE = 0x39, TRAVEL_RESULT = 0x5c, OLYMPIC_SELECT = 0x0f, OLYMPIC_LAND = 0x3a;
+		public const byte ECHO_OLYMPIC_SELECT = 11, ECHO_BUY_LAND_SELECT = 18, ECHO_PRISON_SELECT = 19, ECHO_TRAVEL_SELECT = 20, ECHO_SELL_SELECT = 21;
+		const int TYPE_PRISON = 3, TYPE_OLYMPIC = 4, TYPE_TRAVEL = 5, PRISON_TURNS = 3;   // the client's MBConst.PRISON_STAY_NUM_MAX
 		const byte MSG_GAME_EXIT = 40;
 		public const byte MSG_REWARD_PACK = 52;
 
@@ -57,7 +61,8 @@ namespace GameServer
 			public readonly Dictionary<int, double> Cash = new Dictionary<int, double>(); // order -> cash
 			public readonly Dictionary<int, int> Owner = new Dictionary<int, int>();    // board index -> order
 			public readonly Dictionary<int, int> Prison = new Dictionary<int, int>();   // order -> prison turns left
-			public int TurnLimit, Pending, PendingPos = -1;                             // the echo kind awaited, and its land
+			public readonly Dictionary<int, int> Olympic = new Dictionary<int, int>();  // board index -> times raised
+			public int TurnLimit, MaxOlympic, Pending, PendingPos = -1;                  // the echo kind awaited, and its land
 			public double PrisonPrice;
 			public readonly HashSet<int> Out = new HashSet<int>();                      // bankrupt orders
 			public bool Over;
@@ -91,7 +96,7 @@ namespace GameServer
 			if (s_games.ContainsKey(room)) return;
 			foreach (var gone in s_games.Keys.Where(r => !r.Humans.Any()).ToList()) s_games.Remove(gone);   // rooms their humans left
 			var tcp = Obj(st.Root, "tcp");
-			var g = new Game { TurnLimit = Math.Max(1, Int(tcp["turn_limit"], 20)), PrisonPrice = Num(Obj(tcp, "special_prices")["3"], 100000) };
+			var g = new Game { TurnLimit = Math.Max(1, Int(tcp["turn_limit"], 20)), PrisonPrice = Num(Obj(tcp, "special_prices")["3"], 100000), MaxOlympic = Int(tcp["max_multy_olympic"], 5) };
 			double cash = Num(tcp["start_cash"], 2000000);
 			foreach (var s in room.Seats) { g.Pos[s.Order] = 0; g.Cash[s.Order] = cash; }
 			s_games[room] = g;
@@ -164,6 +169,12 @@ namespace GameServer
 			double price = Num(land["price"]);
 			var seat = room.Seats.First(s => s.Order == order);
 			if (Type(room, pos) == TYPE_PRISON) g.Prison[order] = PRISON_TURNS;
+			var raise = Lands(g, order).Where(p => g.Olympic.GetValueOrDefault(p) < g.MaxOlympic).ToList();
+			if (Type(room, pos) == TYPE_OLYMPIC && raise.Count > 0)
+			{
+				if (!seat.Ai) { g.Pending = ECHO_OLYMPIC_SELECT; seat.Human.Send(MSG_GAME_ACTION, Action(OLYMPIC_SELECT, order).ToArray()); return; }
+				Olympic(room, g, raise[0]);
+			}
 			if (price > 0 && !g.Owner.ContainsKey(pos))
 			{
 				if (seat.Ai)
@@ -208,6 +219,14 @@ namespace GameServer
 			Money(room, g, order);
 		}
 
+		/// <summary>The olympic doubles the toll of the land at pos.</summary>
+		static void Olympic(Room room, Game g, int pos)
+		{
+			g.Olympic[pos] = g.Olympic.GetValueOrDefault(pos) + 1;
+			room.Board[pos]["toll"] = Num(room.Board[pos]["toll"]) * 2;
+			Broadcast(room, Action(OLYMPIC_LAND, g.Owner[pos]).U8(LandId(room, pos)).F64(Num(room.Board[pos]["toll"])).ToArray());
+		}
+
 		/// <summary>The seat's lands at these board indexes go back to the bank for their price.</summary>
 		static void Sell(Room room, Game g, int order, IEnumerable<int> lands)
 		{
@@ -241,7 +260,7 @@ namespace GameServer
 		/// <summary>A choice echo from a human; true when it is a kind of choice this game takes (not relayed).</summary>
 		public static bool Echo(Room room, TcpSession who, byte[] body, State st)
 		{
-			if (room == null || body.Length < 4 || body[2] < ECHO_BUY_LAND_SELECT || body[2] > ECHO_SELL_SELECT || !s_games.TryGetValue(room, out var g)) return false;
+			if (room == null || body.Length < 4 || (body[2] < ECHO_BUY_LAND_SELECT || body[2] > ECHO_SELL_SELECT) && body[2] != ECHO_OLYMPIC_SELECT || !s_games.TryGetValue(room, out var g)) return false;
 			var seat = room.Seats.FirstOrDefault(s => s.Order == room.CurrentOrder);
 			if (g.Pending != body[2] || seat == null || seat.Human != who || body[3] != room.CurrentOrder) return true;
 			int order = seat.Order, pos = g.PendingPos, choice = body.Length > 4 ? body[4] : 0;
@@ -266,6 +285,15 @@ namespace GameServer
 					if (to < 0 || Type(room, to) == TYPE_TRAVEL) { g.Pending = ECHO_TRAVEL_SELECT; return true; }
 					Travel(room, g, st, to);
 					return true;
+				case ECHO_OLYMPIC_SELECT:
+					int raised = Enumerable.Range(0, room.Board.Count).FirstOrDefault(p => body.Length > 5 && LandId(room, p) == body[5], -1);
+					if (raised < 0 || !g.Owner.TryGetValue(raised, out int owner) || owner != order || g.Olympic.GetValueOrDefault(raised) >= g.MaxOlympic)
+					{
+						g.Pending = ECHO_OLYMPIC_SELECT;
+						return true;
+					}
+					Olympic(room, g, raised);
+					break;
 				case ECHO_SELL_SELECT:
 					Sell(room, g, order, body.Skip(4).Select(id => Enumerable.Range(0, room.Board.Count).FirstOrDefault(p => LandId(room, p) == id, -1)));
 					PayToll(room, g, pos, order);

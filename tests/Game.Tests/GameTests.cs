@@ -204,19 +204,20 @@ public class GameTests
 		return seen;
 	}
 
-	// The prison and the travel land take the turn as the player chooses (dice set as above, the others rolling 2 a turn):
-	// the player rolls 8 into the prison; on its next turn the dice stay off and the prison popup offers to roll for a
-	// double or to pay: the roll (no double) leaves the piece there; on the turn after, the player pays the exit price and
-	// rolls out to land 20, then to the travel land 24; on the next turn the dice stay off again, the player taps the land
-	// to fly to (the travel land itself is refused) and confirms: the piece flies to land 30, whose buy offer follows.
+	// The prison, the travel land and the olympic take the turn as the player chooses (dice set as above, the others rolling
+	// 2 a turn): the player rolls 8 into the prison; on its next turn the dice stay off and the prison popup offers to roll
+	// for a double or to pay: the roll (no double) leaves the piece there; on the turn after, the player pays the exit price
+	// and rolls out to land 20 (bought), then to the travel land 24; on the next turn the dice stay off again, the player
+	// taps the land to fly to (the travel land itself is refused) and confirms: the piece flies to the olympic land 16,
+	// where the player taps its land 20, whose toll doubles.
 	[Fact]
-	public void PrisonAndTravelTakeTheTurnAsThePlayerChooses()
+	public void PrisonTravelAndOlympicTakeTheTurnAsThePlayerChooses()
 	{
 		JsonObject tcp = m_game.Server.State.Root["tcp"].AsObject();
 		lock (m_game.Server.State.Lock) tcp["turn_limit"] = 6;
 		try
 		{
-			// me 8 (prison), 1 + 2 (no double), pay and 12 (land 20), 4 (land 24), the flight to 30, 2 (land 0).
+			// me 8 (prison), 1 + 2 (no double), pay and 12 (land 20), 4 (land 24), the flight to 16, 2 (land 18).
 			EnterGame(seats => { lock (m_game.Server.State.Lock) m_game.Server.State.Rng = new Dice(Script(seats, 4, 4, 1, 1, 1, 2, 1, 1, 6, 6, 1, 1, 2, 2, 1, 1)); });
 			MBChessMan mine = null;
 			Assert.True(m_game.RunUntil(() => (mine = MBChessManManager.Instance().GetLocalUser()) != null));
@@ -224,12 +225,13 @@ public class GameTests
 			var offers = new List<int>();
 			var turnLands = new List<int>();
 			int prisonOffers = 0, refused = 0;
+			double tollBefore = 0, tollAfter = 0;
 			List<Seen> seen = PlayToResult(sofar =>
 			{
 				if (sofar.Count(a => a.Type == MB_GAME_ACTION.TURN_START && a.Order == MB_CHESSMAN.ORDER_0) > turnLands.Count) turnLands.Add(mine.n_LandId);
 				if (gm.obj_GameDiceButton.m_bEnable && gm.IsMyTurn()) gm.obj_GameDiceButton.DicePress(false, true);
 				PopupBuyLand buy = Find<PopupBuyLand>();
-				if (buy != null && buy.gameObject.activeInHierarchy) { offers.Add(buy.m_land.n_Id); buy.OnClickedCancel(); }
+				if (buy != null && buy.gameObject.activeInHierarchy) { offers.Add(buy.m_land.n_Id); buy.OnClickedBuy(); }
 				PopupPrisonSelect prison = Find<PopupPrisonSelect>();
 				if (prison != null && prison.gameObject.activeInHierarchy && ++prisonOffers == 1) prison.OnClickedDice();
 				else if (prison != null && prison.gameObject.activeInHierarchy) prison.OnClickedPay();
@@ -238,20 +240,25 @@ public class GameTests
 				{
 					MBLandManager.Instance().GetLandById(24).Clicked();
 					if (travel.m_nLandId == -1) refused++;
-					MBLandManager.Instance().GetLandById(30).Clicked();
+					MBLandManager.Instance().GetLandById(16).Clicked();
 					travel.OnClickedOk();
 				}
+				MBLand land20 = MBSceneManager.Instance().GetCurrentScene() == MB_SCENE._013_GAME ? MBLandManager.Instance().GetLandById(20) : null;
+				if (gm.e_GameState == MB_GAME_STATE.OLYMPIC_SELECT && gm.IsMyTurn() && tollBefore == 0) { tollBefore = land20.GetLandPassagePrice(); land20.Clicked(); }
+				if (land20 != null && land20.OlympicCnt == 1) tollAfter = land20.GetLandPassagePrice();
 			});
-			Assert.Equal(new[] { 0, 8, 8, 20, 24, 30 }, turnLands);
+			Assert.Equal(new[] { 0, 8, 8, 20, 24, 16 }, turnLands);
 			Assert.Equal(2, prisonOffers);
 			Assert.Equal(1, refused);
-			Assert.Equal(new[] { 20, 30 }, offers);
+			Assert.Equal(new[] { 20 }, offers);
+			Assert.True(tollBefore > 0);
+			Assert.Equal(2 * tollBefore, tollAfter);
 			var mineSeen = seen.Where(a => a.Order == MB_CHESSMAN.ORDER_0).ToList();
 			Assert.Equal(5, mineSeen.Count(a => a.Type == MB_GAME_ACTION.DICE_ROLL));
 			Assert.Single(mineSeen, a => a.Type == MB_GAME_ACTION.TRAVEL_SELECT_RESULT);
-			// The exit price (the server state's price of the prison) was paid between the third and fourth turns.
+			// The exit price (the server state's price of the prison) and land 20 were paid between the third and fourth turns.
 			var starts = mineSeen.Where(a => a.Type == MB_GAME_ACTION.TURN_START).ToList();
-			Assert.Equal(starts[2].Cash[0] - 100000, starts[3].Cash[0]);
+			Assert.Equal(starts[2].Cash[0] - 100000 - 300000, starts[3].Cash[0]);
 			LeaveResult();
 		}
 		finally { lock (m_game.Server.State.Lock) { tcp.Remove("turn_limit"); m_game.Server.State.Rng = new System.Random(); } }
