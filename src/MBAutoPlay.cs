@@ -101,8 +101,8 @@ public class MBAutoPlay
 			}
 			case MB_AUTOPLAYTYPE.OLYMPIC_SELECT:
 			{
-				// The player's first land.
-				MBLand land = m_chessMan == null ? null : MBLandManager.Instance().GetLandList().Find(l => l.e_Owner == m_chessMan.e_Order);
+				// The player's first land the olympic can still raise.
+				MBLand land = m_chessMan == null ? null : MBLandManager.Instance().GetLandList().Find(l => l.e_Owner == m_chessMan.e_Order && l.OlympicCnt < MBGlobal.Instance().MaxMultyOlympic);
 				if (land != null) land.Clicked();
 				break;
 			}

@@ -413,6 +413,7 @@ public partial class MBGamePlayManager
 				land.OlympicCnt++;
 				land.SetPassageMoney(MBUtil.GetInt64(body, ref n));
 				if (chessMan != null && chessMan.obj_UserInfo != null) chessMan.obj_UserInfo.SetTurnGaugeStart(false);
+				if (IsMyTurn()) MBAutoPlay.Instance().ActionEnd();	// the player's pick is made
 				break;
 			}
 			case MB_GAME_ACTION.LAND_ARRIVAL_OTHERS_SELL_SELECT:
