@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -21,7 +22,7 @@ public class PopupSellLand : MBInGamePopupUi
 	{
 		CloseStart();
 		MBChessMan chessMan = MBGamePlayManager.Instance().GetCurrentChessMan();
-		MBNetworkTCP.Send_SellSelect(bSell ? chessMan.m_listSellLand : new System.Collections.Generic.List<MBLand>());
+		MBNetworkTCP.Send_SellSelect(bSell ? chessMan.m_listSellLand : new List<MBLand>());
 		chessMan.RemoveSellPanel();
 		if (chessMan.obj_UserInfo != null) chessMan.obj_UserInfo.SetTurnGaugeStart(false);
 		MBAutoPlay.Instance().ActionEnd();
