@@ -360,7 +360,7 @@ public class LobbyEventTests
 		buyIn.OnClickedOption(1);
 		Assert.True(RunUntil(() => Open<Popup_BuyIn>() == null), "buy-in stayed open");
 		Assert.Equal(50, (int)Server(r => r["user"]["g_money_percent"]));
-		Assert.Equal(Math.Floor(total / 2), MBUserInfo.Instance.dGame_Money);
+		Assert.True(RunUntil(() => MBUserInfo.Instance.dGame_Money == Math.Floor(total / 2)), "money not split");
 		Assert.Equal(total, MBUserInfo.Instance.dGame_Money + MBUserInfo.Instance.dGame_Safe_Money);
 
 		// Back to all of it.
