@@ -39,18 +39,6 @@ public class MBInGamePopupUi : UIPopupBase
 
 	public void Enable(bool bEnable) { gameObject.SetActive(bEnable); }
 
-	/// <summary>
-	/// Lists the popup's parts that its prefab did not list: its buttons (children Button0 ..., each with
-	/// its labels Edit0 ...) and elements (children Element0 ...).
-	/// </summary>
-	protected void ListParts(int nButtons, int nElements, int nEdits)
-	{
-		for (int i = m_listButton.Count; i < nButtons; i++) m_listButton.Add(new MBPopupButton(transform.Find("Button" + i).gameObject));
-		for (int i = m_listElement.Count; i < nElements; i++) m_listElement.Add(new MBPopupElement(transform.Find("Element" + i).gameObject));
-		foreach (MBPopupButton button in m_listButton)
-			for (int i = button.m_listEditElement.Count; i < nEdits; i++) button.m_listEditElement.Add(new MBPopupElement(button.m_GameObj.transform.Find("Edit" + i).gameObject));
-	}
-
 	/// <summary>Whether element nIndex is of this kind (a label for TEXT, a sprite for SPRITE ...).</summary>
 	public bool IsElementType(MB_POPUP_ELEMENT_TYPE eType, int nIndex)
 	{

@@ -10,8 +10,6 @@ public class PopupPrisonSelect : MBInGamePopupUi
 {
 	public static string prefabName = MBResConst.LOCAL_ASSET_BUNDLE_PATH + "Prefab/InGame/Popup_PrisonSelect";
 
-	void Awake() { ListParts(4, 0, 2); }
-
 	/// <summary>The dice button: a double leaves the prison.</summary>
 	public void OnClickedDice() { Choose(false); }
 

@@ -10,8 +10,6 @@ public class PopupSellLand : MBInGamePopupUi
 {
 	public static string prefabName = MBResConst.LOCAL_ASSET_BUNDLE_PATH + "Prefab/InGame/Popup_SellLand";
 
-	void Awake() { ListParts(3, 2, 1); }
-
 	/// <summary>The sell button: the lands picked go back to the bank and the toll is paid.</summary>
 	public void OnClickedSell() { Choose(true); }
 

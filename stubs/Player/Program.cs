@@ -60,6 +60,10 @@ public static class GamePlayer
 		{ "Scene030Competition.m_listTrophyItemObject", 4 },  // the trophy shop's fixed slots: UpdateUI
 		{ "MBUIBuildingTabLand.m_clickedLine", 5 },           // all lands and the four lines: OnClickedLine
 		{ "MBResultPopup.m_openPackPopup", 0 },               // a prefab holds no scene object: the game scene's pack
+		{ "PopupPrisonSelect.m_listButton", 4 },              // dice, pay, the two exit keys: AddPopup_PrisonSelect
+		{ "PopupSellLand.m_listButton", 3 },                  // the sell popup's buttons and lines: AddPopup_SellSelect
+		{ "PopupSellLand.m_listElement", 2 },
+		{ "MBPopupButton.m_listEditElement", 2 },             // a button's labels: the prison's price (edit 1)
 	};
 
 	/// <summary>

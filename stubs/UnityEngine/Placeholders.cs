@@ -105,7 +105,7 @@ namespace UnityEngine
 					if (f.FieldType.IsValueType || !IsSerialized(f)) continue;
 					object cur = f.GetValue(target);
 					Func<Type, string, int?> counts = EngineHost.PlaceholderListCountResolver;
-					int? count = counts == null ? null : counts(t, f.Name);
+					int? count = counts == null ? null : counts(type, f.Name) ?? counts(t, f.Name);
 					if (count == 0 && !typeof(IList).IsAssignableFrom(f.FieldType)) continue;   // left empty by the prefab
 					if (count > 0 && (cur == null || cur is IList empty && empty.Count == 0))
 					{
