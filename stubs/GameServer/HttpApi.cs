@@ -224,9 +224,7 @@ namespace GameServer
 			Map("FuncGameSafeMoneyCheck", c =>
 			{
 				double money = c.S.Money("game_money"), safe = c.S.Money("game_safe_money");
-				double inGame = Math.Floor((money + safe) * Math.Clamp(Int(c.User["g_money_percent"], 100), 0, 100) / 100);
-				c.User["game_money"] = Number(inGame);
-				c.User["game_safe_money"] = Number(money + safe - inGame);
+				double inGame = SplitMoney(c, Int(c.User["g_money_percent"], 100));
 				return new JsonObject
 				{
 					["current_ingame_channel"] = Int(c.User["open_best_channel"]), ["last_game_money"] = Number(money), ["last_game_safe_money"] = Number(safe),
@@ -237,13 +235,10 @@ namespace GameServer
 			{
 				// The share of money taken into a game; the rest stays in the safe.
 				int percent = Math.Clamp(c.I("percent"), 0, 100);
-				double total = c.S.Money("game_money") + c.S.Money("game_safe_money");
-				double inGame = Math.Floor(total * percent / 100);
+				double inGame = SplitMoney(c, percent);
 				c.User["g_money_percent"] = percent;
 				c.User["is_first_percent"] = 0;
-				c.User["game_money"] = Number(inGame);
-				c.User["game_safe_money"] = Number(total - inGame);
-				return new JsonObject { ["uid"] = c.S.Uid, ["g_money_percent"] = percent, ["g_money"] = Number(inGame), ["g_safe_money"] = Number(total - inGame) };
+				return new JsonObject { ["uid"] = c.S.Uid, ["g_money_percent"] = percent, ["g_money"] = Number(inGame), ["g_safe_money"] = c.User["game_safe_money"].DeepClone() };
 			});
 			Map("FuncChatReport", c => { Arr(c.S.Root, "reports").Add(Clone(c.Req)); return new JsonObject(); });
 		}
@@ -814,6 +809,16 @@ namespace GameServer
 			var r = new JsonObject();
 			c.S.Grant(Int(m["reward_type"]), State.Str(m, "reward_detail", "0"), Num(m["reward_amount"]), r);
 			return r;
+		}
+
+		/// <summary>Splits the money and the safe money by the share taken into games; returns the money in games.</summary>
+		static double SplitMoney(Ctx c, int percent)
+		{
+			double total = c.S.Money("game_money") + c.S.Money("game_safe_money");
+			double inGame = Math.Floor(total * Math.Clamp(percent, 0, 100) / 100);
+			c.User["game_money"] = Number(inGame);
+			c.User["game_safe_money"] = Number(total - inGame);
+			return inGame;
 		}
 
 		/// <summary>Grants the reward a row names (reward_type, reward_detail, reward_amount) and adds it to the reply's "reward" list.</summary>
