@@ -443,10 +443,18 @@ namespace GameServer
 				Must(Int(ch["level"]) < Int(c.S.Rules["character_max_level"], 10), ERR_NOT_NOW);
 				var mats = c.Ids("material").ToList();
 				Must(mats.All(m => Int(Find(c.S.Characters, "mycharacter_id", m)?["is_lock"]) == 0 && Int(Find(c.S.Characters, "mycharacter_id", m)?["deck"]) == 0), ERR_NOT_FOUND);
-				double price = Num(c.S.Rules["character_levelup_price"], 1000) * Int(ch["level"]);
+				// The price per material and level (the level counted from 1); each material gives its exp and the material
+				// exp per grade and level (grades from the character config); the level is the last one of the characters'
+				// exp table that the exp reaches, an exp being at least where its level starts.
+				double price = Num(c.S.Rules["character_levelup_price"], 1000) * mats.Count * (Int(ch["level"]) + 1);
 				Must(c.S.Pay(c.I("price_type") == 0 ? 1 : c.I("price_type"), price));
-				TakeMaterials(c.S.Characters, "mycharacter_id", mats, id);
-				ch["level"] = Int(ch["level"]) + 1;
+				var config = Arr(Obj(Obj(c.S.Root, "design"), "FuncCharacterConfig"), "character_list").OfType<JsonObject>().ToList();
+				var levelExp = Arr(c.S.Rules, "character_level_exp");
+				Func<JsonObject, int> exp = x => Math.Max(Int(x["exp"]), Int(levelExp[Math.Min(Int(x["level"]), levelExp.Count - 1)]));
+				int gain = TakeMaterials(c.S.Characters, "mycharacter_id", mats, id).Sum(m => Int(c.S.Rules["character_material_exp"], 100)
+					* Int(config.FirstOrDefault(d => Int(d["id"]) == Int(m["character_id"]))?["grade"], 1) * (Int(m["level"]) + 1) + exp(m));
+				ch["exp"] = exp(ch) + gain;
+				ch["level"] = levelExp.Count(e => Int(e) <= Int(ch["exp"])) - 1;
 				var r = Copy(ch);
 				r["sell_price"] = Number(price);
 				return r;

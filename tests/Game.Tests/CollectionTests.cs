@@ -219,22 +219,26 @@ public class CollectionTests
 		return scene;
 	}
 
+	// The server charges the price quoted and gives the level previewed from the materials' exp (here more than one).
 	[Fact]
 	public void CharacterLevelUpSpendsTheMaterialAndGold()
 	{
-		long mainId = AddCharacter(2), matId = AddCharacter(3);
+		long mainId = AddCharacter(2), matId = AddCharacter(3, 3);
 		var scene = OpenCharacters(1);
 		MBInfoCharacterData main = User.GetCharInfoByInvenId(mainId), mat = User.GetCharInfoByInvenId(matId);
-		int level = main.m_nLevel;
 		double serverGold = GameServer.State.Num(Server.User["gold"]);
 		scene.ClickedCharacter(main);
 		scene.ClickedCharacter(mat);
+		var panel = GameFixture.Field<MBLevelUpPopupNew>(scene, "m_levelup");
+		string quoted = panel.m_lbPrice.text;
+		int level = int.Parse(panel.m_lbLevel.text);
+		Assert.True(level > main.m_nLevel + 1);
 		scene.OnClickedReinforce();
 
 		Wait(() => Row(Server.Characters, "mycharacter_id", matId) == null, "the level-up was not sent");
-		Assert.Equal(level + 1, GameServer.State.Int(Row(Server.Characters, "mycharacter_id", mainId)["level"]));
-		Assert.True(GameServer.State.Num(Server.User["gold"]) < serverGold);
-		Wait(() => User.GetCharInfoByInvenId(matId) == null && User.GetCharInfoByInvenId(mainId).m_nLevel == level + 1, "the client kept the old characters");
+		Assert.Equal(level, GameServer.State.Int(Row(Server.Characters, "mycharacter_id", mainId)["level"]));
+		Assert.Equal(quoted, MBUtil.GetCommaNumber(serverGold - GameServer.State.Num(Server.User["gold"])));
+		Wait(() => User.GetCharInfoByInvenId(matId) == null && User.GetCharInfoByInvenId(mainId).m_nLevel == level, "the client kept the old characters");
 		Wait(() => !GameFixture.Field<bool>(scene, "isReqCharacterLevelUp"), "the level-up effect did not end");
 		Back(scene);
 	}
