@@ -18,8 +18,8 @@ public class MBGradeUpPopupNew : MonoBehaviour
     [System.NonSerialized] public List<MBInfoCharacterData> m_listSub = new List<MBInfoCharacterData> ();
 
     /// <summary>
-    /// Sets the character to grade up; false when it cannot be graded up (none, or no higher
-    /// grade).
+    /// Sets the character to grade up (null clears it); false when it cannot be graded up (no
+    /// higher grade).
     /// </summary>
     public bool SetMainCharacter ( MBInfoCharacterData info )
     {
@@ -33,7 +33,7 @@ public class MBGradeUpPopupNew : MonoBehaviour
                 m_iconMain.SetCharacterInScroll ( info );
         }
         if ( info == null )
-            return false;
+            return true;
         MBCharacterData data = info.GetCharacterData ();
         if ( data == null )
             return false;

@@ -303,13 +303,17 @@ public class CollectionTests
 		Back(scene);
 	}
 
+	// A character picked on the info tab is let go on the switch to the grade-up tab, where the main one is picked anew.
 	[Fact]
 	public void CharacterGradeUpMakesOneOfTheNextGrade()
 	{
 		long mainId = AddCharacter(2, GameServer.State.Int(Server.Rules["character_max_level"], 10));
 		for (int i = 0; i < 3; i++) AddCharacter(2, 1);
-		var scene = OpenCharacters(2);
+		var scene = OpenCharacters(0);
 		MBInfoCharacterData main = User.GetCharInfoByInvenId(mainId);
+		scene.ClickedCharacter(main);
+		scene.SetTab(2);
+		Assert.Null(scene.CharMainSelection);
 		scene.ClickedCharacter(main);
 		scene.OnClickAutoSlotForGradeUp();
 		var used = scene.ChaSubSelection.Select(c => c.m_i64InvenId).Append(mainId).ToList();
