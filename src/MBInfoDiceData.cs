@@ -8,6 +8,9 @@ using SimpleJSON;
 /// </summary>
 public class MBInfoDiceData
 {
+	// Gold per level for a level-up; see GetLevelUpPrice.
+	private const int LEVELUP_PRICE = 1000;
+
 	public int m_dataId;
 
 	public long m_i64InvenId;
@@ -48,6 +51,14 @@ public class MBInfoDiceData
 			MBDiceData data = GetDiceData();
 			return data != null && m_nLevel >= data.m_nMaxLv - 1;
 		}
+	}
+
+	/// <summary>
+	/// Gold for raising the dice one level: LEVELUP_PRICE per level it has (counted from 1).
+	/// </summary>
+	public int GetLevelUpPrice()
+	{
+		return LEVELUP_PRICE * (m_nLevel + 1);
 	}
 
 	public MBDiceData GetDiceData()

@@ -112,8 +112,7 @@ public class Scene200DiceManage : MBSceneUIState
         MBInfoDiceData dice = m_listDice[index];
         if ( dice.IsLevelMax )
             return;
-        MBDiceData data = dice.GetDiceData ();
-        int price = data != null ? data.m_nPrice : 0;
+        int price = dice.GetLevelUpPrice ();
         MBUtil.CheckForBuy ( MB_SHOP_TYPE_PRICE.GOLD, price, () =>
         {
             StartCoroutine ( MBNetworkHTTP.Instance ().RequestFuncDiceLevelUp ( dice, MB_SHOP_TYPE_PRICE.GOLD, price, null, new NetResponse ( ( NetResponse ret ) =>

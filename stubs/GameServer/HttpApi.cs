@@ -529,7 +529,7 @@ namespace GameServer
 				Must(d != null, ERR_NOT_FOUND);
 				int max = Int(c.S.Rules["dice_max_level"], 10);
 				Must(Int(d["level"]) < max, ERR_NOT_NOW);
-				double price = toMax ? 0 : Num(c.S.Rules["dice_levelup_price"], 1000) * Int(d["level"]);
+				double price = toMax ? 0 : Num(c.S.Rules["dice_levelup_price"], 1000) * (Int(d["level"]) + 1);
 				Must(c.S.Pay(c.I("price_type") == 0 ? 1 : c.I("price_type"), price));
 				d["level"] = toMax ? max : Int(d["level"]) + 1;
 				var r = Copy(d);

@@ -112,16 +112,15 @@ public class CollectionTests
 		int i = scene.m_listDice.FindIndex(d => d.IsRetain && !d.IsLevelMax);
 		Assert.True(i >= 0);
 		MBInfoDiceData dice = scene.m_listDice[i];
-		int level = dice.m_nLevel, gold = User.nGold.Val;
+		int level = dice.m_nLevel, gold = User.nGold.Val, price = dice.GetLevelUpPrice();
 		double serverGold = GameServer.State.Num(Server.User["gold"]);
 
 		scene.OnClickedLevelUp(i);
 		Wait(() => dice.m_nLevel == level + 1, "the dice did not level up");
 
 		Assert.Equal(level + 1, GameServer.State.Int(Row(Server.Dice, "mydice_id", dice.m_i64InvenId)["level"]));
-		double spent = serverGold - GameServer.State.Num(Server.User["gold"]);
-		Assert.True(spent > 0);
-		Assert.Equal(gold - (int)spent, User.nGold.Val);
+		Assert.Equal(serverGold - price, GameServer.State.Num(Server.User["gold"]));
+		Assert.Equal(gold - price, User.nGold.Val);
 		Back(scene);
 	}
 
@@ -130,13 +129,14 @@ public class CollectionTests
 	{
 		int gold = User.nGold.Val;
 		var scene = OpenDice();
-		int i = scene.m_listDice.FindIndex(d => d.IsRetain && !d.IsLevelMax && d.GetDiceData().m_nPrice > 0);
+		int i = scene.m_listDice.FindIndex(d => d.IsRetain && !d.IsLevelMax);
 		Assert.True(i >= 0);
 		MBInfoDiceData dice = scene.m_listDice[i];
 		int level = dice.m_nLevel;
 		try
 		{
-			SetGold(0);
+			// Gold short of the level-up by one (a free dice's purchase price is no level-up price).
+			SetGold(dice.GetLevelUpPrice() - 1);
 			scene.OnClickedLevelUp(i);
 			var ask = WaitTop<MBBasicBtn2Popup>();
 			Wait(() => GameFixture.Field<UILabel>(ask, "m_lDesc").text == MBText.popup_lack_gold_text, "no lack-of-gold text");
