@@ -341,7 +341,9 @@ namespace GameServer
 				Must(card != null, ERR_NOT_FOUND);
 				int maxLevel = Int(c.S.Rules["card_max_level"], 10), maxGrade = Int(c.S.Rules["card_max_grade"], 6);
 				Must((!level || Int(card["level"]) < maxLevel) && (!grade || Int(card["grade"]) < maxGrade), ERR_NOT_NOW);
-				double price = Num(c.S.Rules["card_levelup_price"], 1000) * Int(card["level"]);
+				// A level up costs the game's upgrade price: grade x sqrt(level + 1) x the step, floored, to the nearest hundred.
+				float charge = MathF.Floor(Int(card["grade"]) * MathF.Sqrt(Int(card["level"]) + 1) * (float)Num(c.S.Rules["card_upgrade_price"], 500));
+				double price = level ? Math.Round(charge / 100) * 100 : Num(c.S.Rules["card_levelup_price"], 1000) * Int(card["level"]);
 				Must(c.S.Pay(c.I("price_type") == 0 ? 1 : c.I("price_type"), price));
 				TakeMaterials(c.S.Cards, "mycard_id", c.Ids("material"), id);
 				if (level) card["level"] = Int(card["level"]) + 1;

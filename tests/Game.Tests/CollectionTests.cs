@@ -485,11 +485,13 @@ public class CollectionTests
 		UIEventListener.Get(slot.gameObject).onClick(slot.gameObject);
 		var info = GameFixture.Field<MBUIBuildingInfoPopup>(scene.m_landTab, "m_infoPopup");
 		Assert.True(info.gameObject.activeSelf);
+		string quoted = info.m_lbBtnPrice.text;
 		info.OnClickedBuildingLevelUp();
 
 		Wait(() => User.listCard.Find(c => c.m_i64InvenId == id).m_nLevel == level + 1, "the card did not level up");
 		Assert.Equal(level + 1, GameServer.State.Int(Row(Server.Cards, "mycard_id", id)["level"]));
-		Assert.True(GameServer.State.Num(Server.User["gold"]) < serverGold);
+		// The server charges the price on the button.
+		Assert.Equal(quoted, (serverGold - GameServer.State.Num(Server.User["gold"])).ToString());
 		// The blank stand-in of the mix-card picker starts shown (the prefab keeps it hidden until a mix).
 		info.m_goCardSelectPopup.SetActive(false);
 		info.OnClickX();
