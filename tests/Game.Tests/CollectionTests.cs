@@ -112,16 +112,15 @@ public class CollectionTests
 		int i = scene.m_listDice.FindIndex(d => d.IsRetain && !d.IsLevelMax);
 		Assert.True(i >= 0);
 		MBInfoDiceData dice = scene.m_listDice[i];
-		int level = dice.m_nLevel, gold = User.nGold.Val;
+		int level = dice.m_nLevel, gold = User.nGold.Val, price = dice.GetLevelUpPrice();
 		double serverGold = GameServer.State.Num(Server.User["gold"]);
 
 		scene.OnClickedLevelUp(i);
 		Wait(() => dice.m_nLevel == level + 1, "the dice did not level up");
 
 		Assert.Equal(level + 1, GameServer.State.Int(Row(Server.Dice, "mydice_id", dice.m_i64InvenId)["level"]));
-		double spent = serverGold - GameServer.State.Num(Server.User["gold"]);
-		Assert.True(spent > 0);
-		Assert.Equal(gold - (int)spent, User.nGold.Val);
+		Assert.Equal(serverGold - price, GameServer.State.Num(Server.User["gold"]));
+		Assert.Equal(gold - price, User.nGold.Val);
 		Back(scene);
 	}
 
@@ -130,13 +129,14 @@ public class CollectionTests
 	{
 		int gold = User.nGold.Val;
 		var scene = OpenDice();
-		int i = scene.m_listDice.FindIndex(d => d.IsRetain && !d.IsLevelMax && d.GetDiceData().m_nPrice > 0);
+		int i = scene.m_listDice.FindIndex(d => d.IsRetain && !d.IsLevelMax);
 		Assert.True(i >= 0);
 		MBInfoDiceData dice = scene.m_listDice[i];
 		int level = dice.m_nLevel;
 		try
 		{
-			SetGold(0);
+			// Gold short of the level-up by one (a free dice's purchase price is no level-up price).
+			SetGold(dice.GetLevelUpPrice() - 1);
 			scene.OnClickedLevelUp(i);
 			var ask = WaitTop<MBBasicBtn2Popup>();
 			Wait(() => GameFixture.Field<UILabel>(ask, "m_lDesc").text == MBText.popup_lack_gold_text, "no lack-of-gold text");
@@ -219,22 +219,26 @@ public class CollectionTests
 		return scene;
 	}
 
+	// The server charges the price quoted and gives the level previewed from the materials' exp (here more than one).
 	[Fact]
 	public void CharacterLevelUpSpendsTheMaterialAndGold()
 	{
-		long mainId = AddCharacter(2), matId = AddCharacter(3);
+		long mainId = AddCharacter(2), matId = AddCharacter(3, 3);
 		var scene = OpenCharacters(1);
 		MBInfoCharacterData main = User.GetCharInfoByInvenId(mainId), mat = User.GetCharInfoByInvenId(matId);
-		int level = main.m_nLevel;
 		double serverGold = GameServer.State.Num(Server.User["gold"]);
 		scene.ClickedCharacter(main);
 		scene.ClickedCharacter(mat);
+		var panel = GameFixture.Field<MBLevelUpPopupNew>(scene, "m_levelup");
+		string quoted = panel.m_lbPrice.text;
+		int level = int.Parse(panel.m_lbLevel.text);
+		Assert.True(level > main.m_nLevel + 1);
 		scene.OnClickedReinforce();
 
 		Wait(() => Row(Server.Characters, "mycharacter_id", matId) == null, "the level-up was not sent");
-		Assert.Equal(level + 1, GameServer.State.Int(Row(Server.Characters, "mycharacter_id", mainId)["level"]));
-		Assert.True(GameServer.State.Num(Server.User["gold"]) < serverGold);
-		Wait(() => User.GetCharInfoByInvenId(matId) == null && User.GetCharInfoByInvenId(mainId).m_nLevel == level + 1, "the client kept the old characters");
+		Assert.Equal(level, GameServer.State.Int(Row(Server.Characters, "mycharacter_id", mainId)["level"]));
+		Assert.Equal(quoted, MBUtil.GetCommaNumber(serverGold - GameServer.State.Num(Server.User["gold"])));
+		Wait(() => User.GetCharInfoByInvenId(matId) == null && User.GetCharInfoByInvenId(mainId).m_nLevel == level, "the client kept the old characters");
 		Wait(() => !GameFixture.Field<bool>(scene, "isReqCharacterLevelUp"), "the level-up effect did not end");
 		Back(scene);
 	}
@@ -299,13 +303,17 @@ public class CollectionTests
 		Back(scene);
 	}
 
+	// A character picked on the info tab is let go on the switch to the grade-up tab, where the main one is picked anew.
 	[Fact]
 	public void CharacterGradeUpMakesOneOfTheNextGrade()
 	{
 		long mainId = AddCharacter(2, GameServer.State.Int(Server.Rules["character_max_level"], 10));
 		for (int i = 0; i < 3; i++) AddCharacter(2, 1);
-		var scene = OpenCharacters(2);
+		var scene = OpenCharacters(0);
 		MBInfoCharacterData main = User.GetCharInfoByInvenId(mainId);
+		scene.ClickedCharacter(main);
+		scene.SetTab(2);
+		Assert.Null(scene.CharMainSelection);
 		scene.ClickedCharacter(main);
 		scene.OnClickAutoSlotForGradeUp();
 		var used = scene.ChaSubSelection.Select(c => c.m_i64InvenId).Append(mainId).ToList();
@@ -477,11 +485,13 @@ public class CollectionTests
 		UIEventListener.Get(slot.gameObject).onClick(slot.gameObject);
 		var info = GameFixture.Field<MBUIBuildingInfoPopup>(scene.m_landTab, "m_infoPopup");
 		Assert.True(info.gameObject.activeSelf);
+		string quoted = info.m_lbBtnPrice.text;
 		info.OnClickedBuildingLevelUp();
 
 		Wait(() => User.listCard.Find(c => c.m_i64InvenId == id).m_nLevel == level + 1, "the card did not level up");
 		Assert.Equal(level + 1, GameServer.State.Int(Row(Server.Cards, "mycard_id", id)["level"]));
-		Assert.True(GameServer.State.Num(Server.User["gold"]) < serverGold);
+		// The server charges the price on the button.
+		Assert.Equal(quoted, (serverGold - GameServer.State.Num(Server.User["gold"])).ToString());
 		// The blank stand-in of the mix-card picker starts shown (the prefab keeps it hidden until a mix).
 		info.m_goCardSelectPopup.SetActive(false);
 		info.OnClickX();
