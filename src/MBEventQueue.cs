@@ -104,7 +104,8 @@ public static class MBEventQueue
 
 	/// <summary>
 	/// The popups of the login: today's attendance (once a session), the image notices of the
-	/// version check that show at the main menu and have not expired, last week's ranking result.
+	/// version check that show at the main menu, have not expired and have not met their show rule (each shown is
+	/// recorded in the notice log), last week's ranking result.
 	/// Each waits until the player has closed it.
 	/// </summary>
 	private static IEnumerator PlayLoginEvents()
@@ -118,7 +119,7 @@ public static class MBEventQueue
 
 		foreach (MBNoticeInfo notice in MBGlobal.Instance().mListNoticeInfo.ToArray())
 		{
-			if ((notice.showScene == MB_SCENE_SERVER.NULL || notice.showScene == MB_SCENE_SERVER._010_MAIN_MENU) && (notice.timelimit <= 0 || notice.timelimit > MBUtil.UnixTimeNow()))
+			if ((notice.showScene == MB_SCENE_SERVER.NULL || notice.showScene == MB_SCENE_SERVER._010_MAIN_MENU) && (notice.timelimit <= 0 || notice.timelimit > MBUtil.UnixTimeNow()) && MBGlobal.Instance().AddNoticeLog(notice))
 				yield return MBPopupLayer.WaitForClose(MBUIStateManager.Instance.PushPopupImageNotice(notice));
 		}
 

@@ -459,6 +459,35 @@ public class MBGlobal
 		}
 	}
 
+	// The line a shown notice leaves by its show rule: its id (once), with the day or the week's Monday (once a
+	// day, once a week); a notice without a rule shows every time and leaves none.
+	private static string GetNoticeLogLine(MBNoticeInfo notice)
+	{
+		string id = notice.id;
+		DateTime today = MBUtil.ToDateTimeFromNow().Date;
+		switch (notice.type)
+		{
+			case MB_NOTICE_SHOW_TYPE.ONCE:
+			case MB_NOTICE_SHOW_TYPE.ONCE_OPTION:	return id;
+			case MB_NOTICE_SHOW_TYPE.ONE_A_DAY:		return id + " " + today.ToString("yyyyMMdd");
+			case MB_NOTICE_SHOW_TYPE.ONE_A_WEEK:	return id + " " + today.AddDays(-((int)today.DayOfWeek + 6) % 7).ToString("yyyyMMdd");
+		}
+		return null;
+	}
+
+	// False when the notice's rule is already met; else the notice is recorded in the log as shown.
+	public bool AddNoticeLog(MBNoticeInfo notice)
+	{
+		string line = GetNoticeLogLine(notice);
+		if (line == null)
+			return true;
+		if (!m_setNoticeLog.Add(line))
+			return false;
+
+		File.AppendAllLines(NoticeLogPath, new[] { line });
+		return true;
+	}
+
 	// The "already seen" flags are kept in PlayerPrefs under MBUtil.GetTutorialKey.
 	public void SetToolTipReset()
 	{

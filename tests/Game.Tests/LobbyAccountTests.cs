@@ -416,11 +416,13 @@ public class LobbyAccountTests
 	}
 
 	// Log out: the option's logout asks first; on yes the Kakao session ends and the game restarts to the title, which
-	// signs the player in again and comes back to the main menu, whose start flow reads the missions.
+	// signs the player in again and comes back to the main menu, whose start flow reads the missions and leaves out
+	// the notice already seen.
 	[Fact]
 	public void LogoutRestartsAndSignsInAgain()
 	{
 		Scene010MainMenu old = m_game.MainMenu;
+		int seen = m_game.StartPopups.Count;
 		MBUserInfo.Instance.listDailyMission.Clear();
 		PopUpOption option = OpenOption();
 		option.OnClickedLogout();
@@ -432,6 +434,8 @@ public class LobbyAccountTests
 		Assert.True(Kakao3.IS_SNS_CONNECT);
 		Assert.Equal(m_game.Server.State.Uid, MBUserInfo.Instance.strUID);
 		Assert.Equal(State(m_game.Server.State.Root, "missions", "daily").Count, MBUserInfo.Instance.listDailyMission.Count);
+		// The image notice shows once a device (its rule): seen at boot, it is not shown again.
+		Assert.DoesNotContain(m_game.StartPopups.Skip(seen), p => p.StartsWith("MBImageNoticePopup"));
 	}
 
 	// Unregister: after the confirmation the server deletes the account's data (it starts again from the state file),
