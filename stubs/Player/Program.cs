@@ -64,6 +64,7 @@ public static class GamePlayer
 		{ "PopupSellLand.m_listButton", 3 },                  // the sell popup's buttons and lines: AddPopup_SellSelect
 		{ "PopupSellLand.m_listElement", 2 },
 		{ "MBPopupButton.m_listEditElement", 2 },             // a button's labels: the prison's price (edit 1)
+		{ "MBReceiveAllResultPopup.m_listAmount", 6 },        // a sum for each kind of reward received: SetRewardInfo
 	};
 
 	/// <summary>

@@ -131,7 +131,9 @@ public class LobbyAccountTests
 			int addGold = sum(MB_SHOP_TYPE_ITEM.GOLD), addDiamond = sum(MB_SHOP_TYPE_ITEM.DIAMOND);
 			Assert.True(addGold >= 300 && addDiamond >= 4);
 			box.RecieveAll();
-			WaitTop<MBReceiveAllResultPopup>();
+			MBReceiveAllResultPopup result = WaitTop<MBReceiveAllResultPopup>();
+			Assert.Contains(MBUtil.GetCommaNumber(addGold), result.m_listAmount.Select(l => l.text));
+			Assert.Contains(MBUtil.GetCommaNumber(addDiamond), result.m_listAmount.Select(l => l.text));
 			Assert.DoesNotContain(box.m_targetMail, m => MBRewardInfo.CanRecieveAll(m.reward.itemType));
 			Assert.DoesNotContain(basic, m => MBRewardInfo.CanRecieveAll((MB_SHOP_TYPE_ITEM)GameServer.State.Int(m["reward_item_type"])));
 			Assert.Equal(gold + addGold, MBUserInfo.Instance.nGold.Val);
