@@ -1210,12 +1210,12 @@ public class MBTopInfomation : MonoBehaviour
     }
 
     /// <summary>
-    /// Open means the reference is set. Nothing in this class clears m_refillPop, and
+    /// Open means opening (the reply it waits for) or the reference is set. Nothing in this class clears m_refillPop, and
     /// onClickedRefillMoney refuses to open while it is set.
     /// </summary>
     public bool isOpenRefillPopup()
     {
-        if (null == m_refillPop)
+        if (null == m_refillPop && !m_bOpenRefillPop)
         {
             return false;
         }

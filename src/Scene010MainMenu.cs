@@ -1071,9 +1071,9 @@ public class Scene010MainMenu : MBSceneUIState
                 if (!MBGlobal.Instance().bViewRefillPopup)
                 {
                     MBTopInfomation.Instance.onClickedRefillMoney();
-                    // This waits until the refill popup clears bViewRefillPopup, so the steps
-                    // below never run while it is open.
-                    while (MBGlobal.Instance().bViewRefillPopup)
+                    // This waits while the refill popup opens and until it is closed, so the steps
+                    // below never run while it is open (bViewRefillPopup stays set until a game's end).
+                    while (MBTopInfomation.Instance.isOpenRefillPopup())
                     {
                         yield return null;
                     }

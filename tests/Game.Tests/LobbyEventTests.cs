@@ -295,7 +295,7 @@ public class LobbyEventTests
 	}
 
 	// The top bar's money opens the refill offer: with enough money its charge button is off; with too
-	// little the charge gives the day's refill and says so.
+	// little the charge gives the day's refill and says so, and the main menu's start offers it.
 	[Fact]
 	public void RefillMoneyChargesOnlyWhenMoneyIsLow()
 	{
@@ -336,6 +336,24 @@ public class LobbyEventTests
 			Assert.Equal(0, (double)Server(r => r["user"]["game_money"]));
 		}
 		finally { SetServer(r => { r["user"]["game_money"] = GameServer.State.Clone(savedMoney); r["user"]["game_money_charge_cnt"] = count + 1; }); }
+		CloseAll();
+
+		// With the menu tutorial finished (the server's step), the main menu's start offers the refill itself when money is
+		// low (once a game: a game's end clears the flag), and its start goes on once the offer is closed.
+		MBGlobal.Instance().bViewRefillPopup = false;
+		try
+		{
+			ReenterMainMenu(() =>
+			{
+				SetServer(r => r["user"]["game_money"] = 0);
+				MBGlobal.Instance().m_MainFrame.StartCoroutine(MBNetworkHTTP.Instance().RequestFuncUserInfo(null));
+				Assert.True(RunUntil(() => MBUserInfo.Instance.dGame_Money == 0));
+			});
+			Assert.True(RunUntil(() => (offer = Open<MBBasicBtn2Popup>()) != null && offer.m_lTitle.text == MBText.refill_popup_title), "no refill offer at the start");
+			offer.OnBtn1();
+			Assert.True(RunUntil(() => !m_game.MainMenu.isMainNoticeFlow), "the start did not go on");
+		}
+		finally { SetServer(r => { r["user"]["game_money"] = GameServer.State.Clone(savedMoney); }); }
 		CloseAll();
 		MBGlobal.Instance().m_MainFrame.StartCoroutine(MBNetworkHTTP.Instance().RequestFuncUserInfo(null));
 		Assert.True(RunUntil(() => MBUserInfo.Instance.dGame_Money == (double)savedMoney));
