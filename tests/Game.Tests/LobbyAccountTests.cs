@@ -131,7 +131,9 @@ public class LobbyAccountTests
 			int addGold = sum(MB_SHOP_TYPE_ITEM.GOLD), addDiamond = sum(MB_SHOP_TYPE_ITEM.DIAMOND);
 			Assert.True(addGold >= 300 && addDiamond >= 4);
 			box.RecieveAll();
-			WaitTop<MBReceiveAllResultPopup>();
+			MBReceiveAllResultPopup result = WaitTop<MBReceiveAllResultPopup>();
+			Assert.Contains(MBUtil.GetCommaNumber(addGold), result.m_listAmount.Select(l => l.text));
+			Assert.Contains(MBUtil.GetCommaNumber(addDiamond), result.m_listAmount.Select(l => l.text));
 			Assert.DoesNotContain(box.m_targetMail, m => MBRewardInfo.CanRecieveAll(m.reward.itemType));
 			Assert.DoesNotContain(basic, m => MBRewardInfo.CanRecieveAll((MB_SHOP_TYPE_ITEM)GameServer.State.Int(m["reward_item_type"])));
 			Assert.Equal(gold + addGold, MBUserInfo.Instance.nGold.Val);
@@ -416,11 +418,13 @@ public class LobbyAccountTests
 	}
 
 	// Log out: the option's logout asks first; on yes the Kakao session ends and the game restarts to the title, which
-	// signs the player in again and comes back to the main menu, whose start flow reads the missions.
+	// signs the player in again and comes back to the main menu, whose start flow reads the missions and leaves out
+	// the notice already seen.
 	[Fact]
 	public void LogoutRestartsAndSignsInAgain()
 	{
 		Scene010MainMenu old = m_game.MainMenu;
+		int seen = m_game.StartPopups.Count;
 		MBUserInfo.Instance.listDailyMission.Clear();
 		PopUpOption option = OpenOption();
 		option.OnClickedLogout();
@@ -432,6 +436,8 @@ public class LobbyAccountTests
 		Assert.True(Kakao3.IS_SNS_CONNECT);
 		Assert.Equal(m_game.Server.State.Uid, MBUserInfo.Instance.strUID);
 		Assert.Equal(State(m_game.Server.State.Root, "missions", "daily").Count, MBUserInfo.Instance.listDailyMission.Count);
+		// The image notice shows once a device (its rule): seen at boot, it is not shown again.
+		Assert.DoesNotContain(m_game.StartPopups.Skip(seen), p => p.StartsWith("MBImageNoticePopup"));
 	}
 
 	// Unregister: after the confirmation the server deletes the account's data (it starts again from the state file),
