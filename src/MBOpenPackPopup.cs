@@ -5,7 +5,7 @@ using UnityEngine;
 /// <summary>
 /// Opening a pack of building cards (shop, mail, game reward): the cards the request carries
 /// (slot 0: PACK_TYPE, slot 2: List&lt;MBInfoCard&gt;) are shown one per frame; a tapped card opens
-/// its info (the sub popup). Done closes the dialog (and, after a game's result in the game scene, leaves the game).
+/// its info (the sub popup). Done closes the dialog (and, after a game's result in the game scene, leaves the game; the tutorial's for the main menu).
 /// </summary>
 public class MBOpenPackPopup : MBPopupLayer
 {
@@ -130,7 +130,14 @@ public class MBOpenPackPopup : MBPopupLayer
     public void OnClickedDone ()
     {
         CloseSubPopup ();
-        if ( m_bInGameResult )
+        if ( m_bInGameResult && MBTutorialManager.Instance ().IsIngameTutorial )
+        {
+            // The tutorial's game has no room to go back to: it ends (kept) at the main menu.
+            MBGamePlayManager.Instance ().ChangeGameState ( MB_GAME_STATE.NULL, MB_GAME_ACTION.NONE );
+            MBTutorialManager.Instance ().SetTutorialState ( TutorialType.END );
+            MBSceneManager.Instance ().ChangeScene ( MB_SCENE._010_MAIN_MENU );
+        }
+        else if ( m_bInGameResult )
             MBGamePlayManager.ExitGameSceneUnload ( this );
         else if ( MBUIStateManager.Instance.ContainsState ( this ) )
             CloseStart ();

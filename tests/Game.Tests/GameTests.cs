@@ -18,9 +18,33 @@ public class GameTests
 	// Main menu -> game start -> original mode (channel screen) -> "tutorial" -> confirm: the scripted game against the
 	// device AI runs on the board built from the land table with no server: the player reads the explanations, rolls,
 	// walks the scripted 3 lands and buys the land; the AI rolls onto it, pays the toll and goes bankrupt; the game
-	// ends and (the player having played before) goes back to the main menu, with the tutorial's reward card.
+	// ends. A new player (no exp, no tutorial played) takes the result's reward and the pack, whose done button ends the
+	// tutorial at the main menu, kept, with the tutorial's reward card; played again, it goes straight to the main menu.
 	[Fact]
 	public void IngameTutorialRunsToItsEnd()
+	{
+		int exp = MBUserInfo.Instance.nExp.Val;
+		lock (m_game.Server.State.Lock) m_game.Server.State.User["exp"] = 0;
+		MBUserInfo.Instance.nExp.Val = 0;
+		PlayerPrefs.DeleteKey("InGameTutorialEnd");
+		try
+		{
+			Assert.True(PlayTutorial());
+			// The end is kept, and the tutorial's reward card is given (once) by the server.
+			Assert.Equal(1, PlayerPrefs.GetInt("InGameTutorialEnd", 0));
+			Assert.True(m_game.RunUntil(() => m_game.Server.State.User["tutorial_rewarded"] != null));
+			Assert.True(m_game.RunUntil(() => !Find<Scene010MainMenu>().isMainNoticeFlow));
+			Assert.False(PlayTutorial());
+		}
+		finally
+		{
+			lock (m_game.Server.State.Lock) m_game.Server.State.User["exp"] = exp;
+			MBUserInfo.Instance.nExp.Val = exp;
+		}
+	}
+
+	// The tutorial from the main menu back to it; whether the result showed (and its reward and pack were taken).
+	bool PlayTutorial()
 	{
 		Scene010MainMenu menu = Find<Scene010MainMenu>();
 		menu.OnClickedGameStart();
@@ -34,7 +58,7 @@ public class GameTests
 		MBGamePlayManager gm = MBGamePlayManager.Instance();
 		MB_CHESSMAN boughtOwner = MB_CHESSMAN.NULL;
 		double aiCashBefore = 0, aiCashAfterToll = 0, toll = 0;
-		bool aiBankrupt = false;
+		bool aiBankrupt = false, result = false;
 		Assert.True(m_game.RunUntil(() =>
 		{
 			MBChessMan ai = MBChessManManager.Instance().GetChessManByOrder(MB_CHESSMAN.ORDER_1);
@@ -52,6 +76,10 @@ public class GameTests
 			if (gm.obj_GameDiceButton != null && gm.obj_GameDiceButton.m_bEnable && gm.IsMyTurn()) gm.obj_GameDiceButton.DicePress(false, true);
 			PopupBuyLand buy = Find<PopupBuyLand>();
 			if (buy != null && buy.gameObject.activeInHierarchy && buy.m_land != null) buy.OnClickedBuy();
+			MBResultPopup resultPopup = Find<MBResultPopup>();
+			if (resultPopup != null && Field<bool>(resultPopup, "bResultTouchPossible")) { result = true; resultPopup.OnClickedReward(); }
+			MBOpenPackPopup pack = Find<MBOpenPackPopup>();
+			if (result && pack != null && pack.gameObject.activeInHierarchy) pack.OnClickedDone();
 			return MBSceneManager.Instance().GetCurrentScene() == MB_SCENE._010_MAIN_MENU && Find<Scene010MainMenu>() != null;
 		}), "the tutorial did not end (step " + gm.m_nTutoIdx + ", state " + gm.e_GameState + ")");
 
@@ -60,10 +88,7 @@ public class GameTests
 		Assert.Equal(aiCashBefore - toll, aiCashAfterToll);
 		Assert.True(aiBankrupt);
 		Assert.False(MBTutorialManager.Instance().IsIngameTutorial);
-		// The end is kept, and the tutorial's reward card is given (once) by the server.
-		Assert.Equal(1, PlayerPrefs.GetInt("InGameTutorialEnd", 0));
-		Assert.True(m_game.RunUntil(() => m_game.Server.State.User["tutorial_rewarded"] != null));
-		Assert.True(m_game.RunUntil(() => !Find<Scene010MainMenu>().isMainNoticeFlow));
+		return result;
 	}
 
 	static MBStack<MBUIState> Popups() => MBUIStateManager.Instance.m_sSceneState;
