@@ -133,7 +133,7 @@ public class MBChessManManager
 			chessMan.IsFirstPlay = info.bFisrtPlay;
 			chessMan.IsAutoPlay = info.bAutoPlay;
 			chessMan.e_UserType = info.eOrder == e_LocalUserOrder ? MB_USER_TYPE.LOCAL : (info.bAI ? MB_USER_TYPE.DEVICE_AI : MB_USER_TYPE.NETWORK);
-			chessMan.m_nUserLv = info.nLevel;
+			chessMan.CharLevel = info.nLevel;
 			chessMan.CharGrade = info.byGrade;
 			chessMan.m_nMaxLeve = info.byMaxLevel;
 			chessMan.m_nNation = info.byNation;

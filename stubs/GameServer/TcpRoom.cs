@@ -87,9 +87,10 @@ namespace GameServer
 			var w = new PacketWriter().I32(No).U8(Seats.Count).U8(PlayType).U8(Seats.Count).U8(Channel).U8(Private ? 1 : 0);
 			foreach (var s in Seats)
 			{
+				// The level is the seat's character's as the client shows it (its 0-based level + 1), out of 10.
 				w.U8(s.Slot).I32(s.ServerId).U8(s == Owner ? 1 : 2).Str(s.Name, Wire.NAME).U8(s.Team).U8(s.PlayerPos)
 					.I32(s.CharacterId).I32(s.DiceId).U8(s.Slot).U8(s.Ai ? 1 : 0).Str(s.Uid, Wire.UID)
-					.U8(Math.Max(0, s.UserLevel - 1)).U8(s.Grade + 1).U8(10).U8(0).U8(0).F64(s.Money);
+					.U8(s.CharacterLevel + 1).U8(s.Grade + 1).U8(10).U8(0).U8(0).F64(s.Money);
 			}
 			w.U8(Seats.Count);
 			foreach (var s in Seats) w.Str(s.Pic, Wire.PIC);

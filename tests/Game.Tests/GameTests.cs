@@ -123,14 +123,21 @@ public class GameTests
 	// land is offered to the player (bought through the buy popup) and bought by an AI that can pay; after the server's
 	// turn limit the game ends with the ranks and rewards, the result scene shows; its reward button gives the rewards
 	// (server state) and the pack, whose done button goes back to the wait room, and leaving goes to the main menu.
+	// Each board shows its seat's character level as the character screens do: the player's deck character's, and
+	// "MAX" for the AI seat whose character (server state) is at the top level.
 	[Fact]
 	public void NetworkedGameRunsFromTheOwnersStartToItsResult()
 	{
-		JsonObject tcp = m_game.Server.State.Root["tcp"].AsObject();
-		lock (m_game.Server.State.Lock) tcp["turn_limit"] = 2;
+		JsonObject tcp = m_game.Server.State.Root["tcp"].AsObject(), lee = tcp["ai"][1].AsObject();
+		lock (m_game.Server.State.Lock) { tcp["turn_limit"] = 2; lee["level"] = 9; }
 		try
 		{
 			EnterGame(null);
+			MBChessMan local = null;
+			Assert.True(m_game.RunUntil(() => (local = MBChessManManager.Instance().GetLocalUser()) != null && MBGamePlayManager.Instance().IsGamePlayReady));
+			string Lv(MBChessMan c) => Field<GameObject>(c.obj_UserInfo, "obj_CharLvText").GetComponent<UILabel>().text;
+			Assert.Equal("Lv." + (MBUserInfo.Instance.usingCharacter.m_nLevel + 1), Lv(local));
+			Assert.Equal("Lv.MAX", Lv(MBChessManManager.Instance().GetChessManList().Single(c => c.str_Name == "AI Lee")));
 
 			MBGamePlayManager gm = MBGamePlayManager.Instance();
 			int rolls = 0, offers = 0, owned = 0;
@@ -181,7 +188,7 @@ public class GameTests
 
 			BackToMenu();
 		}
-		finally { lock (m_game.Server.State.Lock) tcp.Remove("turn_limit"); }
+		finally { lock (m_game.Server.State.Lock) { tcp.Remove("turn_limit"); lee["level"] = 6; } }
 	}
 
 	// The server's random source for a rules test: the first turn goes to order 0 (the player, first seat of a new room),
