@@ -384,6 +384,7 @@ public partial class MBGamePlayManager
 				if (travel == null) break;
 				travel.m_nLandId = -1;
 				travel.NoOwnerBtn(MB_AUTOPLAYTYPE.TRAVEL_SELECT);
+				if (chessMan != null && chessMan.obj_UserInfo != null) chessMan.obj_UserInfo.SetTurnGaugeStart(true, MBConst.DICE_ROLL_SELECT_TIME);
 				break;
 			}
 			case MB_GAME_ACTION.TRAVEL_SELECT_RESULT:

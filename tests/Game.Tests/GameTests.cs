@@ -257,7 +257,7 @@ public class GameTests
 			var offers = new List<int>();
 			var turnLands = new List<int>();
 			int prisonOffers = 0, refused = 0;
-			double tollBefore = 0, tollAfter = 0;
+			double tollBefore = 0, tollAfter = 0, travelGaugeFrames = 0;
 			List<Seen> seen = PlayToResult(sofar =>
 			{
 				if (sofar.Count(a => a.Type == MB_GAME_ACTION.TURN_START && a.Order == MB_CHESSMAN.ORDER_0) > turnLands.Count) turnLands.Add(mine.n_LandId);
@@ -270,6 +270,7 @@ public class GameTests
 				PopupTravelSelect travel = Find<PopupTravelSelect>();
 				if (travel != null && travel.gameObject.activeInHierarchy && gm.IsTravelSelect)
 				{
+					travelGaugeFrames = (1 - Field<UISprite>(mine.obj_UserInfo, "turnGaugeSprite").transform.localScale.x) * MBConst.DICE_ROLL_SELECT_TIME / Time.deltaTime;
 					MBLandManager.Instance().GetLandById(24).Clicked();
 					if (travel.m_nLandId == -1) refused++;
 					MBLandManager.Instance().GetLandById(16).Clicked();
@@ -282,6 +283,8 @@ public class GameTests
 			Assert.Equal(new[] { 0, 8, 8, 20, 24, 16 }, turnLands);
 			Assert.Equal(2, prisonOffers);
 			Assert.Equal(1, refused);
+			// The travel choice has its own time: the turn gauge starts again with it (a frame gone as it shows).
+			Assert.Equal(1, Math.Round(travelGaugeFrames));
 			Assert.Equal(new[] { 20 }, offers);
 			Assert.True(tollBefore > 0);
 			Assert.Equal(2 * tollBefore, tollAfter);
