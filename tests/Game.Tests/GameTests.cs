@@ -18,9 +18,33 @@ public class GameTests
 	// Main menu -> game start -> original mode (channel screen) -> "tutorial" -> confirm: the scripted game against the
 	// device AI runs on the board built from the land table with no server: the player reads the explanations, rolls,
 	// walks the scripted 3 lands and buys the land; the AI rolls onto it, pays the toll and goes bankrupt; the game
-	// ends and (the player having played before) goes back to the main menu, with the tutorial's reward card.
+	// ends. A new player (no exp, no tutorial played) takes the result's reward and the pack, whose done button ends the
+	// tutorial at the main menu, kept, with the tutorial's reward card; played again, it goes straight to the main menu.
 	[Fact]
 	public void IngameTutorialRunsToItsEnd()
+	{
+		int exp = MBUserInfo.Instance.nExp.Val;
+		lock (m_game.Server.State.Lock) m_game.Server.State.User["exp"] = 0;
+		MBUserInfo.Instance.nExp.Val = 0;
+		PlayerPrefs.DeleteKey("InGameTutorialEnd");
+		try
+		{
+			Assert.True(PlayTutorial());
+			// The end is kept, and the tutorial's reward card is given (once) by the server.
+			Assert.Equal(1, PlayerPrefs.GetInt("InGameTutorialEnd", 0));
+			Assert.True(m_game.RunUntil(() => m_game.Server.State.User["tutorial_rewarded"] != null));
+			Assert.True(m_game.RunUntil(() => !Find<Scene010MainMenu>().isMainNoticeFlow));
+			Assert.False(PlayTutorial());
+		}
+		finally
+		{
+			lock (m_game.Server.State.Lock) m_game.Server.State.User["exp"] = exp;
+			MBUserInfo.Instance.nExp.Val = exp;
+		}
+	}
+
+	// The tutorial from the main menu back to it; whether the result showed (and its reward and pack were taken).
+	bool PlayTutorial()
 	{
 		Scene010MainMenu menu = Find<Scene010MainMenu>();
 		menu.OnClickedGameStart();
@@ -34,7 +58,7 @@ public class GameTests
 		MBGamePlayManager gm = MBGamePlayManager.Instance();
 		MB_CHESSMAN boughtOwner = MB_CHESSMAN.NULL;
 		double aiCashBefore = 0, aiCashAfterToll = 0, toll = 0;
-		bool aiBankrupt = false;
+		bool aiBankrupt = false, result = false;
 		Assert.True(m_game.RunUntil(() =>
 		{
 			MBChessMan ai = MBChessManManager.Instance().GetChessManByOrder(MB_CHESSMAN.ORDER_1);
@@ -52,6 +76,10 @@ public class GameTests
 			if (gm.obj_GameDiceButton != null && gm.obj_GameDiceButton.m_bEnable && gm.IsMyTurn()) gm.obj_GameDiceButton.DicePress(false, true);
 			PopupBuyLand buy = Find<PopupBuyLand>();
 			if (buy != null && buy.gameObject.activeInHierarchy && buy.m_land != null) buy.OnClickedBuy();
+			MBResultPopup resultPopup = Find<MBResultPopup>();
+			if (resultPopup != null && Field<bool>(resultPopup, "bResultTouchPossible")) { result = true; resultPopup.OnClickedReward(); }
+			MBOpenPackPopup pack = Find<MBOpenPackPopup>();
+			if (result && pack != null && pack.gameObject.activeInHierarchy) pack.OnClickedDone();
 			return MBSceneManager.Instance().GetCurrentScene() == MB_SCENE._010_MAIN_MENU && Find<Scene010MainMenu>() != null;
 		}), "the tutorial did not end (step " + gm.m_nTutoIdx + ", state " + gm.e_GameState + ")");
 
@@ -60,10 +88,7 @@ public class GameTests
 		Assert.Equal(aiCashBefore - toll, aiCashAfterToll);
 		Assert.True(aiBankrupt);
 		Assert.False(MBTutorialManager.Instance().IsIngameTutorial);
-		// The end is kept, and the tutorial's reward card is given (once) by the server.
-		Assert.Equal(1, PlayerPrefs.GetInt("InGameTutorialEnd", 0));
-		Assert.True(m_game.RunUntil(() => m_game.Server.State.User["tutorial_rewarded"] != null));
-		Assert.True(m_game.RunUntil(() => !Find<Scene010MainMenu>().isMainNoticeFlow));
+		return result;
 	}
 
 	static MBStack<MBUIState> Popups() => MBUIStateManager.Instance.m_sSceneState;
@@ -98,14 +123,21 @@ public class GameTests
 	// land is offered to the player (bought through the buy popup) and bought by an AI that can pay; after the server's
 	// turn limit the game ends with the ranks and rewards, the result scene shows; its reward button gives the rewards
 	// (server state) and the pack, whose done button goes back to the wait room, and leaving goes to the main menu.
+	// Each board shows its seat's character level as the character screens do: the player's deck character's, and
+	// "MAX" for the AI seat whose character (server state) is at the top level.
 	[Fact]
 	public void NetworkedGameRunsFromTheOwnersStartToItsResult()
 	{
-		JsonObject tcp = m_game.Server.State.Root["tcp"].AsObject();
-		lock (m_game.Server.State.Lock) tcp["turn_limit"] = 2;
+		JsonObject tcp = m_game.Server.State.Root["tcp"].AsObject(), lee = tcp["ai"][1].AsObject();
+		lock (m_game.Server.State.Lock) { tcp["turn_limit"] = 2; lee["level"] = 9; }
 		try
 		{
 			EnterGame(null);
+			MBChessMan local = null;
+			Assert.True(m_game.RunUntil(() => (local = MBChessManManager.Instance().GetLocalUser()) != null && MBGamePlayManager.Instance().IsGamePlayReady));
+			string Lv(MBChessMan c) => Field<GameObject>(c.obj_UserInfo, "obj_CharLvText").GetComponent<UILabel>().text;
+			Assert.Equal("Lv." + (MBUserInfo.Instance.usingCharacter.m_nLevel + 1), Lv(local));
+			Assert.Equal("Lv.MAX", Lv(MBChessManManager.Instance().GetChessManList().Single(c => c.str_Name == "AI Lee")));
 
 			MBGamePlayManager gm = MBGamePlayManager.Instance();
 			int rolls = 0, offers = 0, owned = 0;
@@ -156,7 +188,7 @@ public class GameTests
 
 			BackToMenu();
 		}
-		finally { lock (m_game.Server.State.Lock) tcp.Remove("turn_limit"); }
+		finally { lock (m_game.Server.State.Lock) { tcp.Remove("turn_limit"); lee["level"] = 6; } }
 	}
 
 	// The server's random source for a rules test: the first turn goes to order 0 (the player, first seat of a new room),
@@ -225,7 +257,7 @@ public class GameTests
 			var offers = new List<int>();
 			var turnLands = new List<int>();
 			int prisonOffers = 0, refused = 0;
-			double tollBefore = 0, tollAfter = 0;
+			double tollBefore = 0, tollAfter = 0, travelGaugeFrames = 0;
 			List<Seen> seen = PlayToResult(sofar =>
 			{
 				if (sofar.Count(a => a.Type == MB_GAME_ACTION.TURN_START && a.Order == MB_CHESSMAN.ORDER_0) > turnLands.Count) turnLands.Add(mine.n_LandId);
@@ -238,6 +270,7 @@ public class GameTests
 				PopupTravelSelect travel = Find<PopupTravelSelect>();
 				if (travel != null && travel.gameObject.activeInHierarchy && gm.IsTravelSelect)
 				{
+					travelGaugeFrames = (1 - Field<UISprite>(mine.obj_UserInfo, "turnGaugeSprite").transform.localScale.x) * MBConst.DICE_ROLL_SELECT_TIME / Time.deltaTime;
 					MBLandManager.Instance().GetLandById(24).Clicked();
 					if (travel.m_nLandId == -1) refused++;
 					MBLandManager.Instance().GetLandById(16).Clicked();
@@ -250,6 +283,8 @@ public class GameTests
 			Assert.Equal(new[] { 0, 8, 8, 20, 24, 16 }, turnLands);
 			Assert.Equal(2, prisonOffers);
 			Assert.Equal(1, refused);
+			// The travel choice has its own time: the turn gauge starts again with it (a frame gone as it shows).
+			Assert.Equal(1, Math.Round(travelGaugeFrames));
 			Assert.Equal(new[] { 20 }, offers);
 			Assert.True(tollBefore > 0);
 			Assert.Equal(2 * tollBefore, tollAfter);
