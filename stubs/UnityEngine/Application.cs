@@ -21,13 +21,12 @@ namespace UnityEngine
 			get { return Path.GetDirectoryName(Path.GetFullPath(EngineHost.DataPath).TrimEnd('/', '\\')); }
 		}
 
-		/// <summary>The device's own files: beside the PlayerPrefs file (GAME_PREFS_FILE) in a folder named after it.</summary>
+		/// <summary>The device's own files: beside the PlayerPrefs file in a folder named after it.</summary>
 		public static string persistentDataPath
 		{
 			get
 			{
-				string prefs = System.Environment.GetEnvironmentVariable("GAME_PREFS_FILE");
-				string dir = string.IsNullOrEmpty(prefs) ? Path.Combine(Path.GetTempPath(), "game-persistent") : Path.ChangeExtension(prefs, null) + "-files";
+				string dir = Path.ChangeExtension(PlayerPrefs.FilePath, null) + "-files";
 				Directory.CreateDirectory(dir);
 				return dir;
 			}

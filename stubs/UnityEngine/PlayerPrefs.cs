@@ -15,7 +15,7 @@ namespace UnityEngine
 		static Dictionary<string, object> s_Values;
 		static string s_LoadedPath;
 
-		static string FilePath
+		internal static string FilePath
 		{
 			get
 			{
