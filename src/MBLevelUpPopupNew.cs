@@ -73,10 +73,11 @@ public class MBLevelUpPopupNew : MonoBehaviour
         MBInfoCharacterData shown = addExp > 0 ? info.CreateExpectCharacter ( addExp ) : info;
         if ( m_lbLevel != null )
             m_lbLevel.text = shown.m_nLevel.ToString ();
+        int expInLevel = shown.m_nExp - shown.GetExpCurentLv ();
         if ( m_lbExp != null )
-            m_lbExp.text = string.Format ( "{0}/{1}", shown.GetExpCurentLv (), shown.GetExpCurToNextLv () );
+            m_lbExp.text = string.Format ( "{0}/{1}", expInLevel, shown.GetExpCurToNextLv () );
         if ( m_sliderExp != null && shown.GetExpCurToNextLv () > 0 )
-            m_sliderExp.value = (float)shown.GetExpCurentLv () / shown.GetExpCurToNextLv ();
+            m_sliderExp.value = (float)expInLevel / shown.GetExpCurToNextLv ();
         for ( int i = 0; i < m_listStat.Count; i++ )
         {
             if ( m_listStat[i] != null )

@@ -233,6 +233,8 @@ public class CollectionTests
 		string quoted = panel.m_lbPrice.text;
 		int level = int.Parse(panel.m_lbLevel.text);
 		Assert.True(level > main.m_nLevel + 1);
+		var expect = main.CreateExpectCharacter(MBInfoCharacterData.GetExpectAddExp(new System.Collections.Generic.List<MBInfoCharacterData> { mat }));
+		Assert.Equal($"{expect.m_nExp - expect.GetExpCurentLv()}/{expect.GetExpCurToNextLv()}", panel.m_lbExp.text);
 		scene.OnClickedReinforce();
 
 		Wait(() => Row(Server.Characters, "mycharacter_id", matId) == null, "the level-up was not sent");

@@ -104,6 +104,8 @@ public class LobbyAccountTests
 			PopUpMailBox box = OpenMailBox();
 			int row = box.m_targetMail.FindIndex(m => m.mailID == "9001");
 			Assert.True(row >= 0);
+			// Each row names its reward's kind from the design data's item_type_info.
+			Assert.All(box.m_targetMail, m => Assert.True(MBGlobal.Instance().mDicItemTypeInfo.ContainsKey((int)m.reward.itemType)));
 			ElementMail element = GameFixture.Field<MBGridOptimized>(box, "m_grid").Elements[row].GetComponent<ElementMail>();
 			EventDelegate.Execute(element.m_recvBT.onClick);
 			MBBasicBtnPopupWithIcon notice = WaitTop<MBBasicBtnPopupWithIcon>();
