@@ -215,14 +215,22 @@ public class AssetBundleDownLoader : MonoBehaviour
 				float fSize = 0f;
 
 				// This synchronous HEAD request blocks the main thread once per bundle to be
-				// downloaded; any network error throws out of the loop.
-				System.Net.WebRequest req = System.Net.WebRequest.Create(strURL);
-
-				req.Method = "HEAD";
-				using(System.Net.WebResponse resp = req.GetResponse())
+				// downloaded; a network error leaves that bundle's size out of the total.
+				try
 				{
-					// A missing length (-1) parses to -1 and reduces the total.
-					float.TryParse(resp.ContentLength.ToString(),out fSize);
+					System.Net.WebRequest req = System.Net.WebRequest.Create(strURL);
+
+					req.Method = "HEAD";
+					using(System.Net.WebResponse resp = req.GetResponse())
+					{
+						// A missing length (-1) parses to -1 and reduces the total.
+						float.TryParse(resp.ContentLength.ToString(),out fSize);
+					}
+				}
+				catch(Exception e)
+				{
+					Debug.LogError("### Bundle Size Check Error: " + e.Message + " :: " + strURL);
+					fSize = 0f;
 				}
 				
 				m_fTotalDownloadBytes += fSize;				
