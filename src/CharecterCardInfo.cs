@@ -181,7 +181,7 @@ public class CharecterCardInfo : MonoBehaviour
         if (srcInfoChar != null)
         {
             // 카드 프레임에 표시된 캐릭 카드를 찾아서 업데이트
-            if (m_CardFrame.obj_bdCardFrame != null && m_objLevelMax != null)
+            if (m_CardFrame.obj_bdCardFrame != null && m_objLevelMax != null && m_CardFrame.obj_bdCardFrame.GetComponent<MBCharacterCard3D>() != null)
             {
                 m_CardFrame.obj_bdCardFrame.GetComponent<MBCharacterCard3D>().ChangeLv(srcInfoChar.m_nLevel);
             }
