@@ -1220,7 +1220,7 @@ public class FMChat : MonoBehaviour
                 // The team colour applies only to team-tagged messages in team play. In game it
                 // comes from the sender's chessman, and in the waiting room from the local room
                 // data.
-                if(m_gameState == GameState.InGame && _eChatOption != FM_Chat_Option.None)
+                if(m_gameState == GameState.InGame && _eChatOption != FM_Chat_Option.None && tempChessman != null)
                 {
                     eTeamType = tempChessman.e_Team;
                 }
@@ -1250,7 +1250,7 @@ public class FMChat : MonoBehaviour
                     MB_TEAM eTeamType = MB_TEAM.NULL;
                     if (MBGamePlayManager.Instance().ePlayType == MB_TYPE_PLAY.TEAM)
                     {
-                        if (m_gameState == GameState.InGame && _eChatOption != FM_Chat_Option.None)
+                        if (m_gameState == GameState.InGame && _eChatOption != FM_Chat_Option.None && tempChessman != null)
                         {
                             eTeamType = tempChessman.e_Team;
                         }
