@@ -205,10 +205,10 @@ public class FMFriendsMissionListItem : MonoBehaviour {
                             // claimed.
                             m_data.m_nReward = (int)FMFriendsMissionInfo.CountStatus.REWARD;
                             m_friendsMissionData.m_nReward = m_data.m_nReward;
-                            for (int i = 0; i < MBUserInfo.Instance.usingCharacter.m_listFriendsMissionInfo.Count; ++i)
+                            for (int i = 0; i < m_infoCharacterData.m_listFriendsMissionInfo.Count; ++i)
                             {
-                                if (MBUserInfo.Instance.usingCharacter.m_listFriendsMissionInfo[i].m_nID == m_data.m_nID)
-                                    MBUserInfo.Instance.usingCharacter.m_listFriendsMissionInfo[i].m_nReward = m_data.m_nReward;
+                                if (m_infoCharacterData.m_listFriendsMissionInfo[i].m_nID == m_data.m_nID)
+                                    m_infoCharacterData.m_listFriendsMissionInfo[i].m_nReward = m_data.m_nReward;
                             }
 
                             // 카카오 로그 추가.(미션완료)
