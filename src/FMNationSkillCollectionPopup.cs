@@ -473,7 +473,9 @@ public class FMNationSkillCollectionPopup : MBPopupLayer
         {
             for (int i = m_listCollection.Count - 1; i >= 0; --i)
             {
-                if (m_listCollection[i].grade != 2)
+                FMNationSkillDesignData data = MBDesignData.GetNationSkillData(m_listCollection[i].id);
+
+                if (data.skill_type != 2)
                 {
                     m_listCollection.RemoveAt(i);
                 }
@@ -483,7 +485,9 @@ public class FMNationSkillCollectionPopup : MBPopupLayer
         {
             for (int i = m_listCollection.Count - 1; i >= 0; --i)
             {
-                if (m_listCollection[i].grade != 3)
+                FMNationSkillDesignData data = MBDesignData.GetNationSkillData(m_listCollection[i].id);
+
+                if (data.skill_type != 3)
                 {
                     m_listCollection.RemoveAt(i);
                 }
