@@ -233,10 +233,11 @@ public class LeftMenu : MonoBehaviour
 		// is 0 and the check runs in about 2 seconds.
 		if (m_saveTime.Day == nowTime.ToLocalTime().Day)
 		{
-			DateTime todayTime = new DateTime(nowTime.Year, nowTime.Month, nowTime.Day);
+			DateTime localNow = nowTime.ToLocalTime();
+			DateTime todayTime = new DateTime(localNow.Year, localNow.Month, localNow.Day);
 			todayTime = todayTime.AddDays(1f);
 
-			waitTime = (float)(todayTime - m_saveTime).TotalSeconds;
+			waitTime = (float)(todayTime - localNow).TotalSeconds;
 		}
 
 
