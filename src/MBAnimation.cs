@@ -38,14 +38,15 @@ public class MBAnimation : MonoBehaviour
 		public bool Update()
 		{
 			fTimeElapse += Time.deltaTime;
-			// Time spent in the delay counts toward elapsed, so the value is computed from the
-			// start of the delay.
+			// Time spent in the delay counts toward elapsed, but the value is computed from the
+			// end of the delay.
 			if (fTimeElapse < fTimeDelay)
 				return true;
+			float fTime = fTimeElapse - fTimeDelay;
 
 			// Past the duration the last update value is below fTo; the complete callback fires
 			// once and the unit is removed.
-			if (fTimeDuration < fTimeElapse)
+			if (fTimeDuration < fTime)
 			{
 				if (bUpdated)
 				{
@@ -57,7 +58,7 @@ public class MBAnimation : MonoBehaviour
 			else
 			{
 				// Linear blend, e.g. from 0 to 10 over 2s at 0.5s elapsed gives 2.5.
-				UpdateFunc(fFrom + ((fTo - fFrom) * fTimeElapse / fTimeDuration));
+				UpdateFunc(fFrom + ((fTo - fFrom) * fTime / fTimeDuration));
 			}
 			
 			return bUpdated;
