@@ -164,7 +164,7 @@ public class MBBDCardFrame : MonoBehaviour
 		}
 
 		// 국가가 없는 건물은 국가 표기 변경.
-		if (cardInfo.m_objNation.m_eNation == MB_NATION.NO_NATION)
+		if (cardInfo.m_objNation == null || cardInfo.m_objNation.m_eNation == MB_NATION.NO_NATION)
 		{
 			if (labelName != null)
 			{

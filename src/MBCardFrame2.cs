@@ -685,7 +685,7 @@ public class MBCardFrame2 : MonoBehaviour
         }
 
         // Sprite names are set only when the atlas texture is loaded.
-        if( m_sprNation != null && m_sprNation.mainTexture != null )
+        if( m_sprNation != null && m_sprNation.mainTexture != null && m_infoCard.GetCard().m_objNation != null )
 		    m_sprNation.spriteName = m_infoCard.GetCard().m_objNation.GetSpriteName();
 
         m_lbName.text = m_infoCard.GetCard().StrName;

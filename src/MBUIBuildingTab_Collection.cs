@@ -65,7 +65,7 @@ public class MBUIBuildingTab_Collection : MonoBehaviour {
         }
 
         for(int i=0;i<MBCard.s_listCard.Count;i++) {
-            if(MBCard.s_listCard[i].m_isMaterial) {
+            if(MBCard.s_listCard[i].m_isMaterial || MBCard.s_listCard[i].m_objNation == null) {
                 continue;
             }
 
@@ -244,7 +244,8 @@ public class MBUIBuildingTab_Collection : MonoBehaviour {
 
         foreach(MBCard collected in MBUserInfo.Instance.setCardBook) {
             // The group value is used as an index with no range check.
-            listCounter[(int)collected.m_objNation.m_eGroup].collectedCards.Add(collected);
+            if(collected.m_objNation != null)
+                listCounter[(int)collected.m_objNation.m_eGroup].collectedCards.Add(collected);
         }
 
         int uniqueCnt = MBUserInfo.Instance.setCardBook.Count;

@@ -690,7 +690,7 @@ public class Scene013Game : MBSceneUIState
 
                     for (int x = 0; x < MBCard.s_listCard.Count; x++)
                     {
-                        if (cardId == MBCard.s_listCard[x].m_nId)
+                        if (cardId == MBCard.s_listCard[x].m_nId && MBCard.s_listCard[x].m_objNation != null)
                         {
                             eNation = MBCard.s_listCard[x].m_objNation.m_eNation;
                         }
