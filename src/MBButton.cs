@@ -52,8 +52,8 @@ public class MBButton : MonoBehaviour {
     }
 
     /// <summary>
-    /// The delta is added to both total assets and cash, e.g. total 500 and cash 200 with +50
-    /// become 550 and 250.
+    /// Unless _bTotalAsset is set, the delta is added to both total assets and cash, e.g. total 500
+    /// and cash 200 with +50 become 550 and 250; when it is set, only total assets change.
     /// </summary>
     public void ChangeAsset(MB_CHESSMAN e_Order, double _dMoney, bool _bTotalAsset = false)
     {
@@ -64,6 +64,12 @@ public class MBButton : MonoBehaviour {
 		double dMoney = _dMoney;
 
 		MBChessMan cm = MBChessManManager.Instance().GetChessManByOrder(e_Order);
+		if(_bTotalAsset)
+		{
+			cm.SetMoneyData(_dMoney + cm.GetMoneyTotal(), cm.GetMoneyCash());
+			cm.TotalMoneyAni(true);
+			return;
+		}
 		cm.SetMoneyData(_dMoney + cm.GetMoneyTotal(), _dMoney + cm.GetMoneyCash());
 		cm.CashMoneyAni(true, true);
     }
@@ -130,6 +136,8 @@ public class MBButton : MonoBehaviour {
 			if(bView)
 			{
 				ChangeAsset(cm.e_Order, ddMoney, bTotal);
+				if(!bTotal)
+					ChangeAsset(cm.e_Order, (dAsset - dTotalMoney) - ddMoney, true);
 			}
 			else
 			{
