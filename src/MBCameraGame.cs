@@ -535,7 +535,6 @@ public class MBCameraGame : MonoBehaviour {
 
 		m_ani.Stop();
 		m_ani.ValueTo(0.0f, 1.0f, UpdateCameraOpenLandMove, CompleteCameraMove, _duration, 0.0f);
-		iTween.ValueTo(gameObject, iTween.Hash("from", 0.0f, "to", 1.0f, "easetype", iTween.EaseType.linear, "onupdate", "UpdateCameraMove", "time", _duration, "oncomplete", "CompleteCameraMove"));
 	}
 
 	private void UpdateCameraOpenLandMove(float val)
