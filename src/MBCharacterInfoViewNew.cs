@@ -98,7 +98,7 @@ public class MBCharacterInfoViewNew : MonoBehaviour
         if (m_parentStat != null)
         {
             bool is19 = MBCameraScale.Gap > 0.15f;
-            m_statObj = m_parentStat.transform.Find("Stat").gameObject;
+            m_statObj = m_parentStat.transform.Find("Stat")?.gameObject;
             if (m_statObj != null)
             {
                 Destroy(m_statObj);
@@ -278,7 +278,8 @@ public class MBCharacterInfoViewNew : MonoBehaviour
         }
 
         // The anchor is set to apply its offset once and then stop updating.
-        m_anchor.runOnlyOnce = true;
+        if (m_anchor != null)
+            m_anchor.runOnlyOnce = true;
     }
 
     private int GetStatCnt(MBInfoCharacterData characterData)
