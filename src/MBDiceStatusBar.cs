@@ -19,6 +19,7 @@ public class MBDiceStatusBar : MonoBehaviour
     private UILabel m_labelValue;
     private UILabel m_labelCompareValue;
     private int m_compareValue = 0;
+    private Coroutine m_compareAni;
     public GameObject m_stateBar;
     public GameObject m_objMaxLvLock;
 
@@ -31,9 +32,9 @@ public class MBDiceStatusBar : MonoBehaviour
     private int m_eventBuffValue;
 
     /// <summary>
-    /// Gauge coroutines indexed by eColor: 0 blue, 1 green, 2 red. Grey has no slot.
+    /// Gauge coroutines indexed by the before eColor: 0 blue, 1 green, 2 red, 3 grey, 4 max.
     /// </summary>
-    private Coroutine[] m_gaugeAni = new Coroutine[3];
+    private Coroutine[] m_gaugeAni = new Coroutine[(int)eColor.kMax + 1];
 
     public enum eColor
     {
@@ -105,11 +106,17 @@ public class MBDiceStatusBar : MonoBehaviour
 
         m_labelCompareValue.text = string.Empty;
 
+        if (m_compareAni != null)
+        {
+            StopCoroutine(m_compareAni);
+            m_compareAni = null;
+        }
+
         if (isAnimate)
         {
             // Counts from the last shown delta to the new one; m_compareValue updates only when
             // the count finishes.
-            StartCoroutine(AnimateNum(m_labelCompareValue, m_compareValue, selectValue - baseValue));
+            m_compareAni = StartCoroutine(AnimateNum(m_labelCompareValue, m_compareValue, selectValue - baseValue));
         }
         else
         {
@@ -547,6 +554,11 @@ public class MBDiceStatusBar : MonoBehaviour
             }
         }
 
+        if (targetSlider == null)
+        {
+            return value;
+        }
+
         if (isAnimate)
         {
             switch (before)
@@ -584,8 +596,7 @@ public class MBDiceStatusBar : MonoBehaviour
 
             if (value != beforeValue)
             {
-                // Stored under the before colour's slot; with before grey, index 3 is past the
-                // 3-slot array.
+                // Stored under the before colour's slot.
                 m_gaugeAni[(int)before] = StartCoroutine(AnimateSlider(targetSlider, value));
             }
         }
