@@ -1807,7 +1807,7 @@ public class MBGameUserInfo : MonoBehaviour
 			int nIndex = m_listSkillIndex.FindIndex(obj => {return obj == nSkillIndex;});
 			// The removal effect is spawned on the slot the skill occupies now. UpdateSkillIcon
 			// waits 1 s so that the effect plays before the icons shift down.
-			if(nIndex != -1)
+			if(nIndex != -1 && nIndex < m_skillSprite.Count)
 			{
 				MBUtil.LoadPrefabOrigTransform(MBResConst.SKILL_OBJ_PATH + "BuildingSkill_S", m_skillSprite[nIndex].gameObject, false);
 			}
@@ -1860,7 +1860,7 @@ public class MBGameUserInfo : MonoBehaviour
 		else
 		{
 			int nIndex = m_listSkillIndex.FindIndex(obj => {return obj == nSkillIndex;});
-			if(nIndex != -1)
+			if(nIndex != -1 && nIndex < m_skillSprite.Count)
 			{
 				MBUtil.LoadPrefabOrigTransform(MBResConst.SKILL_OBJ_PATH + "BuildingSkill_S", m_skillSprite[nIndex].gameObject, false);
 			}
@@ -1960,7 +1960,7 @@ public class MBGameUserInfo : MonoBehaviour
 		else
 		{
 			int nIndex = m_listSkillIndex.FindIndex(obj => {return obj == nSkillIndex;});
-			if(nIndex != -1)
+			if(nIndex != -1 && nIndex < m_skillSprite.Count)
 			{
 				MBUtil.LoadPrefabOrigTransform(MBResConst.SKILL_OBJ_PATH + "BuildingSkill_S", m_skillSprite[nIndex].gameObject, false);
 			}
