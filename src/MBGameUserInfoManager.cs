@@ -159,6 +159,7 @@ public class MBGameUserInfoManager
 		
 		//UserInfo 초기 처리..
 		m_listUserInfoObj.Clear();
+		m_listUserInfo.Clear();
 		for(int i = 0; i < listChessMan.Count; i++)
 		{
 			string str_Subfix = GetUserInfoStringSubfix(listChessMan[i].e_UserInfoOrder);
