@@ -955,15 +955,16 @@ public class MBInGameMission : MonoBehaviour {
                 {
                     for(int j = 0; j < m_listGroupOrder[i].Count; j++)
                     {
-                        // Reads landinfo by slot j, not by group i, and always pays as group 0's
-                        // first owner with entry 0's amount. m_bType3Success stops each slot
+                        // Reads landinfo by group i and pays as the slot's owner with that
+                        // group's amount. m_bType3Success stops each slot
                         // paying twice.
-                        if( m_listLandInfo[j].nRewardType == (int)eMissionRewardType.NOTOLL )
+                        if( m_listLandInfo[i].nRewardType == (int)eMissionRewardType.NOTOLL )
                         {
                             if ( m_listGroupOrder[i][j] != MB_CHESSMAN.NULL && m_bType3Success[j] == false )
                             {
                                 m_bType3Success[j] = true;
-                                MoneyToAllPlay(m_listGroupOrder[0][0], m_listLandInfo[0].dRewardAmount );
+                                bCheck = false;
+                                MoneyToAllPlay(m_listGroupOrder[i][j], m_listLandInfo[i].dRewardAmount );
                             }
                         }
                     }
