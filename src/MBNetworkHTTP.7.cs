@@ -310,7 +310,7 @@ public partial class MBNetworkHTTP : MonoBehaviour
 				string lastLoginTime = (string)asArray[i]["last_login_time"];
 				if (lastLoginTime == "false")
 				{
-					mbfriendInfo.lLastLoginTimeStamp = Convert.ToInt64((string)asArray[i]["last_login_time"]);
+					mbfriendInfo.lLastLoginTimeStamp = 0L;
 				}
 				else
 				{
