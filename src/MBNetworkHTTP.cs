@@ -202,6 +202,9 @@ public partial class MBNetworkHTTP : MonoBehaviour
                 Debug.LogError("HTTP Time Out");
                 www.Dispose();
 
+                if (!isAsync)
+                    MBGlobal.Instance().m_MainFrame.PopWaiting();
+
                 isDone = true;
                 bTimeOut = false;
 
