@@ -220,8 +220,9 @@ public partial class MBNetworkHTTP : MonoBehaviour
 
         // 보유 아이템
         var itemArray = node[ "inven_item_list" ].AsArray;
-        // Items are appended without clearing listItem first, so parsing a second reply adds its
-        // items after those already held. Buffs and packages are cleared before they are refilled.
+        // listItem is cleared before the items are added, so a second reply replaces the held
+        // items. Buffs and packages are likewise cleared before they are refilled.
+        userInfo.listItem.Clear();
         for ( int i = 0; i < itemArray.Count; i++ )
         {
             var item = new MBInfoItem();
