@@ -183,24 +183,24 @@ public partial class MBNetworkTCP
 					{
 						if (isFirstAllyA)
 						{
-							MBChessManManager.Instance().l_ChessManRoomInfo[i].e_TeamType = MB_TEAM.TEAM_A_1;
+							MBChessManManager.Instance().l_ChessManRoomInfo[nPlayerIndex].e_TeamType = MB_TEAM.TEAM_A_1;
 							isFirstAllyA = false;
 						}
 						else
 						{
-							MBChessManManager.Instance().l_ChessManRoomInfo[i].e_TeamType = MB_TEAM.TEAM_A_2;
+							MBChessManManager.Instance().l_ChessManRoomInfo[nPlayerIndex].e_TeamType = MB_TEAM.TEAM_A_2;
 						}
 					}
 					else if (nTeamType == 1)
 					{
 						if (isFirstAllyB)
 						{
-							MBChessManManager.Instance().l_ChessManRoomInfo[i].e_TeamType = MB_TEAM.TEAM_B_1;
+							MBChessManManager.Instance().l_ChessManRoomInfo[nPlayerIndex].e_TeamType = MB_TEAM.TEAM_B_1;
 							isFirstAllyB = false;
 						}
 						else
 						{
-							MBChessManManager.Instance().l_ChessManRoomInfo[i].e_TeamType = MB_TEAM.TEAM_B_2;
+							MBChessManManager.Instance().l_ChessManRoomInfo[nPlayerIndex].e_TeamType = MB_TEAM.TEAM_B_2;
 						}
 					}
 
@@ -209,18 +209,18 @@ public partial class MBNetworkTCP
 
 				}
 				else
-					MBChessManManager.Instance().l_ChessManRoomInfo[i].e_TeamType = (MB_TEAM)nTeamType;
+					MBChessManManager.Instance().l_ChessManRoomInfo[nPlayerIndex].e_TeamType = (MB_TEAM)nTeamType;
 
 				// 캐릭터 인덱스 ------------------------------------------------------------------
-				MBChessManManager.Instance().l_ChessManRoomInfo[i].nCharacterIndex = MBUtil.GetInt32(obj_Packet.byte_Body, ref nIndex);
-				MBChessManManager.Instance().l_ChessManRoomInfo[i].nDiceIndex = MBUtil.GetInt32(obj_Packet.byte_Body, ref nIndex);
+				MBChessManManager.Instance().l_ChessManRoomInfo[nPlayerIndex].nCharacterIndex = MBUtil.GetInt32(obj_Packet.byte_Body, ref nIndex);
+				MBChessManManager.Instance().l_ChessManRoomInfo[nPlayerIndex].nDiceIndex = MBUtil.GetInt32(obj_Packet.byte_Body, ref nIndex);
 
 				// 대기 포지션 ------------------------------------------------------------------
-				MBChessManManager.Instance().l_ChessManRoomInfo[i].byWaitPosition = MBUtil.GetUInt8(obj_Packet.byte_Body, ref nIndex);
+				MBChessManManager.Instance().l_ChessManRoomInfo[nPlayerIndex].byWaitPosition = MBUtil.GetUInt8(obj_Packet.byte_Body, ref nIndex);
 				// This label is filled from the wait position but is not read later in this
 				// method.
 				string waitChar = string.Empty;
-				switch (MBChessManManager.Instance().l_ChessManRoomInfo[i].byWaitPosition)
+				switch (MBChessManManager.Instance().l_ChessManRoomInfo[nPlayerIndex].byWaitPosition)
 				{
 					case 0:
 						{
@@ -247,7 +247,7 @@ public partial class MBNetworkTCP
 
 
 				// AI인지? ------------------------------------------------------------------
-				MBChessManManager.Instance().l_ChessManRoomInfo[i].bAI = (0x01 == MBUtil.GetUInt8(obj_Packet.byte_Body, ref nIndex));
+				MBChessManManager.Instance().l_ChessManRoomInfo[nPlayerIndex].bAI = (0x01 == MBUtil.GetUInt8(obj_Packet.byte_Body, ref nIndex));
 
 				// UID ------------------------------------------------------------------
 				byte[] byte_UserUID = new byte[MBConst.NETWORK_UID_LENGTH + 1];
@@ -255,48 +255,48 @@ public partial class MBNetworkTCP
 				{
 					byte_UserUID[j] = MBUtil.GetUInt8(obj_Packet.byte_Body, ref nIndex);
 				}
-				MBChessManManager.Instance().l_ChessManRoomInfo[i].str_uid = System.Text.Encoding.UTF8.GetString(byte_UserUID).TrimEnd('\0');
+				MBChessManManager.Instance().l_ChessManRoomInfo[nPlayerIndex].str_uid = System.Text.Encoding.UTF8.GetString(byte_UserUID).TrimEnd('\0');
 
 				// An AI player is recognised by the literal UID "AI". Its UID is then rebuilt from
 				// the "xai_" prefix plus the user name, so each AI gets its own key.
-				if (MBChessManManager.Instance().l_ChessManRoomInfo[i].str_uid == "AI")
+				if (MBChessManManager.Instance().l_ChessManRoomInfo[nPlayerIndex].str_uid == "AI")
 				{
-					MBChessManManager.Instance().l_ChessManRoomInfo[i].bAI = true;
+					MBChessManManager.Instance().l_ChessManRoomInfo[nPlayerIndex].bAI = true;
 				}
 				else
 				{
-					MBChessManManager.Instance().l_ChessManRoomInfo[i].bAI = false;
+					MBChessManManager.Instance().l_ChessManRoomInfo[nPlayerIndex].bAI = false;
 
 				}
 
-				if (MBChessManManager.Instance().l_ChessManRoomInfo[i].bAI)
+				if (MBChessManManager.Instance().l_ChessManRoomInfo[nPlayerIndex].bAI)
 				{
-					MBChessManManager.Instance().l_ChessManRoomInfo[i].str_uid = "xai_"+ MBChessManManager.Instance().l_ChessManRoomInfo[nPlayerIndex].str_UserName;
+					MBChessManManager.Instance().l_ChessManRoomInfo[nPlayerIndex].str_uid = "xai_"+ MBChessManManager.Instance().l_ChessManRoomInfo[nPlayerIndex].str_UserName;
 
 				}
 				int nUserLevel		= MBUtil.GetUInt8(obj_Packet.byte_Body, ref nIndex);
 				// The wire level counts from 0 and the stored level counts from 1. For example, a
 				// wire value of 4 is stored as 5.
-				MBChessManManager.Instance().l_ChessManRoomInfo[i].nLevel	= nUserLevel + 1;
+				MBChessManManager.Instance().l_ChessManRoomInfo[nPlayerIndex].nLevel	= nUserLevel + 1;
 
 				byte nUserGrade			= MBUtil.GetUInt8(obj_Packet.byte_Body, ref nIndex);
 				// The grade is one lower than the wire value. Because it is a byte, a wire value
 				// of 0 wraps around to 255.
 				nUserGrade--;
-				MBChessManManager.Instance().l_ChessManRoomInfo[i].byGrade	= nUserGrade;
+				MBChessManManager.Instance().l_ChessManRoomInfo[nPlayerIndex].byGrade	= nUserGrade;
 
 				byte nUserMaxLevel			= MBUtil.GetUInt8(obj_Packet.byte_Body, ref nIndex);
-				MBChessManManager.Instance().l_ChessManRoomInfo[i].byMaxLevel = nUserMaxLevel;
+				MBChessManManager.Instance().l_ChessManRoomInfo[nPlayerIndex].byMaxLevel = nUserMaxLevel;
 
 				byte nUserNation			= MBUtil.GetUInt8(obj_Packet.byte_Body, ref nIndex);
-				MBChessManManager.Instance().l_ChessManRoomInfo[i].byNation	= nUserNation;
+				MBChessManManager.Instance().l_ChessManRoomInfo[nPlayerIndex].byNation	= nUserNation;
 
 				byte nUserNationStat			= MBUtil.GetUInt8(obj_Packet.byte_Body, ref nIndex);
-				MBChessManManager.Instance().l_ChessManRoomInfo[i].byNationStat	= nUserNationStat;
+				MBChessManManager.Instance().l_ChessManRoomInfo[nPlayerIndex].byNationStat	= nUserNationStat;
 
 				// The money arrives as a 64-bit integer and is stored as a double.
 				double money		= MBUtil.GetInt64(obj_Packet.byte_Body, ref nIndex);
-				MBChessManManager.Instance().l_ChessManRoomInfo[i].dGame_Money = money;
+				MBChessManManager.Instance().l_ChessManRoomInfo[nPlayerIndex].dGame_Money = money;
 			}
 
 
@@ -650,6 +650,12 @@ public partial class MBNetworkTCP
 						{
 							roomInfo.l_goldKeyIdx.Add(MBUtil.GetUInt8(obj_Packet.byte_Body, ref nIndex));
 						}
+						roomInfo = null;
+					}
+					else
+					{
+						nGoldKeyCnt = (int)MBUtil.GetUInt8(obj_Packet.byte_Body, ref nIndex);
+						nIndex += nGoldKeyCnt;
 					}
 				}
 				// Every bonus card flag is first reset, then set again only from the key list of
@@ -827,6 +833,12 @@ public partial class MBNetworkTCP
 						{
 							roomInfo.l_goldKeyIdx.Add(MBUtil.GetUInt8(obj_Packet.byte_Body, ref nIndex));
 						}
+						roomInfo = null;
+					}
+					else
+					{
+						nGoldKeyCnt = (int)MBUtil.GetUInt8(obj_Packet.byte_Body, ref nIndex);
+						nIndex += nGoldKeyCnt;
 					}
 				}
 
