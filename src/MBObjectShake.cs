@@ -23,6 +23,21 @@ public class MBObjectShake : MonoBehaviour
     private Action complet = null;
     private Vector3 vOrg = Vector3.zero;
     private Vector3 vPositionAmount = Vector3.zero;
+    private Vector3 vOrgScale = Vector3.one;
+    private bool isScalingShake;
+
+    private void OnDisable()
+    {
+        if (isRunning)
+        {
+            transform.localPosition = vOrg;
+            if (isScalingShake)
+            {
+                transform.localScale = vOrgScale;
+            }
+            isRunning = false;
+        }
+    }
 
     public void ShakeObject()
     {
@@ -59,6 +74,8 @@ public class MBObjectShake : MonoBehaviour
         // The resting position is captured only when a shake starts, so nested calls still return
         // the object to the right place.
         vOrg = transform.localPosition;
+        vOrgScale = transform.localScale;
+        isScalingShake = isScaling;
         isRunning = true;
 
         while (shakeDuration > 0.05f)
@@ -77,7 +94,7 @@ public class MBObjectShake : MonoBehaviour
             transform.localPosition = vOrg + vPositionAmount;
             if (isScaling)
             {
-                transform.localScale = Vector3.one * 1.2f;
+                transform.localScale = vOrgScale * 1.2f;
             }
             yield return null;
         }
@@ -85,7 +102,7 @@ public class MBObjectShake : MonoBehaviour
         transform.localPosition = vOrg;
         if (isScaling)
         {
-            transform.localScale = Vector3.one;
+            transform.localScale = vOrgScale;
         }
         isRunning = false;
 
