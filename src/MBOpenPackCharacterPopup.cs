@@ -275,8 +275,8 @@ public class MBOpenPackCharacterPopup : MBPopupLayer
 
         // A pack type of NONE means the reveal starts with no pack prefab, so the model, info card
         // and buttons appear without the opening animation.
-        SetupCharacterPack(packType == MBOpenPackPopup.PACK_TYPE.NONE);
         SetupShop();
+        SetupCharacterPack(packType == MBOpenPackPopup.PACK_TYPE.NONE);
         AnimateOpenPack();
 
         // Touch under the popup is turned on here, and Update turns it back on whenever something
@@ -609,7 +609,8 @@ public class MBOpenPackCharacterPopup : MBPopupLayer
         // counts from the same moment.
         if (characterPopupType == CharacterPopupType.CharacterPack)
         {
-            yield return StartCoroutine(PlayOpenCharacterPack(delayCharacterPackOpenEffect));
+            if (packType != MBOpenPackPopup.PACK_TYPE.NONE)
+                yield return StartCoroutine(PlayOpenCharacterPack(delayCharacterPackOpenEffect));
             StartCoroutine(PlaySoundCharacter(delayPlayCharacterSound));
             yield return StartCoroutine(PlayOpenCharacterModel(delayCharacterModel));
             StartCoroutine(PlayOpenCharacterModelEffect(delayCharacterModelEffect));
