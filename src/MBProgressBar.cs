@@ -45,6 +45,7 @@ public class MBProgressBar : UIProgressBar
             return;
         }
         MBSprite mbSpr = mFG as MBSprite;
+        if (mbSpr == null) return;
         UISpriteData atlasSpr = mbSpr.GetAtlasSprite();
 
         Vector4 border = mFG.border;
