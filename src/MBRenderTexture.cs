@@ -77,11 +77,12 @@ public class MBRenderTexture : MonoBehaviour
 
         for(int i=0;i< cameraList.Length; i++)
         {
+            RenderTexture originalTarget = cameraList[i].targetTexture;
             cameraList[i].targetTexture = renderTexture;
             cameraList[i].Render();
-            // The target is cleared after each render so the camera goes back to drawing to the
-            // screen.
-            cameraList[i].targetTexture = null;
+            // The original target is restored after each render so the camera goes back to drawing
+            // where it drew before.
+            cameraList[i].targetTexture = originalTarget;
         }
     }
 
