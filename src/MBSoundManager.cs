@@ -238,6 +238,7 @@ public class MBSoundManager : MonoBehaviour
     public void StopMiddlePlayOneShot()
     {
         m_MiddlePlaySound.Stop();
+        m_bReserveMiddlePlaySound = false;
     }
 
     public void PlayOneEffectDelay(string strName, float fDelay)
