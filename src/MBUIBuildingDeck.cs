@@ -112,9 +112,9 @@ public class MBUIBuildingDeck : MonoBehaviour {
 
 			int count = 0;
 			// A card's slot index decides where it goes in the deck, not its order in the list.
-			// Here data is used without a null check, unlike the lines above.
+			// Cards are matched only when nation data exists, as in the lines above.
 			for(int i=0 ; i<MBUserInfo.Instance.listCard.Count && count < MBConst.CARD_DECK_INVEN_COUNT_OF_LAND ; i++) {
-				if((int)data.m_eNation == MBUserInfo.Instance.listCard[i].m_deckNation) {
+				if(data != null && (int)data.m_eNation == MBUserInfo.Instance.listCard[i].m_deckNation) {
 					int slotIndex = MBUserInfo.Instance.listCard[i].m_deckNationSlotIndex;
 					// The check allows an index equal to CARD_DECK_INVEN_COUNT_OF_LAND; the array
 					// length check below is what keeps access in bounds.
@@ -138,7 +138,7 @@ public class MBUIBuildingDeck : MonoBehaviour {
 			// count carries over from the first loop, so this second pass stops early once the
 			// first pass has reached the limit.
 			for(int i=0 ; i<MBUserInfo.Instance.listCard.Count && count < MBConst.CARD_DECK_INVEN_COUNT_OF_LAND ; i++) {
-				if((int)data.m_eNation == MBUserInfo.Instance.listCard[i].m_deckNation) {
+				if(data != null && (int)data.m_eNation == MBUserInfo.Instance.listCard[i].m_deckNation) {
 					int slotIndex = MBUserInfo.Instance.listCard[i].m_deckNationSlotIndex;
 					if(0 <= slotIndex && slotIndex <= MBConst.CARD_DECK_INVEN_COUNT_OF_LAND) {
 						if(slotIndex < buildingCardSlots.Length) {
