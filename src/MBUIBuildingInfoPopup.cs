@@ -603,6 +603,7 @@ public class MBUIBuildingInfoPopup : MonoBehaviour
 	public void OpenOnChannel(MBCardFrame2 card)
 	{		
 		m_origin = null;		
+		m_isOpenFromInvenPopup = false;
 		
 		MBInfoCard mbcard = MBUserInfo.Instance.listCard.Find((MBInfoCard cardInfo) =>
 		{
@@ -660,6 +661,8 @@ public class MBUIBuildingInfoPopup : MonoBehaviour
 
 		m_buildingDeck = deck;
 		m_origin = card;
+
+		m_isOpenFromInvenPopup = true;
 
 		AnimateOpen();
         SetData(card.m_infoCard, true, card.isGrayScal, 43);
