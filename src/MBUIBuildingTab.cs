@@ -25,6 +25,8 @@ public class MBUIBuildingTab : MonoBehaviour {
 
     private BUILDINGTAB_TYPE currentTab = BUILDINGTAB_TYPE.NULL;
 
+    private bool listCardFetched = false;
+
     private Scene021CardDeck mainScene;
 
     void Awake() {
@@ -49,8 +51,10 @@ public class MBUIBuildingTab : MonoBehaviour {
     /// </summary>
     private IEnumerator OnListCardUpdate(BUILDINGTAB_TYPE type) {
         yield return MBGlobal.Instance().m_MainFrame.StartCoroutine(MBNetworkHTTP.Instance().RequestFuncBuildingInven(null));
+        listCardFetched = true;
         ChangeCardDectType(type);
         m_tabRoot.Set((int)type, true);
+        listCardFetched = false;
     }
 
     public void OnClickedTab(MBUiTab tab) {
@@ -73,7 +77,7 @@ public class MBUIBuildingTab : MonoBehaviour {
             case BUILDINGTAB_TYPE.LINE4_CARD: {
                     // With an empty card list the tab change is postponed until the inventory is
                     // fetched; until then the bar stays on the current tab.
-                    if(MBUserInfo.Instance.listCard.Count == 0) {
+                    if(MBUserInfo.Instance.listCard.Count == 0 && !listCardFetched) {
                         StartCoroutine(OnListCardUpdate(type));
                         m_tabRoot.Set((int)currentTab, true);
                         return;
