@@ -407,7 +407,14 @@ public class MBUIBuildingTabLand : MonoBehaviour
         // last row is complete, and the empty slot is toggled off and on to restart it.
         if(index2%2 == 1)
         {
-            m_grid.InsertObject(index2, 1, true);
+            if (m_grid.Elements.Count > index2)
+            {
+                m_grid.SetObject(index2, 1);
+            }
+            else
+            {
+                m_grid.InsertObject(index2, 1, true);
+            }
             m_emptySlot.SetActive(false);
             m_emptySlot.SetActive(true);
         }

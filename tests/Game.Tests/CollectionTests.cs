@@ -609,6 +609,13 @@ public class CollectionTests
 		long spare = AddCard(FreeCardId(0));
 		var scene = OpenCardDeck();
 		Wait(() => scene.GetDeckRow(MB_NATION.South_Korea) != null, "no deck row of the nation");
+		// "All lands" again lists the same rows: an odd count keeps its one filler.
+		var land = scene.m_landTab;
+		int rows = land.m_grid.Elements.Count;
+		land.OnClickedLine(land.m_clickedLine[0]);
+		Wait(() => GameFixture.Field<bool>(land, "isEnable"), "the lands were not listed again");
+		for (int i = 0; i < 3; i++) EngineHost.Frame();
+		Assert.Equal(rows, land.m_grid.Elements.Count);
 		Assert.True(MBUtilBuilding.IsLackBuildingDeck(MB_NATION.South_Korea));
 		scene.OnClickedInven(MB_NATION.South_Korea);
 		var inven = scene.m_landTab.InvenPopup;
