@@ -254,9 +254,13 @@ public class MBUIBuildingTab_Collection : MonoBehaviour {
 
         int targetIdx = -1;
 
-        // This loop reads one reward per reward UI and does not check the reward list's length,
-        // unlike the loop below.
+        // This loop reads one reward per reward UI and stops at the end of the reward list,
+        // like the loop below.
         for(int i = 0; i < m_rewardUIs.Length; ++i) {
+            if(MBUserInfo.Instance.listCardBookReward.Count <= i) {
+                break;
+            }
+
             MBCardBookReward reward = MBUserInfo.Instance.listCardBookReward[i];
 
             if(uniqueCnt < reward.progress) {
@@ -283,8 +287,8 @@ public class MBUIBuildingTab_Collection : MonoBehaviour {
 
             if(uniqueCnt >= reward.progress) {
                 // For the first three milestones the claimed marker shows only while the next
-                // milestone is still out of reach; this reads entry i + 1, which must exist.
-                if(i < 3) {
+                // milestone is still out of reach; the last entry has no next one.
+                if(i < 3 && i + 1 < MBUserInfo.Instance.listCardBookReward.Count) {
                     if(uniqueCnt < MBUserInfo.Instance.listCardBookReward[i + 1].progress) {
                         if(m_rewardUIs[i].GetUI(2) != null)
                             m_rewardUIs[i].GetUI(2).SetActive(false);
@@ -305,6 +309,7 @@ public class MBUIBuildingTab_Collection : MonoBehaviour {
                         m_rewardUIs[i].GetUI(3).SetActive(false);
                 }
 
+                m_rewardUIs[i].GetUI(7).SetActive(true);
                 m_rewardUIs[i].GetUI(7).GetComponentInChildren<Animation>().playAutomatically = false;
 
                 // The reached animation plays once per reward id; a stored flag makes later visits
