@@ -66,8 +66,12 @@ public class MBUILandBuildingCard : MonoBehaviour {
             matchedGameObject.SetActive(false);
             unmatchedGameObject.SetActive(false);
 
-            matchedMaxLevelObject.SetActive(false);
-            unmatchedMaxLevelObject.SetActive(false);
+            if(matchedMaxLevelObject != null) {
+                matchedMaxLevelObject.SetActive(false);
+            }
+            if(unmatchedMaxLevelObject != null) {
+                unmatchedMaxLevelObject.SetActive(false);
+            }
             if(maxLevelEffectObject != null) {
                 maxLevelEffectObject.SetActive(false);
             }
@@ -101,8 +105,7 @@ public class MBUILandBuildingCard : MonoBehaviour {
             uiUnmatchedGradeLabel.effectColor = MBGlobal.Instance().config.configBuilding.GetColorGradeTextShadowUnmatched(info.grade);
         }
 
-        // The max-level objects are null-checked here, but the empty branch above calls them
-        // without a check.
+        // The max-level objects are null-checked here, as in the empty branch above.
         if(matchedMaxLevelObject != null) {
             matchedMaxLevelObject.SetActive(info.IsLevelMax());
         }
