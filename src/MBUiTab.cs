@@ -284,7 +284,7 @@ public class MBUiTab : MonoBehaviour
             // snap at once instead of tweening.
             if (m_objButtonImg != null)
                 m_objButtonImg.transform.localPosition = m_listElement[nIdx].transform.localPosition;
-            if (m_dropDownObj != null)
+            if (m_dropDownObj != null && m_objButtonImg != null)
                 m_objButtonImg.GetComponent<TweenPosition>().to = m_objButtonImg.transform.localPosition;
 
             for (int i = 0; i < m_listElement.Count; i++)
@@ -342,7 +342,8 @@ public class MBUiTab : MonoBehaviour
         {
             // Closing plays every tweener backwards from its end and hides the drop-down only
             // after the longest delay plus duration has passed.
-            m_objButtonImg.GetComponent<TweenPosition>().to = m_objButtonImg.transform.localPosition;
+            if (m_objButtonImg != null)
+                m_objButtonImg.GetComponent<TweenPosition>().to = m_objButtonImg.transform.localPosition;
             float maxTime = 0;
             for (int i = 0; i < dropDonwTweeners.Length; i++)
             {
