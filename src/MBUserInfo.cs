@@ -629,12 +629,17 @@ public class MBUserInfo : MBFriendInfo
 		iRewardCountDaily = new MBInt(0);
 		iRewardCountWeeklyMission = new MBInt(0);
 		iRewardCountCollection = new MBInt(0);
+		iRewardCountAchievement.m_onChangeDelegate += updateRewardCount;
+		iRewardCountDaily.m_onChangeDelegate += updateRewardCount;
+		iRewardCountWeeklyMission.m_onChangeDelegate += updateRewardCount;
+		iRewardCountCollection.m_onChangeDelegate += updateRewardCount;
 		iRewardCountAll = new MBInt(0);
 		iRewardCountFriend = new MBInt(0);
 		missionFriend = null;
 		iCountInvite = new MBInt(0);
 		iMailCount = new MBInt(0);
 		iFriendCount = new MBInt(0);
+		iFriendCount.m_onChangeDelegate += UpdateFriendMenuCount;
 		bBlockMessage = false;
 		iAttendSet = 0;
 		iAttendDay = 0;
