@@ -148,7 +148,7 @@ public static bool CheckForBuyV3(MB_SHOP_TYPE_PRICE ePriceType, double price){MB
 //빌딩 패시브 스킬 발동하는 타이밍에 걸리는지 체크여부
 public static bool IsBuildingPassiveSkill(GAME_SKILL_BUILDING_CARD buildSkill){bool bRet = false;switch(buildSkill){case GAME_SKILL_BUILDING_CARD.BDSKILL_DEFENCE:case GAME_SKILL_BUILDING_CARD.BDSKILL_BLACKOUT:case GAME_SKILL_BUILDING_CARD.BDSKILL_WALL:case GAME_SKILL_BUILDING_CARD.BDSKILL_TEAM_PLUS_ROLL_DICE:bRet = true;break;default:bRet = false;break;}return bRet;}
 //더블 클릭 체크
-public static bool IsDuplicateClick(){if( (Time.realtimeSinceStartup - lastClickedTime) < 0.2f){lastClickedTime = Time.realtimeSinceStartup;return true;}return false;}
+public static bool IsDuplicateClick(){if( (Time.realtimeSinceStartup - lastClickedTime) < 0.2f){lastClickedTime = Time.realtimeSinceStartup;return true;}lastClickedTime = Time.realtimeSinceStartup;return false;}
 /// <summary>
 /// Matching in these Contains methods is by inventory id, except ContainsBuildingPartsId, which
 /// matches the card's m_nId.
