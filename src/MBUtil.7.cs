@@ -380,16 +380,16 @@ public static partial class MBUtil
 	}
 
 	/// <summary>
-	/// A target with no parent is never moved, because the early return also covers root objects. A
+	/// A target with no parent, such as a root object, is moved like any other target. A
 	/// null parent throws at the assignment.
 	/// </summary>
 	public static void ChangeParent(GameObject parent, GameObject target, bool bChangeLayer = true)
 	{
-		if (target == null || target.transform.parent == null)
+		if (target == null)
 		{
 			return;
 		}
-		if (parent == target.transform.parent.gameObject)
+		if (target.transform.parent != null && parent == target.transform.parent.gameObject)
 		{
 			return;
 		}
