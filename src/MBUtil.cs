@@ -392,10 +392,9 @@ public static partial class MBUtil
         {
             yield return null;
         }
-        // LoadAssetAsync is called without yield or StartCoroutine here, so whether it runs
-        // depends on its own implementation. The callback writes textureSrc without a null check,
-        // unlike the synchronous path.
-        AssetBundleManager.Instance.LoadAssetAsync(strBundle, strName, typeof(Texture2D), (obj)=>
+        // LoadAssetAsync is yielded here, so it runs as part of this coroutine. The callback writes
+        // textureSrc without a null check, unlike the synchronous path.
+        yield return AssetBundleManager.Instance.LoadAssetAsync(strBundle, strName, typeof(Texture2D), (obj)=>
         {
             textureSrc.mainTexture = obj as Texture2D;
         });
@@ -693,6 +692,7 @@ public static partial class MBUtil
 		GameObject orgObj = GetPrefabBundleOrPath(strPrefabPath);
 		if( orgObj == null ) {
 			LogError( strPrefabPath + " Load Failed!!" );
+			return null;
 		}
 
 		GameObject returnObj = UnityEngine.Object.Instantiate(orgObj) as GameObject;
@@ -722,6 +722,7 @@ public static partial class MBUtil
 		GameObject orgObj = GetPrefabBundleOrPath(strPrefabPath, bundleNameDepth);
 		if( orgObj == null ) {
 			LogError( strPrefabPath + " Load Failed!!" );
+			return null;
 		}
 
 		GameObject returnObj = UnityEngine.Object.Instantiate(orgObj) as GameObject;
@@ -789,6 +790,7 @@ public static partial class MBUtil
 		GameObject orgObj = GetPrefabBundleOrPath(strPrefabPath, bundleDepth);
 		if (orgObj == null) {
 			LogError( strPrefabPath + " Load Failed!!" );
+			return null;
 		}
 
 		GameObject returnObj = UnityEngine.Object.Instantiate(orgObj) as GameObject;
