@@ -29,6 +29,7 @@ public class NcUvAnimation2 : NcEffectAniBehaviour
 
     public float m_RepeatTime = 1.0f;
     private float m_SaveRepeatTime;
+    private bool m_bSavedStartValues = false;
 
     public void SetFixedTileSize(bool bFixedTileSize)
     {
@@ -70,10 +71,17 @@ public class NcUvAnimation2 : NcEffectAniBehaviour
         m_EndOffset.x = 1.0f - (m_fTilingX - (int)m_fTilingX + (((m_fTilingX - (int)m_fTilingX) < 0.0f) ? 1 : 0));
         m_EndOffset.y = 1.0f - (m_fTilingY - (int)m_fTilingY + (((m_fTilingY - (int)m_fTilingY) < 0.0f) ? 1 : 0));
 
-        m_SaveRepeatTime = m_RepeatTime;
+        if (!m_bSavedStartValues)
+        {
+            m_SaveRepeatTime = m_RepeatTime;
 
-        m_fSaveOffsetX = m_fOffsetX;
-        m_fSaveOffsetY = m_fOffsetY;
+            m_fSaveOffsetX = m_fOffsetX;
+            m_fSaveOffsetY = m_fOffsetY;
+            m_bSavedStartValues = true;
+        }
+        m_RepeatTime = m_SaveRepeatTime;
+        m_fOffsetX = m_fSaveOffsetX;
+        m_fOffsetY = m_fSaveOffsetY;
         InitAnimationTimer();
     }
 
