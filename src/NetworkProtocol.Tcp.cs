@@ -90,7 +90,7 @@ public partial class MBNetworkTCP{
 				{
 					// 서버 체인지 타나? 
 					bool bServerChange = MBUtil.GetUInt8(obj_Packet.byte_Body, ref nIndex) == 1 ? true : false;
-					if(bServerChange == false)
+					if(bServerChange == true)
 					{
 						string serverIp = MBUtil.GetString(obj_Packet.byte_Body, ref nIndex, MBConst.NETWORK_UID_LENGTH);
 						int serverPort = MBUtil.GetInt32(obj_Packet.byte_Body, ref nIndex);
