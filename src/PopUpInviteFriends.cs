@@ -234,10 +234,12 @@ public class PopUpInviteFriends : MBPopupLayer
             (error) =>
             {
                 // 7202 is treated as "no accepted friends" and skips the error popup. The
-                // invitable-friends request is then never started from this path.
+                // invitable-friends request is then started straight away.
                 if (7202 == error)
                 {
                     //수락한 친구가 없는 경우는 그냥 넘어가 준다.
+                    m_bRequestInvitableFriendsComplete = false;
+                    this.StartCoroutine(Recursive_RequestInvitableFriends(true));
                 }
                 else
                 {
@@ -1085,9 +1087,9 @@ public class PopUpInviteFriends : MBPopupLayer
         System.DateTime sendDateTime = MBUtil.ToDateTimeFromEpoch(sendtime).ToLocalTime();
         System.DateTime nowDateTime = MBUtil.ToDateTimeFromNow().ToLocalTime(); //일단 기준 onFriend와 맞추어 LocalTiem으로
 
-        // Gifts can be sent when none was ever sent, or when the last one was in the same month
-        // but on a different day. A send in an earlier month therefore keeps the button disabled.
-        if (sendtime == 0 || (sendDateTime.Year == nowDateTime.Year && sendDateTime.Month == nowDateTime.Month && sendDateTime.Day != nowDateTime.Day))
+        // Gifts can be sent when none was ever sent, or when the last one was on a different
+        // calendar day.
+        if (sendtime == 0 || sendDateTime.Date != nowDateTime.Date)
         { // 오늘 보내기
 			rbtnGift.enabled = true;
 			MBNGUIUtil.SetColorRecursive(rbtnGift.transform, new Color(1f, 1f, 1f, 1f));
