@@ -597,7 +597,7 @@ public class Popup_FriendsCollection : MBPopupLayer
 			{
 				if (isParamFinded)
 				{
-					m_animCurCharacter.SetBool(curAnimParam, false);
+					m_animCurCharacter.SetBool(m_animCurCharacter.parameters[i].name, false);
 				}
 				else
 				{
@@ -608,7 +608,7 @@ public class Popup_FriendsCollection : MBPopupLayer
 					}
 					else
 					{
-						m_animCurCharacter.SetBool(curAnimParam, false);
+						m_animCurCharacter.SetBool(m_animCurCharacter.parameters[i].name, false);
 					}
 				}
 			}
