@@ -170,7 +170,7 @@ public class Popup_UserLevelUp : MBPopupLayer
             }
             
             m_labelNotify.text = MBText.popup_levelup_gifttext;
-            maxLevel = true;
+            maxLevel = (prevLevel >= MBConst.USER_MAX_LEVEL);
             if (maxLevel || !MBUserLevelData.dicUserLevelData.ContainsKey(prevLevel + 1))
             {
                 m_labelNextLevel.text = MBText.popup_levelup_maxlevel_text;
