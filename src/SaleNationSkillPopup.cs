@@ -222,6 +222,7 @@ public class SaleNationSkillPopup : MBPopupLayer
 				m_listArrow[0].transform.localRotation = Quaternion.Euler(0f, 0f, 0f);
 
 				m_listNationSkill.Sort(MBSort.SortByGetTimeAscending);
+				m_listNationSkill.Reverse();
 			}
 			break;
 

@@ -443,6 +443,12 @@ public class CollectionTests
 		scene.OnClickedSale();
 		var sale = (SaleNationSkillPopup)GameFixture.Top();
 		Wait(() => GameFixture.Field<System.Collections.Generic.List<FMNationSkillServerData>>(sale, "m_listNationSkill").Count > 0, "nothing to sell");
+		// The order of getting, tapped twice: the arrow turns back up and the newest comes first.
+		var listed = GameFixture.Field<System.Collections.Generic.List<FMNationSkillServerData>>(sale, "m_listNationSkill");
+		sale.m_tab.Set(0, false);
+		sale.OnClickedSortingTab(sale.m_tab);
+		sale.OnClickedSortingTab(sale.m_tab);
+		Assert.Equal(listed.Select(s => s.my_nation_item_idx).OrderByDescending(i => i), listed.Select(s => s.my_nation_item_idx));
 		sale.OnClickedSortingGrade(sale.m_toggleGrade);
 		sale.OnClickSelectAll();
 		// The blank stand-in of the check mark starts shown, so the first tap unticks it: tick it again.
