@@ -1215,7 +1215,7 @@ public class Scene010MainMenu : MBSceneUIState
 			}
 			if (FMMenuTutorialData.Instance().GetTutorialStep() == FM_Main_Tuto_Step.Ready)
 			{
-				m_objTutoOriParent = m_gameStartBT;
+				m_objTutoOriParent = m_gameStartBT.transform.parent.gameObject;
 				BeginnerGuide();
 			}
 			else if (FMMenuTutorialData.Instance().GetTutorialStep() == FM_Main_Tuto_Step.Shop)
