@@ -2466,6 +2466,10 @@ public class Scene011MakeRoom : MonoBehaviour
                     bStopCoroutine = true;
                 }
             }
+            else
+            {
+                yield return null;
+            }
         }
 
         // A pending previous game takes priority. The client restarts so it can rejoin that game,
