@@ -1091,8 +1091,8 @@ public class Scene013Game : MBSceneUIState
                     MBUtil.DestroyObject(m_objBoard3);
 
                     m_objBoard4.transform.localScale = new Vector3(MBGlobal.Instance().v_MainRootScale.x, MBGlobal.Instance().v_MainRootScale.y, 1f);
-                    // The simple roulette slots are created only for the 9-size board, yet the
-                    // reconnect cleanup uses them without a null check.
+                    // The simple roulette slots are created only for the 9-size board, so the
+                    // reconnect cleanup checks them for null first.
                     m_objSimpleSlot = MBUtil.LoadPrefabOrigTransform(MBResConst.IN_GAME_PREFAB_PATH + "SimpleRoulette", m_objGameCard, true);
                     m_objSimpleSlotMini = MBUtil.LoadPrefabOrigTransform(MBResConst.IN_GAME_PREFAB_PATH + "SimpleRoulette_mini", m_objGameCard, true);
                     m_objSimpleSlot.SetActive(false);
@@ -2285,8 +2285,8 @@ public class Scene013Game : MBSceneUIState
                 SetBlackBgView(false);
 
                 MBLandManager.Instance().ChangeBlockToNormal();
-                m_objSimpleSlot.SetActive(false);
-                m_objSimpleSlotMini.SetActive(false);
+                if (m_objSimpleSlot != null) m_objSimpleSlot.SetActive(false);
+                if (m_objSimpleSlotMini != null) m_objSimpleSlotMini.SetActive(false);
                 m_objSideLight.SetActive(false);
                 ////< End
 
