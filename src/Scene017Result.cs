@@ -503,7 +503,7 @@ public class Scene017Result : MBSceneUIState
 
 		// Both flags are set so CheckPop and UpdateInfo do not repeat these popups. The channel
 		// popup opens only from the level-up popup's callback, so it appears above it.
-		if (isLevelupPop)
+		if (isLevelupPop && false == m_checkLevelUp)
 		{// 팝업창 층을 더 위로 올리기 위하여
 			m_checkLevelUp = true;
 
@@ -614,7 +614,7 @@ public class Scene017Result : MBSceneUIState
        
         // In team play, rank ORDER_0 or ORDER_1 is a win, as in IsWin. The NULL rank is also
         // treated as a win here.
-        if (m_Me.m_rank == MB_CHESSMAN.NULL || m_Me.m_rank == MB_CHESSMAN.ORDER_1)
+        if (m_Me.m_rank == MB_CHESSMAN.NULL || m_Me.m_rank == MB_CHESSMAN.ORDER_0 || m_Me.m_rank == MB_CHESSMAN.ORDER_1)
         {
             teamUpInfo.transform.Find("Win").gameObject.SetActive(true);
             teamUpInfo.transform.Find("Lose").gameObject.SetActive(false);
