@@ -1460,6 +1460,10 @@ public class Scene100CharacterManageNew : MBSceneUIState
 					if (onSynced != null)
 						onSynced();
 				}
+				else
+				{
+					m_touchBlock.gameObject.SetActive(false);
+				}
 			})));
 		}
 		else
