@@ -99,12 +99,11 @@ namespace mySerializer
 				MemoryStream stream = new MemoryStream( bytes );
 				// This instance is overwritten by the deserialized object; it only requires T to
 				// have a parameterless constructor.
-				ISerializable data = Activator.CreateInstance(typeof(T)) as ISerializable;
+				object data = Activator.CreateInstance(typeof(T)) as ISerializable;
 				BinaryFormatter deserializer = new BinaryFormatter();
 				deserializer.Binder = new VersionDeserializationBinder();
-				// When the stream holds an object that is not ISerializable, the "as" cast yields
-				// null instead of throwing.
-				data = deserializer.Deserialize( stream ) as ISerializable;
+				// The deserialized object is returned whether or not it implements ISerializable.
+				data = deserializer.Deserialize( stream );
 				stream.Close();
 
 				return data;
@@ -137,10 +136,10 @@ namespace mySerializer
 				byte[] bytes = asset.bytes;
 				
 				MemoryStream stream = new MemoryStream( bytes );
-				ISerializable data = Activator.CreateInstance(typeof(T)) as ISerializable;
+				object data = Activator.CreateInstance(typeof(T)) as ISerializable;
 				BinaryFormatter deserializer = new BinaryFormatter();
 				deserializer.Binder = new VersionDeserializationBinder();
-				data = deserializer.Deserialize( stream ) as ISerializable;
+				data = deserializer.Deserialize( stream );
 				stream.Close();
 				
 				return data;
@@ -164,10 +163,10 @@ namespace mySerializer
 			{				
 				// This stream is not closed; the byte array belongs to the caller.
 				MemoryStream stream = new MemoryStream( bytes );
-				ISerializable data = Activator.CreateInstance(typeof(T)) as ISerializable;
+				object data = Activator.CreateInstance(typeof(T)) as ISerializable;
 				BinaryFormatter deserializer = new BinaryFormatter();
 				deserializer.Binder = new VersionDeserializationBinder();
-				data = deserializer.Deserialize( stream ) as ISerializable;
+				data = deserializer.Deserialize( stream );
 				
 				return data;
 			}
