@@ -443,6 +443,12 @@ public class CollectionTests
 		scene.OnClickedSale();
 		var sale = (SaleNationSkillPopup)GameFixture.Top();
 		Wait(() => GameFixture.Field<System.Collections.Generic.List<FMNationSkillServerData>>(sale, "m_listNationSkill").Count > 0, "nothing to sell");
+		// The order of getting, tapped twice: the arrow turns back up and the newest comes first.
+		var listed = GameFixture.Field<System.Collections.Generic.List<FMNationSkillServerData>>(sale, "m_listNationSkill");
+		sale.m_tab.Set(0, false);
+		sale.OnClickedSortingTab(sale.m_tab);
+		sale.OnClickedSortingTab(sale.m_tab);
+		Assert.Equal(listed.Select(s => s.my_nation_item_idx).OrderByDescending(i => i), listed.Select(s => s.my_nation_item_idx));
 		sale.OnClickedSortingGrade(sale.m_toggleGrade);
 		sale.OnClickSelectAll();
 		// The blank stand-in of the check mark starts shown, so the first tap unticks it: tick it again.
@@ -609,6 +615,13 @@ public class CollectionTests
 		long spare = AddCard(FreeCardId(0));
 		var scene = OpenCardDeck();
 		Wait(() => scene.GetDeckRow(MB_NATION.South_Korea) != null, "no deck row of the nation");
+		// "All lands" again lists the same rows: an odd count keeps its one filler.
+		var land = scene.m_landTab;
+		int rows = land.m_grid.Elements.Count;
+		land.OnClickedLine(land.m_clickedLine[0]);
+		Wait(() => GameFixture.Field<bool>(land, "isEnable"), "the lands were not listed again");
+		for (int i = 0; i < 3; i++) EngineHost.Frame();
+		Assert.Equal(rows, land.m_grid.Elements.Count);
 		Assert.True(MBUtilBuilding.IsLackBuildingDeck(MB_NATION.South_Korea));
 		scene.OnClickedInven(MB_NATION.South_Korea);
 		var inven = scene.m_landTab.InvenPopup;
