@@ -20,7 +20,7 @@ namespace GameServer
 
 	public sealed class HttpApi
 	{
-		// Retcodes the client knows (MBNetworkHTTP.3.cs, MBNetworkHTTP.9.cs, SaleFriendsPopup, SaleNationSkillPopup).
+		// Retcodes the client knows (MBNetworkHTTP.PurchaseAndInventory.cs, MBNetworkHTTP.ResponsesAndEvents.cs, SaleFriendsPopup, SaleNationSkillPopup).
 		const int ERR_IAP_RECEIPT = 1310;   // in-app receipt refused (unpaid)
 		const int ERR_NO_STAR_EVENT = 1062; // no star point event
 		const int ERR_STAR_ALREADY = 1064;  // star point step already received
