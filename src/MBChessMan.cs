@@ -308,10 +308,10 @@ public class MBChessMan : MonoBehaviour
 	/// </summary>
 	public void SetEndData(int nExp, int nGold, int n2, int n3, int n4, int n5, int n6,
 	                       bool b7, bool b8, bool b9, bool b10, bool b11,
-	                       int n12, int n13, int n14, int n15, int n16, int n17, int n18, int n19, int n20)
+	                       int n12, int n13, int nFriendReward, int nAllianceReturnRentReward, int nAllianceReturnRentMoney, int nTimeOverStreakBonus, int n18, int n19, int n20)
 	{
 		m_arrEndData = new int[] { nExp, nGold, n2, n3, n4, n5, n6, b7 ? 1 : 0, b8 ? 1 : 0, b9 ? 1 : 0, b10 ? 1 : 0, b11 ? 1 : 0,
-			n12, n13, n14, n15, n16, n17, n18, n19, n20 };
+			n12, n13, nFriendReward, nAllianceReturnRentReward, nAllianceReturnRentMoney, nTimeOverStreakBonus, n18, n19, n20 };
 		m_endData = new SMBChessManEndData();
 		m_endData.nEarnEXP = nExp;
 		m_endData.nEarnWinGold = nGold;

@@ -216,14 +216,14 @@ public class MBSimpleResultCard
             nMultyCount[i] = m_slotCardData[i].m_cardInfo.m_nMultyCount;
 
         }
-        float sssss = 0.2f;
+        float fDelay = 0.2f;
         // A buff card plays its fade effect from 1.0s to 1.5s, so the fan waits 1.6s instead of
         // 0.2s to start after it.
         if (m_cardBuff)
         {
-            sssss = 1.6f;
+            fDelay = 1.6f;
         }
-        MBGlobal.Instance().DelayFunc(sssss, () =>
+        MBGlobal.Instance().DelayFunc(fDelay, () =>
         {
             CloneMake(nMultyCount, startType);
         });
