@@ -188,7 +188,7 @@ public class MBChessMan : MonoBehaviour
 
 	public bool IsLoanAvailable() { return m_objUserData != null && GetLoanUserDataGold() > 0; }
 	public double GetLoanGameMoney() { return GetLackMoney(); }
-	public int GetLoanUserDataGold() { return m_objUserData != null ? (int)m_objUserData.m_nGold : 0; }
+	public int GetLoanUserDataGold() { return m_objUserData != null ? m_objUserData.m_nGold : 0; }
 
 	/// <summary>Shows the toll going to the owner (the money bundle's flight); the balances are set by the caller or the server's money update.</summary>
 	public void PayPassageMoneyTo(MB_CHESSMAN eTo, double dMoney, bool bShow) { }

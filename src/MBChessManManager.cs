@@ -106,7 +106,6 @@ public class MBChessManManager
 		ReleaseAll();
 		for (int i = 0; i < l_ChessManRoomInfo.Count; i++)
 		{
-			MBChessManRoomInfo info = l_ChessManRoomInfo[i];
 			GameObject obj = new GameObject("ChessMan_" + i);
 			MBChessMan chessMan = obj.AddComponent<MBChessMan>();
 			l_ChessMan.Add(chessMan);

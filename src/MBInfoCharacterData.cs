@@ -325,7 +325,7 @@ public class MBInfoCharacterData
 		expect.m_listStat = null;
 		expect.m_nExp = m_nExp + addExp;
 		int level = GetLVData().GetLevel(expect.m_nExp);
-		expect.m_nLevel = Math.Min(level, (int)maxLevel);
+		expect.m_nLevel = Math.Min(level, maxLevel);
 		return expect;
 	}
 

@@ -182,9 +182,8 @@ public class Popup_UserInfo : MBInGamePopupUi
             return;
         m_bClosing = true;
 
-        MBUIState state = ( (object)this ) as MBUIState;
-        if ( state != null && MBUIStateManager.Instance.ContainsState ( state ) )
-            MBUIStateManager.Instance.PopState ( state );
+        if ( MBUIStateManager.Instance.ContainsState ( this ) )
+            MBUIStateManager.Instance.PopState ( this );
         else
             RemovePopup ();
 

@@ -206,7 +206,7 @@ public class Scene012WaitRoom : MBSceneUIState
 
         for ( int i = 0; i < roomInfo.Count; i++ )
         {
-            int pos = (int)roomInfo[i].byWaitPosition;
+            int pos = roomInfo[i].byWaitPosition;
             if ( pos >= 0 && pos < m_listSeatName.Count && m_listSeatName[pos] != null )
                 m_listSeatName[pos].text = roomInfo[i].str_uid;
         }
