@@ -99,7 +99,7 @@ namespace mySerializer
 				MemoryStream stream = new MemoryStream( bytes );
 				// This instance is overwritten by the deserialized object; it only requires T to
 				// have a parameterless constructor.
-				object data = Activator.CreateInstance(typeof(T)) as ISerializable;
+				object data = Activator.CreateInstance(typeof(T));
 				BinaryFormatter deserializer = new BinaryFormatter();
 				deserializer.Binder = new VersionDeserializationBinder();
 				// The deserialized object is returned whether or not it implements ISerializable.
@@ -136,7 +136,7 @@ namespace mySerializer
 				byte[] bytes = asset.bytes;
 				
 				MemoryStream stream = new MemoryStream( bytes );
-				object data = Activator.CreateInstance(typeof(T)) as ISerializable;
+				object data = Activator.CreateInstance(typeof(T));
 				BinaryFormatter deserializer = new BinaryFormatter();
 				deserializer.Binder = new VersionDeserializationBinder();
 				data = deserializer.Deserialize( stream );
@@ -163,7 +163,7 @@ namespace mySerializer
 			{				
 				// This stream is not closed; the byte array belongs to the caller.
 				MemoryStream stream = new MemoryStream( bytes );
-				object data = Activator.CreateInstance(typeof(T)) as ISerializable;
+				object data = Activator.CreateInstance(typeof(T));
 				BinaryFormatter deserializer = new BinaryFormatter();
 				deserializer.Binder = new VersionDeserializationBinder();
 				data = deserializer.Deserialize( stream );
