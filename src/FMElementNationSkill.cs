@@ -93,6 +93,7 @@ public class FMElementNationSkill : MonoBehaviour
         m_nationSkillData = inputData;
         
         m_sprGrade.spriteName = m_SpriteNames[inputData.grade];
+        m_sprSkill.spriteName = MBDesignData.GetNationSkillData(inputData.id).img_num.ToString();
         // Level 0 shows no label; for example level 3 shows "+3".
         if (inputData.level > 0)
             m_lbLevel.text = string.Format("+{0}", inputData.level);

@@ -712,8 +712,8 @@ public partial class MBNetworkHTTP : MonoBehaviour
         {
             if (result.retdata["send_cnt"] != null)
                 MBUserInfo.Instance.m_MessageCnt = result.retdata["send_cnt"].AsInt;
-            result.OnDone();
         }
+        result.OnDone();
     }
 
     /// <summary>
@@ -795,8 +795,8 @@ public partial class MBNetworkHTTP : MonoBehaviour
             LogDataForKakao kakaoLog = new LogDataForKakao();
             kakaoLog.actionAttr3 = string.Format("{0}", receiverIdx);
             LogForKakao.SendActionLog(LogForKakao.eActionLog.message_send, kakaoLog);
-            result.OnDone();
         }
+        result.OnDone();
     }
 
     public IEnumerator RequestFuncMailForEventQueue(MB_LANGUAGE lang, List<MB_SHOP_TYPE_ITEM> listType, NetResponse result = null, bool setupIssueList = false)

@@ -406,6 +406,8 @@ public class CollectionTests
 		Assert.Equal(level + 1, GameServer.State.Int(Row(Server.NationItems, "my_nation_item_idx", target.my_nation_item_idx)["level"]));
 		Assert.Null(Row(Server.NationItems, "my_nation_item_idx", material.my_nation_item_idx));
 		Assert.DoesNotContain(scene.m_listInventory, s => s.my_nation_item_idx == material.my_nation_item_idx);
+		// The tiles, filled again without the material, show each one's own skill icon.
+		Assert.Equal(scene.m_listInventory.Select(s => MBDesignData.GetNationSkillData(s.id).img_num.ToString()), scene.m_gridInventory.Elements.Select(e => e.GetComponent<FMElementNationSkill>().m_sprSkill.spriteName));
 		popup.OnClickClose();
 		Back(scene);
 	}
